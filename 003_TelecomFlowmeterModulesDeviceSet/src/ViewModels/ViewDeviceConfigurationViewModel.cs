@@ -1,0 +1,3 @@
+namespace Telecom.Flowmeter.Modules.DeviceSettings.ViewModels
+{
+}

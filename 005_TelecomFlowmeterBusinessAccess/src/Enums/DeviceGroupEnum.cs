@@ -1,0 +1,17 @@
+namespace Telecom.Flowmeter.BusinessAccess.Enums
+{
+	/// <summary>
+	/// Values start at 1, so 0 means unset.
+	/// </summary>
+	public enum DeviceGroupEnum : int
+	{
+		GasUltraSonic = 1,
+		LiquidUltraSonic = 2,
+		GasCoriolis = 3,
+		LiquidCoriolis = 4,
+		GasPitot = 5,
+		LiquidPitot = 6,
+		Secondary = 7,
+		DensityConverter = 8,
+	}
+}

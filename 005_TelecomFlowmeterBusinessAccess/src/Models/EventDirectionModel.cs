@@ -1,0 +1,9 @@
+using Telecom.Flowmeter.BusinessAccess.Enums;
+
+namespace Telecom.Flowmeter.BusinessAccess.Models
+{
+    // Направление события
+    public class EventDirectionModel : EventBaseModel
+    {
+    }
+}

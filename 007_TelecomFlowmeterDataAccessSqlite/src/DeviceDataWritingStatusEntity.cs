@@ -1,0 +1,17 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Telecom.Flowmeter.DataAccess.Sqlite.Entities
+{
+    /// <summary>
+    /// Lookup for the current state of a writing task, matched by Code.
+    /// </summary>
+    [Table("DeviceDataWritingStatuses")]
+    public class DeviceDataWritingStatusEntity : Entity
+    {
+        public string Name { get; set; }
+
+        public string NameEn { get; set; }
+
+        public string Code { get; set; }
+    }
+}

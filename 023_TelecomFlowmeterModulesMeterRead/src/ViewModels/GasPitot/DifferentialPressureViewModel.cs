@@ -1,0 +1,81 @@
+using NLog;
+using Prism.Mvvm;
+using System.Linq;
+using System.Timers;
+using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.Enums;
+using Telecom.Flowmeter.BusinessAccess.Models;
+using Telecom.Flowmeter.Common.Extensions;
+using Telecom.Flowmeter.Common.ViewModels;
+using Telecom.Flowmeter.Modules.MeterReading.Properties;
+using Telecom.Flowmeter.Services.Modbus;
+using Telecom.Flowmeter.Services.Modbus.Extensions;
+using Telecom.Flowmeter.Services.Modbus.MeasuringPoints;
+using Telecom.Flowmeter.Services.Modbus.Models;
+using Telecom.Flowmeter.Services.Units;
+
+namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasPitot
+{
+    /// <summary>
+    /// P334 Представляет данные для построения тренда перепада давления в сужающем устройстве.
+    /// </summary>
+    internal class DifferentialPressureViewModel : ChartRowSeriesViewModel
+    {
+        public DifferentialPressureViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) :
+            base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.DifferentialPressure)
+        {
+        }
+
+        /// <summary>
+        /// Получение регистров для построения тренда
+        /// </summary>
+        protected override void GetChartRegisters()
+        {
+            base.GetChartRegisters();
+            IMeasurePoint measurePoint = _modbusService.DeviceProperties.MeasuringPoints.First();
+            // Only the first measuring point's differential pressure is added after the base
+            // registers.
+            RegisterModel register = _modbusService.GetRegisterByCode(RegisterCodeEnum.DiffrntPrssrCnstrctn, measurePoint.Code);
+            if (register != null) Registers.Add(register);
+        }
+
+        /// <summary>
+        /// The value is converted to the user's pressure unit first, then passed to the base
+        /// transformation.
+        /// </summary>
+        protected override double ExpressionValue(double currentValue)
+        {
+            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.PressureSystem, currentValue));
+        }
+
+        /// <summary>
+        /// Метод создания меток графика
+        /// </summary>
+        protected override void CreateLabel()
+        {
+            for (int i = Registers.Count; i >= 1; i--)
+            {
+                Labels.Add($"{Resources.Mp}{i}");
+            }
+        }
+
+        protected override string GetFormatter()
+        {
+            var unit = UnitsService.GetCaption(UnitsEnum.PressureSystem);
+
+            if (IsMaximize) return "0.0000000";
+
+            // A missing unit factor falls back to two decimals.
+            if (unit.Formula == null) return "0.00";
+            // Factors of 1000 or more, or 0.001 or less, give large or tiny numbers, so general
+            // format is used.
+            if (unit.Formula >= 1000 || unit.Formula <= 0.001) return "G2";
+            return "0.00";
+        }
+
+        protected override string GetTitle()
+        {
+            return UnitsService?.Captions.PressureCaption.Caption;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasPitot;
+
+namespace Telecom.Flowmeter.Modules.MeterReading.Views.GasPitot
+{
+    /// <summary>
+    /// AbsolutePressureView.xaml 的交互逻辑
+    /// </summary>
+    public partial class AbsolutePressureView : UserControl, IDisposable
+    {
+        public AbsolutePressureView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The view model is disposed only if it implements IDisposable. Clearing DataContext
+        /// afterwards drops the bindings so the chart holds no released data.
+        /// </summary>
+        public void Dispose()
+        {
+
+            (DataContext as IDisposable)?.Dispose();
+            DataContext = null;
+        }
+    }
+}

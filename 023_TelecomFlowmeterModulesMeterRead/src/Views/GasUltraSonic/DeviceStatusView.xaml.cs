@@ -1,0 +1,29 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic;
+
+namespace Telecom.Flowmeter.Modules.MeterReading.Views.GasUltraSonic
+{
+    /// <summary>
+    /// DeviceStatusView.xaml 的交互逻辑
+    /// </summary>
+    public partial class DeviceStatusView : UserControl, IDisposable
+    {
+        public DeviceStatusView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The view model is disposed only if it implements IDisposable. Clearing DataContext
+        /// afterwards drops the bindings so the panel holds no released data.
+        /// </summary>
+        public void Dispose()
+        {
+
+            (DataContext as IDisposable)?.Dispose();
+            DataContext = null;
+        }
+    }
+}

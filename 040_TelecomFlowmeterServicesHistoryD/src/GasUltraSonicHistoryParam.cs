@@ -1,0 +1,9 @@
+namespace Telecom.Flowmeter.Services.HistoryData
+{
+    /// <summary>
+    /// Uses every base limit unchanged, under a device-specific type.
+    /// </summary>
+    public class GasUltraSonicHistoryParam : BaseHistoryParameters
+    {
+    }
+}

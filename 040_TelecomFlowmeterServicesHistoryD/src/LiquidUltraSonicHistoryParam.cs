@@ -1,0 +1,6 @@
+namespace Telecom.Flowmeter.Services.HistoryData
+{
+    public class LiquidUltraSonicHistoryParam : BaseHistoryParameters
+    {
+    }
+}

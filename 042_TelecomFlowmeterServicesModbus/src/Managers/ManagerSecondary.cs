@@ -1,0 +1,43 @@
+using System.Threading.Tasks;
+using NLog;
+using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.Models;
+using Telecom.Flowmeter.Services.Modbus.MeasuringPoints;
+using Telecom.Flowmeter.Services.Modbus.Models;
+using Telecom.Flowmeter.Services.Modbus.Promises;
+
+namespace Telecom.Flowmeter.Services.Modbus.Managers
+{
+    internal class ManagerSecondary : ManagerBase
+    {
+        public IMeasurePoint[] MeasuringPoints => null;
+
+        #region Constructors
+
+        public ManagerSecondary(DeviceTypeModel deviceType, IConnectionSetting connectionSettingModel, ISqliteAccessService sqliteAccessService, IAuthentication authenticationService, ILogger logger) : base(deviceType, connectionSettingModel, sqliteAccessService, authenticationService, logger)
+        {
+        }
+
+        #endregion
+
+        #region Methods
+
+        #region Public Methods
+
+        public override string GetDeviceName(int firmWareId)
+        {
+            return DeviceType.Name;
+        }
+
+        public override Task<bool> Authorization(DeviceTypeModel deviceType, FirmWareModel firmWare, IdentityModel identity)
+        {
+            AuthenticationService.Login(identity.User, identity.Password);
+
+            return Task.FromResult(true);
+        }
+
+        #endregion
+
+        #endregion
+    }
+}
