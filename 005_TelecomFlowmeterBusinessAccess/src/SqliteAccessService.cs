@@ -14,7 +14,6 @@ using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using System.Linq.Expressions;
 using System.Globalization;
 using NLog;
-using Telecom.Flowmeter.DataAccess.Sqlite.Database;
 
 namespace Telecom.Flowmeter.BusinessAccess
 {

@@ -134,15 +134,15 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
                 // and the save therefore happen as one step under the lock.
                 Locker.WaitOne();
                 var baseTasks = from m in DataAccessService.DeviceDataWritingTasks
-                                where m.StatusId == (int)DeviceDataWritingStatusEnum.Wait ||
-                                      m.StatusId == (int)DeviceDataWritingStatusEnum.Running ||
-                                      m.StatusId == (int)DeviceDataWritingStatusEnum.Suspended
+                                where m.StatusId == (int)DeviceDataWritingStatusEnum.Waiting ||
+                                      m.StatusId == (int)DeviceDataWritingStatusEnum.InProgress ||
+                                      m.StatusId == (int)DeviceDataWritingStatusEnum.Created
                                 select m;
                 foreach (var item in baseTasks)
                 {
-                    // Every task in Wait, Running or Suspended ends as Finished with result
+                    // Every task in Waiting, InProgress or Created ends as Complete with result
                     // Aborted. A single SaveChanges writes them all.
-                    item.StatusId = (int)DeviceDataWritingStatusEnum.Finished;
+                    item.StatusId = (int)DeviceDataWritingStatusEnum.Complete;
                     item.ResultId = (int)DeviceDataWritingResultEnum.Aborted;
                 }
 

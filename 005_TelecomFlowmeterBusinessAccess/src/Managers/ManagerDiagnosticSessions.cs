@@ -143,7 +143,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
             {
                 foreach (var item in a)
                 {
-                    item.Result = (int) ResultEnum.Error;
+                    item.Result = (int) DiagnosticSessionResultEnum.Aborted;
                     item.EndTime = DateTime.Now;
                 }
             });

@@ -95,6 +95,20 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
             
         }
 
+        /// <summary>
+        /// Nothing calls the batch updates; like the other unused manager members they are not
+        /// implemented.
+        /// </summary>
+        public bool Update(IEnumerable<RegisterModel> registers)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool Update(Dictionary<ushort, byte[]> registers)
+        {
+            throw new NotImplementedException();
+        }
+
         public RegisterModel Add(RegisterModel model)
         {
             return RepoAdd<RegisterEntity>(DataAccessService.Registers, model);

@@ -50,7 +50,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
             {
                 switch (DisplayMode)
                 {
-                    case EventDisplayModeEnum.Description:
+                    case EventDisplayModeEnum.Messages:
                         return Description;
                     case EventDisplayModeEnum.ErrorCodes:
                         return Name;

@@ -85,7 +85,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
             {
                 switch (DisplayMode)
                 {
-                    case EventDisplayModeEnum.Description:
+                    case EventDisplayModeEnum.Messages:
                         return Description;
                     case EventDisplayModeEnum.ErrorCodes:
                         return string.Format("({0:00}) {1}", BitPosition, Name);
