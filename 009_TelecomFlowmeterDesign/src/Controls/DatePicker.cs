@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using Calendar = System.Windows.Controls.Calendar;
 
 namespace Telecom.Flowmeter.Design.Controls
 {
