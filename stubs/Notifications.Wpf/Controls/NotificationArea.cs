@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Threading;
 
 namespace Notifications.Wpf.Controls
@@ -72,38 +71,12 @@ namespace Notifications.Wpf.Controls
         }
 
         /// <summary>
-        /// NotificationContent becomes title and message text on a background of its kind; any
-        /// other content is shown as it is (through its DataTemplate, if the resources have one).
+        /// The content is shown as it is, through the DataTemplate the resources hold for its type
+        /// (its text when there is none).
         /// </summary>
         private static FrameworkElement CreateItem(object content)
         {
-            if (!(content is NotificationContent notification))
-                return new ContentControl { Content = content, Margin = new Thickness(4) };
-
-            var text = new StackPanel();
-            if (!string.IsNullOrEmpty(notification.Title))
-                text.Children.Add(new TextBlock { Text = notification.Title, FontWeight = FontWeights.Bold, Foreground = Brushes.White });
-            text.Children.Add(new TextBlock { Text = notification.Message, TextWrapping = TextWrapping.Wrap, Foreground = Brushes.White });
-
-            return new Border
-            {
-                Child = text,
-                Background = KindBrush(notification.Type),
-                Padding = new Thickness(8),
-                Margin = new Thickness(4),
-                MaxWidth = 350
-            };
-        }
-
-        private static Brush KindBrush(NotificationType type)
-        {
-            switch (type)
-            {
-                case NotificationType.Success: return Brushes.SeaGreen;
-                case NotificationType.Warning: return Brushes.DarkOrange;
-                case NotificationType.Error: return Brushes.Firebrick;
-                default: return Brushes.SteelBlue;
-            }
+            return new ContentControl { Content = content, Margin = new Thickness(4) };
         }
     }
 }
