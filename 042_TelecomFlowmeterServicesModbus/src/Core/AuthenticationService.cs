@@ -36,7 +36,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
             {
                 return false;
             }
-            if (register.Permissions is null ||  register.Permissions.Length == 0)
+            if (register.Permissions is null ||  register.Permissions.Count == 0)
             {
                 return true;
             }
@@ -53,7 +53,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
             }
             // Same rule as reading: no entries means open to any authenticated user, otherwise the
             // current user needs Write.
-            if (register.Permissions is null || register.Permissions.Length == 0)
+            if (register.Permissions is null || register.Permissions.Count == 0)
             {
                 return true;
             }

@@ -18,7 +18,6 @@ using Telecom.Flowmeter.Services.Modbus.Properties;
 using System.IO;
 using System.Net.Sockets;
 using Telecom.Flowmeter.Services.MasterService.Extensions;
-using Telecom.Flowmeter.Services.Modbus.Helpers;
 using System.Windows;
 using Unity;
 using Telecom.Flowmeter.Services.Modbus.SharedData;
@@ -316,7 +315,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
                 if (deviceType == null || firmWare == null)
                     return;
 
-                var registerModel = SqliteAccessService.RegisterProfiles.GetByCode(firmWare.Id, RegisterCodeEnum.MapRegistersHash);
+                var registerModel = SqliteAccessService.RegisterProfiles.GetByCode(firmWare.Id, RegisterCodeEnum.RegistersMapCrc);
 
                 if (registerModel == null)
                     return;
@@ -480,22 +479,22 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         {
             switch (deviceType.DeviceGroup.Code)
             {
-                case DeviceGroupEnum.Gas:
+                case DeviceGroupEnum.GasUltraSonic:
                     return new ManagerGasUltraSonic(deviceType, ConnectionSetting, SqliteAccessService, AuthService, Logger);
 
-                case DeviceGroupEnum.LiquidCimbar:
+                case DeviceGroupEnum.LiquidCoriolis:
                     return new ManagerLiquidCoriolis(deviceType, ConnectionSetting, SqliteAccessService, AuthService, Logger);
 
-                case DeviceGroupEnum.LiquidTaijfas:
+                case DeviceGroupEnum.GasCoriolis:
                     return new ManagerLiquidCoriolis(deviceType, ConnectionSetting, SqliteAccessService, AuthService, Logger);
 
-                case DeviceGroupEnum.Gas3:
+                case DeviceGroupEnum.GasPitot:
                     return new ManagerGasPitot(deviceType, ConnectionSetting, SqliteAccessService, AuthService, Logger);
 
                 case DeviceGroupEnum.LiquidUltraSonic:
                     return new ManagerLiquidUltraSonic(deviceType, ConnectionSetting, SqliteAccessService, AuthService, Logger);
 
-                case DeviceGroupEnum.AdditionalDevice:
+                case DeviceGroupEnum.Secondary:
                     {
                         // These additional device codes choose the manager class; any other code
                         // of this group falls through and returns null.

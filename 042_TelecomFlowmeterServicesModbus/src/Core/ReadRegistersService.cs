@@ -23,7 +23,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IReadRegistersFacade.ReadCoils"/>
         public PromiseResult<T> ReadCoils<T>(RegisterModel register) where T : struct, IConvertible
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<T>(new Exception(Properties.Resources.DeviceNotConnected));
 
             // A paused session yields a successful result holding default(T), so callers cannot
@@ -37,7 +37,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IReadRegistersFacade.ReadCoilsAsync{T}"/>
         public async Task<PromiseResult<T>> ReadCoilsAsync<T>(RegisterModel register) where T : struct, IConvertible
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<T>(new Exception(Properties.Resources.DeviceNotConnected));
 
             if (ModbusService.IsPause)
@@ -51,7 +51,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         {
             // Unlike the coil reads, a missing connection here is reported as a
             // NullReferenceException wrapping the connection message, not a plain Exception.
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new Promise(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             // While paused this returns an empty success promise and the stream is left untouched.
@@ -64,7 +64,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IIORegistersFacade.ReadHoldingRegistersAsync()"/>
         public async Task<PromiseResult<IReadOnlyList<RegisterModel>>> ReadHoldingRegistersAsync()
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<IReadOnlyList<RegisterModel>>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             // Paused returns null rather than a promise, so callers must null-check before reading
@@ -78,7 +78,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IIORegistersFacade.ReadHoldingRegistersAsync(RegisterModel, RegisterModel)"/>
         public async Task<PromiseResult<IReadOnlyList<RegisterModel>>> ReadHoldingRegistersAsync(RegisterModel startRegister, RegisterModel endRegister)
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<IReadOnlyList<RegisterModel>>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             if (ModbusService.IsPause)
@@ -90,7 +90,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IIORegistersFacade.ReadHoldingRegisterAsync(RegisterModel)"/>
         public async Task<PromiseResult<RegisterModel>> ReadHoldingRegisterAsync(RegisterModel register, object monopolyObject = null)
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<RegisterModel>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             // A pause only blocks callers that do not hold the exclusive session: passing the same
@@ -110,7 +110,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
             if (register == null)
                 return new PromiseResult<RegisterModel>(new ArgumentNullException(nameof(register)));
 
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<RegisterModel>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             if (ModbusService.IsPause && !Equals(ModbusService.MonopolyObject, monopolyObject))
@@ -122,7 +122,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IIORegistersFacade.ReadHoldingRegisters(RegisterModel, RegisterModel)"/>
         public PromiseResult<IReadOnlyList<RegisterModel>> ReadHoldingRegisters(RegisterModel startRegister, RegisterModel endRegister)
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<IReadOnlyList<RegisterModel>>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             // Unlike the single-register read, this range read has no monopoly parameter, so a
@@ -135,7 +135,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
 
         public async Task<PromiseResult<byte[]>> ReadFileAsync1(uint numfile, uint numRecord, uint lenghtRecord)
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<byte[]>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             // Paused yields null here too, not an empty promise.
@@ -147,7 +147,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
 
         public async Task<PromiseResult<byte[]>> WriteFileAsync1(ushort numfile, ushort numRecord, ushort[] data)
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<byte[]>(new NullReferenceException(Properties.Resources.ConnectionNotAvailable));
 
             // A write routed through the read service still obeys the pause and returns null while

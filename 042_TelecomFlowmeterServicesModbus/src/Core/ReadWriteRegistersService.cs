@@ -23,7 +23,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IReadWriteRegistersFacade.ReadWriteRegister{T}(RegisterModel, RegisterModel, T, bool, object)"/>
         public PromiseResult<byte[]> ReadWriteRegister<T>(RegisterModel readRegister, RegisterModel writeRegister, T writeData, bool isSaveSessionDetail = true, object monopolyObject = null) where T : struct
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<byte[]>(new Exception(Properties.Resources.DeviceNotConnected));
 
             // Blocked callers get null, not an empty promise. With no owner set and no object
@@ -39,7 +39,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         ///<see cref="IReadWriteRegistersFacade.ReadWriteRegisterAsync{T}(RegisterModel, RegisterModel, T, bool, object)"/>
         public async Task<PromiseResult<byte[]>> ReadWriteRegisterAsync<T>(RegisterModel readRegister, RegisterModel writeRegister, T writeData, bool isSaveSessionDetail = true, object monopolyObject = null) where T : struct
         {
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 return new PromiseResult<byte[]>(new Exception(Properties.Resources.DeviceNotConnected));
 
             if (ModbusService.IsPause && !Equals(ModbusService.MonopolyObject, monopolyObject))
@@ -52,7 +52,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public PreparedRequestModel CreateRequest(System.Collections.Generic.List<RegisterModel> registers)
         {
             // This throws rather than returning a failed result, so callers need a try/catch.
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 throw new NullReferenceException(Properties.Resources.ConnectionNotAvailable);
 
             // Any failure while grouping or building the request is logged and turned into a null
@@ -79,8 +79,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public async Task<Promise> ExecuteRequestAsync(PreparedRequestModel preparedRequest, object monopolyObject = null)
         {
             // Here a missing connection throws, while ExecuteRequest below throws for any
-            // connection that is not ComPort.
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.None)
+            // connection that is not a live device (OnLine).
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection)
                 throw new NullReferenceException(Properties.Resources.ConnectionNotAvailable);
 
             // A blocked batch returns an empty success promise, so a skipped execution looks the
@@ -94,9 +94,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         /// <see cref="IReadWriteRegistersFacade.ExecuteRequest(PreparedRequestModel, object)"/>
         public Promise ExecuteRequest(PreparedRequestModel preparedRequest, object monopolyObject = null)
         {
-            // Any connection type other than ComPort throws here, so a network connection cannot
-            // run this synchronously.
-            if (ModbusService.ConnectionType != ConnectionTypeEnum.ComPort)
+            // Any connection type other than a live device (OnLine) throws here, so a replayed
+            // session cannot run this.
+            if (ModbusService.ConnectionType != ConnectionTypeEnum.OnLine)
                 throw new NullReferenceException(Properties.Resources.ConnectionNotAvailable);
 
             if (ModbusService.IsPause && !Equals(ModbusService.MonopolyObject, monopolyObject))
@@ -108,9 +108,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
 
         public async Task<PreparedRequestModel> CreateRequestAsync(System.Collections.Generic.List<RegisterModel> registers)
         {
-            // Like ExecuteRequest, this accepts only ComPort connections, while the synchronous
-            // CreateRequest accepts any live one.
-            if (ModbusService.ConnectionType != ConnectionTypeEnum.ComPort)
+            // Like ExecuteRequest, this accepts only a live device, while the synchronous
+            // CreateRequest accepts any connection.
+            if (ModbusService.ConnectionType != ConnectionTypeEnum.OnLine)
                 throw new NullReferenceException(Properties.Resources.ConnectionNotAvailable);
 
             // The grouping runs on the thread pool. Errors inside are logged and the task

@@ -19,7 +19,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public Promise WriteCoils(RegisterModel register, System.Enum newValue, bool isSaveSessionDetail = true)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 // When the link is not connected, nothing is sent to the device. The caller gets a
                 // Promise that carries the exception instead of having it thrown.
@@ -40,7 +40,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public async System.Threading.Tasks.Task<Promise> WriteCoilsAsync(RegisterModel register, System.Enum newValue, bool isSaveSessionDetail = true)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }
@@ -61,7 +61,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public async System.Threading.Tasks.Task<Promise> WriteFileAsync(HexFileInfoModel[] hexFilesInfo, System.Action<int?, int?, int> progressChanging, bool isSaveSessionDetail = true)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }
@@ -83,7 +83,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public Promise WriteRegister(RegisterModel register, byte[] newValue, bool isSaveSessionDetail = true, object monopolyObject = null)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }
@@ -103,7 +103,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public async System.Threading.Tasks.Task<Promise> WriteRegisterAsync<T>(RegisterModel register, T value, bool isSaveSessionDetail = true, object monopolyObject = null) where T : struct
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }
@@ -120,7 +120,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public async System.Threading.Tasks.Task<Promise> WriteRegisterAsync(RegisterModel register, byte[] newValue, bool isSaveSessionDetail = true, object monopolyObject = null)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }
@@ -141,7 +141,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public Promise WriteMultipleRegisters(System.Tuple<RegisterModel, byte[]>[] registers, bool isSaveSessionDetail = true, object monopolyObject = null)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }
@@ -158,7 +158,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
         public async System.Threading.Tasks.Task<Promise> WriteMultipleRegistersAsync(System.Tuple<RegisterModel, byte[]>[] registers, bool isSaveSessionDetail = true, object monopolyObject = null)
         {
             // Kiểm tra dịch vụ có đang khả dụng
-            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Connected)
+            if (ModbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
             {
                 return new Promise(new System.NullReferenceException(Properties.Resources.ConnectionNotAvailable));
             }

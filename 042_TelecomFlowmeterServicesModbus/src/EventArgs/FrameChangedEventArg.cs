@@ -25,7 +25,7 @@ namespace Telecom.Flowmeter.Services.Modbus.EventArgs
             if (oldFrame == null) return;
             // Any step to a frame with an equal or lower FrameId counts as not forward, so
             // handlers treat it as a step back.
-            this.Direction = (this.NewFrame.FrameId > this.OldFrame.FrameId) ? DirectionEnum.Forward : DirectionEnum.BackFroward;
+            this.Direction = (this.NewFrame.FrameId > this.OldFrame.FrameId) ? DirectionEnum.Forward : DirectionEnum.Back;
         }
 
         public int NewIndex { get; }

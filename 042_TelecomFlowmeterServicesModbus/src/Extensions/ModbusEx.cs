@@ -70,7 +70,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Extensions
         {
             // Only a Close notification clears the cache; other connection types keep the current
             // instance.
-            if (!(_ModbusService is null)&& e.ConnectionType == ConnectionTypeEnum.Close)
+            if (!(_ModbusService is null)&& e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 // Unsubscribed before dropping the reference so the old instance no longer calls
                 // into this class.

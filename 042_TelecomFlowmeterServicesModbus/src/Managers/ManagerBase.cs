@@ -129,8 +129,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             // GetRegisterByCode throws when ConnectedDevice is null. DeviceProperties must
             // therefore not be read before GetDeviceComplexAsync has run.
             var headTypeRegister = GetRegisterByCode(RegisterCodeEnum.HeadType);
-            var boardTypeRegister = GetRegisterByCode(RegisterCodeEnum.BoardType);
-            var numberPathRegister = GetRegisterByCode(RegisterCodeEnum.NumberPath);
+            var boardTypeRegister = GetRegisterByCode(RegisterCodeEnum.InterfaceBoard);
+            var numberPathRegister = GetRegisterByCode(RegisterCodeEnum.NumberPaths);
             var boardVersionRegister = GetRegisterByCode(RegisterCodeEnum.BoardVersion);
 
             if (headTypeRegister != null)
@@ -173,7 +173,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
 
         protected virtual ConstructionTypeEnum GetConstructionType()
         {
-            return ConstructionTypeEnum.Flare;
+            return ConstructionTypeEnum.Solid;
         }
 
         private static HeadTypeEnum GetHeadType(ushort headType)
@@ -184,7 +184,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             }
             catch
             {
-                return HeadTypeEnum.MF200;
+                return HeadTypeEnum.Torich;
             }
         }
 
@@ -205,9 +205,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             var numberPath = GetNumberPaths(readNumberPath);
             return new IMeasurePoint[]
             {
-                new MeasurePoint(numberPath: 1,
-                    path: Enumerable.Range(start: 1, count: numberPath)
-                        .Select(selector: a => new Path(number: (ushort)a))
+                new MeasurePoint(number: 1,
+                    paths: Enumerable.Range(start: 1, count: numberPath)
+                        .Select(selector: a => new MeasuringPoints.Path(number: (ushort)a))
                         .ToArray())
             };
         }
@@ -239,7 +239,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         {
             var paths = new List<IPath>();
             for (ushort i = 1; i <= numberPaths; i++)
-                paths.Add(item: new Path(number: i));
+                paths.Add(item: new MeasuringPoints.Path(number: i));
             return paths.ToArray();
         }
 
@@ -603,7 +603,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         {
             // The registers are read from the device before ConnectedDevice is assigned, so the
             // read uses its own list and not ConnectedDevice. isNewDevice is not used here.
-            var registers = SqliteAccessService.Registers.GetAll(device.Id, device.FirmWareId).ToList();
+            var registers = SqliteAccessService.Registers.GetAll(device.Id, device.FirmWareId, null).ToList();
             var groupingRegisters = GroupingRegisters(registers);
 
             // A read that fails with a communication error or exception 0x83 leaves those
@@ -759,7 +759,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 // register, null is returned on every call.
                 if (_timeRegister == null)
                     _timeRegister = ConnectedDevice.Registers.FirstOrDefault(predicate: a =>
-                        a.RegisterCode?.Code == RegisterCodeEnum.RealDateTime);
+                        a.RegisterCode?.Code == RegisterCodeEnum.FlowmeterTime);
 
 
                 // The raw words are read as a uint and converted to a date. This only works if the
@@ -956,7 +956,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 // Each profile at a distinct address is a candidate location for the firmware id.
                 // The first id that the local database lists as available is returned.
                 var registerProfiles = SqliteAccessService.RegisterProfiles.GetByDeviceTypeId(DeviceType.Id,
-                    RegisterCodeEnum.SignLineType1);
+                    RegisterCodeEnum.FirmwareVersion);
                 var registerGroupedByAddress = registerProfiles.GroupBy(a => a.Address);
                 foreach (var groupedRegisters in registerGroupedByAddress)
                     try
@@ -1773,7 +1773,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 ushort freeIndexRegistersAddress = 0; //регистр в который записываем данные
 
                 var modbusService =
-                    ConnectionSettingModel.GetFunctionService(serviceEnum: CustomServiceEnum.WriteFileService);
+                    ConnectionSettingModel.GetFunctionService(CustomServiceEnum.WriteFileService);
 
                 var fileSegments = new Dictionary<string, Dictionary<ushort, byte[]>>();
 
@@ -1821,8 +1821,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                                     //Создаем сообщение на запись
                                     var writeMessage =
                                         modbusService.CreateRequest(ConnectionSettingModel.SlaveAddress,
-                                            startAddress: fragment.Key, numberOfPoints: freeIndexRegistersAddress,
-                                            data: buffer.Take(count: readCount).ToArray());
+                                            fileNumber: fragment.Key, recordNumber: freeIndexRegistersAddress,
+                                            frame: buffer.Take(count: readCount).ToArray());
 
                                     //Оправляем и проверяем ответ
                                     var responseMessage =
@@ -1830,7 +1830,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                                             .ExecuteCustomMessage<WriteFileResponseMessage>(writeMessage);
 
                                     //Проверяем записали ли мы данные
-                                    if (writeMessage.MessageFrame.Compare(messageFrame: responseMessage.MessageFrame) ==
+                                    if (writeMessage.MessageFrame.Compare(b: responseMessage.MessageFrame) ==
                                         false)
                                         throw new FileLoadException(Properties.Resources.ErrorWritingFile);
 
@@ -1845,8 +1845,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                         // The session records one entry per uploaded file, and only after all of
                         // that file's fragments are confirmed. isSaveSessionDetail does not affect
                         // this.
-                        await Session.AddSessionDetailAsync(eventName: Properties.Resources.FileUpload,
-                            sessionComment: null, value: fragments.Key, type: SessionEventTypeEnum.Read);
+                        await Session.AddSessionDetailAsync(name: Properties.Resources.FileUpload,
+                            oldValue: null, newValue: fragments.Key, eventType: SessionEventTypeEnum.UploadFile);
                     }
 
                     return new Promise();

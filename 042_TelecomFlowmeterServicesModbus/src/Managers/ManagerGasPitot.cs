@@ -58,7 +58,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             try
             {
                 var registerProfiles = SqliteAccessService.RegisterProfiles.GetAll(firmWare.Id);
-                var registerAuth = registerProfiles.FirstOrDefault(x => x.RegisterCode?.Code == RegisterCodeEnum.IdPassword);
+                var registerAuth = registerProfiles.FirstOrDefault(x => x.RegisterCode?.Code == RegisterCodeEnum.Authorization);
                 var bytesLogin = ModbusConverter.Encoding.GetBytes(identity.User.Login);
                 var bytesPassword = ModbusConverter.Encoding.GetBytes(identity.Password);
                 // The password must encode to at most PASSWORD_LENGTH (12) bytes. Longer passwords
@@ -102,7 +102,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
 
         private async Task SetSysControlAuthStateAsync(int firmWareId)
         {
-            var authControlProfile = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.Authentication);
+            var authControlProfile = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.AuthControl);
             var readBytes = await ConnectionSettingModel.ModbusMaster.ReadHoldingRegistersAsync(
                 ConnectionSettingModel.SlaveAddress, authControlProfile.Address, authControlProfile.NumberOfPoint);
             readBytes = readBytes.Cast<ushort>().ToArray();
@@ -122,10 +122,10 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             try
             {
                 var registerControl = ConnectedDevice.Registers.FirstOrDefault(x =>
-                    x.RegisterCode?.Code == RegisterCodeEnum.Authentication);
+                    x.RegisterCode?.Code == RegisterCodeEnum.AuthControl);
                 var promise = this.ReadCoils<AuthControlEnum>(registerControl);
                 var registerAuth = ConnectedDevice.Registers.FirstOrDefault(x =>
-                    x.RegisterCode?.Code == RegisterCodeEnum.IdPassword);
+                    x.RegisterCode?.Code == RegisterCodeEnum.Authorization);
                 // The IdPassword block is split 2:1 between login and password. With 18 registers
                 // there are 36 bytes, so length is 12: a 24-byte login and a 12-byte password.
                 var length = registerAuth.NumberOfPoint * 2 / 3;
@@ -171,10 +171,10 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 }
 
                 var registerControl = ConnectedDevice.Registers.FirstOrDefault(x =>
-                    x.RegisterCode?.Code == RegisterCodeEnum.Authentication);
+                    x.RegisterCode?.Code == RegisterCodeEnum.AuthControl);
                 var promise = this.ReadCoils<AuthControlEnum>(registerControl);
                 var registerAuth = ConnectedDevice.Registers.FirstOrDefault(x =>
-                    x.RegisterCode?.Code == RegisterCodeEnum.IdPassword);
+                    x.RegisterCode?.Code == RegisterCodeEnum.Authorization);
                 // An all-zero buffer the size of the IdPassword block overwrites the stored
                 // credentials on the device.
                 var bytes = new byte[registerAuth.NumberOfPoint * 2];

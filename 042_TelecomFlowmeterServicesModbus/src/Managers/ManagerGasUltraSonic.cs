@@ -68,7 +68,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         public override string GetDeviceName(int firmWareId)
         {
             //پروفایل خواندن نوع مدل دستگاه
-            RegisterProfileModel registerName = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.SystemStatusEn);
+            RegisterProfileModel registerName = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.DeviceName);
             // The model name is read as raw registers, turned into bytes and then into a string.
             return ConnectionSettingModel.ModbusMaster.ReadHoldingRegisters(ConnectionSettingModel.SlaveAddress,
                                                                             registerName.Address,

@@ -15,7 +15,7 @@ using Resources = Telecom.Flowmeter.Services.Modbus.Properties.Resources;
 
 namespace Telecom.Flowmeter.Services.Modbus.Managers
 {
-    internal class ManagerLiquidCoriolis : ManagerBase
+    internal class ManagerLiquidCoriolis : ManagerBase, IManagerDevice
     {
         #region Constants
 
@@ -51,7 +51,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         public override string GetDeviceName(int firmWareId)
         {
             RegisterProfileModel registerName =
-                SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.DateTime);
+                SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.FlowmeterTime);
 
             ushort[] readValue = ConnectionSettingModel.ModbusMaster.ReadHoldingRegisters(
                 ConnectionSettingModel.SlaveAddress, registerName.Address, registerName.NumberOfPoint);
@@ -80,7 +80,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 IEnumerable<RegisterProfileModel> registerProfiles = SqliteAccessService.RegisterProfiles.GetAll(firmWare.Id);
 
                 RegisterProfileModel registerAuth = registerProfiles
-                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == (int)RegisterCodeEnum.Authentication);
+                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == RegisterCodeEnum.Authorization);
 
                 byte[] login = ModbusConverter.Encoding.GetBytes(identity.User.Login);
                 byte[] password = ModbusConverter.Encoding.GetBytes(identity.Password);
@@ -119,7 +119,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         private async Task SetSysControlAuthStateAsync(int firmWareId)
         {
             RegisterProfileModel authControlProfile =
-                SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.AuthenticationControl);
+                SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.AuthControl);
 
             ushort[] readResult = await ConnectionSettingModel.ModbusMaster.ReadHoldingRegistersAsync(
                 ConnectionSettingModel.SlaveAddress, authControlProfile.Address,
@@ -141,12 +141,12 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             try
             {
                 RegisterModel registerAuthControl = ConnectedDevice.Registers
-                   .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == (int)RegisterCodeEnum.AuthenticationControl);
+                   .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == RegisterCodeEnum.AuthControl);
 
                 PromiseResult<AuthControlEnum> readAuthControl = ReadCoils<AuthControlEnum>(registerAuthControl);
 
                 RegisterModel registerAuth = ConnectedDevice.Registers
-                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == (int)RegisterCodeEnum.Authentication);
+                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == RegisterCodeEnum.Authorization);
 
                 int passwordLength = registerAuth.NumberOfPoint * 2 / 3;
 
@@ -171,7 +171,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                     ConnectionSettingModel.ModbusMaster.WriteMultipleRegisters(
                         ConnectionSettingModel.SlaveAddress, registerAuth.Address, bytes.Convert());
 
-                    Session.AddSessionDetail(Resources.ChangePassword, null, null, SessionEventTypeEnum.Write);
+                    Session.AddSessionDetail(Resources.ChangePassword, null, null, SessionEventTypeEnum.ParameterChanged);
                 }
 
                 return true;
@@ -192,12 +192,12 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 if (ConnectedDevice == null) return;
 
                 RegisterModel registerAuthControl = ConnectedDevice.Registers
-                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == (int)RegisterCodeEnum.AuthenticationControl);
+                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == RegisterCodeEnum.AuthControl);
 
                 PromiseResult<AuthControlEnum> readAuthControl = ReadCoils<AuthControlEnum>(registerAuthControl);
 
                 RegisterModel registerAuth = ConnectedDevice.Registers
-                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == (int)RegisterCodeEnum.Authentication);
+                    .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == RegisterCodeEnum.Authorization);
 
                 byte[] bytes = new byte[registerAuth.NumberOfPoint * 2];
 

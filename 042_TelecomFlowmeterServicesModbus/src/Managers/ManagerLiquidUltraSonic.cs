@@ -97,7 +97,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         /// </summary>
         public override string GetDeviceName(int firmWareId)
         {
-            RegisterProfileModel registerProfileModel = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.UzrDeviceName);
+            RegisterProfileModel registerProfileModel = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.DeviceName);
             // Without a register profile for this firmware the fixed default name is returned and
             // the bus is not read.
             return registerProfileModel == null ? UzsName : ModbusConverter.Convert<string>(ModbusConverter.Convert(ConnectionSettingModel.ModbusMaster.ReadHoldingRegisters(ConnectionSettingModel.SlaveAddress, registerProfileModel.Address, registerProfileModel.NumberOfPoint)));
@@ -115,7 +115,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         {
             try
             {
-                var registerAuth = SqliteAccessService.RegisterProfiles.GetByCode(firmWare.Id, RegisterCodeEnum.UzrPassword);
+                var registerAuth = SqliteAccessService.RegisterProfiles.GetByCode(firmWare.Id, RegisterCodeEnum.Authorization);
                 var login = ModbusConverter.Encoding.GetBytes(identity.User.Login);
                 var password = ModbusConverter.Encoding.GetBytes(identity.Password);
                 // An over-long password is rejected with a readable message. An over-long login is
@@ -155,7 +155,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         /// <param name="firmWareId">Прошивка</param>
         private async Task SetSysControlAuthStateAsync(int deviceTypeId, int firmWareId)
         {
-            var authControlProfile = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.UzrConfiguration);
+            var authControlProfile = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.AuthControl);
             var result = (await ConnectionSettingModel.ModbusMaster.ReadHoldingRegistersAsync(ConnectionSettingModel.SlaveAddress, authControlProfile.Address, authControlProfile.NumberOfPoint)).ToArray();
             var currentState = ByteToEnum<AuthControlEnum>(ModbusConverter.Convert(result));
             // очищаем состояние от предыдущих действий
@@ -178,9 +178,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         {
             try
             {
-                var sysControlRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.UzrConfiguration);
+                var sysControlRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.AuthControl);
                 var authControlPromiseResult = ReadCoils<AuthControlEnum>(sysControlRegister);
-                var passwordRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.UzrPassword);
+                var passwordRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.Authorization);
                 // Splits the register's byte count (two bytes per register) into a two-thirds
                 // login part and a one-third password part. For example, 16 registers give 16*2/3
                 // = 10, so the login is padded to 20 bytes and the password to 10, 30 bytes in

@@ -8,7 +8,7 @@ using Telecom.Flowmeter.Services.Modbus.Promises;
 
 namespace Telecom.Flowmeter.Services.Modbus.Managers
 {
-    internal class ManagerSecondary : ManagerBase
+    internal class ManagerSecondary : ManagerBase, IManagerDevice
     {
         public IMeasurePoint[] MeasuringPoints => null;
 
@@ -34,6 +34,14 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             AuthenticationService.Login(identity.User, identity.Password);
 
             return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// This device keeps no password, so there is none to change.
+        /// </summary>
+        public override bool ChangePassword(string login, string password)
+        {
+            return false;
         }
 
         #endregion

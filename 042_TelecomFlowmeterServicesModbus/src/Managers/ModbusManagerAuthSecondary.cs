@@ -59,7 +59,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         }
         private bool ValidateAccessLevel(IEnumerable<RegisterProfileModel> registersProfile, IdentityModel identity)
         {
-            var accesLevelRegister = registersProfile.First(a => a.RegisterCode?.Code == RegisterCodeEnum.Level);
+            var accesLevelRegister = registersProfile.First(a => a.RegisterCode?.Code == RegisterCodeEnum.Password_Change);
             var buffer = ConnectionSettingModel.ModbusMaster.ReadHoldingRegisters(ConnectionSettingModel.SlaveAddress, accesLevelRegister.Address, accesLevelRegister.NumberOfPoint).Convert();
             if (buffer.Length == 0 || buffer[0] == 0) return true;
             var password = buffer.Convert<string>(); // Преобразуем массив байт в строку
@@ -74,7 +74,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             passwordArray = passwordArray.Concat(new byte[passwordFillLength]).ToArray();
             var passwordRegisters = ModbusConverter.Convert(passwordArray).ToArray();
             // Записываем данные в устройство
-            var passwordRegister = registersProfile.First(a => a.RegisterCode?.Code == RegisterCodeEnum.RS232);
+            var passwordRegister = registersProfile.First(a => a.RegisterCode?.Code == RegisterCodeEnum.Password_Change);
             ConnectionSettingModel.ModbusMaster.WriteMultipleRegisters(ConnectionSettingModel.SlaveAddress, passwordRegister.Address, passwordRegisters);
         }
         private void SendAuthDatetimeToDevice(IEnumerable<RegisterProfileModel> registersProfile)
@@ -86,18 +86,18 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             // Лежат нужные нам регистры в правильно порядке по своим адресам
             List<RegisterProfileModel> maybeCorrectRegistersProfile = new List<RegisterProfileModel>()
             {
-                registerProfileByRegisterCode(RegisterCodeEnum.YearAuth),
-                registerProfileByRegisterCode(RegisterCodeEnum.MonthAuth),
-                registerProfileByRegisterCode(RegisterCodeEnum.DayAuth),
-                registerProfileByRegisterCode(RegisterCodeEnum.HoursAuth),
-                registerProfileByRegisterCode(RegisterCodeEnum.MinutesAuth),
-                registerProfileByRegisterCode(RegisterCodeEnum.SecondsAuth),
+                registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeYear),
+                registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeMonth),
+                registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeDay),
+                registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeHour),
+                registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeMinute),
+                registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeSecond),
             }.OrderBy(a => a.Address).ToList();
             ushort startAddress = maybeCorrectRegistersProfile.First().Address;
             ushort endAddress = maybeCorrectRegistersProfile.Last().Address;
 
             // Проверяем правильное начало
-            if (maybeCorrectRegistersProfile.First() != registerProfileByRegisterCode(RegisterCodeEnum.YearAuth))
+            if (maybeCorrectRegistersProfile.First() != registerProfileByRegisterCode(RegisterCodeEnum.LastAuthTimeYear))
                 throw new Exception(Resources.ErrorWritingRegistersPreparedDataInvalid);
             // Проверяем, что между startAddress и endAddress нет посторонних регистров
             if (registersProfile.Where(a => a.Address >= startAddress && a.Address <= endAddress).OrderBy(a => a.Address).ToList().Except(maybeCorrectRegistersProfile).Any())
@@ -139,14 +139,14 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         {
             try
             {
-                var passwordRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.RS232);
+                var passwordRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.Password_Change);
                 var passwordArray = ModbusConverter.Encoding.GetBytes(password);
                 var passwordFillLength = PASSWORD_LENGTH - passwordArray.Length;
                 if (passwordFillLength < 0) throw new Exception(string.Format(Resources.PasswordLength, PASSWORD_LENGTH));
                 passwordArray = passwordArray.Concat(new byte[passwordFillLength]).ToArray();
                 var passwordRegisters = ModbusConverter.Convert(passwordArray).ToArray();
                 ConnectionSettingModel.ModbusMaster.WriteMultipleRegisters(ConnectionSettingModel.SlaveAddress, passwordRegister.Address, passwordRegisters);
-                Session.AddSessionDetail(Resources.ChangePassword, null, null, SessionEventTypeEnum.Write);
+                Session.AddSessionDetail(Resources.ChangePassword, null, null, SessionEventTypeEnum.ParameterChanged);
                 return true;
             }
             catch (Exception ex)

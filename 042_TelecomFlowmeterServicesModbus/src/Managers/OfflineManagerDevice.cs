@@ -84,7 +84,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
 
         public string GetDeviceName(int firmWareId)
         {
-            var regProfile = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.GetDeviceName);
+            var regProfile = SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.DeviceName);
             return Broadcasting.GetValue(regProfile.Address).Convert<string>();
         }
 
@@ -120,7 +120,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             try
             {
 
-                if (writeRegister.RegisterCode.Code == RegisterCodeEnum.SetVirtualSensor)
+                if (writeRegister.RegisterCode.Code == RegisterCodeEnum.SetSensorNumber)
                 {
                     var sensorId = writeData.ConvertToUshortArray().First();
                     if (Broadcasting.DiagnosticSession.Sensors.FirstOrDefault(a => a.SensorId == sensorId) == null)
@@ -175,7 +175,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             try
             {
 
-                if (register.RegisterCode.Code == RegisterCodeEnum.SetVirtualSensor)
+                if (register.RegisterCode.Code == RegisterCodeEnum.SetSensorNumber)
                 {
                     var sensorId = newValue.ConvertToUshortArray().First();
                     await WriteSensorData(register, sensorId);
@@ -439,7 +439,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             {
                 if (_timeRegister == null)
                 {
-                    _timeRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.DateTime);
+                    _timeRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.FlowmeterTime);
                 }
                 return _timeRegister != null ? (DateTime?)_timeRegister.Value.Convert<uint>().ConvertToDate() : null;
             }

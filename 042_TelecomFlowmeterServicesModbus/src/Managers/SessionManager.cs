@@ -63,7 +63,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 var results = registers.Select(a => new SessionDetailModel()
                 {
                     EventDate = DateTimeOffset.Now,
-                    EventType = SessionEventTypeEnum.Update,
+                    EventType = SessionEventTypeEnum.ParameterChanged,
                     Name = a.Item1.Name,
                     SessionId = Session.Id,
                     NewValue = a.Item2 == null ? null : GetValue(a.Item2, a.Item1.RegisterSystemType),
@@ -88,7 +88,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 var detail = new SessionDetailModel()
                 {
                     EventDate = DateTimeOffset.Now,
-                    EventType = SessionEventTypeEnum.Update,
+                    EventType = SessionEventTypeEnum.ParameterChanged,
                     Name = register.Name,
                     SessionId = Session.Id,
                     NewValue = newValue == null ? null : GetValue(newValue, register.RegisterSystemType),
@@ -143,7 +143,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 var detail = new SessionDetailModel()
                 {
                     EventDate = DateTimeOffset.Now,
-                    EventType = SessionEventTypeEnum.Update,
+                    EventType = SessionEventTypeEnum.ParameterChanged,
                     Name = register.Name,
                     SessionId = Session.Id,
                     NewValue = newValue == null ? null : GetValue(newValue),

@@ -128,11 +128,11 @@ namespace Telecom.Flowmeter.Services.Modbus.Models
             }
             // Any protocol other than Ascii or Rtu leaves ModbusMaster null, so IsInit becomes
             // false.
-            if (Protocol == ProtocolEnum.Ascii)
+            if (Protocol == ProtocolEnum.ASCII)
             {
                 ModbusMaster = Factory.CreateAsciiMaster(adapter);
             }
-            else if (Protocol == ProtocolEnum.Rtu)
+            else if (Protocol == ProtocolEnum.RTU)
             {
                 ModbusMaster = Factory.CreateRtuMaster(adapter);
             }
