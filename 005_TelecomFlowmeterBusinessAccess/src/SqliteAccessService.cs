@@ -288,7 +288,6 @@ namespace Telecom.Flowmeter.BusinessAccess
             cfg.CreateMap<LogEventModel, LogEventEntity>();
 
             cfg.CreateMap<LogEventEntity, LogEventModel>()
-                .ForMember(dst => dst.Visibility, opt => opt.Ignore())
                 .ForMember(dst => dst.DisplayMode, opt => opt.Ignore())
                 .ForMember(dst => dst.MessageCode, opt => opt.MapFrom(src => src.EventMessage.Code))
                 .ForMember(dst => dst.SeverityCode, opt => opt.MapFrom(src => src.EventSeverity.Id))

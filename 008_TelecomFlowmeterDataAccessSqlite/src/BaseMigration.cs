@@ -18,7 +18,14 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
         /// </summary>
         public abstract void CreateTable(SqliteDataAccessService DbContext);
 
-        public abstract void ExportData(SqliteDataAccessService DbContext);
+        /// <summary>
+        /// Tables that are only filled by the program have nothing to export; DataBaseMigration
+        /// treats NotImplementedException as nothing to do.
+        /// </summary>
+        public virtual void ExportData(SqliteDataAccessService DbContext)
+        {
+            throw new NotImplementedException();
+        }
 
         protected void StartEvent(string message)
         {

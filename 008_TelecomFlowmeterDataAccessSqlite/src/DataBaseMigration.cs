@@ -15,7 +15,7 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
     /// <summary>
     /// Класс выполняет создание БД SQLite 
     /// </summary>
-    public sealed class DataBaseMigration : AbstractDataBaseMigration
+    public sealed partial class DataBaseMigration : AbstractDataBaseMigration
     {
         readonly string TEMPONARY_DATA_SOURCE;
 

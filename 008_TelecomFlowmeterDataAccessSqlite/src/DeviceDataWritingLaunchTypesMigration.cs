@@ -32,14 +32,14 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
                     Id = 1,
                     Name = "Запустить немедленно",
                     NameEn = "Launch now",
-                    Code = DeviceDataWritingLaunchTypeEnum.Now.ToString()
+                    Code = DeviceDataWritingLaunchTypeEnum.LaunchNow.ToString()
                 },
                 new DeviceDataWritingLaunchTypeEntity
                 {
                     Id = 2,
                     Name = "Запустить через",
                     NameEn = "Launch with delay",
-                    Code = DeviceDataWritingLaunchTypeEnum.Later.ToString()
+                    Code = DeviceDataWritingLaunchTypeEnum.LaunchWithDelay.ToString()
                 }
             });
 

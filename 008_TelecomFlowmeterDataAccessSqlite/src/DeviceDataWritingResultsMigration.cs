@@ -36,7 +36,7 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
                     Id = 1,
                     Name = "Выполнено",
                     NameEn = "Complete",
-                    Code = DeviceDataWritingResultEnum.Completed.ToString()
+                    Code = DeviceDataWritingResultEnum.Complete.ToString()
                 },
                 new DeviceDataWritingResultEntity
                 {
@@ -57,7 +57,7 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
                     Id = 4,
                     Name = "Просрочен",
                     NameEn = "Overdue",
-                    Code = DeviceDataWritingResultEnum.Expired.ToString()
+                    Code = DeviceDataWritingResultEnum.Overdue.ToString()
                 },
                 new DeviceDataWritingResultEntity
                 {

@@ -33,16 +33,16 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
             var read = new RegisterCategoryEntity()
             {
                 Id = 1,
-                Code = RegisterCategoryEnum.Read.ToString(),
-                Name = RegisterCategoryEnum.Read.ToString()
+                Code = RegisterCategoryEnum.HoldingRegister.ToString(),
+                Name = RegisterCategoryEnum.HoldingRegister.ToString()
             };
             categories.Add(read);
 
             var write = new RegisterCategoryEntity()
             {
                 Id = 2,
-                Code = RegisterCategoryEnum.Write.ToString(),
-                Name = RegisterCategoryEnum.Write.ToString()
+                Code = RegisterCategoryEnum.InputRegister.ToString(),
+                Name = RegisterCategoryEnum.InputRegister.ToString()
             };
             categories.Add(write);
         }

@@ -116,44 +116,6 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         }
 
         /// <summary>
-        /// Отображать ли кнопку Удалить?
-        /// </summary>
-        public System.Windows.Visibility CanDelete
-        {
-            get
-            {
-                return Result == DiagnosticSessionResultEnum.Progress ?
-                    System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
-            }
-        }
-
-        /// <summary>
-        /// Отображать ли кнопку Воспроизвести?
-        /// </summary>
-        public System.Windows.Visibility CanOpen
-        {
-            get
-            {
-                return Result == DiagnosticSessionResultEnum.Aborted
-                        || Result == DiagnosticSessionResultEnum.Progress
-                        ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
-            }
-        }
-
-        /// <summary>
-        /// Отображать ли кнопку Экспортировать?
-        /// </summary>
-        public System.Windows.Visibility CanExport
-        {
-            get
-            {
-                return Result == DiagnosticSessionResultEnum.Complete ||
-                    Result == DiagnosticSessionResultEnum.Canceled ?
-                    System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-            }
-        }
-
-        /// <summary>
         /// Отображаемый результат
         /// </summary>
         public string DisplayResult

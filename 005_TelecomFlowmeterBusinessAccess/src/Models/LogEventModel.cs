@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
 using Telecom.Flowmeter.BusinessAccess.AlgorithmHistoryData;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 
@@ -29,7 +28,6 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         EventMessageModel _EventMessage;
         EventSeverityModel _EventSeverity;
         EventSourceModel _EventSource;
-        Visibility _Visibility;
         EventDisplayModeEnum _DisplayMode;
 
         #endregion
@@ -38,7 +36,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
 
         /// <summary>
         /// Equality uses the lookup Ids only, not the raw codes or the display state, so changing
-        /// Visibility or DisplayMode leaves equality untouched.
+        /// DisplayMode leaves equality untouched.
         /// </summary>
         protected override IEnumerable<object> GetEqualityComponents()
         {
@@ -117,11 +115,6 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         public EventSourceModel EventSource {
             get { return _EventSource; }
             set { SetProperty(ref _EventSource, value, nameof(EventSource)); }
-        }
-
-        public Visibility Visibility {
-            get { return _Visibility; }
-            set { SetProperty(ref _Visibility, value, nameof(Visibility));}
         }
 
         /// <summary>
