@@ -27,8 +27,10 @@ namespace Telecom.Flowmeter.Services.CheckFirmware
             System.Net.ServicePointManager.SecurityProtocol |= System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
             httpClient = new HttpClient();
             
-            UriCheckFW = "https://firmware.example/checkfw.php?model={0}&key={1}";
-            UriDownloadFW = "https://firmware.example/fwdl.php?model={0}&key={1}&extension={2}";
+            // The firmware server comes from the setting "FirmwareServer" when it is set.
+            var server = SettingsService.ReadRegister("FirmwareServer", "https://firmware.example");
+            UriCheckFW = server + "/checkfw.php?model={0}&key={1}";
+            UriDownloadFW = server + "/fwdl.php?model={0}&key={1}&extension={2}";
         }
         
         public async Task<string> Check(string firmwareModel, string firmwareKey)      //Проверить наличие обновлений

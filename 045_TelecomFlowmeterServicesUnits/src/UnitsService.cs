@@ -44,9 +44,9 @@ namespace Telecom.Flowmeter.Services.Units
             // skipped.
             Dispather?.Invoke(() =>
             {
-                if (e.ConnectionType == ConnectionTypeEnum.BlueTooth || e.ConnectionType == ConnectionTypeEnum.USB)
+                if (e.ConnectionType == ConnectionTypeEnum.OnLine || e.ConnectionType == ConnectionTypeEnum.OffLine)
                 {
-                    // Only a Bluetooth or USB connection reaches here, and at that point
+                    // Only an online or offline connection reaches here, and at that point
                     // ConnectedDevice is read without a null check, so it must already be set when
                     // ConnectionChanged fires.
                     var firmWareId = _modbusService.ConnectedDevice.Device.FirmWare.Id;

@@ -44,7 +44,7 @@ namespace Telecom.Flowmeter.Services.Units.Converters
         {
             // In Default mode the caption is the unit stored in the device firmware's defaults; in
             // any other mode it is the unit the user selected in UnitsMode.
-            if (UnitsMode.Mode == UnitsModeEnum.Default)
+            if (UnitsMode.Mode == UnitsModeEnum.AsInDevice)
             {
                 return UnitsDefault.UnitsValue;
             }

@@ -29,7 +29,7 @@ namespace Telecom.Flowmeter.Services.Units.Converters
         {
             // In default mode the value is already in the default unit, so the prebuilt converter
             // is bypassed.
-            if (UnitsMode.Mode == UnitsModeEnum.Default)
+            if (UnitsMode.Mode == UnitsModeEnum.AsInDevice)
             {
                 return value;
             }
@@ -121,7 +121,7 @@ namespace Telecom.Flowmeter.Services.Units.Converters
 
         private UnitsValueModel GetUnitsValue()
         {
-            if (UnitsMode.Mode == UnitsModeEnum.Default)
+            if (UnitsMode.Mode == UnitsModeEnum.AsInDevice)
             {
                 return UnitsDefault.UnitsValue;
             }

@@ -28,7 +28,7 @@ namespace Telecom.Flowmeter.Services.Units.Converters
 
         public double Convert(double value)
         {
-            if (UnitsMode.Mode == UnitsModeEnum.Default)
+            if (UnitsMode.Mode == UnitsModeEnum.AsInDevice)
             {
                 return value;
             }
@@ -39,7 +39,7 @@ namespace Telecom.Flowmeter.Services.Units.Converters
 
         private UnitsValueModel GetUnitsValue()
         {
-            if (UnitsMode.Mode == UnitsModeEnum.Default)
+            if (UnitsMode.Mode == UnitsModeEnum.AsInDevice)
             {
                 return UnitsDefault.UnitsValue;
             }
