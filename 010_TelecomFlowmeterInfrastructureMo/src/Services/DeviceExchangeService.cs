@@ -31,7 +31,7 @@ namespace Telecom.Flowmeter.Infrastructure.ModbusHelpers.Services
         /// </summary>
         public bool IsDeviceOnline
         {
-            get { return _modbusService.ConnectionType == ConnectionTypeEnum.IsOnline; }
+            get { return _modbusService.ConnectionType == ConnectionTypeEnum.OnLine; }
         }
 
         public DeviceExchangeService(IModbus modbusService, ILogger logger)

@@ -82,14 +82,14 @@ namespace Telecom.Flowmeter.Infrastructure.ModbusHelpers.Components.Base
 
       #region Methods
       /// <summary>
-      /// Setter for register-backed fields: any real change marks the content as Changed, which is
+      /// Setter for register-backed fields: any real change marks the content as Modified, which is
       /// what enables writing to the device.
       /// </summary>
       protected void SetPropertyWithIntegrity<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
       {
          if (SetProperty(ref storage, value, propertyName))
          {
-            ContentIntegrity = ContentIntegrityEnum.Changed;
+            ContentIntegrity = ContentIntegrityEnum.Modified;
          }
       }
       /// <summary>

@@ -79,7 +79,7 @@ namespace Telecom.Flowmeter.Infrastructure.ModbusHelpers.Components.Base
          ReadCommand = new DelegateCommand(ReadExecute, () => (BaseNotification != null ? (BaseNotification.IsInitiated ? (BaseNotification.ExchangeStatus != ExchangeStatusEnum.InProcess ? _modbusService.IsConnected : false) : false) : false));
          // Writing additionally needs valid input and unsaved changes, so an unchanged or invalid
          // form can never be written.
-         WriteCommand = new DelegateCommand(WriteExecute, () => (BaseNotification != null ? (BaseNotification.IsInitiated ? (BaseNotification.IsValid ? (BaseNotification.ExchangeStatus != ExchangeStatusEnum.InProcess ? (_modbusService.IsConnected ? BaseNotification.ContentIntegrity == BusinessAccess.Enums.ContentIntegrityEnum.Changed : false) : false) : false) : false) : false));
+         WriteCommand = new DelegateCommand(WriteExecute, () => (BaseNotification != null ? (BaseNotification.IsInitiated ? (BaseNotification.IsValid ? (BaseNotification.ExchangeStatus != ExchangeStatusEnum.InProcess ? (_modbusService.IsConnected ? BaseNotification.ContentIntegrity == BusinessAccess.Enums.ContentIntegrityEnum.Modified : false) : false) : false) : false) : false));
          CloseCommand = new DelegateCommand(CloseExecute);
       }
       protected virtual void OnLoaded()

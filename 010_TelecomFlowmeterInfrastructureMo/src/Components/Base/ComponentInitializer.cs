@@ -58,10 +58,10 @@ namespace Telecom.Flowmeter.Infrastructure.ModbusHelpers.Components.Base
          }
       }
       /// <summary>
-      /// Only a serial connection counts as online; any other connection type keeps visual elements
-      /// inactive.
+      /// Only a live (OnLine) connection counts as online; any other connection type keeps visual
+      /// elements inactive.
       /// </summary>
-      public bool IsDeviceOnline => ModbusService.ConnectionType == ConnectionTypeEnum.Serial;
+      public bool IsDeviceOnline => ModbusService.ConnectionType == ConnectionTypeEnum.OnLine;
       public bool CanVisualElementsBeActive => (IsComponentInitiated && !IsComponentInitiating && IsDeviceOnline);
       protected IModbus ModbusService { get; private set; }
       protected ILogger Logger { get; private set; }
