@@ -577,10 +577,9 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
         private Stylesheet GenerateStyleSheet()
         {
             return new Stylesheet(
-                new NumberingFormats
-                {
+                new NumberingFormats(
                     new NumberingFormat { NumberFormatId = 164, FormatCode = "0.0000" }
-                },
+                ),
                 new Fonts(
                     new Font(
                         new FontSize { Val = 11 },

@@ -10,7 +10,6 @@ using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService;
 using Telecom.Flowmeter.Services.MasterService;
 using Telecom.Flowmeter.Services.DeviceDataWriting.Properties;
-using Telecom.Flowmeter.Services.MasterService.Interfaces;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.EventArgs;
 using Unity;
@@ -68,7 +67,32 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
 
             // Needs a main window to exist when the service is constructed; Dispose detaches this
             // handler again.
-            Application.Current.MainWindow.Closing += MainWindow_Closing;
+            WatchMainWindow(true);
+        }
+
+        /// <summary>
+        /// Attaches or detaches the closing handler of the shell's main window. Where no WPF
+        /// application runs (no shell, or no PresentationFramework), there is no window to watch.
+        /// </summary>
+        private void WatchMainWindow(bool attach)
+        {
+            try
+            {
+                AttachMainWindow(attach);
+            }
+            catch (Exception ex)
+            {
+                Logger.Warn(ex);
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void AttachMainWindow(bool attach)
+        {
+            if (attach)
+                Application.Current.MainWindow.Closing += MainWindow_Closing;
+            else
+                WatchMainWindow(false);
         }
 
         private void MainWindow_Closing(object sender, CancelEventArgs e)
@@ -81,7 +105,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
 
             // The user is asked only while some writer is executing; any answer but Yes keeps the
             // window open.
-            if (StreamTasks.Any(t => t.StatusOperation == DeviceDataWritingStatusEnum.Execute))
+            if (StreamTasks.Any(t => t.StatusOperation == DeviceDataWritingStatusEnum.InProgress))
             {
                 if (MessageBox.Show(Resources.ExitProgramm,
                         Resources.WriteRegisters, MessageBoxButton.YesNoCancel,
@@ -110,9 +134,9 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
 
             // These states mean the writer is still alive, so it stays in the list; any other
             // state is final and drops it.
-            if (e == DeviceDataWritingStatusEnum.New ||
-                e == DeviceDataWritingStatusEnum.Execute ||
-                e == DeviceDataWritingStatusEnum.WaitingForExecution)
+            if (e == DeviceDataWritingStatusEnum.Created ||
+                e == DeviceDataWritingStatusEnum.InProgress ||
+                e == DeviceDataWritingStatusEnum.Waiting)
             {
                 return;
             }
@@ -142,12 +166,12 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
         {
             switch (e.ConnectionType)
             {
-                case ConnectionTypeEnum.Connected:
+                case ConnectionTypeEnum.OnLine:
                     // Each connection starts with an empty writer list.
                     StreamTasks = new List<IStreamTask>();
 
                     break;
-                case ConnectionTypeEnum.Disconnected:
+                case ConnectionTypeEnum.Disconnection:
                     if (StreamTasks == null)
                     {
                         return;
@@ -189,7 +213,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
 
             ModbusService.ConnectionChanged -= ModbusService_ConnectionChanged;
 
-            Application.Current.MainWindow.Closing -= MainWindow_Closing;
+            WatchMainWindow(false);
         }
 
         /// <summary>

@@ -38,8 +38,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.SourcesData
         private void Init(int[] pathNumbers)
         {
             _sensors = new Dictionary<int, byte[]>();
-            _writeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.SensorSignals);
-            _readRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.SensorPointers);
+            _writeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.SetSensorNumber);
+            _readRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.ReadSensorGraph);
 
             foreach (var num in pathNumbers)
             {

@@ -126,9 +126,9 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
             try
             {
                 _sourceData.Finish();
-                _StatusOperation = DeviceDataWritingStatusEnum.Executed;
+                _StatusOperation = DeviceDataWritingStatusEnum.Complete;
                 // Reaching the end time counts as success; buffered frames are flushed first.
-                TaskModel.ResultId = (int)Basic.ResultState.Success;
+                TaskModel.ResultId = (int)DeviceDataWritingResultEnum.Complete;
                 TaskModel.StatusId = (int)_StatusOperation;
 
                 SqliteAccessService.DeviceDataWritingTasks.Update(TaskModel);
@@ -145,7 +145,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
         {
             try
             {
-                _StatusOperation = DeviceDataWritingStatusEnum.Execute;
+                _StatusOperation = DeviceDataWritingStatusEnum.InProgress;
                 TaskModel.StatusId = (int)_StatusOperation;
 
                 SqliteAccessService.DeviceDataWritingTasks.Update(TaskModel);
@@ -165,8 +165,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
                 // A start time already in the past cancels the writer, so it never polls.
                 CancelToken?.Cancel();
 
-                _StatusOperation = DeviceDataWritingStatusEnum.Overdue;
-                TaskModel.ResultId = (int)Basic.ResultState.Overdue;
+                _StatusOperation = DeviceDataWritingStatusEnum.Complete;
+                TaskModel.ResultId = (int)DeviceDataWritingResultEnum.Overdue;
                 TaskModel.StatusId = (int)_StatusOperation;
                 SqliteAccessService.DeviceDataWritingTasks.Update(TaskModel);
                 TaskChanged?.Invoke(this, _StatusOperation);
@@ -185,8 +185,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
                 // is what makes it end.
                 ReceiveDataTask.ContinueWith((t) =>
                 {
-                    _StatusOperation = DeviceDataWritingStatusEnum.Executed;
-                    TaskModel.ResultId = (int)Basic.ResultState.Success;
+                    _StatusOperation = DeviceDataWritingStatusEnum.Complete;
+                    TaskModel.ResultId = (int)DeviceDataWritingResultEnum.Complete;
                     TaskModel.StatusId = (int)_StatusOperation;
                     SqliteAccessService.DeviceDataWritingTasks.Update(TaskModel);
                     TaskChanged?.Invoke(this, _StatusOperation);
@@ -216,7 +216,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
                 _sourceData.Finish();
 
                 _StatusOperation = DeviceDataWritingStatusEnum.Aborted;
-                TaskModel.ResultId = (int)Basic.ResultState.Aborted;
+                TaskModel.ResultId = (int)DeviceDataWritingResultEnum.Aborted;
                 TaskModel.StatusId = (int)_StatusOperation;
                 TaskModel.EndTime = DateTimeOffset.Now;
 
@@ -252,7 +252,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
         {
             try
             {
-                _StatusOperation = DeviceDataWritingStatusEnum.WaitingForExecution;
+                _StatusOperation = DeviceDataWritingStatusEnum.Waiting;
                 TaskModel.StatusId = (int)_StatusOperation;
                 SqliteAccessService.DeviceDataWritingTasks.Update(TaskModel);
                 TaskChanged?.Invoke(this, _StatusOperation);
@@ -275,8 +275,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
                 ReceiveDataTask.ContinueWith((t) =>
                 {
                     _sourceData.Finish();
-                    _StatusOperation = DeviceDataWritingStatusEnum.Executed;
-                    TaskModel.ResultId = (int)Basic.ResultState.Stopped;
+                    _StatusOperation = DeviceDataWritingStatusEnum.Complete;
+                    TaskModel.ResultId = (int)DeviceDataWritingResultEnum.Stopped;
                     TaskModel.StatusId = (int)_StatusOperation;
                     TaskModel.EndTime = DateTimeOffset.Now;
 

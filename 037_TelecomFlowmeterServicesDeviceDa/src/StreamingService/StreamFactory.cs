@@ -37,14 +37,14 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
             {
                 // Immediate launch is accepted only for a new task; a timed task may also resume
                 // from waiting.
-                if (task.StatusId == (int)DeviceDataWritingStatusEnum.New &&
-                    task.LaunchTypeId == (int)DeviceDataWritingLaunchTypeEnum.Immediately)
+                if (task.StatusId == (int)DeviceDataWritingStatusEnum.Created &&
+                    task.LaunchTypeId == (int)DeviceDataWritingLaunchTypeEnum.LaunchNow)
                 {
                     return new StreamTaskLaunchNow(_container, task, taskChanged);
                 }
-                else if ((task.StatusId == (int)DeviceDataWritingStatusEnum.New
-                    || task.StatusId == (int)DeviceDataWritingStatusEnum.WaitingForExecution) &&
-                    task.LaunchTypeId == (int)DeviceDataWritingLaunchTypeEnum.ByTimer
+                else if ((task.StatusId == (int)DeviceDataWritingStatusEnum.Created
+                    || task.StatusId == (int)DeviceDataWritingStatusEnum.Waiting) &&
+                    task.LaunchTypeId == (int)DeviceDataWritingLaunchTypeEnum.LaunchWithDelay
                 )
                 {
                     return new StreamTaskLaunchWithDelay(_container, task, taskChanged);
