@@ -245,9 +245,9 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             LoadDiagnosticUnit(_diagnosticMessages);
             // No event is raised while the device time cannot be read.
             if (!_flowmeterTimeRegister.Value.HasValue) return;
-            // Over COM the PC time is taken when the handler runs, while Ethernet uses the
+            // Online the PC time is taken when the handler runs, while offline (playback) uses the
             // request's own timestamp. Any other connection type raises no event.
-            if (_modbusService.ConnectionType == ConnectionTypeEnum.COM)
+            if (_modbusService.ConnectionType == ConnectionTypeEnum.OnLine)
                 DataReceived?.Invoke(this,
                     new DiagnosticDataEventArgs(
                         GetWorkMode(),
@@ -255,7 +255,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                         _flowmeterTimeRegister.Value.Value,
                         DateTime.Now,
                         CalcDiffTime(_flowmeterTimeRegister.Value.Value, DateTime.Now)));
-            else if (_modbusService.ConnectionType == ConnectionTypeEnum.ETHERNET)
+            else if (_modbusService.ConnectionType == ConnectionTypeEnum.OffLine)
                 DataReceived?.Invoke(this,
                     new DiagnosticDataEventArgs(
                         GetWorkMode(),
@@ -290,14 +290,14 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
         private OperationModeEnum GetWorkMode()
         {
             if (_solverStatusRegister.Value == null)
-                return OperationModeEnum.UNKNOWN;
+                return OperationModeEnum.Operating;
             if ((_solverStatusRegister.Value & 1ul) != 0)
-                return OperationModeEnum.Auto;
+                return OperationModeEnum.Maintenance;
             if ((_solverStatusRegister.Value & 2ul) != 0)
-                return OperationModeEnum.Manual;
+                return OperationModeEnum.Calibration;
             if ((_solverStatusRegister.Value & 4ul) != 0)
-                return OperationModeEnum.AutoCalc;
-            return OperationModeEnum.UNKNOWN;
+                return OperationModeEnum.Emulation;
+            return OperationModeEnum.Operating;
         }
 
         private DeviceInformationStatus GetDeviceInformationStatus()
@@ -305,10 +305,10 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             // Errors outrank warnings. A null value compares false with the lifted operator, so an
             // unread register counts as no error or warning.
             if (_statusErrorsRegister.Value > 0)
-                return DeviceInformationStatus.Failure;
+                return DeviceInformationStatus.Critical;
             if (_statusWarningsRegister.Value > 0)
                 return DeviceInformationStatus.Warning;
-            return DeviceInformationStatus.OK;
+            return DeviceInformationStatus.Undefined;
         }
 
         #endregion

@@ -113,7 +113,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             // NumberPath 8 hides nothing, and a value above 8 makes Range throw.
             List<string> filter = Enumerable.Range(NumberPath + 1, 8 - NumberPath).Select(x => $"PATH_{x}_WARNING").ToList();
             filter.AddRange(Enumerable.Range(NumberPath + 1, 8 - NumberPath).Select(x => $"PATH_{x}_FAILURE").ToList());
-            ushort? VerificationMode = _modbusService.GetRegisterByCode(RegisterCodeEnum.DEBUG_FLOW_METER_VERIFICATION).CastValue<ushort>();
+            ushort? VerificationMode = _modbusService.GetRegisterByCode(RegisterCodeEnum.NumberInterface).CastValue<ushort>();
             // A null register value compares as not equal, so the INTERFACE_2 messages are hidden
             // only when the verification register reads exactly 1.
             if (VerificationMode?.CompareTo(1) == 0)
@@ -129,17 +129,17 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
 
         private void GetRegistersDevice()
         {
-            _flowmeterTimeRegister  = new CastOfRegister<DateTime>(_modbusService.GetRegisterByCode(RegisterCodeEnum.DATA_TIME));
-            _statusErrorsRegister   = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.STATUS_ERROR_AGGREGATE));
-            _statusWarningsRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.STATUS_WARN_AGGREGATE));
-            _solverStatusRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.SOLVER_STATUS));
+            _flowmeterTimeRegister  = new CastOfRegister<DateTime>(_modbusService.GetRegisterByCode(RegisterCodeEnum.FlowmeterTime));
+            _statusErrorsRegister   = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.DiagnosisCritical));
+            _statusWarningsRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.DiagnosisWarning));
+            _solverStatusRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.SolverStatus));
 
             var measurePoint =  _modbusService.DeviceProperties.MeasuringPoints.First();
             _statusPathRegister = new List<CastOfRegister<uint>>();
             for (int i = 0; i < measurePoint.NumberPath; i++)
             {
                 var regis =
-                    _modbusService.GetRegisterByCode(RegisterCodeEnum.DEBUG_FLOW_METER_STATUS, measurePoint.Paths[i].Code);
+                    _modbusService.GetRegisterByCode(RegisterCodeEnum.PathStatus, measurePoint.Paths[i].Code);
                 if (regis != null)
                     _statusPathRegister.Add(new CastOfRegister<uint>(regis));
             }
@@ -268,9 +268,9 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             if (!_flowmeterTimeRegister.Value.HasValue)
                 return;
 
-            // A serial poll uses the PC time at handling. A TCP poll uses the time stamped on the
+            // An online poll uses the PC time at handling. An offline poll uses the time stamped on the
             // request. Any other connection type raises no event.
-            if (_modbusService.ConnectionType == ConnectionTypeEnum.Serial)
+            if (_modbusService.ConnectionType == ConnectionTypeEnum.OnLine)
             {
                 DataReceived?.Invoke(this,
                     new DiagnosticDataEventArgs(GetWorkMode(),
@@ -282,7 +282,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                 return;
             }
 
-            if (_modbusService.ConnectionType == ConnectionTypeEnum.Tcp)
+            if (_modbusService.ConnectionType == ConnectionTypeEnum.OffLine)
             {
                 DataReceived?.Invoke(this,
                     new DiagnosticDataEventArgs(GetWorkMode(),
@@ -314,20 +314,20 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
         private OperationModeEnum GetWorkMode()
         {
             if (!_solverStatusRegister.Value.HasValue)
-                return OperationModeEnum.None;
+                return OperationModeEnum.Operating;
 
             // The bits are checked from lowest to highest, so the lowest set bit wins. For
             // example, a value of 0x6 gives CheckWork.
             if ((_solverStatusRegister.Value & 0x1) != 0)
-                return OperationModeEnum.Flow;
+                return OperationModeEnum.Maintenance;
 
             if ((_solverStatusRegister.Value & 0x2) != 0)
-                return OperationModeEnum.CheckWork;
+                return OperationModeEnum.Calibration;
 
             if ((_solverStatusRegister.Value & 0x4) != 0)
-                return OperationModeEnum.Verefication;
+                return OperationModeEnum.Emulation;
 
-            return OperationModeEnum.None;
+            return OperationModeEnum.Operating;
             
         }
          private DeviceInformationStatus GetDeviceInformationStatus()
@@ -335,12 +335,12 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             // Errors take precedence over warnings. A register with no value compares as false, so
             // it counts as no status.
             if (_statusErrorsRegister.Value > 0)
-                return DeviceInformationStatus.Failure;
+                return DeviceInformationStatus.Critical;
 
             if (_statusWarningsRegister.Value > 0)
                 return DeviceInformationStatus.Warning;
 
-            return DeviceInformationStatus.Success;
+            return DeviceInformationStatus.Undefined;
         }
     }
 

@@ -6,8 +6,6 @@ using System.Resources;
 using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
-using Telecom.Flowmeter.BusinessAccess.Models.Registers;
-using Telecom.Flowmeter.BusinessAccess.Models.Registers.Base;
 using Telecom.Flowmeter.Design.BitStatus;
 using Telecom.Flowmeter.Design.BitStatus.Models;
 using Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy;
@@ -18,7 +16,6 @@ using Telecom.Flowmeter.Services.Modbus.Models;
 using Telecom.Flowmeter.Design;
 using Telecom.Flowmeter.Design.Models;
 using System.Data;
-using Telecom.Flowmeter.Services.Modbus.DataManager;
 using Telecom.Flowmeter.Services.Modbus.MeasuringPoints;
 
 namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
@@ -143,7 +140,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             var filter = new List<string>();
 
             // INTERFACE_2
-            if (_modbusService.GetRegisterByCode(RegisterCodeEnum.InputPortTypeSel).CastValue<ulong>() == 1)
+            if (_modbusService.GetRegisterByCode(RegisterCodeEnum.NumberInterface).CastValue<ulong>() == 1)
             {
                 filter.AddRange(_diagnosticMessages.Where(p => p.Name.Contains("INTERFACE_2")).Select(x => x.Name).ToList());
             }
@@ -159,10 +156,10 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
 
         private void GetRegistersDevice()
         {
-            _flowmeterTimeRegister = new CastOfRegister<DateTime>(_modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceCurrentTime));
-            _statusErrorsRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.StatusSensor));
-            _statusWarningsRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.StatusProcess));
-            _solverStatusRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.SolverSubStatus));
+            _flowmeterTimeRegister = new CastOfRegister<DateTime>(_modbusService.GetRegisterByCode(RegisterCodeEnum.FlowmeterTime));
+            _statusErrorsRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.DiagnosisCritical));
+            _statusWarningsRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.DiagnosisWarning));
+            _solverStatusRegister = new CastOfRegister<ulong>(_modbusService.GetRegisterByCode(RegisterCodeEnum.SolverStatus));
 
             var mp = _modbusService.DeviceProperties.MeasuringPoints.First();
         }
@@ -292,9 +289,9 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             if (!_flowmeterTimeRegister.Value.HasValue)
                 return;
 
-            // Over Com the PC time is taken when the response is handled, while over Tcp the
+            // Online the PC time is taken when the response is handled, while offline the
             // request timestamp is used. Other connection types raise no event.
-            if (_modbusService.ConnectionType == ConnectionTypeEnum.Com)
+            if (_modbusService.ConnectionType == ConnectionTypeEnum.OnLine)
             {
                 DataReceived?.Invoke(this, new DiagnosticDataEventArgs(
                     GetWorkMode(),
@@ -303,7 +300,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                     DateTime.Now,
                     CalcDiffTime(_flowmeterTimeRegister.Value.Value, DateTime.Now)));
             }
-            else if (_modbusService.ConnectionType == ConnectionTypeEnum.Tcp)
+            else if (_modbusService.ConnectionType == ConnectionTypeEnum.OffLine)
             {
                 DataReceived?.Invoke(this, new DiagnosticDataEventArgs(
                     GetWorkMode(),
@@ -339,21 +336,21 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
         private OperationModeEnum GetWorkMode()
         {
             if (!_solverStatusRegister.Value.HasValue)
-                return OperationModeEnum.Unknown;
+                return OperationModeEnum.Operating;
 
             // Флаг Filter
             if ((_solverStatusRegister.Value & 0x00000001) != 0)
-                return OperationModeEnum.Filter;
+                return OperationModeEnum.Maintenance;
 
             // Флаг Corrector.
             if ((_solverStatusRegister.Value & 0x00000002) != 0)
-                return OperationModeEnum.Corrector;
+                return OperationModeEnum.Calibration;
 
             // Флаг Test.
             if ((_solverStatusRegister.Value & 0x00000004) != 0)
-                return OperationModeEnum.Test;
+                return OperationModeEnum.Emulation;
 
-            return OperationModeEnum.Unknown;
+            return OperationModeEnum.Operating;
         }
 
         private DeviceInformationStatus GetDeviceInformationStatus()
@@ -361,12 +358,12 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             // Errors outrank warnings. A null register value compares false, so it counts as no
             // error or warning.
             if (_statusErrorsRegister.Value > 0x0000000000000000)
-                return DeviceInformationStatus.Error;
+                return DeviceInformationStatus.Critical;
 
             if (_statusWarningsRegister.Value > 0x0000000000000000)
                 return DeviceInformationStatus.Warning;
 
-            return DeviceInformationStatus.DefaultState;
+            return DeviceInformationStatus.Undefined;
         }
 
         #endregion
