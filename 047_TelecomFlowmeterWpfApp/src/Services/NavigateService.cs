@@ -90,9 +90,9 @@ namespace Telecom.Flowmeter.WpfApp.Services
         /// </summary>
         private async void ModbusService_ConnectionChanged(ConnectDeviceEventArg eventArgs)
         {
-            if (ModbusService.IsConnected && ModbusService.ConnectionType == ConnectionTypeEnum.USB)
+            if (ModbusService.IsConnected && ModbusService.ConnectionType == ConnectionTypeEnum.OnLine)
             {
-                // Over USB a file read whose result is exactly 25 bytes long switches the event
+                // On a live connection a file read whose result is exactly 25 bytes long switches the event
                 // log entry to its alternate view before permissions are recomputed.
                 PromiseResult<byte[]> result = await ModbusService.ReadFileAsync1(2000, 0, 10);
                 if (result.Result.Length == 25)
@@ -220,7 +220,7 @@ namespace Telecom.Flowmeter.WpfApp.Services
             if (!ModbusService.IsConnected)
                 return false;
 
-            return navigateItem.AllowUsers.Any(e => e == ModbusService.AuthService.CurrentUser.Identity.User.Code);
+            return navigateItem.AllowUsers.Any(e => ModbusService.AuthService.CurrentUser.EqualsLogin(e.ToString()));
         }
         private bool IsDenyUser(NavigateModel navigateItem)
         {
@@ -230,7 +230,7 @@ namespace Telecom.Flowmeter.WpfApp.Services
             if (!ModbusService.IsConnected)
                 return false;
 
-            return !navigateItem.DenyUsers.Any(e => e == ModbusService.AuthService.CurrentUser.Identity.User.Code);
+            return !navigateItem.DenyUsers.Any(e => ModbusService.AuthService.CurrentUser.EqualsLogin(e.ToString()));
         }
     }
 }
