@@ -13,8 +13,6 @@ using System.Xml;
 using Microsoft.Win32;
 using NLog;
 using Telecom.Flowmeter.BusinessAccess.Enums;
-using Telecom.Flowmeter.BusinessAccess.Interfaces;
-using Telecom.Flowmeter.BusinessAccess.Misc;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Services.BusinessAccess;
 using Telecom.Flowmeter.Services.DiagnosticSession.Properties;
@@ -153,7 +151,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
 
                 
                 TaskExecution.ContinueWith(TaskExecutedFinish);
-                Changed?.Invoke(DiagnosticSession, DiagnosticSessionResultEnum.Recording);
+                Changed?.Invoke(DiagnosticSession, DiagnosticSessionResultEnum.Progress);
             }
             catch (Exception e)
             {
@@ -161,7 +159,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
                 // The Error result does not read SessionFileInfo, so this works even if file
                 // creation failed before it was set. The port is resumed only if Pause was
                 // reached.
-                ChangeResultSession(DiagnosticSessionResultEnum.Error);
+                ChangeResultSession(DiagnosticSessionResultEnum.Aborted);
                 if (BlockingObject != null) ModbusService.Resume(BlockingObject);
                 throw;
             }
@@ -180,8 +178,8 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
             {
                 // ChangeResultSession reads SessionFileInfo, so the result must be stored before
                 // SessionFileInfo is cleared below.
-                ChangeResultSession(DiagnosticSessionResultEnum.Successfully);
-                Changed?.Invoke(DiagnosticSession, DiagnosticSessionResultEnum.Successfully);
+                ChangeResultSession(DiagnosticSessionResultEnum.Complete);
+                Changed?.Invoke(DiagnosticSession, DiagnosticSessionResultEnum.Complete);
             }
             else if(!t.IsFaulted && CancellationToken.IsCancellationRequested)
             {
@@ -190,8 +188,8 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
             }
             else
             {
-                ChangeResultSession(DiagnosticSessionResultEnum.Error);
-                Changed?.Invoke(DiagnosticSession, DiagnosticSessionResultEnum.Error);
+                ChangeResultSession(DiagnosticSessionResultEnum.Aborted);
+                Changed?.Invoke(DiagnosticSession, DiagnosticSessionResultEnum.Aborted);
             }
             // The port paused in StartRecording is resumed whatever the outcome. It happens after
             // the result is stored and before the file is closed.
@@ -230,15 +228,15 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
             DiagnosticSession.Result = result;
             // Only Successfully and Canceled store the file path. An Error session keeps a null
             // Path, so Open and ExportSession reject it.
-            if (result == DiagnosticSessionResultEnum.Successfully ||
+            if (result == DiagnosticSessionResultEnum.Complete ||
                 result == DiagnosticSessionResultEnum.Canceled)
             {
                 DiagnosticSession.Path = SessionFileInfo.FullName;
             }
 
-            if (result == DiagnosticSessionResultEnum.Error ||
+            if (result == DiagnosticSessionResultEnum.Aborted ||
                 result == DiagnosticSessionResultEnum.Canceled ||
-                result == DiagnosticSessionResultEnum.Successfully)
+                result == DiagnosticSessionResultEnum.Complete)
             {
                 DiagnosticSession.EndTime = DateTime.Now;
             }
@@ -441,7 +439,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
             //если связь прервалась, то закончить запись сессии
-            if (e.ConnectionType == ConnectionTypeEnum.ConnectionBreak)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 StopRecording();
             }
@@ -455,7 +453,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
                 DeviceId = ModbusService.ConnectedDevice.Device.Id,
                 Created = DateTime.Now,
                 BeginTime = DateTime.Now,
-                Result = DiagnosticSessionResultEnum.Recording,
+                Result = DiagnosticSessionResultEnum.Progress,
                 Description = description,
                 Name = name
             });
@@ -466,7 +464,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
             if (Container == null || BlockingObject == null) throw new ArgumentNullException();
             // Flowmeter devices record registers and sensors. Every other group records registers
             // only. The array order sets the order of elements inside each frame.
-            return ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.Flowmeter
+            return ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasUltraSonic
                 ? new List<ISourceType>
                 {
                     new RegisterSource(Container, BlockingObject),
