@@ -258,7 +258,7 @@ namespace Telecom.Flowmeter.Modules.Development.ViewModels
         {
             await Task.Run(() =>
             {
-                var deviceTypes = _sqliteAccessService.DeviceTypes.GetByGroup(DeviceGroupEnum.QPrime);
+                var deviceTypes = _sqliteAccessService.DeviceTypes.GetByGroup(DeviceGroupEnum.GasUltraSonic);
                 var developmentConnection = _sqliteAccessService.DevelopmentConnections.GetDefault();
 
                 StopBits = new ObservableCollection<StopBitsModel>
@@ -276,8 +276,8 @@ namespace Telecom.Flowmeter.Modules.Development.ViewModels
 
                 Protocols = new ObservableCollection<ProtocolEnum>
                 {
-                    ProtocolEnum.Modbus,
-                    ProtocolEnum.SIMCO
+                    ProtocolEnum.RTU,
+                    ProtocolEnum.ASCII
                 };
 
                 // The port list is read once when the dialog is built. Ports attached later do not
