@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 
 namespace Telecom.Flowmeter.BusinessAccess.Models
@@ -56,6 +57,16 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         {
             get { return _Description; }
             set { SetProperty(ref _Description, value); }
+        }
+
+        private ObservableCollection<SessionDetailModel> _SessionDetails;
+        /// <summary>
+        /// События сеанса, загруженные для просмотра (в БД хранятся отдельно).
+        /// </summary>
+        public ObservableCollection<SessionDetailModel> SessionDetails
+        {
+            get { return _SessionDetails; }
+            set { SetProperty(ref _SessionDetails, value); }
         }
 
         private ConnectionModeEnum _ConnectionMode;
