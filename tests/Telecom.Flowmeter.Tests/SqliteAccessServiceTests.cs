@@ -19,6 +19,7 @@ namespace Telecom.Flowmeter.Tests
     /// A new encrypted database file in a temporary directory ("DefaultConnection" in App.config
     /// points at |DataDirectory|/Flowmeter.data), its tables created by the migrations of 008 and a
     /// few reference rows; SqliteAccessService is built by a Unity container the way App registers it.
+    /// The constructor points the process-wide |DataDirectory| at the new file.
     /// </summary>
     public sealed class SqliteDatabaseFixture : IDisposable
     {
@@ -112,6 +113,16 @@ namespace Telecom.Flowmeter.Tests
         }
     }
 
+    /// <summary>
+    /// The database file is found through the process-wide |DataDirectory|, so classes that set up
+    /// their own database must not run at the same time.
+    /// </summary>
+    [CollectionDefinition(nameof(SqliteDatabaseCollection), DisableParallelization = true)]
+    public class SqliteDatabaseCollection
+    {
+    }
+
+    [Collection(nameof(SqliteDatabaseCollection))]
     public class SqliteAccessServiceTests : IClassFixture<SqliteDatabaseFixture>
     {
         private readonly SqliteDatabaseFixture _db;
