@@ -16,6 +16,15 @@ using Unity;
 namespace Telecom.Flowmeter.BusinessAccess.Repository
 {
     /// <summary>
+    /// Один мьютекс на все репозитории (в обобщённом классе статическое поле было бы своим для
+    /// каждой пары сущность-модель).
+    /// </summary>
+    internal static class DataBaseLock
+    {
+        internal static readonly Mutex Locker = new Mutex();
+    }
+
+    /// <summary>
     /// Базовый репозиторий менеджеров: чтение, добавление, изменение и удаление сущностей БД
     /// с преобразованием в модели приложения. Все обращения к файлу БД идут под общим мьютексом.
     /// </summary>
@@ -28,7 +37,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Repository
         /// <summary>
         /// Общий для всех менеджеров мьютекс доступа к файлу БД (повторно входимый в одном потоке).
         /// </summary>
-        protected static readonly Mutex Locker = new Mutex();
+        protected static Mutex Locker => DataBaseLock.Locker;
 
         protected BaseRepository(IUnityContainer container)
             : this(new SqliteDataAccessService(), container)
