@@ -23,11 +23,44 @@ namespace Telecom.Flowmeter.Services.MasterService.Extensions
 
         /// <summary>
         /// Runs once, on first use of the class, and captures the current WPF application's
-        /// dispatcher; without a running Application this throws and the type becomes unusable.
+        /// dispatcher. Where no WPF application runs (none started, or no PresentationFramework),
+        /// a background thread runs a dispatcher loop in its place.
         /// </summary>
         static DispatcherExtension()
         {
-            _Dispatcher = Application.Current.Dispatcher;
+            _Dispatcher = ApplicationDispatcher() ?? StartDispatcherThread();
+        }
+
+        private static Dispatcher ApplicationDispatcher()
+        {
+            try
+            {
+                return CurrentApplicationDispatcher();
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return null;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Dispatcher CurrentApplicationDispatcher() => Application.Current?.Dispatcher;
+
+        private static Dispatcher StartDispatcherThread()
+        {
+            Dispatcher dispatcher = null;
+            using (var started = new System.Threading.ManualResetEventSlim())
+            {
+                var thread = new System.Threading.Thread(() =>
+                {
+                    dispatcher = Dispatcher.CurrentDispatcher;
+                    started.Set();
+                    Dispatcher.Run();
+                }) { IsBackground = true, Name = nameof(DispatcherExtension) };
+                thread.Start();
+                started.Wait();
+            }
+            return dispatcher;
         }
 
         #endregion [ constructor ]
