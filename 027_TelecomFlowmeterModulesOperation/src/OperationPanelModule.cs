@@ -34,11 +34,11 @@ namespace Telecom.Flowmeter.Modules.OperationPanel
             DispatcherExtension.Dispatcher.InvokeAsync(() =>
             {
 
-                // Only TCP and RTU connections get a dashboard; a device group not listed below
+                // Only a device that is connected (on line or off line) gets a dashboard; a device group not listed below
                 // registers no view.
-                if (e.ConnectionType == BusinessAccess.Enums.ConnectionTypeEnum.Tcp || e.ConnectionType == BusinessAccess.Enums.ConnectionTypeEnum.Rtu)
+                if (e.ConnectionType == BusinessAccess.Enums.ConnectionTypeEnum.OnLine || e.ConnectionType == BusinessAccess.Enums.ConnectionTypeEnum.OffLine)
                 {
-                    if (e.DeviceGroup == BusinessAccess.Enums.DeviceGroupEnum.GasUltrasonic)
+                    if (e.DeviceGroup == BusinessAccess.Enums.DeviceGroupEnum.GasUltraSonic)
                     {
                         // RegisterViewWithRegion adds a view type to the region's registry, so
                         // each connect registers again.
@@ -57,16 +57,16 @@ namespace Telecom.Flowmeter.Modules.OperationPanel
                         RegionManager.RegisterViewWithRegion("DashBoardRegion", typeof(DashBoardGasPitotView));
 
                     }
-                    else if (e.DeviceGroup == BusinessAccess.Enums.DeviceGroupEnum.LiquidUltrasonic)
+                    else if (e.DeviceGroup == BusinessAccess.Enums.DeviceGroupEnum.LiquidUltraSonic)
                     {
                         RegionManager.RegisterViewWithRegion("DashBoardRegion", typeof(DashBoardLiquidUltraSonicView));
 
                     }
 
                 }
-                      else if (e.ConnectionType == BusinessAccess.Enums.ConnectionTypeEnum.Off)
+                      else if (e.ConnectionType == BusinessAccess.Enums.ConnectionTypeEnum.Disconnection)
                 {
-                    // Off clears every dashboard view; the indexer throws if "DashBoardRegion" has
+                    // Disconnection clears every dashboard view; the indexer throws if "DashBoardRegion" has
                     // not been created yet.
                     RegionManager.Regions["DashBoardRegion"].RemoveAll();
                 }

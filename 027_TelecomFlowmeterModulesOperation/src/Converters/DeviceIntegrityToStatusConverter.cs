@@ -20,14 +20,14 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.Converters
 
             switch (@state)
             {
-                case DeviceInformationStatus.Passed:
-                    // Passed maps to the highest level, 4, and Audited to the lowest, 1.
+                case DeviceInformationStatus.Undefined:
+                    // Undefined maps to the highest level, 4, and Notify to the lowest, 1.
                     return 4;
-                case DeviceInformationStatus.Audited:
+                case DeviceInformationStatus.Notify:
                     return 1;
-                case DeviceInformationStatus.Dirty:
+                case DeviceInformationStatus.Critical:
                     return 3;
-                case DeviceInformationStatus.PotentiallyUndesirable:
+                case DeviceInformationStatus.Warning:
                     return 2;
                 default:
                     // A new enum member throws here until it is given a level.

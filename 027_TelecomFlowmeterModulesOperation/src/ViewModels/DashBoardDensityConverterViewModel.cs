@@ -83,12 +83,12 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
             // throws.
             var dic = ModbusService.DeviceProperties.MeasuringPoints.FirstOrDefault();
             // The looked-up RegisterModel objects are cached and read on each poll.
-            _pressureRegisterR = ModbusService.GetRegisterByCode(RegisterCodeEnum.STATIC_PRESSURE, dic.Code);
-            _flowRateMassR = ModbusService.GetRegisterByCode(RegisterCodeEnum.MASS_FLOW_RATE, dic.Code);
-            _flowRateVolumeR = ModbusService.GetRegisterByCode(RegisterCodeEnum.VOLUME_FLOW_RATE_L, dic.Code);
-            _densityR = ModbusService.GetRegisterByCode(RegisterCodeEnum.DENSITY, dic.Code);
-            _temperatureR = ModbusService.GetRegisterByCode(RegisterCodeEnum.TEMPERATURE, dic.Code);
-            _excitationPowerR = ModbusService.GetRegisterByCode(RegisterCodeEnum.EXCITATION_POWER, dic.Code);
+            _pressureRegisterR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Pressure, dic.Code);
+            _flowRateMassR = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateMass, dic.Code);
+            _flowRateVolumeR = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowRate, dic.Code);
+            _densityR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Density, dic.Code);
+            _temperatureR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Temperature, dic.Code);
+            _excitationPowerR = ModbusService.GetRegisterByCode(RegisterCodeEnum.ExcitationPower, dic.Code);
         }
 
         /// <summary>

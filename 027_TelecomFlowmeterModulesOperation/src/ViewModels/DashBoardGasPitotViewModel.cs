@@ -54,9 +54,9 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
             // returns null and the next line throws.
             var measurePoint = ModbusService.DeviceProperties.MeasuringPoints.FirstOrDefault();
 
-            _flowRateVolumeActualR = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateVolumeActual, measurePoint.Code);
+            _flowRateVolumeActualR = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowActualCondition, measurePoint.Code);
 
-            _flowRateVolumeNormalR = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateVolumeNormal, measurePoint.Code);
+            _flowRateVolumeNormalR = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowNormalCondition, measurePoint.Code);
 
             _flowRateMassR = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateMass, measurePoint.Code);
 

@@ -139,15 +139,15 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
             // Only the first measuring point is used; an empty list gives null and dic.Code
             // throws.
             var dic = ModbusService.DeviceProperties.MeasuringPoints.FirstOrDefault();
-            _performanceRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.PERFORMANCE_INDEX, dic.Code);
-            _temperatureRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.TEMPERATURE, dic.Code);
-            _pressureRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.STATIC_PRESSURE, dic.Code);
-            // ACTUAL gives the volume flow at line conditions, stored as FlowRateVolumeActual.
-            _flowRateVolumeActualRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.VOLUME_FLOW_RATE_ACTUAL, dic.Code);
-            // Plain VOLUME_FLOW_RATE is the one stored as FlowRateVolumeNormal.
-            _flowRateVolumeNormalRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.VOLUME_FLOW_RATE, dic.Code);
-            _avgVelocityGasRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.AVG_VELOCITY_GAS, dic.Code);
-            _avgVelocitySoundRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.AVG_VELOCITY_SOUND, dic.Code);
+            _performanceRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.Performance, dic.Code);
+            _temperatureRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.Temperature, dic.Code);
+            _pressureRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.Pressure, dic.Code);
+            // VolumeFlowActualCondition gives the volume flow at line conditions, stored as FlowRateVolumeActual.
+            _flowRateVolumeActualRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowActualCondition, dic.Code);
+            // Plain VolumeFlowRate is the one stored as FlowRateVolumeNormal.
+            _flowRateVolumeNormalRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowRate, dic.Code);
+            _avgVelocityGasRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.VelocityOfGas, dic.Code);
+            _avgVelocitySoundRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.SpeedOfSound, dic.Code);
 
         }
     }

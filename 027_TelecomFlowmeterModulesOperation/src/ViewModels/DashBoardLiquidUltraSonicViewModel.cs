@@ -73,7 +73,7 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
 
             // FlowRateVolume is bound to the actual-conditions register; there is no
             // normal-conditions flow here.
-            _flowRateVolumeRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateVolumeActual, measurePoint.Code);
+            _flowRateVolumeRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowActualCondition, measurePoint.Code);
 
             _flowRateMassRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateMass, measurePoint.Code);
 

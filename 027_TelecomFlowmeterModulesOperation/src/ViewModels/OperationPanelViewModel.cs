@@ -35,19 +35,19 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
 
         private void ModbusService_InterruptChanged(object sender, InterruptStateEnum e)
         {
-            // Only gas and water devices react to the interrupt line; for other groups the
+            // Only gas and liquid ultrasonic devices react to the interrupt line; for other groups the
             // interrupt is ignored.
             switch (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code)
             {
-                case BusinessAccess.Enums.DeviceGroupEnum.Gas:
-                case BusinessAccess.Enums.DeviceGroupEnum.Water:
+                case BusinessAccess.Enums.DeviceGroupEnum.GasUltraSonic:
+                case BusinessAccess.Enums.DeviceGroupEnum.LiquidUltraSonic:
                     // Other interrupt states keep the current visibility.
                     switch (e)
                     {
-                        case InterruptStateEnum.High:
+                        case InterruptStateEnum.Resume:
                             IsVisible = true;
                             break;
-                        case InterruptStateEnum.Low:
+                        case InterruptStateEnum.Pause:
                             IsVisible = false;
                             break;
                     }
@@ -75,7 +75,7 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
         public bool IsAnimated => _settingsService.IsAnimated;
 
         /// <summary>
-        /// Starts visible, so the panel is shown until a Low interrupt or an event hides it.
+        /// Starts visible, so the panel is shown until a Pause interrupt or an event hides it.
         /// </summary>
         bool _IsVisible = true;
         public bool IsVisible
