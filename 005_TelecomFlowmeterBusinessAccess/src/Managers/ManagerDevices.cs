@@ -75,9 +75,9 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
         }
         public DeviceModel GetDeviceBySerialNumber(byte[] serialNumber, DeviceTypeEnum deviceType)
         {
-            // SequenceEqual on a byte array may not translate to SQL, in which case the query
-            // throws rather than matching.
-            return RepoGet(Include(), a => a.SerialNumber.SequenceEqual(serialNumber) && a.DeviceType.Id == (int)deviceType);
+            // Byte arrays are compared with ==, which the store translates to a binary equality;
+            // SequenceEqual cannot be translated to SQL.
+            return RepoGet(Include(), a => a.SerialNumber == serialNumber && a.DeviceType.Id == (int)deviceType);
         }
         public DeviceModel GetDeviceBySerialNumber(string serialNumber, int deviceType)
         {

@@ -325,10 +325,19 @@ namespace Telecom.Flowmeter.Services.Modbus.Core
                 // A CRC of zero counts as unknown and never raises the mismatch warning.
                 if (crc > 0 && firmWare.MapRegistersCrc != crc)
                 {
-                    MessageBox.Show(Resources.MapNotMatch);
+                    ShowMapNotMatch();
                 }
             }
             catch { }
+        }
+
+        /// <summary>
+        /// Kept in its own method, so the WPF message box assembly loads only when the warning is
+        /// shown.
+        /// </summary>
+        private static void ShowMapNotMatch()
+        {
+            MessageBox.Show(Resources.MapNotMatch);
         }
 
         /// <summary>
