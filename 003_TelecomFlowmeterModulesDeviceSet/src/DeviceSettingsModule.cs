@@ -83,12 +83,12 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings
         #region "Private Methods"
 
         /// <summary>
-        /// Picks the solver view model for the connected meter. Returns null when not on a physical
+        /// Picks the solver view model for the connected meter. Returns null when not on an online
         /// connection or for groups without a solver model, such as LiquidUltraSonic.
         /// </summary>
         private object GetSolverSettingsViewModel()
         {
-            if (_modbusService.ConnectionType != ConnectionTypeEnum.Physical)
+            if (_modbusService.ConnectionType != ConnectionTypeEnum.OnLine)
             {
                 return null;
             }
@@ -110,12 +110,12 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings
         }
 
         /// <summary>
-        /// Picks the settings view for the connected meter. Any connection other than physical
+        /// Picks the settings view for the connected meter. Any connection other than online
         /// yields no view.
         /// </summary>
         private object GetView()
         {
-            if (_modbusService.ConnectionType != ConnectionTypeEnum.Physical)
+            if (_modbusService.ConnectionType != ConnectionTypeEnum.OnLine)
             {
                 return null;
             }

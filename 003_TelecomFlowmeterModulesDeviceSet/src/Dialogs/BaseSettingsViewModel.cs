@@ -150,7 +150,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs
         protected void SetPropertyWithIntegrity<T>(ref T storage, T value, [CallerMemberName]string propertyName = null)
         {
             // DataChanged receives the old and new values before the field is overwritten.
-            DataChanged?.Invoke(this, new ModifiedDataEventArgs(propertyName, DateTime.Now, storage, value));
+            DataChanged?.Invoke(this, new ModifiedDataEventArgs(propertyName, System.DateTime.Now, storage, value));
             // Any edit clears the confirmation flag, so a new confirmation is needed afterwards.
             Confirmed = false;
             storage = value;
@@ -161,7 +161,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs
         {
             // Handlers receive zeros here instead of real old and new values, because
             // PropertyChanged does not carry them.
-            DataChanged?.Invoke(this, new ModifiedDataEventArgs(e.PropertyName, DateTime.Now, 0, 0));
+            DataChanged?.Invoke(this, new ModifiedDataEventArgs(e.PropertyName, System.DateTime.Now, 0, 0));
         }
 
         public virtual object Clone()

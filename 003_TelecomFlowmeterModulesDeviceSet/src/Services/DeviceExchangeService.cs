@@ -23,10 +23,10 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Services
         private readonly ILogger _logger;
 
         /// <summary>
-        /// Only a serial connection counts as online. Any other connection type makes reads and
+        /// Only an online connection counts as online. Any other connection type makes reads and
         /// writes fail at once.
         /// </summary>
-        public bool IsDeviceOnline => _modbusService.ConnectionType == ConnectionTypeEnum.Serial;
+        public bool IsDeviceOnline => _modbusService.ConnectionType == ConnectionTypeEnum.OnLine;
 
         public DeviceExchangeService(IModbus modbusService, ILogger logger)
         {

@@ -120,7 +120,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.ViewModels
         {
             // Only a full disconnect closes the dialog; other connection type changes keep it
             // open.
-            if (e.ConnectionType == ConnectionTypeEnum.Disconnected)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 RequestClose?.Invoke(new DialogResult(ButtonResult.Cancel));
             }
@@ -129,7 +129,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.ViewModels
         /// <summary>
         /// Write availability is re-queried whenever the inner view model's validity changes.
         /// </summary>
-        private void Notification_IsValidChanged(object sender, EventArgs e)
+        private void Notification_IsValidChanged(object sender, System.EventArgs e)
         {
             WriteCommand?.RaiseCanExecuteChanged();
         }
@@ -142,7 +142,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.ViewModels
         /// <summary>
         /// An exchange starting or ending changes both command predicates.
         /// </summary>
-        private void Notification_CommInProcess(object sender, EventArgs e)
+        private void Notification_CommInProcess(object sender, System.EventArgs e)
         {
             ReadCommand?.RaiseCanExecuteChanged();
             WriteCommand?.RaiseCanExecuteChanged();

@@ -13,5 +13,10 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
 		LiquidPitot = 6,
 		Secondary = 7,
 		DensityConverter = 8,
+		LiquidGalderix = 9,
+		GalderixGPSModem = 10,
+		Galderix = 11,
+		FlowmeterGroup = 12,
+		TelecomFlowI_MultiOutput_Coriolis = 13,
 	}
 }

@@ -7,6 +7,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
 	{
 		Torich = 0x0000,
 		Limatherm = 0x0001,
-		TwinLimatherm = 0x0002
+		TwinLimatherm = 0x0002,
+		Telecom_Flow_LF = 0x0003
 	}
 }

@@ -14,8 +14,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogIn
 
     using Properties;
 
-    using Services.Modbus;
-    using Services.Notification;
+    using Telecom.Flowmeter.Services.Modbus;
+    using Telecom.Flowmeter.Services.Notification;
 
     /// <summary>
     /// View model for one analog input junction: picks the register set by port number, maps sensor
@@ -73,7 +73,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogIn
                 throw new ArgumentNullException(nameof(junction));
             }
 
-            if (junction.JunctionType != Models.JunctionTypeEnum.AnalogIn)
+            if (junction.JunctionType != Enums.JunctionType.AnalogIn)
             {
                 throw new ArgumentException(nameof(junction));
             }

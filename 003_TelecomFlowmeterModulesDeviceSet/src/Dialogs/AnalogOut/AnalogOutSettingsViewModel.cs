@@ -45,8 +45,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogOut
         /// that is not an analog output. The constructor starts GetDataFromDevice without awaiting
         /// it, so the wrappers may still be unset for a moment after construction.
         /// </summary>
-        public AnalogOutSettingsViewModel(Services.Modbus.IModbus modbusService, NLog.ILogger logger,
-            Services.Notification.INotificationService notificationService, Models.Junction junction)
+        public AnalogOutSettingsViewModel(Telecom.Flowmeter.Services.Modbus.IModbus modbusService, NLog.ILogger logger,
+            Telecom.Flowmeter.Services.Notification.INotificationService notificationService, Models.Junction junction)
             : base(modbusService, notificationService, logger)
 
         {

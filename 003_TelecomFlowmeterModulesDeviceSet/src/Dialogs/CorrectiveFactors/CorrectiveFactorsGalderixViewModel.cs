@@ -43,7 +43,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
             ModeService = modeService;
             // The write button starts disabled in Operational mode and enabled in any other mode;
             // it is kept in step afterwards by the WorkModeChanged handler.
-            _IsEnabledWriteButton = ModeService.DeviceWorkMode == OperationModeEnum.Operational ? false : true;
+            _IsEnabledWriteButton = ModeService.DeviceWorkMode == OperationModeEnum.Operating ? false : true;
             // This subscription is removed in Deactivated, but the constructor adds it only once,
             // so after one deactivation a later activation no longer tracks mode changes.
             ModeService.WorkModeChanged += ModeService_WorkModeChanged;
@@ -70,7 +70,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 
         private void ModeService_WorkModeChanged(object sender, WorkModeEventArgs e)
         {
-            IsEnabledWriteButton = ModeService.DeviceWorkMode == OperationModeEnum.Operational ? false : true;
+            IsEnabledWriteButton = ModeService.DeviceWorkMode == OperationModeEnum.Operating ? false : true;
         }
 
         private async Task Init()
@@ -323,7 +323,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
                 // The mode is checked inside the task, at write time, rather than trusted from
                 // IsEnabledWriteButton, so a switch to Operational after the button was enabled
                 // still stops the write.
-                if (ModeService.DeviceWorkMode == OperationModeEnum.Operational)
+                if (ModeService.DeviceWorkMode == OperationModeEnum.Operating)
                 {
                     throw new InvalidOperationException(Properties.Resources.MessageChangeDeviceMode);
                 }
@@ -366,16 +366,16 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
         #region Methods
         private object GetGroupCode()
         {
-            if (_modbusService.ConnectionType == ConnectionTypeEnum.Tcp)
+            if (_modbusService.ConnectionType == ConnectionTypeEnum.OffLine)
                 return null;
             // The group code is returned as object so the caller can cast it to a nullable enum,
-            // with null standing for a TCP connection.
+            // with null standing for an offline connection.
             return _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code;
         }
         protected override async Task Activated()
         {
             busyIndicatorService.Show(this.busyIndicator);
-            // GetGroupCode returns null over TCP, so a TCP connection matches neither branch and
+            // GetGroupCode returns null offline, so an offline connection matches neither branch and
             // only the busy indicator is shown and hidden, with no registers loaded.
             DeviceGroupEnum? groupCode = (DeviceGroupEnum?)GetGroupCode();
             // The Galderix path only re-reads CorrectiveFactors and never builds it; if the

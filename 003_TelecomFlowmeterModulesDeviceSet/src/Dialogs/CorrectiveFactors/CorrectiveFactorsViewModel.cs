@@ -67,7 +67,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 			_modbusService = modbusService;
 			// Writing is allowed in any device mode except User. The handler below keeps this
 			// value in step when the mode changes while the dialog is open.
-			_IsEnabledWriteButton = ModeService.DeviceWorkMode != OperationModeEnum.User;
+			_IsEnabledWriteButton = ModeService.DeviceWorkMode != OperationModeEnum.Operating;
 
 			// This subscription is removed in Deactivated. Activating again does not add it back,
 			// because it is made only here in the constructor.
@@ -85,7 +85,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 		{
 			// The change is raised through the property setter so that the bound write button
 			// updates.
-			IsEnabledWriteButton = ModeService.DeviceWorkMode != OperationModeEnum.User;
+			IsEnabledWriteButton = ModeService.DeviceWorkMode != OperationModeEnum.Operating;
 		}
 
 		#endregion
@@ -325,7 +325,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 				// already tied to the mode, because the mode can change between the click and the
 				// write. In User mode the task faults with InvalidOperationException and nothing
 				// is sent to the device.
-				if (ModeService.DeviceWorkMode == OperationModeEnum.User)
+				if (ModeService.DeviceWorkMode == OperationModeEnum.Operating)
 					throw new InvalidOperationException(Resources.MessageChangeDeviceMode);
 
 				var result = true;
@@ -372,19 +372,19 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 			if (groupCode == DeviceGroupEnum.FlowmeterGroup)
 				await Init();
 
-			if (groupCode == DeviceGroupEnum.DensityConverterGroup)
+			if (groupCode == DeviceGroupEnum.DensityConverter)
 				await InitDensityConverter();
 
 			busyIndicatorService.Hide();
 		}
 
 		/// <summary>
-		/// The device group is known only on a Signal connection. Any other connection type returns
+		/// The device group is known only on an online connection. Any other connection type returns
 		/// null.
 		/// </summary>
 		private object GetGroupCode()
 		{
-			if (_modbusService.ConnectionType == ConnectionTypeEnum.Signal)
+			if (_modbusService.ConnectionType == ConnectionTypeEnum.OnLine)
 				return _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code;
 			return null;
 		}

@@ -80,7 +80,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
                 bool rowIsValid = true;
                 // A single-row save follows the same rule as the full save: it is refused in
                 // service mode before the row is validated.
-                if (ModeService.DeviceWorkMode == OperationModeEnum.Service)
+                if (ModeService.DeviceWorkMode == OperationModeEnum.Maintenance)
                     throw new InvalidOperationException(Resources.MessageChangeDeviceMode);
                 rowIsValid &= row.Wrapper.IsValid;
 
@@ -243,7 +243,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
                 // The service-mode check runs inside the task, so the exception surfaces through
                 // the returned task to whoever awaits the save. No register is validated or
                 // written when the device is in service mode.
-                if (ModeService.DeviceWorkMode == OperationModeEnum.Service)
+                if (ModeService.DeviceWorkMode == OperationModeEnum.Maintenance)
                     throw new InvalidOperationException(Resources.MessageChangeDeviceMode);
 
                 bool writeDataComplete = true;
@@ -531,7 +531,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
         {
             // Controls are disabled while the device is in service mode, which matches the write
             // refusal in both save paths.
-            IsEnabled = ModeService.DeviceWorkMode == OperationModeEnum.Service ? false : true;
+            IsEnabled = ModeService.DeviceWorkMode == OperationModeEnum.Maintenance ? false : true;
         }
 
         public Visibility IsCheatPanelVisible

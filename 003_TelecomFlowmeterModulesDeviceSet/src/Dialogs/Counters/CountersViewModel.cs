@@ -47,7 +47,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters
                     IsVisibleBorder = true;
                     // The register holds a 32-bit value read from the first four bytes; only its
                     // time of day is kept, so the date part is dropped.
-                    DateTime dt = BitConverter.ToUInt32(time, 0).ConvertToDate();
+                    System.DateTime dt = BitConverter.ToUInt32(time, 0).ConvertToDate();
                     _TimeSetting = new TimeSpan(dt.Hour, dt.Minute, dt.Second);
 
                 }
@@ -79,8 +79,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters
             set { SetProperty(ref _WriteCommand, value); }
         }
 
-        private DateTime _ManualDateTime;
-        public DateTime ManualDateTime
+        private System.DateTime _ManualDateTime;
+        public System.DateTime ManualDateTime
         {
             get { return _ManualDateTime; }
             set { SetProperty(ref _ManualDateTime, value); }
@@ -100,7 +100,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters
                 RegisterModel? writeReg = ModbusService.GetRegisterByCode(RegisterCodeEnum.Reg_2C0_UserDate_Local);
                 // Only the time of day is meaningful here, so it is placed on a fixed date of 1
                 // January 2000 before encoding; 06:30:00 is sent as 2000-01-01 06:30:00.
-                byte[] data = (new DateTime(2000, 1, 1, _TimeSetting.Hours, _TimeSetting.Minutes, _TimeSetting.Seconds)).ConvertDate().Convert();
+                byte[] data = ModbusConverter.Convert(ModbusConverter.ConvertDate(new System.DateTime(2000, 1, 1, _TimeSetting.Hours, _TimeSetting.Minutes, _TimeSetting.Seconds)));
                 // The register is assumed to exist because the constructor read the same code; if
                 // it does not, the failure lands in the catch below and is shown to the user.
                 ModbusService.WriteRegister(writeReg!, data);

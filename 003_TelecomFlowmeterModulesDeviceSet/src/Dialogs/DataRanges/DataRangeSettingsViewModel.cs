@@ -53,7 +53,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DataRanges
         /// </summary>
         /// <param name="code">Код параметра прибора.</param>
         private WrapperRegister GetWrapper(RegisterCodeEnum code) => 
-            new WrapperRegister(ModbusService.GetRegisterByCode(code, null));
+            new WrapperRegister(ModbusService.GetRegisterByCode(code, (string)null));
 
         #endregion
         #region Public properties

@@ -205,7 +205,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime
                 // as 1 or 0.
                 var data = new DatetimeSettingsDto
                 {
-                    TimeToWrite = WriteMode == TimeWriteModeEnum.SyncByPc ? System.DateTime.Now : ManualDateTime,
+                    TimeToWrite = WriteMode == TimeWriteModeEnum.SyncByComputer ? System.DateTime.Now : ManualDateTime,
                     TimeZoneOffset = (short)(TimeZoneOffset ?? 0),
                     CorrectionByGps = CorrectionByGps ? (ushort)1 : (ushort)0,
                     IsDstEnabled = CorrectionByDst ? (ushort)1 : (ushort)0,

@@ -9,10 +9,10 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet
     using Common.Models;
     using Enums;
     using global::NLog;
-    using Services.Modbus;
-    using Services.Modbus.Extensions;
-    using Services.Modbus.Promises;
-    using Services.Notification;
+    using Telecom.Flowmeter.Services.Modbus;
+    using Telecom.Flowmeter.Services.Modbus.Extensions;
+    using Telecom.Flowmeter.Services.Modbus.Promises;
+    using Telecom.Flowmeter.Services.Notification;
 
     /// <summary>
     /// View model for the Ethernet settings dialog. It is enabled only when the device manager's

@@ -230,19 +230,19 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.FirmwareUpgrade
         }
      
         /// <summary>
-        /// Sets BIT_11 in SYS_CONTROL by read-modify-write, so the other coil bits keep the values
+        /// Sets the firmware-update bit (bit 11) in SYS_CONTROL by read-modify-write, so the other coil bits keep the values
         /// just read. A failed read, failed write or exception gives false.
         /// </summary>
         private bool UnloadFirmwareFinalize()
         {
             try
             {
-                var register = _modbusService.GetRegisterByCode(RegisterCodeEnum.SYS_CONTROL, null);
+                var register = _modbusService.GetRegisterByCode(RegisterCodeEnum.SYS_CONTROL, (string)null);
                 var promise = _modbusService.ReadCoils<SysControlEnum>(register);
                 if (promise.IsSuccess)
                 {
                     var value = promise.Result;
-                    value |= SysControlEnum.BIT_11;
+                    value |= SysControlEnum.FirmWareUpdate;
                     return _modbusService.WriteCoils(register, value).IsSuccess;
                 }
 

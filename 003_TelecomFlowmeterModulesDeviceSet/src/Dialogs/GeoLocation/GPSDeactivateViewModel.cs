@@ -37,7 +37,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeoLocation
 
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
-            if (e.ConnectionType == ConnectionTypeEnum.Disconnected)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 // The connection event can arrive off the UI thread, so closing is marshalled
                 // through the dispatcher.

@@ -110,7 +110,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeoLocation
                 
             try
             {
-                _gpsOffLicenseR = ModbusService.GetRegisterByCode(RegisterCodeEnum.GPS_OFF_License);
+                _gpsOffLicenseR = ModbusService.GetRegisterByCode(RegisterCodeEnum.GPSOffLicense);
                 // читаем состояние блокировки GPS
                 if (_gpsOffLicenseR.Read())
                 {
@@ -303,7 +303,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeoLocation
         /// <summary>
         /// A region change in the page enables the tab and lets the Write command become available.
         /// </summary>
-        private void ScriptingHelper_ChangedRegionEvent(object sender, EventArgs e)
+        private void ScriptingHelper_ChangedRegionEvent(object sender, System.EventArgs e)
         {
             IsEnabled = true;
             WriteCommand.RaiseCanExecuteChanged();

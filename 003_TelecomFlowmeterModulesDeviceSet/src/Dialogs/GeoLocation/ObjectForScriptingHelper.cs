@@ -57,9 +57,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeoLocation
 
                 // The region registers are only set by GetRegion, so this relies on Ready having
                 // run first.
-                _modbusService.WriteRegister(_regionGPSLatitudeR, DegToNmea(region.Latitude).Convert());
-                _modbusService.WriteRegister(_regionGPSLongitudeR, DegToNmea(region.Longitude).Convert());
-                _modbusService.WriteRegister(_regionGPSRadiusR, region.Radius.Convert());
+                _modbusService.WriteRegister(_regionGPSLatitudeR, ModbusConverter.Convert(DegToNmea(region.Latitude)));
+                _modbusService.WriteRegister(_regionGPSLongitudeR, ModbusConverter.Convert(DegToNmea(region.Longitude)));
+                _modbusService.WriteRegister(_regionGPSRadiusR, ModbusConverter.Convert(region.Radius));
 
                 _notificationService.ShowSuccess(Resources.NewLocationSaved);
             }
@@ -71,7 +71,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeoLocation
 
         public void ChangedRegion()
         {
-            ChangedRegionEvent?.Invoke(this, EventArgs.Empty);
+            ChangedRegionEvent?.Invoke(this, System.EventArgs.Empty);
         }
 
         public void WriteExecute()
@@ -133,8 +133,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeoLocation
         {
             try
             {
-                var gpsLatitudeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.GpsLatitude);
-                var gpsLongitudeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.GpsLongitude);
+                var gpsLatitudeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.GPSLatitude);
+                var gpsLongitudeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.GPSLongitude);
                 var validityGPSRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.ValidityGPS);
 
                 _modbusService.ReadHoldingRegister(gpsLatitudeRegister);

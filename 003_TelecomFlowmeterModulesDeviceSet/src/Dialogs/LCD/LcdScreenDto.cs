@@ -6,9 +6,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.LCD
     using System.Threading.Tasks;
     using BusinessAccess.Enums;
     using BusinessAccess.Models;
-    using Services.Modbus;
-    using Services.Modbus.Extensions;
-    using Services.Modbus.Promises;
+    using Telecom.Flowmeter.Services.Modbus;
+    using Telecom.Flowmeter.Services.Modbus.Extensions;
+    using Telecom.Flowmeter.Services.Modbus.Promises;
     using Properties;
     using Prism.Mvvm;
 

@@ -211,9 +211,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.LCD
 			];
 
 			// Init display parameters lists
-			if( ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasUltrasonic )
+			if( ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasUltraSonic )
 				this.GasUltraSonicInitMeasureParameters();
-			else if( ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.LiquidUltrasonic )
+			else if( ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.LiquidUltraSonic )
 				this.LiquidUltraSonicInitMeasureParameters();
 			else if( ModbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.LiquidCoriolis )
 				this.LiquidCoriolisInitMeasureParameters();

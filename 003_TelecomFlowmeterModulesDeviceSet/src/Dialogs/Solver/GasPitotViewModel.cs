@@ -379,7 +379,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             // size, and the array allocation throws.
             baPassword = baPassword.Concat(new byte[maxCountByte - baPassword.Length]).ToArray();
 
-            var result = await ModbusService.WriteRegisterAsync(register: currentDevice, value: baPassword);
+            var result = await ModbusService.WriteRegisterAsync(register: currentDevice, newValue: baPassword);
             if (result.IsSuccess)
             {
                 // After a successful write, the license word is read back to find out which
@@ -897,7 +897,6 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
                 FractionNH3 = _fractionNh3.Fraction,
                 FractionH2S = _fractionH2S.Fraction,
                 MolarMassConst = 1,
-                KappaConst = 1,
 
                 CompressibilityFactor = CalcResult.CompressibilityFactor,
                 CompressibilityFactorNorm = CalcResult.CompressibilityFactorNorm,
@@ -937,7 +936,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             {
                 Filter = $"{Resources.FileTypeGasComposition} (*.cmg)|*.cmg",
                 FileName =
-                    $"GC_{_deviceIdent.DeviceType}_{_deviceIdent.SerialNumber}_{DateTime.Now:dd.MM.yyyy_HHmmss}"
+                    $"GC_{_deviceIdent.DeviceType}_{_deviceIdent.SerialNumber}_{System.DateTime.Now:dd.MM.yyyy_HHmmss}"
             };
 
             var isDialogOk = dialog.ShowDialog();
@@ -1322,7 +1321,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             }
         }
 
-        private void GasComposition_OnFractionChanged(object sender, EventArgs e)
+        private void GasComposition_OnFractionChanged(object sender, System.EventArgs e)
         {
             CalculateCompositionSum();
         }

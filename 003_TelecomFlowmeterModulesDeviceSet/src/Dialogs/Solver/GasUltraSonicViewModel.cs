@@ -120,7 +120,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
         private DelegateCommand _ActivateMethodsCommand;
 
         #region Properties
-        public GasUltraSonicViewModel(IModbus modbusService, ILogger logger, Services.Notification.INotificationService notificationService)
+        public GasUltraSonicViewModel(IModbus modbusService, ILogger logger, Telecom.Flowmeter.Services.Notification.INotificationService notificationService)
             : base(modbusService, notificationService, logger)
         {
         }
@@ -1140,7 +1140,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
         {
             // The default name is GC_<type>_<serial>_<dd.MM.yyyy_HHmmss>, with the .cmg extension
             // from the filter.
-            var saveFileDialog = new SaveFileDialog() { Filter = string.Format("{0} (*.cmg)|*.cmg", Resources.FileTypeGasComposition), FileName = $"GC_{_deviceIdent.DeviceType}_{_deviceIdent.SerialNumber}_{DateTime.Now:dd.MM.yyyy_HHmmss}" };
+            var saveFileDialog = new SaveFileDialog() { Filter = string.Format("{0} (*.cmg)|*.cmg", Resources.FileTypeGasComposition), FileName = $"GC_{_deviceIdent.DeviceType}_{_deviceIdent.SerialNumber}_{System.DateTime.Now:dd.MM.yyyy_HHmmss}" };
             var result = saveFileDialog.ShowDialog();
             if (!result.HasValue || !result.Value)
             {
@@ -1448,7 +1448,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
         }
 
 
-        private void GasComposition_OnFractionChanged(object sender, EventArgs e)
+        private void GasComposition_OnFractionChanged(object sender, System.EventArgs e)
         {
             CalculateCompositionSum();
         }

@@ -307,7 +307,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             {
                 CalcResult = new CalcResult
                 {
-                    Temperature = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.TEMPERATURE_CALC)).Result.Value.Convert<float>(),
+                    Temperature = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.TemperatureCalc)).Result.Value.Convert<float>(),
                     Pressure = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.PRESSURE_CALC)).Result.Value.Convert<float>()
                 };
             }

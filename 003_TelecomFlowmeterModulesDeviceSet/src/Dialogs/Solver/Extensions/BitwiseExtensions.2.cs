@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Extensions
 {
-	internal static class BitwiseExtensions
+	public static partial class BitwiseExtensions
 	{
 		#region Methods
 

@@ -5,7 +5,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Extensions
     /// least significant bit. C# masks a uint shift count to its low 5 bits, so position 32 acts
     /// like position 0.
     /// </summary>
-    public static class BitwiseExtensions
+    public static partial class BitwiseExtensions
     {
         /// <summary>
         /// Set bit value of unsigned number

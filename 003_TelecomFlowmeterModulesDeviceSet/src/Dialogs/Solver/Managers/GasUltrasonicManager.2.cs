@@ -13,21 +13,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers
 	/// <summary>
 	///     Policy of interaction with measuring instruments flow gas ultrasound systems ADM01
 	/// </summary>
-	internal sealed class GasUltraSonicManager : SolverDeviceManager
+	internal sealed partial class GasUltraSonicManager : SolverDeviceManager
 	{
-		#region Constructors
-
-		/// <summary>
-		/// The base constructor calls InitRegisters, so the register map is built before this
-		/// constructor body runs. Anything this constructor assigned would not yet be set inside
-		/// InitRegisters.
-		/// </summary>
-		public GasUltraSonicManager(IModbus modbusService, INotificationService notificationService, ILogger logger, EventHandler<DeviceExchangeResult> operationStatusChanged) : base(modbusService, notificationService, logger, operationStatusChanged)
-		{
-		}
-
-		#endregion
-
 		#region Methods
 
 		/// <summary>

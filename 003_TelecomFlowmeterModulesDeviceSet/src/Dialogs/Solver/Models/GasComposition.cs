@@ -48,7 +48,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Models
                 // run when nothing changed.
                 SetProperty(ref _fraction, value);
 
-                FractionChanged?.Invoke(this, EventArgs.Empty);
+                FractionChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
 

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.DeviceSettings.Views
+{
+    /// <summary>
+    /// Settings page of this meter group: the tabs of DeviceSettings.TabRegion.
+    /// </summary>
+    public partial class LiquidUltraSonicDeviceSettingsView : UserControl
+    {
+        public LiquidUltraSonicDeviceSettingsView()
+        {
+            InitializeComponent();
+        }
+    }
+}
