@@ -40,28 +40,28 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange
             // run on the thread that raised the event.
             DispatcherExtension.Dispatcher.InvokeAsync(() =>
             {
-                if(e.ConnectionType == ConnectionTypeEnum.Connected)
+                if(e.ConnectionType == ConnectionTypeEnum.OnLine)
                 {
                     // The region may not exist yet, for example before the dashboard has loaded;
                     // in that case the event is ignored.
                     if (RegionManager.Regions.ContainsRegionWithName("DashBoardOperationModeRegion"))
                     {
-                        // A new view is added on every Connected event; Disconnected is the only
+                        // A new view is added on every OnLine event; Disconnection is the only
                         // path that empties the region.
                         RegionManager.Regions["DashBoardOperationModeRegion"].Add(new OperationModeView(), "OperationModeView");
                     }
                 }
-                else if(e.ConnectionType == ConnectionTypeEnum.InProgress)
+                else if(e.ConnectionType == ConnectionTypeEnum.OffLine)
                 {
                     if (RegionManager.Regions.ContainsRegionWithName("DashBoardOperationModeRegion"))
                     {
-                        // While reconnecting, the view is only deactivated, not removed.
+                        // While off line, the view is only deactivated, not removed.
                         var view = RegionManager.Regions["DashBoardOperationModeRegion"].GetView("OperationModeView");
                         if (view != null)
                             RegionManager.Regions["DashBoardOperationModeRegion"].Deactivate(view);
                     }
                 }
-                else if(e.ConnectionType == ConnectionTypeEnum.Disconnected)
+                else if(e.ConnectionType == ConnectionTypeEnum.Disconnection)
                 {
                     if (RegionManager.Regions.ContainsRegionWithName("DashBoardOperationModeRegion"))
                         RegionManager.Regions["DashBoardOperationModeRegion"].RemoveAll();

@@ -82,7 +82,7 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
                 // leaves the selection alone, so the last mode checked is the one returned.
                 if (value)
                 {
-                    OperationMode = OperationModeEnum.Operation;
+                    OperationMode = OperationModeEnum.Operating;
                 }
                 SetProperty(ref _IsOperation, value);
             }
@@ -121,7 +121,7 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
             {
                 if (value)
                 {
-                    OperationMode = OperationModeEnum.Emulator;
+                    OperationMode = OperationModeEnum.Emulation;
                 }
                 SetProperty(ref _IsEmulation, value);
             }
@@ -156,7 +156,7 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
         /// </summary>
         private async void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
-            if (e.ConnectionType == ConnectionTypeEnum.Disconnected)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 await DispatcherExtension.Dispatcher.InvokeAsync(() =>
                 {
@@ -169,15 +169,13 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
         #region Methods
         private void ParametersExecute()
         {
-            // This requires a connected device. Device groups not listed open no dialog. The
-            // handheld Pitot uses the ultrasonic emulation dialog.
+            // This requires a connected device. Device groups not listed open no dialog.
             switch (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code)
             {
-                case DeviceGroupEnum.GasHandheldPitot:
-                case DeviceGroupEnum.GasTransmitterUltrasonic:
+                case DeviceGroupEnum.GasUltraSonic:
                     _dialogService.ShowDialog("GasUltraSonicEmulationModeView", null, null);
                     break;
-                case DeviceGroupEnum.GasFixedPitot:
+                case DeviceGroupEnum.GasPitot:
                     _dialogService.ShowDialog("GasPitotEmulationModeView", null, null);
                     break;
             }
@@ -214,10 +212,10 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
             // The backing fields are written directly so the setters do not run. The four change
             // notifications that follow then sync the radio buttons to the incoming mode.
             OperationMode = parameters.GetValue<OperationModeEnum>("operationMode");
-            _IsOperation = OperationMode == OperationModeEnum.Operation;
+            _IsOperation = OperationMode == OperationModeEnum.Operating;
             _IsMaintenance = OperationMode == OperationModeEnum.Maintenance;
             _IsCalibration = OperationMode == OperationModeEnum.Calibration;
-            _IsEmulation = OperationMode == OperationModeEnum.Emulator;
+            _IsEmulation = OperationMode == OperationModeEnum.Emulation;
             RaisePropertyChanged("IsOperation");
             RaisePropertyChanged("IsMaintenance");
             RaisePropertyChanged("IsCalibration");

@@ -67,10 +67,10 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
             set { SetProperty(ref _ChangeOperationModeCommand, value); }
         }
 
-        public bool IsOperation => _operationMode == OperationModeEnum.Operation;
+        public bool IsOperation => _operationMode == OperationModeEnum.Operating;
         public bool IsMaintenance => _operationMode == OperationModeEnum.Maintenance;
         public bool IsCalibration => _operationMode == OperationModeEnum.Calibration;
-        public bool IsEmulation => _operationMode == OperationModeEnum.Emulator;
+        public bool IsEmulation => _operationMode == OperationModeEnum.Emulation;
         #endregion
 
         public OperationModeViewModel(IModbus modbus, NLog.ILogger logger, IDialogService dialogService, 
@@ -113,10 +113,10 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
                     // For these two device groups, leaving Maintenance for Operation first shows
                     // counter correction. The mode is written on OK or Cancel only, and without
                     // the Yes/No confirmation.
-                    if(_operationMode == OperationModeEnum.Maintenance && operationMode == OperationModeEnum.Operation)
+                    if(_operationMode == OperationModeEnum.Maintenance && operationMode == OperationModeEnum.Operating)
                     {
-                        if(_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasModularPitot ||
-                            _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasTransmitterUltrasonic)
+                        if(_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasPitot ||
+                            _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.GasUltraSonic)
                         {
                             DialogParameters counterParameters = new DialogParameters();
                             _dialogService.ShowDialog("CounterCorrection", counterParameters, async (counterResult) =>
@@ -133,10 +133,10 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
                         }
                     }
 
-                    // Emulator skips the confirmation box. The mode is written only after the
+                    // Emulation skips the confirmation box. The mode is written only after the
                     // emulation parameters dialog returns OK. Device groups without an emulation
                     // dialog get no write.
-                    if (operationMode == OperationModeEnum.Emulator)
+                    if (operationMode == OperationModeEnum.Emulation)
                     {
                         StepTwo(operationMode);
                     }
@@ -157,11 +157,10 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
         {
             switch (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code)
             {
-                case DeviceGroupEnum.GasTransmitterUltrasonic:
-                case DeviceGroupEnum.GasHandheldPitot:
+                case DeviceGroupEnum.GasUltraSonic:
                     SetEmulGasFlowMeter("GasUltraSonicEmulationModeView", operationMode);
                     break;
-                case DeviceGroupEnum.GasFixedPitot:
+                case DeviceGroupEnum.GasPitot:
                     SetEmulGasFlowMeter("GasPitotEmulationModeView", operationMode);
                     break;
             }
@@ -188,20 +187,20 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels
         {
             try
             {
-                _systemModeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceOperationMode);
+                _systemModeRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.SystemMode);
                 PromiseResult<OperationModeEnum> readOperationModeProm = await _modbusService.ReadCoilsAsync<OperationModeEnum>(_systemModeRegister);
                 if (readOperationModeProm.IsSuccess)
                 {
                     _operationMode = readOperationModeProm.Result;
                 }
                 else
-                    _operationMode = OperationModeEnum.Operation;
+                    _operationMode = OperationModeEnum.Operating;
             }
             catch(Exception e)
             {
                 _logger.Error(e);
                 _notificationService.ShowError("Ошибка чтения режима работы прибора.", true);
-                _operationMode = OperationModeEnum.Operation;
+                _operationMode = OperationModeEnum.Operating;
             }
             finally
             {

@@ -146,29 +146,29 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.GasPitot
                 // none.
                 var measurePoint = _modbusService.DeviceProperties.MeasuringPoints.First();
 
-                FlowRateMassW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateMassW, measurePoint));
+                FlowRateMassW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateMass, measurePoint));
 
-                VolumeFlowActualConditionW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowActualConditionW, measurePoint));
+                VolumeFlowActualConditionW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowActualCondition, measurePoint));
 
-                VolumeFlowNormalConditionW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowNormalConditionW, measurePoint));
+                VolumeFlowNormalConditionW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowNormalCondition, measurePoint));
 
-                DensityNormMethodW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.DensityNormMethodW, measurePoint));
+                DensityNormMethodW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.DensityNormMethod, measurePoint));
 
                 // The emulation registers are looked up without a measuring point, unlike the four
                 // above.
-                EmulTemperatureW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulTemperatureW));
+                EmulTemperatureW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulTemperature));
 
-                EmulVelocityOfSoundW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulVelocityOfSoundW));
+                EmulVelocityOfSoundW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulVelocityOfSound));
 
-                EmulMolarMassW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulMolarMassW));
+                EmulMolarMassW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulMolarMass));
 
-                EmulFlowRateMassW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulFlowRateMassW));
+                EmulFlowRateMassW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulFlowRateMass));
 
-                EmulDensityW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulDensityW));
+                EmulDensityW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulDensity));
 
-                EmulNormDensityW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulNormDensityW));
+                EmulNormDensityW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulNormDensity));
 
-                EmulPressureW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulPressureW));
+                EmulPressureW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulPressure));
 
             }
             catch (Exception) { }

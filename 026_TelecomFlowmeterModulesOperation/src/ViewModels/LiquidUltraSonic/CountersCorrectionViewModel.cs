@@ -70,9 +70,9 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.LiquidUltraSo
         }
         private void AcceptExecute()
         {
-            // The reset is a single write of the ResetError coil in the HardWareControl register.
-            var register = _modbusService.GetRegisterByCode(Telecom.Flowmeter.BusinessAccess.Enums.RegisterCodeEnum.HardWareControl);
-            if (_modbusService.WriteCoils(register, SysControlEnum.ResetError, true).IsSuccess)
+            // The reset is a single write of the TransferCounterError coil in the SystemControl register.
+            var register = _modbusService.GetRegisterByCode(Telecom.Flowmeter.BusinessAccess.Enums.RegisterCodeEnum.SystemControl);
+            if (_modbusService.WriteCoils(register, SysControlEnum.TransferCounterError, true).IsSuccess)
             {
                 _notificationService.ShowInfo("Данные были успешно изменены", true);
             }
@@ -103,8 +103,8 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.LiquidUltraSo
             // These are the first and last registers of one block read in a single request. Both
             // use the "Mp1" lookup, and the block must hold the twelve counters in the order
             // mapped below.
-            var StartRegister = _modbusService.GetRegisterByCode(Telecom.Flowmeter.BusinessAccess.Enums.RegisterCodeEnum.CounterWorkingConditionPos, "Mp1");
-            var EndRegister = _modbusService.GetRegisterByCode(Telecom.Flowmeter.BusinessAccess.Enums.RegisterCodeEnum.CounterErrorMassFlowNeg, "Mp1");
+            var StartRegister = _modbusService.GetRegisterByCode(Telecom.Flowmeter.BusinessAccess.Enums.RegisterCodeEnum.TotalVolumeOcPos, "Mp1");
+            var EndRegister = _modbusService.GetRegisterByCode(Telecom.Flowmeter.BusinessAccess.Enums.RegisterCodeEnum.TotalMassErrNeg, "Mp1");
 
             // Polling runs on a thread-pool task, and every successful read pushes all twelve
             // values through the setters that notify the view.
