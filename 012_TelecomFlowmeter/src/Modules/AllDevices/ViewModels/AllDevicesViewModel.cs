@@ -596,20 +596,20 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
 
 
         /// <summary>
-        /// Searching and connecting are allowed only while the service is in the Sing connection
-        /// type.
+        /// Searching and connecting are allowed only while no device is connected (connection type
+        /// Disconnection).
         /// </summary>
         private bool CanConnected()
         {
-            return ModbusService.ConnectionType == ConnectionTypeEnum.Sing;
+            return ModbusService.ConnectionType == ConnectionTypeEnum.Disconnection;
         }
         /// <summary>
-        /// Disconnecting is possible only while a serial or Ethernet connection is active.
+        /// Disconnecting is possible only while a device is connected (on line or off line).
         /// </summary>
         private bool CanDisconnected()
         {
-            return ModbusService.ConnectionType == ConnectionTypeEnum.Serial ||
-                    ModbusService.ConnectionType == ConnectionTypeEnum.Ethernet;
+            return ModbusService.ConnectionType == ConnectionTypeEnum.OnLine ||
+                    ModbusService.ConnectionType == ConnectionTypeEnum.OffLine;
         }
         private Action<DeviceWithStatusModel> DeleteDevice { get; set; }
 

@@ -119,10 +119,10 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
             SlaveAddressSelected = SlavesAddresses.FirstOrDefault();
             Protocols = new ObservableCollection<ProtocolEnum>()
             {
-                ProtocolEnum.ModbusTcp,
-                ProtocolEnum.ModbusRtuOverTcp
+                ProtocolEnum.TCP,
+                ProtocolEnum.RTU
             };
-            // Defaults to ModbusTcp, the first entry.
+            // Defaults to TCP, the first entry.
             ProtocolSelected = Protocols.FirstOrDefault();
         }
 

@@ -85,8 +85,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
 
             Protocols = new ObservableCollection<ProtocolEnum>()
             {
-                ProtocolEnum.ModRTU,
-                ProtocolEnum.ModASCII,
+                ProtocolEnum.RTU,
+                ProtocolEnum.ASCII,
             };
             ProtocolSelected = Protocols.FirstOrDefault();
 

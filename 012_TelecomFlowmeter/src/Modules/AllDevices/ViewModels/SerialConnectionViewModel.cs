@@ -71,8 +71,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
 
       Protocols = new ObservableCollection<ProtocolEnum>()
       {
-        ProtocolEnum.Host, 
-        ProtocolEnum.Modbus
+        ProtocolEnum.ASCII, 
+        ProtocolEnum.RTU
       };
       ProtocolSelected = Protocols.FirstOrDefault();
 
