@@ -44,10 +44,12 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers
 		public async Task<bool> ReadRegisters(SolverSettingsDto settings)
 		{
 			var result = await ExchangeService.ReadFromDevice(_registerMap, settings);
-			// Only read failures show a user-visible error; WriteRegisters reports failure through
-			// its return value alone.
-			if (!result.IsSuccess) _notificationService.ShowError(Resources.ErrorReadFromDevice, true);
-			return result.IsSuccess;
+			// A read that was refused (no map, device offline) comes back as a successful promise
+			// holding false, so both must hold. Only read failures show a user-visible error;
+			// WriteRegisters reports failure through its return value alone.
+			var isRead = result.IsSuccess && result.Result;
+			if (!isRead) _notificationService.ShowError(Resources.ErrorReadFromDevice, true);
+			return isRead;
 		}
 
 		public async Task<bool> WriteRegisters(SolverSettingsDto settings)

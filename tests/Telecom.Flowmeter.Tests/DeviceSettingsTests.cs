@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using CommonServiceLocator;
+using NLog;
+using Prism.Events;
+using Prism.Unity;
+using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.Enums;
+using Telecom.Flowmeter.Common.Serialize;
+using Telecom.Flowmeter.DataAccess.Sqlite;
+using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
+using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
+using Telecom.Flowmeter.Modules.DeviceSettings.Models;
+using Telecom.Flowmeter.Services.Modbus;
+using Telecom.Flowmeter.Services.Modbus.Extensions;
+using Telecom.Flowmeter.Services.Modbus.Models;
+using Telecom.Flowmeter.Services.Notification;
+using Telecom.Flowmeter.Services.Settings;
+using Unity;
+using Xunit;
+
+namespace Telecom.Flowmeter.Tests
+{
+    /// <summary>
+    /// The device of <see cref="ModbusDeviceFixture"/> plus the registers the device settings jobs
+    /// under test use: the gas ultrasonic solver map (typed as SolverSettingsDto holds them) from
+    /// address 200 on and the first pulse output from 400 on, all held by the stand-in.
+    /// </summary>
+    public sealed class DeviceSettingsFixture : IDisposable
+    {
+        public const ushort SolverAddress = 200;
+        public const ushort PulseOutAddress = 400;
+
+        public static readonly RegisterCodeEnum[] SolverCodes =
+        {
+            RegisterCodeEnum.FractionCH4, RegisterCodeEnum.FractionC2H6, RegisterCodeEnum.FractionC3H8, RegisterCodeEnum.FractionC4H10i,
+            RegisterCodeEnum.FractionC4H10n, RegisterCodeEnum.FractionC5H12i, RegisterCodeEnum.FractionC5H12n, RegisterCodeEnum.FractionC6H14,
+            RegisterCodeEnum.FractionC7H16, RegisterCodeEnum.FractionC8H18, RegisterCodeEnum.FractionO2, RegisterCodeEnum.FractionN2,
+            RegisterCodeEnum.FractionHe, RegisterCodeEnum.FractionH2, RegisterCodeEnum.FractionAr, RegisterCodeEnum.FractionCO2,
+            RegisterCodeEnum.FractionCO, RegisterCodeEnum.FractionC2H4, RegisterCodeEnum.FractionNH3, RegisterCodeEnum.FractionH2S,
+            RegisterCodeEnum.Humidity, RegisterCodeEnum.HumidityType, RegisterCodeEnum.HumidityP, RegisterCodeEnum.HumidityT,
+            RegisterCodeEnum.DensityZero, RegisterCodeEnum.Calorific, RegisterCodeEnum.VolumeCalcMethod, RegisterCodeEnum.MassCalcMethod,
+            RegisterCodeEnum.Density, RegisterCodeEnum.Compressibility, RegisterCodeEnum.DensityConst, RegisterCodeEnum.Viscosity,
+            RegisterCodeEnum.TemperatureSource, RegisterCodeEnum.PressureSource, RegisterCodeEnum.TemperatureConst, RegisterCodeEnum.PressureConst,
+            RegisterCodeEnum.AmbientPressure, RegisterCodeEnum.MolarMassConst, RegisterCodeEnum.KappaConst,
+        };
+
+        public static readonly (RegisterCodeEnum Code, Type Type)[] PulseOut =
+        {
+            (RegisterCodeEnum.Out1_P_Config, typeof(ushort)), (RegisterCodeEnum.Out1_Mode, typeof(ushort)),
+            (RegisterCodeEnum.Out1_F_Freq, typeof(float)), (RegisterCodeEnum.Out1_K_Ratio, typeof(float)),
+            (RegisterCodeEnum.Out1_DutyFreq, typeof(float)),
+        };
+
+        public DeviceSettingsFixture()
+        {
+            Modbus = new ModbusDeviceFixture();
+            using (var db = new SqliteDataAccessService())
+            {
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
+                var solver = SolverCodes.Select(c => (c, typeof(SolverSettingsDto).GetProperty(c.ToString()).PropertyType));
+                Addresses = Seed(db, solver, SolverAddress, 3000).Concat(Seed(db, PulseOut, PulseOutAddress, 3100)).ToDictionary(e => e.Key, e => e.Value);
+                db.SaveChanges();
+            }
+        }
+
+        public ModbusDeviceFixture Modbus { get; }
+
+        /// <summary>
+        /// Address of each seeded register code.
+        /// </summary>
+        public Dictionary<RegisterCodeEnum, ushort> Addresses { get; }
+
+        private Dictionary<RegisterCodeEnum, ushort> Seed(SqliteDataAccessService db, IEnumerable<(RegisterCodeEnum Code, Type Type)> registers, ushort address, int id)
+        {
+            var addresses = new Dictionary<RegisterCodeEnum, ushort>();
+            foreach (var (code, type) in registers)
+            {
+                var points = type == typeof(float) ? 2 : 1;
+                db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
+                db.RegisterProfiles.Add(new RegisterProfileEntity
+                {
+                    Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = type == typeof(float) ? 3 : 1, RegisterCategoryId = 1,
+                    Name = code.ToString(), Address = address, NumberOfPoint = points, RegisterCodeId = (int)code,
+                    Permissions = new List<PermissionProfileEntity>
+                    {
+                        new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true }
+                    }
+                });
+                Modbus.Device.SetHoldingRegisters(address, new ushort[points]);
+                addresses[code] = address;
+                address += (ushort)points;
+                id++;
+            }
+            return addresses;
+        }
+
+        public void SetFloat(RegisterCodeEnum code, float value) => Modbus.Device.SetHoldingRegisters(Addresses[code], BitConverter.GetBytes(value).Convert());
+
+        public float GetFloat(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 2).Convert().Convert<float>();
+
+        public ushort GetUShort(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 1)[0];
+
+        public void Dispose() => Modbus.Dispose();
+    }
+
+    [CollectionDefinition(nameof(DeviceSettingsCollection), DisableParallelization = true)]
+    public class DeviceSettingsCollection
+    {
+    }
+
+    /// <summary>
+    /// Jobs of the device settings module (003) over the services as App registers them, connected
+    /// to the device stand-in. The solver tabs of all device types share one path (a
+    /// SolverDeviceManager over the module's DeviceExchangeService); the pulse output, LCD, data
+    /// range and corrective factor forms share the other (one WrapperRegister per field).
+    /// </summary>
+    [Collection(nameof(DeviceSettingsCollection))]
+    public class DeviceSettingsTests : IClassFixture<DeviceSettingsFixture>, IDisposable
+    {
+        private readonly DeviceSettingsFixture _fixture;
+        private readonly IUnityContainer _container;
+        private readonly IModbus _modbus;
+        private readonly List<DeviceExchangeResult> _statuses = new List<DeviceExchangeResult>();
+
+        public DeviceSettingsTests(DeviceSettingsFixture fixture)
+        {
+            _fixture = fixture;
+            Thread.CurrentPrincipal = fixture.Modbus.Principal;
+            _container = new UnityContainer();
+            _container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
+            _container.RegisterInstance(new Common.Extensions.UnityContainerExtension(_container));
+            _container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            _container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
+            _container.RegisterSingleton<INotificationService, NotificationService>();
+            _container.RegisterSingleton<IModbus, ModbusService>();
+            _container.RegisterSingleton<ISettingsService, SettingsService>();
+            ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
+            // The register extensions keep the first Modbus service they meet for the process; the
+            // program has one, each test here has its own.
+            typeof(ModbusEx).GetField("_ModbusService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            _modbus = _container.Resolve<IModbus>();
+        }
+
+        private async Task ConnectAsync()
+        {
+            var sqlite = _fixture.Modbus.Database.Service;
+            var deviceType = sqlite.DeviceTypes.GetAll().Single(a => a.Code == DeviceTypeEnum.Splitter);
+            var user = sqlite.Users.Get(SqliteDatabaseFixture.Operator);
+            var state = await _modbus.ConnectDeviceAsync(_fixture.Modbus.Setting(), CancellationToken.None, deviceType, _ => new IdentityModel(user, "secret"));
+            Assert.True(state.Result, state.InnerException?.Message);
+        }
+
+        private T Manager<T>(Func<IModbus, INotificationService, ILogger, EventHandler<DeviceExchangeResult>, T> create) =>
+            create(_modbus, _container.Resolve<INotificationService>(), _container.Resolve<ILogger>(), (s, e) => _statuses.Add(e));
+
+        public void Dispose()
+        {
+            if (_modbus.IsConnected)
+                _modbus.DisconnectDeviceAsync().Wait();
+            _modbus.Dispose();
+        }
+
+        [Fact]
+        public async Task SolverSettings_AreReadFromTheDeviceAndWrittenBack()
+        {
+            _fixture.SetFloat(RegisterCodeEnum.FractionCH4, 0.75f);
+            _fixture.SetFloat(RegisterCodeEnum.KappaConst, 1.31f);
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.HumidityType], 2);
+            await ConnectAsync();
+            using (var manager = Manager((m, n, l, h) => new GasUltraSonicManager(m, n, l, h)))
+            {
+                Assert.True(manager.IsInitiated);
+                var settings = new SolverSettingsDto();
+
+                Assert.True(await manager.ReadRegisters(settings));
+                Assert.Equal(0.75f, settings.FractionCH4);
+                Assert.Equal(1.31f, settings.KappaConst);
+                Assert.Equal((ushort)2, settings.HumidityType);
+
+                settings.FractionCH4 = 0.9f;
+                settings.TemperatureSource = 3;
+                Assert.True(await manager.WriteRegisters(settings));
+                Assert.Equal(0.9f, _fixture.GetFloat(RegisterCodeEnum.FractionCH4));
+                Assert.Equal((ushort)3, _fixture.GetUShort(RegisterCodeEnum.TemperatureSource));
+                Assert.Equal(1.31f, _fixture.GetFloat(RegisterCodeEnum.KappaConst));
+                Assert.Equal(new[] { DeviceExchangeResult.InProcess, DeviceExchangeResult.SuccessRead, DeviceExchangeResult.InProcess, DeviceExchangeResult.SuccessWrite }, _statuses.ToArray());
+            }
+        }
+
+        [Fact]
+        public async Task SolverSettings_OfADeviceLackingARegister_AreNotExchanged()
+        {
+            await ConnectAsync();
+            // The gas pitot map names registers this device does not hold.
+            using (var manager = Manager((m, n, l, h) => new GasPitotManager(m, n, l, h)))
+            {
+                Assert.False(manager.IsInitiated);
+                Assert.False(await manager.ReadRegisters(new SolverSettingsDto()));
+                Assert.Equal(DeviceExchangeResult.NotConfigured, Assert.Single(_statuses));
+                Assert.Contains(_container.Resolve<INotificationService>().Messages, e => e.Message == Modules.DeviceSettings.Properties.Resources.ErrorReadFromDevice);
+            }
+        }
+
+        [Fact]
+        public async Task SolverSettings_AreNotWrittenOnceTheDeviceIsDisconnected()
+        {
+            await ConnectAsync();
+            using (var manager = Manager((m, n, l, h) => new LiquidCoriolisManager(m, n, l, h)))
+            {
+                var settings = new SolverSettingsDto();
+                Assert.True(await manager.ReadRegisters(settings));
+                await _modbus.DisconnectDeviceAsync();
+                _statuses.Clear();
+
+                settings.PressureConst = 123f;
+                Assert.False(await manager.WriteRegisters(settings));
+                Assert.Equal(DeviceExchangeResult.NotConnected, Assert.Single(_statuses));
+                Assert.NotEqual(123f, _fixture.GetFloat(RegisterCodeEnum.PressureConst));
+            }
+        }
+
+        private PulseOutSettingsViewModel PulseOutSettings() => new PulseOutSettingsViewModel(
+            _modbus, _container.Resolve<ILogger>(), _container.Resolve<INotificationService>(), new Junction(JunctionType.PulseOut, 1));
+
+        [Fact]
+        public async Task PulseOutSettings_WriteOnlyTheChangedField()
+        {
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.Out1_P_Config], (ushort)PulseOutParameter.Mass);
+            _fixture.SetFloat(RegisterCodeEnum.Out1_K_Ratio, 10f);
+            _fixture.SetFloat(RegisterCodeEnum.Out1_F_Freq, 500f);
+            await ConnectAsync();
+            // The form reads its fields from the device as it is built.
+            var settings = PulseOutSettings();
+
+            Assert.Equal((ushort)PulseOutParameter.Mass, settings.ParameterSelectedW.Value);
+            Assert.Equal(10f, settings.FactorW.Value);
+
+            _fixture.SetFloat(RegisterCodeEnum.Out1_F_Freq, 700f);
+            settings.FactorW.Value = 25f;
+            Assert.True(await settings.PutDataToDevice());
+            Assert.Equal(25f, _fixture.GetFloat(RegisterCodeEnum.Out1_K_Ratio));
+            // The frequency was not edited, so the device keeps its own newer value.
+            Assert.Equal(700f, _fixture.GetFloat(RegisterCodeEnum.Out1_F_Freq));
+        }
+
+        [Fact]
+        public async Task PulseOutSettings_TheDeviceRefuses_WriteFails()
+        {
+            _fixture.Modbus.Device.RefuseWrites(_fixture.Addresses[RegisterCodeEnum.Out1_DutyFreq], 0x16);
+            await ConnectAsync();
+            var settings = PulseOutSettings();
+            Assert.True(settings.FixedFrequencyW.IsInit);
+
+            settings.FixedFrequencyW.Value = 50f;
+            Assert.False(await settings.PutDataToDevice());
+            Assert.NotEqual(50f, _fixture.GetFloat(RegisterCodeEnum.Out1_DutyFreq));
+        }
+    }
+}
