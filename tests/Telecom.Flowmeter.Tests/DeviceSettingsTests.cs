@@ -12,11 +12,14 @@ using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Common.Serialize;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Models;
 using Telecom.Flowmeter.Services.Modbus;
+using Telecom.Flowmeter.Services.Modbus.Exceptions;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Modbus.Models;
 using Telecom.Flowmeter.Services.Notification;
@@ -35,6 +38,7 @@ namespace Telecom.Flowmeter.Tests
     {
         public const ushort SolverAddress = 200;
         public const ushort PulseOutAddress = 400;
+        public const ushort TimeAndArchiveAddress = 500;
 
         public static readonly RegisterCodeEnum[] SolverCodes =
         {
@@ -57,14 +61,31 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.Out1_DutyFreq, typeof(float)),
         };
 
+        public static readonly (RegisterCodeEnum Code, Type Type)[] TimeAndArchive =
+        {
+            (RegisterCodeEnum.FlowmeterTime, typeof(uint)), (RegisterCodeEnum.SystemControl, typeof(ushort)),
+            (RegisterCodeEnum.GpsTimeZone, typeof(short)), (RegisterCodeEnum.GpsTimeCorrectionMode, typeof(ushort)),
+            (RegisterCodeEnum.DstTimeMarksSummer, typeof(uint)), (RegisterCodeEnum.DstTimeMarksWinter, typeof(uint)),
+            (RegisterCodeEnum.DstTimeMarksEnable, typeof(ushort)),
+            (RegisterCodeEnum.ArchiveConfig, typeof(ushort)), (RegisterCodeEnum.EventLogConfig, typeof(ushort)),
+            (RegisterCodeEnum.ArchiveRecordTime, typeof(uint)), (RegisterCodeEnum.ArchiveCustomInterval, typeof(uint)),
+            (RegisterCodeEnum.ClearingFlags, typeof(ushort)),
+        };
+
+        private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
+        {
+            { typeof(ushort), 1 }, { typeof(uint), 2 }, { typeof(float), 3 }, { typeof(short), 4 },
+        };
+
         public DeviceSettingsFixture()
         {
             Modbus = new ModbusDeviceFixture();
             using (var db = new SqliteDataAccessService())
             {
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 4, Code = typeof(short).FullName });
                 var solver = SolverCodes.Select(c => (c, typeof(SolverSettingsDto).GetProperty(c.ToString()).PropertyType));
-                Addresses = Seed(db, solver, SolverAddress, 3000).Concat(Seed(db, PulseOut, PulseOutAddress, 3100)).ToDictionary(e => e.Key, e => e.Value);
+                Addresses = Seed(db, solver, SolverAddress, 3000).Concat(Seed(db, PulseOut, PulseOutAddress, 3100)).Concat(Seed(db, TimeAndArchive, TimeAndArchiveAddress, 3200)).ToDictionary(e => e.Key, e => e.Value);
                 db.SaveChanges();
             }
         }
@@ -81,11 +102,11 @@ namespace Telecom.Flowmeter.Tests
             var addresses = new Dictionary<RegisterCodeEnum, ushort>();
             foreach (var (code, type) in registers)
             {
-                var points = type == typeof(float) ? 2 : 1;
+                var points = type == typeof(float) || type == typeof(uint) ? 2 : 1;
                 db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
                 db.RegisterProfiles.Add(new RegisterProfileEntity
                 {
-                    Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = type == typeof(float) ? 3 : 1, RegisterCategoryId = 1,
+                    Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = TypeIds[type], RegisterCategoryId = 1,
                     Name = code.ToString(), Address = address, NumberOfPoint = points, RegisterCodeId = (int)code,
                     Permissions = new List<PermissionProfileEntity>
                     {
@@ -103,6 +124,8 @@ namespace Telecom.Flowmeter.Tests
         public void SetFloat(RegisterCodeEnum code, float value) => Modbus.Device.SetHoldingRegisters(Addresses[code], BitConverter.GetBytes(value).Convert());
 
         public float GetFloat(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 2).Convert().Convert<float>();
+
+        public uint GetUInt(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 2).Convert().Convert<uint>();
 
         public ushort GetUShort(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 1)[0];
 
@@ -260,6 +283,53 @@ namespace Telecom.Flowmeter.Tests
             settings.FixedFrequencyW.Value = 50f;
             Assert.False(await settings.PutDataToDevice());
             Assert.NotEqual(50f, _fixture.GetFloat(RegisterCodeEnum.Out1_DutyFreq));
+        }
+
+        [Fact]
+        public async Task DateTime_ManualTime_IsWrittenAndTheSetTimeBitRaised()
+        {
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.SystemControl], 0x0001);
+            await ConnectAsync();
+            using (var manager = new DatetimeDeviceManager(_modbus, _container.Resolve<INotificationService>(), _container.Resolve<ILogger>(), null))
+            {
+                Assert.True(manager.InitRegisters());
+                var time = new DateTime(2024, 5, 6, 7, 8, 9);
+
+                Assert.True(await manager.SyncTimeManual(new DatetimeSettingsDto { TimeToWrite = time }));
+                Assert.Equal(ModbusConverter.ConvertDate(time), _fixture.GetUInt(RegisterCodeEnum.FlowmeterTime));
+                // Bit 10 asks the meter to take the time; the bits it held stay.
+                Assert.Equal((ushort)0x0401, _fixture.GetUShort(RegisterCodeEnum.SystemControl));
+            }
+        }
+
+        [Fact]
+        public async Task ArchiveSettings_RecordTimeIsWrittenWithItsMarker()
+        {
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.ArchiveConfig], 3);
+            await ConnectAsync();
+            var manager = new ArchiveDeviceManager(_modbus, _container.Resolve<ILogger>(), (s, e) => _statuses.Add(e));
+            Assert.True(manager.InitRegisters());
+            var settings = new ArchiveSettingsDto();
+
+            Assert.True(await manager.ReadRegisters(settings));
+            Assert.Equal((ushort)3, settings.ArchiveConfig);
+
+            settings.ArchiveRecordTime = 5;
+            Assert.True(await manager.WriteArchiveRecordTime(settings));
+            Assert.Equal(5u + 0x40, _fixture.GetUInt(RegisterCodeEnum.ArchiveRecordTime));
+        }
+
+        [Fact]
+        public async Task ArchiveSettings_ClearingTheDeviceRefuses_Throws()
+        {
+            _fixture.Modbus.Device.RefuseWrites(_fixture.Addresses[RegisterCodeEnum.ClearingFlags], 0x16);
+            await ConnectAsync();
+            var manager = new ArchiveDeviceManager(_modbus, _container.Resolve<ILogger>(), (s, e) => _statuses.Add(e));
+            Assert.True(manager.InitRegisters());
+
+            var error = await Assert.ThrowsAsync<ModbusServiceException>(() => manager.ClearHistoryData(new ArchiveSettingsDto { ClearingFlags = 1 }));
+            Assert.Equal(ExceptionType.NotRights, error.ExceptionType);
+            Assert.Equal((ushort)0, _fixture.GetUShort(RegisterCodeEnum.ClearingFlags));
         }
     }
 }

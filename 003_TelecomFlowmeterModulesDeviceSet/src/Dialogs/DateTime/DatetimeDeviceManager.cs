@@ -93,7 +93,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime
             // Throws NullReferenceException after Dispose, since Dispose sets ExchangeService to
             // null.
             var result = await ExchangeService!.ReadFromDevice(_gpsRegistersMap, settings);
-            return result.IsSuccess;
+            return result.IsSuccess && result.Result;
         }
 
         public async Task<bool> WriteGpsData(DatetimeSettingsDto settings)
@@ -105,7 +105,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime
         public async Task<bool> ReadDstData(DatetimeSettingsDto settings)
         {
             var result = await ExchangeService!.ReadFromDevice(_dstRegistersMap, settings);
-            return result.IsSuccess;
+            return result.IsSuccess && result.Result;
         }
 
         public async Task<bool> WriteDstData(DatetimeSettingsDto settings)

@@ -88,7 +88,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet
 			// Read failures are reported only through the return value; this manager shows no
 			// notification.
 			var result = await ExchangeService.ReadFromDevice(_registerMap, settings);
-			return result.IsSuccess;
+			return result.IsSuccess && result.Result;
 		}
 
 		/// <summary>
