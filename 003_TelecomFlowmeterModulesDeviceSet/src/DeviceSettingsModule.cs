@@ -54,6 +54,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings
             // naming convention; a null result leaves the view without a context set by this
             // locator.
             ViewModelLocationProvider.Register<SolverSettingsView>(GetSolverSettingsViewModel);
+            // This page's view model is named LiquidCoriolisDeviceSettingViewModel, which the
+            // naming convention does not find.
+            ViewModelLocationProvider.Register<LiquidCoriolisDeviceSettingsView, LiquidCoriolisDeviceSettingViewModel>();
             // All tabs share one region; their shown order follows the order of these
             // registrations.
             RegionManager.RegisterViewWithRegion("DeviceSettings.TabRegion", typeof(PanelInterfaceView));
