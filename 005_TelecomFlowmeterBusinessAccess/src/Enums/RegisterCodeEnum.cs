@@ -5883,5 +5883,13 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         q0ZeroCutOff = 100459,
         ΜY = 100460,
         #endregion
+
+        #region Codes the readings modules (023, 024, 032, 033) read
+        /// <summary>
+        /// Numbered from 120001, clear of the ranges above. P0013 is the parameter that sets the
+        /// device type.
+        /// </summary>
+        P0013 = 120001,
+        #endregion
     }
 }
