@@ -8,6 +8,7 @@ using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Modules.NotificationBar.ViewModels;
 using Telecom.Flowmeter.Modules.StatusBar.ViewModels;
 using Telecom.Flowmeter.Modules.Units.ViewModels;
 using Telecom.Flowmeter.Services.Modbus;
@@ -134,6 +135,44 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(string.Empty, bar.DeviceName);
             Assert.Null(bar.DeviceTime);
             modbus.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The notification bar (NotificationBarModule) over the notification service, registered as
+    /// App.RegisterTypes registers it.
+    /// </summary>
+    [Collection(nameof(ShellModulesCollection))]
+    public class NotificationBarModuleTests : IClassFixture<SqliteDatabaseFixture>
+    {
+        public NotificationBarModuleTests(SqliteDatabaseFixture db)
+        {
+        }
+
+        [Fact]
+        public void Bar_ListsMessagesNewestFirst_AndDeletesThem()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
+            container.RegisterSingleton<ISettingsService, SettingsService>();
+            container.RegisterSingleton<INotificationService, NotificationService>();
+            var bar = container.Resolve<NotificationBarViewModel>();
+            var notifications = container.Resolve<INotificationService>();
+            var changed = 0;
+            bar.PropertyChanged += (s, e) => changed += e.PropertyName == nameof(bar.Messages) ? 1 : 0;
+
+            notifications.ShowInfo("first");
+            notifications.ShowWarning("second");
+
+            Assert.Equal(2, changed);
+            Assert.Equal(new[] { "second", "first" }, bar.Messages.Select(m => m.Message));
+            bar.DeleteCommand.Execute(bar.Messages[0]);
+            Assert.Equal("first", bar.Messages.Single().Message);
+            bar.ClearCommand.Execute();
+            Assert.Empty(bar.Messages);
+            Assert.Equal(0, bar.MessageCount);
         }
     }
 }
