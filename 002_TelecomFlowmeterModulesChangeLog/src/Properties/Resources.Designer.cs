@@ -365,5 +365,65 @@ namespace Telecom.Flowmeter.Modules.ChangeLogRegister.Properties {
                 return ResourceManager.GetString("TitleModule", resourceCulture);
             }
         }
+        
+        public static string MessageRegisterMappingFail {
+            get {
+                return ResourceManager.GetString("MessageRegisterMappingFail", resourceCulture);
+            }
+        }
+        
+        public static string UnloadingDate {
+            get {
+                return ResourceManager.GetString("UnloadingDate", resourceCulture);
+            }
+        }
+        
+        public static string Date {
+            get {
+                return ResourceManager.GetString("Date", resourceCulture);
+            }
+        }
+        
+        public static string FileSavedSuccesfully {
+            get {
+                return ResourceManager.GetString("FileSavedSuccesfully", resourceCulture);
+            }
+        }
+        
+        public static string Page {
+            get {
+                return ResourceManager.GetString("Page", resourceCulture);
+            }
+        }
+        
+        public static string SaveToPDF {
+            get {
+                return ResourceManager.GetString("SaveToPDF", resourceCulture);
+            }
+        }
+        
+        public static string Files {
+            get {
+                return ResourceManager.GetString("Files", resourceCulture);
+            }
+        }
+        
+        public static string SaveCancelled {
+            get {
+                return ResourceManager.GetString("SaveCancelled", resourceCulture);
+            }
+        }
+        
+        public static string SerialNumber {
+            get {
+                return ResourceManager.GetString("SerialNumber", resourceCulture);
+            }
+        }
+        
+        public static string DeviceType {
+            get {
+                return ResourceManager.GetString("DeviceType", resourceCulture);
+            }
+        }
     }
 }

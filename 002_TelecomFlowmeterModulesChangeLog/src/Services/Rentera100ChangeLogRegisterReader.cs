@@ -86,7 +86,7 @@ namespace Telecom.Flowmeter.Modules.ChangeLogRegister.Services
             //если ошибка записи регистра - значит сессия закрыта, надо записать регистр lock
             //модбас на высвободит даже при ошибке записи
             if (promise.InnerException is ModbusServiceException modEx
-                && modEx.ExceptionType == ExceptionType.Write)
+                && modEx.ExceptionType == ExceptionType.AccessToBlockedRegister)
             {
                 _notificationService.ShowError(Properties.Resources.MessageErrorSelectEntryWhenSessionClosed);
             }
@@ -133,7 +133,7 @@ namespace Telecom.Flowmeter.Modules.ChangeLogRegister.Services
 //если ошибка записи регистра - значит сессия закрыта, надо записать регистр lock
                     //модбас на высвободит даже при ошибке записи
                     if (promise.InnerException is ModbusServiceException modEx
-                        && modEx.ExceptionType == ExceptionType.Write)
+                        && modEx.ExceptionType == ExceptionType.AccessToBlockedRegister)
                     {
                         _notificationService.ShowError(Properties.Resources.MessageErrorWhenOpenSession);
                     }
@@ -195,20 +195,20 @@ namespace Telecom.Flowmeter.Modules.ChangeLogRegister.Services
 
         private void InitRegisters()
         {
-            _registerOutSolverStatus = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_STATUS);
-            _registerOutCurrentIndex =_modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGCURRINDEX);
-            _registerOutDeviceIndex = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGINDEX);
-            _registerOutRelativeNum = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGNUM);
-            _registerOutDate = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGDATE);
-            _registerOutRegisterAddress = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGVAR);
-            _registerOutOldValue = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGOLDVALUE);
-            _registerOutNewValue = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGNEWVALUE);
-            _registerOutUser = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOGUSER);
+            _registerOutSolverStatus = _modbusService.GetRegisterByCode(RegisterCodeEnum.SolverStatus);
+            _registerOutCurrentIndex =_modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogRegCurrentIndex);
+            _registerOutDeviceIndex = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegIndex);
+            _registerOutRelativeNum = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegRelativeNum);
+            _registerOutDate = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegDate);
+            _registerOutRegisterAddress = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegRegisterNumber);
+            _registerOutOldValue = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegOldData);
+            _registerOutNewValue = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegNewData);
+            _registerOutUser = _modbusService.GetRegisterByCode(RegisterCodeEnum.JournalRegUserLogin);
 
 
-            _registerInLock = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_LOCK);
-            _registerInIndexToRead = _modbusService.GetRegisterByCode(RegisterCodeEnum.S_ARCH_C_INDEX);
-            _registerInConfig = _modbusService.GetRegisterByCode(RegisterCodeEnum.CP_MODE);
+            _registerInLock = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogRegLock);
+            _registerInIndexToRead = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogRegIndexToRead);
+            _registerInConfig = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogConfig);
 
  
         }

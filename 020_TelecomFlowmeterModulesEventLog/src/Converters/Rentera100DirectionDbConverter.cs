@@ -18,9 +18,9 @@ namespace Telecom.Flowmeter.Modules.EventLog.Converters
 		public EventDirectionEnum ToDatabaseCode(ushort deviceCode)
 		{
 			if (deviceCode == 0)
-				return EventDirectionEnum.Out;
+				return EventDirectionEnum.Outcoming;
 			if (deviceCode == 1)
-				return EventDirectionEnum.In;
+				return EventDirectionEnum.Incoming;
 
 			// Any other value, for example 2, is rejected with an ArgumentException carrying a
 			// localized message.

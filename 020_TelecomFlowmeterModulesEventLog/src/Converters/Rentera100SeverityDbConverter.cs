@@ -14,7 +14,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.Converters
 		}
 
 		/// <summary>
-		/// The device's 2 is stored as Error. The instrument's "critical" has no separate stored
+		/// The device's 2 is stored as Critical. The instrument's "critical" has no separate stored
 		/// value.
 		/// </summary>
 		public EventSeverityEnum ToDatabaseCode(ushort deviceCode)
@@ -22,11 +22,11 @@ namespace Telecom.Flowmeter.Modules.EventLog.Converters
 			switch (deviceCode)
 			{
 				case 0:
-					return EventSeverityEnum.Info;
+					return EventSeverityEnum.Information;
 				case 1:
 					return EventSeverityEnum.Warning;
 				case 2:
-					return EventSeverityEnum.Error;
+					return EventSeverityEnum.Critical;
 
 				// Any code above 2 throws with a localized message.
 				default:

@@ -83,7 +83,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.Services
             }
             // Only a not-ready exchange is reported to the user; any other failure just returns
             // false.
-            if (resultSelectEntry.InnerException is ModbusServiceException exception && exception.ExceptionType == ExceptionType.ExchangeIsNotReady)
+            if (resultSelectEntry.InnerException is ModbusServiceException exception && exception.ExceptionType == ExceptionType.AccessToBlockedRegister)
             {
                 _notificationService.ShowError(Resource.MessageErrorSelectEntryWhenSessionClosed, true);
             }
@@ -127,7 +127,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.Services
                 if (!closeResult.IsSuccess)
                 {
                     if (closeResult.InnerException is ModbusServiceException exception &&
-                        exception.ExceptionType == ExceptionType.ExchangeIsNotReady)
+                        exception.ExceptionType == ExceptionType.AccessToBlockedRegister)
                     {
                         _notificationService.ShowError(Resource.MessageErrorWhenOpenSession, true);
                     }
@@ -206,18 +206,18 @@ namespace Telecom.Flowmeter.Modules.EventLog.Services
 
         private void InitRegisters()
         {
-            _registerOutSolverStatus = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogReadStatus);
-            _registerOutCurrentIndex = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogCurrentIndex);
-            _registerOutDeviceIndex = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntryReadIndex);
-            _registerOutRelativeNum = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntryRelativeNum);
-            _registerOutDate = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntryDate);
-            _registerOutSeverity = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntrySeverity);
-            _registerOutMessage = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntryMessage);
-            _registerOutSource = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntrySource);
-            _registerOutDirection = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogEntryDirection);
-            _registerInLock = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogLock);
-            _registerInIndexToRead = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogReadIndex);
-            _registerInConfig = _modbusService.GetRegisterByCode(RegisterCodeEnum.LogConfig);
+            _registerOutSolverStatus = _modbusService.GetRegisterByCode(RegisterCodeEnum.SolverStatus);
+            _registerOutCurrentIndex = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogCurrentIndex);
+            _registerOutDeviceIndex = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventIndex);
+            _registerOutRelativeNum = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventRelativeNum);
+            _registerOutDate = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventDate);
+            _registerOutSeverity = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventSeverity);
+            _registerOutMessage = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventMessage);
+            _registerOutSource = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventSource);
+            _registerOutDirection = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceEventDirection);
+            _registerInLock = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogLock);
+            _registerInIndexToRead = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogIndexToRead);
+            _registerInConfig = _modbusService.GetRegisterByCode(RegisterCodeEnum.EventLogConfig);
         }
 
         public async Task<bool> InitContext(IEventNotificator notificator = null)

@@ -510,8 +510,8 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
                 // Two pointer registers are read. If they disagree, the full log size of 4352
                 // records is used instead. After an exception, the value read so far is returned,
                 // which is 0 if the first read failed.
-                CurrentIndex = (ushort)_modbus.ReadHoldingRegister(this._modbus.GetRegisterByCode(RegisterCodeEnum.COUNT_EVENT_POINTER)).Result.Value.Convert1(typeof(ushort));
-                ushort CurrentIndex1 = (ushort)_modbus.ReadHoldingRegister(this._modbus.GetRegisterByCode(RegisterCodeEnum.EventPointer)).Result.Value.Convert1(typeof(ushort));
+                CurrentIndex = (ushort)_modbus.ReadHoldingRegister(this._modbus.GetRegisterByCode(RegisterCodeEnum.EventLogRelativeNum)).Result.Value.Convert1(typeof(ushort));
+                ushort CurrentIndex1 = (ushort)_modbus.ReadHoldingRegister(this._modbus.GetRegisterByCode(RegisterCodeEnum.EventLogCurrentIndex)).Result.Value.Convert1(typeof(ushort));
                 CurrentIndex = CurrentIndex == CurrentIndex1?CurrentIndex: maxRecordsinLogEvents;
                
 
@@ -938,7 +938,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
         private bool SetCyclic()
         {
             this.IsCyclic = false;
-            RegisterModel byRegisterCode = this._modbus.GetRegisterByCode(RegisterCodeEnum.EVENT_LOG_CONTROL);
+            RegisterModel byRegisterCode = this._modbus.GetRegisterByCode(RegisterCodeEnum.EventLogConfig);
             PromiseResult<RegisterModel> promiseResult = this._modbus.ReadHoldingRegister(byRegisterCode);
             if (promiseResult.IsSuccess)
             {
