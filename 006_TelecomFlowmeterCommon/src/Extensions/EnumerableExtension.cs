@@ -5,6 +5,15 @@ namespace Telecom.Flowmeter.Common.Extensions
 {
     public static class EnumerableExtension
     {
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            if (action == null) throw new ArgumentNullException(nameof(action));
+
+            foreach (var item in source)
+                action(item);
+        }
+
         /// <summary>
         /// The first element with the smallest key; throws InvalidOperationException on an empty
         /// sequence.
