@@ -55,28 +55,26 @@ namespace Telecom.Flowmeter.Modules.Shields
 
         /// <summary>
         /// Called by the region when it is filled. Returns null, so nothing is shown, when the
-        /// connection is not serial or the meter is thermal gas. Any device group not listed here
+        /// connection is not live. Any device group not listed here
         /// throws, so a new group needs its own case.
         /// </summary>
         private object GetView()
         {
-            if (_modbusService.ConnectionType != ConnectionTypeEnum.Com)
+            if (_modbusService.ConnectionType != ConnectionTypeEnum.OnLine)
                 return null;
 
             // Reads ConnectedDevice without a null check, so a device must already be connected
             // before the region is filled.
             switch (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code)
             {
-                case DeviceGroupEnum.UltrasonicFlowGas:
+                case DeviceGroupEnum.GasUltraSonic:
                   return Container.Resolve<ShieldGasUltraSonicView>();
-                case DeviceGroupEnum.UltrasonicFlowLiquid:
+                case DeviceGroupEnum.LiquidUltraSonic:
                     return Container.Resolve<ShieldLiquidUltraSonicView>();
-                case DeviceGroupEnum.CoriolisFlowLiquid:
+                case DeviceGroupEnum.LiquidCoriolis:
                     return Container.Resolve<ShieldLiquidCoriolisView>();
-                case DeviceGroupEnum.DifferentialPresserGas:
+                case DeviceGroupEnum.GasPitot:
                     return Container.Resolve<ShieldGasPitotView>();
-                case DeviceGroupEnum.ThermalFlowGas:
-                    return null;
 
                 default:
                     throw new ArgumentOutOfRangeException();

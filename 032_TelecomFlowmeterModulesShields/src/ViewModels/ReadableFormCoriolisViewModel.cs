@@ -6,6 +6,7 @@ using Prism.Mvvm;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Modules.Shields.Models;
+using DeviceModel = Telecom.Flowmeter.Modules.Shields.Models.DeviceModel;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using System.Reflection;
@@ -66,12 +67,12 @@ namespace Telecom.Flowmeter.Modules.Shields.ViewModels
 
             // A register that cannot be read or converted gives 0, so a missing limit shows as 0
             // and not as an error.
-            deviceModel.TsrMin = GetParameter<float>(RegisterCodeEnum.TsrMin_1);
-            deviceModel.TsrMax = GetParameter<float>(RegisterCodeEnum.TsrMax_1);
-            deviceModel.Pmax = GetParameter<float>(RegisterCodeEnum.PMax);
+            deviceModel.TsrMin = GetParameter<float>(RegisterCodeEnum.Field_DataRangeTemperatureLower);
+            deviceModel.TsrMax = GetParameter<float>(RegisterCodeEnum.Field_DataRangeTemperatureUpper);
+            deviceModel.Pmax = GetParameter<float>(RegisterCodeEnum.Field_DataRangePressureUpper);
 
             // An old-version head keeps every interface section, whatever its board version.
-            if (modbusService.DeviceProperties.HeadType == HeadTypeEnum.OldVersion)
+            if (modbusService.DeviceProperties.HeadType == HeadTypeEnum.Torich)
             {
                 return;
             }

@@ -6,6 +6,7 @@ using Prism.Mvvm;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Modules.Shields.Models;
+using DeviceModel = Telecom.Flowmeter.Modules.Shields.Models.DeviceModel;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using System.Reflection;
@@ -65,12 +66,12 @@ namespace Telecom.Flowmeter.Modules.Shields.ViewModels
             deviceModel.SerialNumber = $"{BitConverter.ToInt32(modbusService.ConnectedDevice.Device.SerialNumber, 0)}";
 
             // Unreadable registers come back as 0 and are shown as 0.
-            deviceModel.TsrMin = GetParameter<float>(RegisterCodeEnum.TsrMin_1);
-            deviceModel.TsrMax = GetParameter<float>(RegisterCodeEnum.TsrMax_1);
-            deviceModel.Pmax = GetParameter<float>(RegisterCodeEnum.PMax);
+            deviceModel.TsrMin = GetParameter<float>(RegisterCodeEnum.Field_DataRangeTemperatureLower);
+            deviceModel.TsrMax = GetParameter<float>(RegisterCodeEnum.Field_DataRangeTemperatureUpper);
+            deviceModel.Pmax = GetParameter<float>(RegisterCodeEnum.Field_DataRangePressureUpper);
 
             // An old-version head skips the board check, so every interface section is kept.
-            if (modbusService.DeviceProperties.HeadType == HeadTypeEnum.OldVersion)
+            if (modbusService.DeviceProperties.HeadType == HeadTypeEnum.Torich)
             {
                 return;
             }

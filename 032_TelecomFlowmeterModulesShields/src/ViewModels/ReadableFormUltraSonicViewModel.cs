@@ -9,6 +9,7 @@ using Telecom.Flowmeter.BusinessAccess.Interfaces;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Common.ViewModels;
 using Telecom.Flowmeter.Modules.Shields.Models;
+using DeviceModel = Telecom.Flowmeter.Modules.Shields.Models.DeviceModel;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.StaticDeviceInfo;
@@ -57,15 +58,15 @@ namespace Telecom.Flowmeter.Modules.Shields.ViewModels
             // Reads the first four bytes of the serial number array as an Int32 in the machine's
             // byte order; an array shorter than four bytes throws and stops construction.
             deviceModel.SerialNumber = BitConverter.ToInt32(modbusService.ConnectedDevice.Device.SerialNumber, 0).ToString();
-            deviceModel.TsrMin = GetParameter<float>(RegisterCodeEnum.param656_Tsr_min);
-            deviceModel.TsrMax = GetParameter<float>(RegisterCodeEnum.param657_Tsr_max);
-            deviceModel.Pmax = GetParameter<float>(RegisterCodeEnum.param659_Pmax);
-            deviceModel.Qmin = GetParameter<float>(RegisterCodeEnum.param640_Qmin);
-            deviceModel.Qmax = GetParameter<float>(RegisterCodeEnum.param641_Qmax);
-            deviceModel.Vmax = GetParameter<float>(RegisterCodeEnum.param645_Vmax);
-            // Board version only matters when the head type is not MainBoard; versions outside 1
+            deviceModel.TsrMin = GetParameter<float>(RegisterCodeEnum.Field_DataRangeTemperatureLower);
+            deviceModel.TsrMax = GetParameter<float>(RegisterCodeEnum.Field_DataRangeTemperatureUpper);
+            deviceModel.Pmax = GetParameter<float>(RegisterCodeEnum.Field_DataRangePressureUpper);
+            deviceModel.Qmin = GetParameter<float>(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower);
+            deviceModel.Qmax = GetParameter<float>(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper);
+            deviceModel.Vmax = GetParameter<float>(RegisterCodeEnum.Field_DataRangeVoGUpper);
+            // Board version only matters when the head type is not Torich (the main board); versions outside 1
             // to 5 leave every parameter block in place.
-            if (modbusService.DeviceProperties.HeadType != HeadTypeEnum.MainBoard)
+            if (modbusService.DeviceProperties.HeadType != HeadTypeEnum.Torich)
             {
                 var boardVersion = modbusService.DeviceProperties.BoardVersion;
                 switch (boardVersion)

@@ -9,6 +9,7 @@ using Telecom.Flowmeter.BusinessAccess.Interfaces;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Common.ViewModels;
 using Telecom.Flowmeter.Modules.Shields.Models;
+using DeviceModel = Telecom.Flowmeter.Modules.Shields.Models.DeviceModel;
 using Telecom.Flowmeter.Modules.Shields.Properties;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
