@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using NLog;
+using Prism.Events;
+using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.Enums;
+using Telecom.Flowmeter.BusinessAccess.Models;
+using Telecom.Flowmeter.DataAccess.Sqlite;
+using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Services.DeviceDataWriting;
+using Telecom.Flowmeter.Services.DiagnosticDevice;
+using Telecom.Flowmeter.Services.DiagnosticSession;
+using Telecom.Flowmeter.Services.Modbus;
+using Telecom.Flowmeter.Services.Modbus.Extensions;
+using Telecom.Flowmeter.Services.Modbus.Models;
+using Telecom.Flowmeter.Services.Units;
+using Telecom.Flowmeter.Services.Notification;
+using Telecom.Flowmeter.Services.Settings;
+using Unity;
+using Xunit;
+
+namespace Telecom.Flowmeter.Tests
+{
+    /// <summary>
+    /// The services of 037 and 039 as App.RegisterTypes registers them, sharing the
+    /// ModbusService that is connected to the device stand-in (see <see cref="ModbusDeviceFixture"/>).
+    /// </summary>
+    public class ServicesDeviceTests : IClassFixture<ModbusDeviceFixture>
+    {
+        private readonly ModbusDeviceFixture _fixture;
+
+        public ServicesDeviceTests(ModbusDeviceFixture fixture)
+        {
+            _fixture = fixture;
+            Thread.CurrentPrincipal = fixture.Principal;
+        }
+
+        private static IUnityContainer Container()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
+            container.RegisterSingleton<INotificationService, NotificationService>();
+            container.RegisterSingleton<IModbus, ModbusService>();
+            container.RegisterSingleton<IDiagnosticDeviceService, DiagnosticDeviceService>();
+            container.RegisterSingleton<IUnitsService, UnitsService>();
+            container.RegisterSingleton<ISettingsService, SettingsService>();
+            container.RegisterSingleton<IDeviceDataWritingService, DeviceDataWritingService>();
+            container.RegisterSingleton<IDiagnosticSessionService, DiagnosticSessionService>();
+            return container;
+        }
+
+        private async Task<IModbus> ConnectAsync(IUnityContainer container)
+        {
+            var modbus = container.Resolve<IModbus>();
+            var sqlite = container.Resolve<ISqliteAccessService>();
+            var deviceType = sqlite.DeviceTypes.GetAll().Single(a => a.Code == DeviceTypeEnum.Splitter);
+            var user = sqlite.Users.Get(SqliteDatabaseFixture.Operator);
+            var state = await modbus.ConnectDeviceAsync(_fixture.Setting(), CancellationToken.None, deviceType, _ => new IdentityModel(user, "secret"));
+            Assert.True(state.Result, state.InnerException?.Message);
+            return modbus;
+        }
+
+        private static async Task DisconnectAsync(IModbus modbus)
+        {
+            await modbus.DisconnectDeviceAsync();
+            modbus.Dispose();
+        }
+
+        /// <summary>
+        /// The task statuses, results and launch types that the database update brings.
+        /// </summary>
+        private static void SeedWritingLookups()
+        {
+            using (var db = new SqliteDataAccessService())
+            {
+                if (db.DeviceDataWritingStatuses.Any())
+                    return;
+                foreach (DeviceDataWritingStatusEnum status in Enum.GetValues(typeof(DeviceDataWritingStatusEnum)))
+                    db.DeviceDataWritingStatuses.Add(new DeviceDataWritingStatusEntity { Id = (int)status, Code = status.ToString(), Name = status.ToString(), NameEn = status.ToString() });
+                foreach (DeviceDataWritingResultEnum result in Enum.GetValues(typeof(DeviceDataWritingResultEnum)))
+                    db.DeviceDataWritingResults.Add(new DeviceDataWritingResultEntity { Id = (int)result, Code = result.ToString(), Name = result.ToString(), NameEn = result.ToString() });
+                foreach (DeviceDataWritingLaunchTypeEnum launch in Enum.GetValues(typeof(DeviceDataWritingLaunchTypeEnum)))
+                    db.DeviceDataWritingLaunchTypes.Add(new DeviceDataWritingLaunchTypeEntity { Id = (int)launch, Code = launch.ToString(), Name = launch.ToString(), NameEn = launch.ToString() });
+                db.SaveChanges();
+            }
+        }
+
+        [Fact]
+        public async Task DeviceDataWriting_TaskIsRecordedAndItsResultStored()
+        {
+            SeedWritingLookups();
+            var container = Container();
+            var writing = container.Resolve<IDeviceDataWritingService>();
+            var statuses = new BlockingCollection<DeviceDataWritingStatusEnum>();
+            writing.TaskChanged += (task, status) => statuses.Add(status);
+            _fixture.Device.SetHoldingRegisters(ModbusDeviceFixture.DataAddress, 0x0102);
+            var modbus = await ConnectAsync(container);
+            try
+            {
+                var sqlite = container.Resolve<ISqliteAccessService>();
+                var now = DateTimeOffset.Now;
+                var added = sqlite.DeviceDataWritingTasks.Add(new DeviceDataWritingTaskModel
+                {
+                    DeviceId = modbus.ConnectedDevice.Device.Id, Name = "Data", Description = "",
+                    StatusId = (int)DeviceDataWritingStatusEnum.Created, LaunchTypeId = (int)DeviceDataWritingLaunchTypeEnum.LaunchNow,
+                    Created = now, BeginTime = now, EndTime = now.AddSeconds(1), Interval = 200,
+                    Registers = new[] { ModbusDeviceFixture.DataAddress }
+                });
+
+                Assert.True(statuses.TryTake(out var first, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
+                Assert.True(statuses.TryTake(out var last, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.Complete, last);
+
+                var stored = sqlite.DeviceDataWritingTasks.Get(added.Id);
+                Assert.Equal((int)DeviceDataWritingStatusEnum.Complete, stored.StatusId);
+                Assert.Equal((int)DeviceDataWritingResultEnum.Complete, stored.ResultId);
+                // The recorded frames are saved in the background once the task ends.
+                var deadline = DateTime.Now.AddSeconds(10);
+                while (!sqlite.DeviceDataWritingFragments.GetAll(added.Id).Any() && DateTime.Now < deadline)
+                    await Task.Delay(100);
+                Assert.True(sqlite.DeviceDataWritingFragments.GetAll(added.Id).Single().Length > 1);
+            }
+            finally
+            {
+                await DisconnectAsync(modbus);
+            }
+        }
+
+        [Fact]
+        public async Task DiagnosticSession_IsRecordedAndPlayedBack()
+        {
+            var container = Container();
+            var sessions = container.Resolve<IDiagnosticSessionService>();
+            var results = new BlockingCollection<DiagnosticSessionResultEnum>();
+            sessions.Changed += (session, result) => results.Add(result);
+            _fixture.Device.SetHoldingRegisters(ModbusDeviceFixture.DataAddress, 0x0A0B);
+            var modbus = await ConnectAsync(container);
+            try
+            {
+                sessions.StartRecording("Session", "Check", TimeSpan.FromSeconds(1), null);
+                Assert.True(results.TryTake(out var started, 10000));
+                Assert.Equal(DiagnosticSessionResultEnum.Progress, started);
+                Assert.True(results.TryTake(out var ended, 10000));
+                Assert.Equal(DiagnosticSessionResultEnum.Complete, ended);
+
+                var stored = container.Resolve<ISqliteAccessService>().DiagnosticSessions.Get(sessions.DiagnosticSession.Id);
+                Assert.Equal(DiagnosticSessionResultEnum.Complete, stored.Result);
+
+                var playBack = sessions.Open(stored);
+                Assert.NotEmpty(playBack.Frames);
+                var register = playBack.DictionaryRegisters[ModbusDeviceFixture.DataAddress];
+                var frame = playBack.Frames.First();
+                Assert.True(frame.RegistersIsValid);
+                Assert.Equal((ushort)0x0A0B, frame.Registers.Skip(register.Offset).Take(register.Length).ToArray().Convert<ushort>());
+            }
+            finally
+            {
+                await DisconnectAsync(modbus);
+            }
+        }
+    }
+}
