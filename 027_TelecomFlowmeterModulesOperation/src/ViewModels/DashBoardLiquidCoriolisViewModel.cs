@@ -85,7 +85,7 @@ namespace Telecom.Flowmeter.Modules.OperationPanel.ViewModels
             var dic = ModbusService.DeviceProperties.MeasuringPoints.FirstOrDefault();
             _pressureRegisterR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Pressure, dic.Code);
             _flowRateMassR = ModbusService.GetRegisterByCode(RegisterCodeEnum.FlowRateMass, dic.Code);
-            // The _L volume flow register is the one bound to FlowRateVolume.
+            // The VolumeFlowRate register is the one bound to FlowRateVolume.
             _flowRateVolumeR = ModbusService.GetRegisterByCode(RegisterCodeEnum.VolumeFlowRate, dic.Code);
             _densityR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Density, dic.Code);
             _temperatureR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Temperature, dic.Code);
