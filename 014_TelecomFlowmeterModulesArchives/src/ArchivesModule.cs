@@ -114,10 +114,10 @@ namespace Telecom.Flowmeter.Modules.Archives
 
         private object GetView()
         {
-            // Archive views are offered only for a meter on the FlowLogic field bus; on any other
+            // Archive views are offered only for a meter connected on line; on any other
             // connection type the region factory yields null and no archive view is created, so
             // this check must run before ConnectedDevice is read below.
-            if (_modbusService.ConnectionType != ConnectionTypeEnum.FlowLogicBus) return null;
+            if (_modbusService.ConnectionType != ConnectionTypeEnum.OnLine) return null;
 
             // Assumes a bus connection always has ConnectedDevice with its Device, DeviceType and
             // DeviceGroup filled in; a null anywhere in this chain throws NullReferenceException
@@ -130,14 +130,14 @@ namespace Telecom.Flowmeter.Modules.Archives
                     return Container.Resolve<Views.LiquidUltraSonic.ArchivesView>();
                 // Both Coriolis groups share one archive view, so the two-hour and shift screens
                 // serve either bus variant.
-                case DeviceGroupEnum.LiquidGlobalBusCoriolis:
-                case DeviceGroupEnum.LiquidPulseByPulseCoriolis:
+                case DeviceGroupEnum.LiquidCoriolis:
+                case DeviceGroupEnum.TelecomFlowI_MultiOutput_Coriolis:
                     return Container.Resolve<Views.LiquidCoriolis.ArchivesView>();
                 case DeviceGroupEnum.GasPitot:
                     return Container.Resolve<Views.GasPitot.ArchivesView>();
-                // Fuel meters are a known group with no archive screens; returning null keeps the
+                // Secondary devices are a known group with no archive screens; returning null keeps the
                 // region empty instead of throwing.
-                case DeviceGroupEnum.Fuel:
+                case DeviceGroupEnum.Secondary:
                     return null;
                 // Any device group added to the enum later falls here and throws, so a new meter
                 // family needs its own case before it can be connected.

@@ -223,7 +223,7 @@ namespace Telecom.Flowmeter.Modules.Archives
                 // DataType TimeSpan treats it as whole seconds.
                 if (type == typeof(DateTime) && value is uint)
                 {
-                    return ((uint)value).ConvertUnixTimeToDate();
+                    return ModbusConverter.ConvertUnixTimeToDate((uint)value);
                 }
                 else if (type == typeof(TimeSpan) && value is uint)
                 {

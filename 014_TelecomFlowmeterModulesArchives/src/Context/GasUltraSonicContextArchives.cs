@@ -25,35 +25,35 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     BitCrcError = 0x00800000;
                     BitCyclic = 0x01;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfMinuteArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.MinuteArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexMinute);
                     break;
                 case ArchiveType.Hour:
                     BitOverflow = 0x4000; //Bit 14
                     BitCrcError = 0x01000000;
                     BitCyclic = 0x02;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfHourArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.HourArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexHour);
                     break;
                 case ArchiveType.Day:
                     BitOverflow = 0x8000; //Bit 15
                     BitCrcError = 0x02000000;
                     BitCyclic = 0x04;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfDayArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.DayArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexDay);
                     break;
                 case ArchiveType.Month:
                     BitOverflow = 0x10000; //Bit16
                     BitCrcError = 0x04000000;
                     BitCyclic = 0x08;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfMonthArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.MonthArchiveCurrentIndex);                    
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexMonth);                    
                     break;
                 case ArchiveType.Custom:
                     BitOverflow = 0x20000; //Bit17
                     BitCrcError = 0x08000000;
                     BitCyclic = 0x010;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfCustomArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.CustomArchiveCurrentIndex);                    
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexCustom);                    
                     break;
                 case ArchiveType.Consist:
 
@@ -64,7 +64,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfConsistArchive;
                     // Consist has no index register of its own and reads the hour archive's
                     // current index.
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.HourArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexHour);
                     break;
                 // TwoHour and Shift fall through to here and throw for this device.
                 default:
@@ -82,7 +82,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
         protected override void SetRegisterByCode()
         {
             RegisterArchiveLock = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveLock);
-            RegisterArchiveType = _modbus.GetRegisterByCode(RegisterCodeEnum.Archive_request_type_select);
+            RegisterArchiveType = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveTypeToRead);
             RegisterSolverStatus = _modbus.GetRegisterByCode(RegisterCodeEnum.SolverStatus);
             RegisterArchiveConfig = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveConfig);
             RegisterArchiveIndexToRead = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveIndexToRead);

@@ -26,7 +26,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     BitCrcError = 0x02000000;
                     BitCyclic = 0x04;
                     CountRecordMaximum = objHistoryParam.MaxRecordsOfDayArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.DayArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexDay);
                     break;
                 case ArchiveType.Shift:
                     // Shift reuses the Day overflow and CRC masks, so an error on either archive
@@ -42,7 +42,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     BitCrcError = 0x04000000;
                     BitCyclic = 0x08;
                     CountRecordMaximum = objHistoryParam.MaxRecordsOfMonthArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.MonthArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexMonth);
                     break;
                 case ArchiveType.TwoHour:
                     BitOverflow = 0x2000; //Bit 13
@@ -58,7 +58,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     BitCrcError = 0x00800000;
                     BitCyclic = 0x010;
                     CountRecordMaximum = objHistoryParam.MaxRecordsOfCustomArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.CustomArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexCustom);
                     break;
                 // Minute, Hour and Consist are rejected for this device.
                 default:
@@ -73,7 +73,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
         protected override void SetRegisterByCode()
         {
             RegisterArchiveLock = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveLock);
-            RegisterArchiveType = _modbus.GetRegisterByCode(RegisterCodeEnum.Archive_request_type_select);
+            RegisterArchiveType = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveTypeToRead);
             RegisterSolverStatus = _modbus.GetRegisterByCode(RegisterCodeEnum.SolverStatus);
             RegisterArchiveConfig = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveConfig);
             RegisterArchiveIndexToRead = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveIndexToRead);

@@ -25,35 +25,35 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     BitCrcError = 0x00800000;
                     BitCyclic = 0x01;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfMinuteArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.MinuteArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexMinute);
                     break;
                 case ArchiveType.Hour:
                     BitOverflow = 0x4000; //Bit 14
                     BitCrcError = 0x01000000;
                     BitCyclic = 0x02;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfHourArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.HourArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexHour);
                     break;
                 case ArchiveType.Day:
                     BitOverflow = 0x8000; //Bit 15
                     BitCrcError = 0x02000000;
                     BitCyclic = 0x04;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfDayArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.DayArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexDay);
                     break;
                 case ArchiveType.Month:
                     BitOverflow = 0x10000; //Bit16
                     BitCrcError = 0x04000000;
                     BitCyclic = 0x08;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfMonthArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.MonthArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexMonth);
                     break;
                 case ArchiveType.Custom:
                     BitOverflow = 0x20000; //Bit17
                     BitCrcError = 0x08000000;
                     BitCyclic = 0x010;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfCustomArchive;
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.CustomArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexCustom);
                     break;
                 case ArchiveType.TwoHour:
                     // TwoHour shares the Minute overflow and CRC bits.
@@ -79,7 +79,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     BitCyclic = 0x080;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfConsistArchive;
                     // Consist reads its position from the hour archive's index register.
-                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.HourArchiveCurrentIndex);
+                    RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveCurrentIndexHour);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("archiveType", archiveType, null);
@@ -93,7 +93,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
         protected override void SetRegisterByCode()
         {
             RegisterArchiveLock = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveLock);
-            RegisterArchiveType = _modbus.GetRegisterByCode(RegisterCodeEnum.Archive_request_type_select);
+            RegisterArchiveType = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveTypeToRead);
             RegisterSolverStatus = _modbus.GetRegisterByCode(RegisterCodeEnum.SolverStatus);
             RegisterArchiveConfig = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveConfig);
             RegisterArchiveIndexToRead = _modbus.GetRegisterByCode(RegisterCodeEnum.ArchiveIndexToRead);

@@ -295,7 +295,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Reader
             {
                 // The header address is halved, so 16 bytes per archive become 8 units, e.g. 48
                 // becomes 24. That fits a length of 8 two-byte registers.
-                var readResult = await Modbus.ReadFileAsync1(registerNumber: 1000, address: address / 2,length: 8);
+                var readResult = await Modbus.ReadFileAsync1(numfile: 1000, numRecord: address / 2, lenghtRecord: 8);
 
                 byte[] valuesBeBytes;
 

@@ -932,83 +932,83 @@ namespace Telecom.Flowmeter.Modules.Archives.Reader.Impl
                             dto.MassNeg = (double)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XCH4:
+                        case RegisterCodeEnum.Archive_CH4:
                             dto.ParamCH4 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XC2H6:
+                        case RegisterCodeEnum.Archive_C2H6:
                             dto.ParamC2H6 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XC3H8:
+                        case RegisterCodeEnum.Archive_C3H8:
                             dto.ParamC3H8 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XIC4H10:
+                        case RegisterCodeEnum.Archive_iC4H10:
                             dto.ParamIC4H10 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XNC4H10:
+                        case RegisterCodeEnum.Archive_nC4H10:
                             dto.ParamNC4H10 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XIC5H12:
+                        case RegisterCodeEnum.Archive_iC5H12:
                             dto.ParamIC5H12 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XNC5H12:
+                        case RegisterCodeEnum.Archive_nC5H12:
                             dto.ParamNC5H12 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XC6H14:
+                        case RegisterCodeEnum.Archive_C6H14:
                             dto.ParamC6H14 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XC7H16:
+                        case RegisterCodeEnum.Archive_C7H16:
                             dto.ParamC7H16 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XC8H18:
+                        case RegisterCodeEnum.Archive_C8H18:
                             dto.ParamC8H18 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XO2:
+                        case RegisterCodeEnum.Archive_O2:
                             dto.ParamO2 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XN2:
+                        case RegisterCodeEnum.Archive_N2:
                             dto.ParamN2 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XHE:
+                        case RegisterCodeEnum.Archive_He:
                             dto.ParamHe = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XH2:
+                        case RegisterCodeEnum.Archive_H2:
                             dto.ParamH2 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XAr:
+                        case RegisterCodeEnum.Archive_Ar:
                             dto.ParamAr = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XCO2:
+                        case RegisterCodeEnum.Archive_CO2:
                             dto.ParamCO2 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XCO:
+                        case RegisterCodeEnum.Archive_CO:
                             dto.ParamCO = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XC2H4:
+                        case RegisterCodeEnum.Archive_C2H4:
                             dto.ParamC2H4 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XNH3:
+                        case RegisterCodeEnum.Archive_NH3:
                             dto.ParamNH3 = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 
-                        case RegisterCodeEnum.AchivReg_R_XH2S:
+                        case RegisterCodeEnum.Archive_H2S:
                             dto.ParamH2S = (float)item.Value.Convert(item.RegisterSystemType);
                             break;
 

@@ -729,22 +729,22 @@ namespace Telecom.Flowmeter.Modules.Archives.Reader.Impl
                 var value = ModbusConverter.Convert(data.Value, data.RegisterSystemType);
                 switch (data.RegisterCode.Code)
                 {
-                    case BusinessAccess.Enums.RegisterCodeEnum.ARCH_STATUS:
+                    case BusinessAccess.Enums.RegisterCodeEnum.Archive_Status:
                         obj.Status = (ushort?)value ?? 0;
                         break;
-                    case BusinessAccess.Enums.RegisterCodeEnum.ARCH_DEVICE_INDEX:
+                    case BusinessAccess.Enums.RegisterCodeEnum.Archive_DeviceIndex:
                         obj.DeviceIndex = (ushort?)value ?? 0;
                         break;
-                    case BusinessAccess.Enums.RegisterCodeEnum.ARCH_RELATIVE_NUMBER:
+                    case BusinessAccess.Enums.RegisterCodeEnum.Archive_RelativeNum:
                         obj.RelativeNumber = (ushort?)value ?? 0;
                         break;
                     case BusinessAccess.Enums.RegisterCodeEnum.STATUS:
                         obj.Status = (ulong?)value ?? 0;
                         break;
-                    case BusinessAccess.Enums.RegisterCodeEnum.ARCH_DATE:
+                    case BusinessAccess.Enums.RegisterCodeEnum.Archive_Date:
                         obj.Date = DataToUnix((UInt32?)value ?? 0);
                         break;
-                    case BusinessAccess.Enums.RegisterCodeEnum.ARCH_MEASUREMENT_TIME:
+                    case BusinessAccess.Enums.RegisterCodeEnum.Archive_MeasureTime:
                         obj.MeasureTime = (UInt32?)value ?? 0;
                         break;
                     case BusinessAccess.Enums.RegisterCodeEnum.Q_p:

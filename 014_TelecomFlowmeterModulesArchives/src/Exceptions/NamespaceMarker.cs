@@ -1,0 +1,7 @@
+// GasUltraSonicViewModel imports this namespace (using directive) but calls no type in it.
+// A namespace exists for a using directive only while it holds a type, so it keeps one empty marker.
+
+namespace Telecom.Flowmeter.Modules.Archives.Exceptions
+{
+    internal static class NamespaceMarker { }
+}

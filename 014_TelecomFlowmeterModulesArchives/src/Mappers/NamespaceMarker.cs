@@ -1,0 +1,7 @@
+// GasUltraSonicReader imports this namespace (using directive) but calls no type in it.
+// A namespace exists for a using directive only while it holds a type, so it keeps one empty marker.
+
+namespace Telecom.Flowmeter.Modules.Archives.Mappers
+{
+    internal static class NamespaceMarker { }
+}

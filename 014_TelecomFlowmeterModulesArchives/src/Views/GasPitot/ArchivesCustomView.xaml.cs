@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.Archives.Views.GasPitot
+{
+    /// <summary>
+    /// One archive of this meter family: read, export and the records read.
+    /// </summary>
+    public partial class ArchivesCustomView : UserControl
+    {
+        public ArchivesCustomView()
+        {
+            InitializeComponent();
+        }
+    }
+}

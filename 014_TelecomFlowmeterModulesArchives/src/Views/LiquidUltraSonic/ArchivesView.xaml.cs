@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.Archives.Views.LiquidUltraSonic
+{
+    /// <summary>
+    /// The archive view of this meter family shown in RegionArchive.
+    /// </summary>
+    public partial class ArchivesView : UserControl
+    {
+        public ArchivesView()
+        {
+            InitializeComponent();
+        }
+    }
+}
