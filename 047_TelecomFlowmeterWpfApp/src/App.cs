@@ -116,7 +116,7 @@ namespace Telecom.Flowmeter.WpfApp
             // created.
             if (!InstanceCheck())
             {
-                MessageBox.Show(Properties.Resources.ProgramAlreadyRunning, Properties.Resources.Warning,
+                MessageBox.Show(WpfApp.Properties.Resources.ProgramAlreadyRunning, WpfApp.Properties.Resources.Warning,
                     MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 Shutdown();
                 return;
