@@ -22,5 +22,13 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         , GasPitot01 = 0x0384
         , Galderix = 0x03E8
         , RENTERA900 = 0x04B0
+        // The mnemo scheme (024) names these models. Their signatures are not known, so they
+        // take numbers clear of the signatures above.
+        , NIKA = 0x2001
+        , KRC = 0x2002
+        , SAPSAN_M = 0x2003
+        , SAPSAN_K = 0x2004
+        , UPSV_N = 0x2005
+        , TC2003 = 0x2006
     };
 }
