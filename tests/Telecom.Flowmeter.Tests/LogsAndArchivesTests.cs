@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using CommonServiceLocator;
+using DocumentFormat.OpenXml.Packaging;
+using NLog;
+using Prism.Events;
+using Prism.Unity;
+using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.Enums;
+using Telecom.Flowmeter.BusinessAccess.Models;
+using Telecom.Flowmeter.DataAccess.Sqlite;
+using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Modules.Archives;
+using Telecom.Flowmeter.Modules.Archives.Models;
+using Telecom.Flowmeter.Modules.Archives.Reader.Impl;
+using Telecom.Flowmeter.Modules.ChangeLogRegister.Services;
+using Telecom.Flowmeter.Modules.EventLog.Services;
+using Telecom.Flowmeter.Services.HistoryData;
+using Telecom.Flowmeter.Services.Modbus;
+using Telecom.Flowmeter.Services.Modbus.Extensions;
+using Telecom.Flowmeter.Services.Modbus.Models;
+using Telecom.Flowmeter.Services.Notification;
+using Telecom.Flowmeter.Services.Settings;
+using Unity;
+using Xunit;
+using ArchiveType = Telecom.Flowmeter.Modules.Archives.Enum.ArchiveType;
+
+namespace Telecom.Flowmeter.Tests
+{
+    /// <summary>
+    /// The device of <see cref="ModbusDeviceFixture"/> plus the registers of the change log, the
+    /// event log and the Coriolis day archive, each block laid out in the order its reader reads
+    /// it in one request.
+    /// </summary>
+    public sealed class LogsAndArchivesFixture : IDisposable
+    {
+        private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
+        {
+            { typeof(ushort), 1 }, { typeof(uint), 2 }, { typeof(float), 3 }, { typeof(double), 5 },
+        };
+
+        public LogsAndArchivesFixture()
+        {
+            Modbus = new ModbusDeviceFixture();
+            using (var db = new SqliteDataAccessService())
+            {
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 5, Code = typeof(double).FullName });
+                var id = 4000;
+                ushort address = 600;
+                foreach (var (code, type) in new[]
+                {
+                    (RegisterCodeEnum.SolverStatus, typeof(uint)), (RegisterCodeEnum.EventLogConfig, typeof(ushort)),
+                    // Change log: session, index to read, current index, then the entry block.
+                    (RegisterCodeEnum.EventLogRegLock, typeof(ushort)), (RegisterCodeEnum.EventLogRegIndexToRead, typeof(ushort)),
+                    (RegisterCodeEnum.EventLogRegCurrentIndex, typeof(ushort)),
+                    (RegisterCodeEnum.JournalRegIndex, typeof(ushort)), (RegisterCodeEnum.JournalRegRelativeNum, typeof(ushort)),
+                    (RegisterCodeEnum.JournalRegDate, typeof(uint)), (RegisterCodeEnum.JournalRegRegisterNumber, typeof(ushort)),
+                    (RegisterCodeEnum.JournalRegOldData, typeof(uint)), (RegisterCodeEnum.JournalRegNewData, typeof(uint)),
+                    (RegisterCodeEnum.JournalRegUserLogin, typeof(ushort)),
+                    // Event log.
+                    (RegisterCodeEnum.EventLogLock, typeof(ushort)), (RegisterCodeEnum.EventLogIndexToRead, typeof(ushort)),
+                    (RegisterCodeEnum.EventLogCurrentIndex, typeof(ushort)),
+                    (RegisterCodeEnum.DeviceEventIndex, typeof(ushort)), (RegisterCodeEnum.DeviceEventRelativeNum, typeof(ushort)),
+                    (RegisterCodeEnum.DeviceEventDate, typeof(uint)), (RegisterCodeEnum.DeviceEventSeverity, typeof(ushort)),
+                    (RegisterCodeEnum.DeviceEventMessage, typeof(ushort)), (RegisterCodeEnum.DeviceEventSource, typeof(ushort)),
+                    (RegisterCodeEnum.DeviceEventDirection, typeof(ushort)),
+                    // Archives: session, type and index to read, the day index, then the record block.
+                    (RegisterCodeEnum.ArchiveLock, typeof(ushort)), (RegisterCodeEnum.ArchiveTypeToRead, typeof(ushort)),
+                    (RegisterCodeEnum.ArchiveIndexToRead, typeof(ushort)), (RegisterCodeEnum.ArchiveConfig, typeof(ushort)),
+                    (RegisterCodeEnum.Interval, typeof(uint)), (RegisterCodeEnum.ArchiveCurrentIndexDay, typeof(ushort)),
+                    (RegisterCodeEnum.StartToRead, typeof(ushort)), (RegisterCodeEnum.ArchiveCoriolisDeviceIndex, typeof(ushort)),
+                    (RegisterCodeEnum.ArchiveCoriolisTemperature, typeof(float)), (RegisterCodeEnum.ArchiveCoriolisMass, typeof(double)),
+                    (RegisterCodeEnum.StopToReadCoriolis, typeof(ushort)),
+                })
+                {
+                    var points = type == typeof(double) ? 4 : type == typeof(ushort) ? 1 : 2;
+                    db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
+                    db.RegisterProfiles.Add(new RegisterProfileEntity
+                    {
+                        Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = TypeIds[type], RegisterCategoryId = 1,
+                        Name = code.ToString(), Address = address, NumberOfPoint = points, RegisterCodeId = (int)code,
+                        Permissions = new List<PermissionProfileEntity>
+                        {
+                            new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true }
+                        }
+                    });
+                    Modbus.Device.SetHoldingRegisters(address, new ushort[points]);
+                    Addresses[code] = address;
+                    address += (ushort)points;
+                    id++;
+                }
+                db.SaveChanges();
+            }
+        }
+
+        public ModbusDeviceFixture Modbus { get; }
+
+        public Dictionary<RegisterCodeEnum, ushort> Addresses { get; } = new Dictionary<RegisterCodeEnum, ushort>();
+
+        public void Set(RegisterCodeEnum code, params ushort[] values) => Modbus.Device.SetHoldingRegisters(Addresses[code], values);
+
+        public void Set(RegisterCodeEnum code, byte[] value) => Modbus.Device.SetHoldingRegisters(Addresses[code], value.Convert());
+
+        public ushort Get(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 1)[0];
+
+        public void Dispose() => Modbus.Dispose();
+    }
+
+    [CollectionDefinition(nameof(LogsAndArchivesCollection), DisableParallelization = true)]
+    public class LogsAndArchivesCollection
+    {
+    }
+
+    /// <summary>
+    /// Jobs of the archives (014), event log (020) and change log (002) modules over the services as
+    /// App registers them, connected to the device stand-in. Their screens (view models holding
+    /// DataGrids, save dialogs) need PresentationFramework, so the readers they drive and the
+    /// archive export are run here.
+    /// </summary>
+    [Collection(nameof(LogsAndArchivesCollection))]
+    public class LogsAndArchivesTests : IClassFixture<LogsAndArchivesFixture>, IDisposable
+    {
+        // 14.12.2026 08:30:15 in the device's packed date (year - 2000, month, day, hour, minute, second).
+        private const uint PackedDate = 26u | 12u << 6 | 14u << 10 | 8u << 15 | 30u << 20 | 15u << 26;
+
+        private readonly LogsAndArchivesFixture _fixture;
+        private readonly IUnityContainer _container;
+        private readonly IModbus _modbus;
+
+        public LogsAndArchivesTests(LogsAndArchivesFixture fixture)
+        {
+            _fixture = fixture;
+            Thread.CurrentPrincipal = fixture.Modbus.Principal;
+            _container = new UnityContainer();
+            _container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
+            _container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            _container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
+            _container.RegisterSingleton<INotificationService, NotificationService>();
+            _container.RegisterSingleton<IModbus, ModbusService>();
+            _container.RegisterSingleton<ISettingsService, SettingsService>();
+            ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
+            typeof(ModbusEx).GetField("_ModbusService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            _modbus = _container.Resolve<IModbus>();
+            var sqlite = fixture.Modbus.Database.Service;
+            var deviceType = sqlite.DeviceTypes.GetAll().Single(a => a.Code == DeviceTypeEnum.Splitter);
+            var user = sqlite.Users.Get(SqliteDatabaseFixture.Operator);
+            var state = _modbus.ConnectDeviceAsync(fixture.Modbus.Setting(), CancellationToken.None, deviceType, _ => new IdentityModel(user, "secret")).Result;
+            Assert.True(state.Result, state.InnerException?.Message);
+        }
+
+        public void Dispose()
+        {
+            if (_modbus.IsConnected)
+                _modbus.DisconnectDeviceAsync().Wait();
+            _modbus.Dispose();
+        }
+
+        [Fact]
+        public async Task ChangeLog_EntryIsReadFromTheDevice()
+        {
+            _fixture.Set(RegisterCodeEnum.EventLogRegCurrentIndex, 1);
+            _fixture.Set(RegisterCodeEnum.JournalRegIndex, 1);
+            _fixture.Set(RegisterCodeEnum.JournalRegDate, BitConverter.GetBytes(PackedDate));
+            _fixture.Set(RegisterCodeEnum.JournalRegRegisterNumber, ModbusDeviceFixture.DataAddress);
+            _fixture.Set(RegisterCodeEnum.JournalRegOldData, BitConverter.GetBytes(5u));
+            _fixture.Set(RegisterCodeEnum.JournalRegNewData, BitConverter.GetBytes(9u));
+            _fixture.Set(RegisterCodeEnum.JournalRegUserLogin, 7);
+            using (var reader = _container.Resolve<Rentera100ChangeLogRegisterReader>())
+            {
+                Assert.True(await reader.InitContext());
+                var entries = await new DeviceReader(reader).ReadAll(null, new CancellationTokenSource());
+
+                var entry = Assert.IsType<LogRegisterModel>(Assert.Single(entries));
+                Assert.Equal(1, entry.EntryMemoryIndex);
+                Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), entry.EntryDate.DateTime);
+                Assert.Equal(ModbusDeviceFixture.DataAddress, entry.RawAddress);
+                Assert.Equal(9u, entry.NewValue.Convert<uint>());
+                Assert.Equal(5u, entry.OldValue.Convert<uint>());
+                Assert.Equal(7, entry.RawUser);
+            }
+            // The session was opened and entry 1 selected on the device.
+            Assert.Equal(1, _fixture.Get(RegisterCodeEnum.EventLogRegLock));
+            Assert.Equal(1, _fixture.Get(RegisterCodeEnum.EventLogRegIndexToRead));
+        }
+
+        [Fact]
+        public async Task ChangeLog_EntryOfAnotherIndexIsRejected()
+        {
+            _fixture.Set(RegisterCodeEnum.EventLogRegCurrentIndex, 1);
+            _fixture.Set(RegisterCodeEnum.JournalRegIndex, 3);
+            _fixture.Set(RegisterCodeEnum.JournalRegDate, BitConverter.GetBytes(PackedDate));
+            using (var reader = _container.Resolve<Rentera100ChangeLogRegisterReader>())
+            {
+                Assert.True(await reader.InitContext());
+                await Assert.ThrowsAnyAsync<Exception>(() => new DeviceReader(reader).ReadAll(null, new CancellationTokenSource()));
+                await Assert.ThrowsAsync<ArgumentOutOfRangeException>(() => reader.SelectEntry(reader.MaxCountEntries + 1));
+            }
+        }
+
+        [Fact]
+        public async Task EventLog_EntryIsReadFromTheDevice()
+        {
+            _fixture.Set(RegisterCodeEnum.EventLogConfig, 1);
+            _fixture.Set(RegisterCodeEnum.EventLogCurrentIndex, 1);
+            _fixture.Set(RegisterCodeEnum.DeviceEventIndex, 1);
+            _fixture.Set(RegisterCodeEnum.DeviceEventDate, BitConverter.GetBytes(PackedDate));
+            _fixture.Set(RegisterCodeEnum.DeviceEventSeverity, 2);
+            _fixture.Set(RegisterCodeEnum.DeviceEventMessage, 2003);
+            _fixture.Set(RegisterCodeEnum.DeviceEventSource, 1);
+            _fixture.Set(RegisterCodeEnum.DeviceEventDirection, 1);
+            using (var reader = _container.Resolve<Rentera100EventLogReader>())
+            {
+                Assert.True(await reader.InitContext());
+                // Bit 0 of the log configuration selects the cyclic log.
+                Assert.True(reader.IsCyclicMode);
+                var entries = await new DeviceReader(reader).ReadAll(null, new CancellationTokenSource());
+
+                var entry = Assert.IsType<LogEventModel>(Assert.Single(entries));
+                Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), entry.EntryDate.DateTime);
+                Assert.Equal(2003, entry.MessageCode);
+                Assert.Equal(2, entry.SeverityCode);
+                Assert.Equal(1, entry.DirectionCode);
+            }
+            Assert.Equal(1, _fixture.Get(RegisterCodeEnum.EventLogLock));
+        }
+
+        [Fact]
+        public async Task Archive_DayRecordsAreReadFromTheDeviceAndExported()
+        {
+            _fixture.Set(RegisterCodeEnum.ArchiveLock, 0);
+            // Bit 2 of the archive configuration makes the day archive cyclic: records 1..index are read.
+            _fixture.Set(RegisterCodeEnum.ArchiveConfig, 0x04);
+            _fixture.Set(RegisterCodeEnum.ArchiveCurrentIndexDay, 2);
+            _fixture.Set(RegisterCodeEnum.ArchiveCoriolisDeviceIndex, 42);
+            _fixture.Set(RegisterCodeEnum.ArchiveCoriolisTemperature, BitConverter.GetBytes(21.5f));
+            _fixture.Set(RegisterCodeEnum.ArchiveCoriolisMass, BitConverter.GetBytes(1234.5));
+            using (var reader = new LiquidCoriolisReader(_modbus, ArchiveType.Day))
+            {
+                var records = await reader.ReadRecordArchiveAsync(new Progress<int>(), CancellationToken.None);
+
+                Assert.Equal(2, records.Count);
+                Assert.All(records, r => Assert.Equal(((ushort)42, 21.5f, 1234.5), (r.DeviceIndex, r.Temperature, r.MassPos)));
+                Assert.Equal(1, _fixture.Get(RegisterCodeEnum.ArchiveLock));
+                Assert.Equal((ushort)ArchiveType.Day, _fixture.Get(RegisterCodeEnum.ArchiveTypeToRead));
+                Assert.Equal(2, _fixture.Get(RegisterCodeEnum.ArchiveIndexToRead));
+
+                using (var stream = new MemoryStream())
+                {
+                    new BuilderExcel<LiquidCoriolisRecordDto>(ArchiveType.Day, false, "0001", "Coriolis").CreateReport(stream, records.ToArray(), "Archive");
+                    stream.Position = 0;
+                    using (var document = SpreadsheetDocument.Open(stream, false))
+                    {
+                        var text = document.WorkbookPart.WorksheetParts.Single().Worksheet.InnerText;
+                        Assert.Contains("21.5", text);
+                        Assert.Contains("1234.5", text);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public async Task Archive_HeldSessionIsNotEntered()
+        {
+            // Another client holds the archive session.
+            _fixture.Set(RegisterCodeEnum.ArchiveLock, 1);
+            _fixture.Set(RegisterCodeEnum.ArchiveTypeToRead, 0);
+            using (var reader = new LiquidCoriolisReader(_modbus, ArchiveType.Day))
+            {
+                await Assert.ThrowsAsync<InvalidOperationException>(() => reader.ReadRecordArchiveAsync(new Progress<int>(), CancellationToken.None));
+            }
+            Assert.Equal(0, _fixture.Get(RegisterCodeEnum.ArchiveTypeToRead));
+        }
+    }
+}
