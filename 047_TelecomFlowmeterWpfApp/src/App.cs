@@ -36,6 +36,7 @@ using Telecom.Flowmeter.Modules.DeviceSettings;
 using Telecom.Flowmeter.Modules.Development;
 using Telecom.Flowmeter.Modules.DiagnosticDevice;
 using Telecom.Flowmeter.Modules.DiagnosticSessionPlayer;
+using Telecom.Flowmeter.Modules.Disconnect;
 using Telecom.Flowmeter.Modules.EventLog;
 using Telecom.Flowmeter.Modules.ExternalDisplay;
 using Telecom.Flowmeter.Modules.Help;
@@ -560,6 +561,12 @@ namespace Telecom.Flowmeter.WpfApp
             {
                 ModuleName = typeof(SettingModule).Name,
                 ModuleType = typeof(SettingModule).AssemblyQualifiedName,
+                InitializationMode = InitializationMode.WhenAvailable
+            });
+            moduleCatalog.AddModule(new ModuleInfo
+            {
+                ModuleName = typeof(DisconnectModule).Name,
+                ModuleType = typeof(DisconnectModule).AssemblyQualifiedName,
                 InitializationMode = InitializationMode.WhenAvailable
             });
             moduleCatalog.AddModule(new ModuleInfo
