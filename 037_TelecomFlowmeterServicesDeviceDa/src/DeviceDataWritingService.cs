@@ -92,7 +92,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             if (attach)
                 Application.Current.MainWindow.Closing += MainWindow_Closing;
             else
-                WatchMainWindow(false);
+                Application.Current.MainWindow.Closing -= MainWindow_Closing;
         }
 
         private void MainWindow_Closing(object sender, CancelEventArgs e)
