@@ -13,6 +13,7 @@ using Telecom.Flowmeter.Common.Serialize;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
@@ -23,7 +24,9 @@ using Telecom.Flowmeter.Services.Modbus.Exceptions;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Modbus.Models;
 using Telecom.Flowmeter.Services.Notification;
+using Telecom.Flowmeter.Services.DiagnosticDevice;
 using Telecom.Flowmeter.Services.Settings;
+using Telecom.Flowmeter.Services.Units;
 using Unity;
 using Xunit;
 
@@ -69,7 +72,7 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.DstTimeMarksEnable, typeof(ushort)),
             (RegisterCodeEnum.ArchiveConfig, typeof(ushort)), (RegisterCodeEnum.EventLogConfig, typeof(ushort)),
             (RegisterCodeEnum.ArchiveRecordTime, typeof(uint)), (RegisterCodeEnum.ArchiveCustomInterval, typeof(uint)),
-            (RegisterCodeEnum.ClearingFlags, typeof(ushort)),
+            (RegisterCodeEnum.ClearingFlags, typeof(ushort)), (RegisterCodeEnum.Reg_2C0_UserDate_Local, typeof(uint)),
         };
 
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
@@ -163,6 +166,8 @@ namespace Telecom.Flowmeter.Tests
             _container.RegisterSingleton<INotificationService, NotificationService>();
             _container.RegisterSingleton<IModbus, ModbusService>();
             _container.RegisterSingleton<ISettingsService, SettingsService>();
+            _container.RegisterSingleton<IDiagnosticDeviceService, DiagnosticDeviceService>();
+            _container.RegisterSingleton<IUnitsService, UnitsService>();
             ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
             // The register extensions keep the first Modbus service they meet for the process; the
             // program has one, each test here has its own.
@@ -184,8 +189,16 @@ namespace Telecom.Flowmeter.Tests
 
         public void Dispose()
         {
-            if (_modbus.IsConnected)
-                _modbus.DisconnectDeviceAsync().Wait();
+            try
+            {
+                if (_modbus.IsConnected)
+                    _modbus.DisconnectDeviceAsync().Wait();
+            }
+            catch (AggregateException e) when (e.InnerException is MissingMethodException)
+            {
+                // The diagnostic and units services answer the disconnect through
+                // Dispatcher.Invoke(Action), which Mono's WindowsBase lacks; the link is closed by then.
+            }
             _modbus.Dispose();
         }
 
@@ -330,6 +343,17 @@ namespace Telecom.Flowmeter.Tests
             var error = await Assert.ThrowsAsync<ModbusServiceException>(() => manager.ClearHistoryData(new ArchiveSettingsDto { ClearingFlags = 1 }));
             Assert.Equal(ExceptionType.NotRights, error.ExceptionType);
             Assert.Equal((ushort)0, _fixture.GetUShort(RegisterCodeEnum.ClearingFlags));
+        }
+        [Fact]
+        public async Task Counters_DailySwitchTime_ReachesTheDevice()
+        {
+            await ConnectAsync();
+            var counters = _container.Resolve<CountersViewModel>();
+
+            counters.TimeSetting = new TimeSpan(10, 20, 30);
+            counters.WriteCommandButton.Execute();
+
+            Assert.Equal(ModbusConverter.ConvertDate(new DateTime(2000, 1, 1, 10, 20, 30)), _fixture.GetUInt(RegisterCodeEnum.Reg_2C0_UserDate_Local));
         }
     }
 }
