@@ -8,6 +8,7 @@ using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Modules.Help.ViewModels;
 using Telecom.Flowmeter.Modules.NotificationBar.ViewModels;
 using Telecom.Flowmeter.Modules.StatusBar.ViewModels;
 using Telecom.Flowmeter.Modules.Units.ViewModels;
@@ -173,6 +174,34 @@ namespace Telecom.Flowmeter.Tests
             bar.ClearCommand.Execute();
             Assert.Empty(bar.Messages);
             Assert.Equal(0, bar.MessageCount);
+        }
+    }
+
+    /// <summary>
+    /// The help button (HelpModule); no help file is installed beside the tests.
+    /// </summary>
+    [Collection(nameof(ShellModulesCollection))]
+    public class HelpModuleTests : IClassFixture<SqliteDatabaseFixture>
+    {
+        public HelpModuleTests(SqliteDatabaseFixture db)
+        {
+        }
+
+        [Fact]
+        public void MissingHelpFile_IsReportedAsAWarning()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
+            container.RegisterSingleton<ISettingsService, SettingsService>();
+            container.RegisterSingleton<INotificationService, NotificationService>();
+            var help = container.Resolve<HelpViewModel>();
+
+            help.ShowHelpCommand.Execute();
+
+            var warning = Assert.IsType<NotifyWarningModel>(container.Resolve<INotificationService>().Messages.Single());
+            Assert.Contains(help.HelpFilePath, warning.Message);
         }
     }
 }
