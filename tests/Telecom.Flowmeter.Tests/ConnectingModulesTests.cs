@@ -166,6 +166,21 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public void OperationPanel_IsHiddenAndShownByTheVisibilityEvent()
+        {
+            var container = AppContainer();
+            var panel = container.Resolve<Modules.OperationPanel.ViewModels.OperationPanelViewModel>();
+            Assert.True(panel.IsVisible);
+
+            var visibility = container.Resolve<IEventAggregator>().GetEvent<Common.Events.OperationPanelVisibilityEvent>();
+            visibility.Publish(false);
+            Assert.False(panel.IsVisible);
+            visibility.Publish(true);
+            Assert.True(panel.IsVisible);
+            panel.Dispose();
+        }
+
+        [Fact]
         public void ModeSelection_ReturnsTheChosenMode()
         {
             var container = AppContainer();
