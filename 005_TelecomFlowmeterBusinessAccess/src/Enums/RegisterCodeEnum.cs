@@ -6048,5 +6048,22 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         VolPosNu = 130073,
         VosS = 130074,
         #endregion
+
+        #region Codes the input/output and data modules (001, 013, 017, 018, 021, 022, 029, 034) read
+        /// <summary>
+        /// Numbered from 160001, clear of the ranges above: the measuring point and path set-up
+        /// registers of the measuring points module (022), looked up with the point's or path's prefix.
+        /// </summary>
+        MeasurePointCutoffFlow = 160001,
+        MeasurePointDiameter = 160002,
+        MeasurePointValueRangeQMin = 160003,
+        MeasurePointValueRangeQMax = 160004,
+        PathLength = 160005,
+        PathAngle = 160006,
+        PathDelayCableSensorA = 160007,
+        PathDelayCableSensorB = 160008,
+        GO_ProfileOffsetCoefficientRayValue = 160009,
+        GO_ShiftRay = 160010,
+        #endregion
     }
 }
