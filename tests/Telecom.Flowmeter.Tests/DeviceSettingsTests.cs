@@ -15,6 +15,7 @@ using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
@@ -73,6 +74,10 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.ArchiveConfig, typeof(ushort)), (RegisterCodeEnum.EventLogConfig, typeof(ushort)),
             (RegisterCodeEnum.ArchiveRecordTime, typeof(uint)), (RegisterCodeEnum.ArchiveCustomInterval, typeof(uint)),
             (RegisterCodeEnum.ClearingFlags, typeof(ushort)), (RegisterCodeEnum.Reg_2C0_UserDate_Local, typeof(uint)),
+            (RegisterCodeEnum.MACAddressPart0, typeof(ushort)), (RegisterCodeEnum.MACAddressPart1, typeof(ushort)),
+            (RegisterCodeEnum.MACAddressPart2, typeof(ushort)), (RegisterCodeEnum.AddressingMode, typeof(ushort)),
+            (RegisterCodeEnum.StaticIP, typeof(uint)), (RegisterCodeEnum.NetMask, typeof(uint)), (RegisterCodeEnum.Gateway, typeof(uint)),
+            (RegisterCodeEnum.PRM_DYN_IP, typeof(uint)), (RegisterCodeEnum.PRM_DYN_MASK, typeof(uint)), (RegisterCodeEnum.PRM_DYN_GW, typeof(uint)),
         };
 
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
@@ -125,6 +130,8 @@ namespace Telecom.Flowmeter.Tests
         }
 
         public void SetFloat(RegisterCodeEnum code, float value) => Modbus.Device.SetHoldingRegisters(Addresses[code], BitConverter.GetBytes(value).Convert());
+
+        public void SetUInt(RegisterCodeEnum code, uint value) => Modbus.Device.SetHoldingRegisters(Addresses[code], BitConverter.GetBytes(value).Convert());
 
         public float GetFloat(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 2).Convert().Convert<float>();
 
@@ -354,6 +361,22 @@ namespace Telecom.Flowmeter.Tests
             counters.WriteCommandButton.Execute();
 
             Assert.Equal(ModbusConverter.ConvertDate(new DateTime(2000, 1, 1, 10, 20, 30)), _fixture.GetUInt(RegisterCodeEnum.Reg_2C0_UserDate_Local));
+        }
+        [Fact]
+        public async Task EthernetSettings_StaticAddressAndMac_AreShownFromTheDevice()
+        {
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.MACAddressPart0], 0x3412, 0x7856, 0xBC9A);
+            _fixture.SetUInt(RegisterCodeEnum.StaticIP, 0x6401A8C0);
+            _fixture.SetUInt(RegisterCodeEnum.NetMask, 0x00FFFFFF);
+            await ConnectAsync();
+            var settings = new EthernetSettingsViewModel(_modbus, _container.Resolve<ILogger>(), _container.Resolve<INotificationService>(), new Junction(JunctionType.Ethernet));
+
+            Assert.True(settings.IsEnabled);
+            Assert.True(await settings.GetDataFromDevice());
+            Assert.Equal("12-34-56-78-9A-BC", settings.MACAddress);
+            Assert.Equal((ushort)0, settings.AddressingMode);
+            Assert.Equal("192.168.1.100", settings.StaticIP);
+            Assert.Equal("255.255.255.0", settings.NetMask);
         }
     }
 }
