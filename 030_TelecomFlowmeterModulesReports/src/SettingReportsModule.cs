@@ -37,13 +37,10 @@ namespace Telecom.Flowmeter.Modules.Reports
         /// </summary>
         private object GetView() => _modbusService.ConnectionType switch
         {
-            ConnectionTypeEnum.Online => _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code switch
+            ConnectionTypeEnum.OnLine => _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code switch
             {
-                DeviceGroupEnum.Flowmeter => Container.Resolve(typeof(SettingReportView)),
-                DeviceGroupEnum.Thermometer => null,
-                DeviceGroupEnum.Comet85 => null,
-                DeviceGroupEnum.Converter => null,
-                DeviceGroupEnum.Calculator => null,
+                DeviceGroupEnum.FlowmeterGroup => Container.Resolve(typeof(SettingReportView)),
+                DeviceGroupEnum.DensityConverter => null,
                 _ => throw new ArgumentOutOfRangeException()
             },
             _ => null,

@@ -264,26 +264,24 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
 
         /// <summary>
-        /// LCDParameters is filled only for a Gcom connection to a GAS device. For any other
-        /// connection type, or for USM, STR, EPG or Coriolis, it stays null. LCDParameter then
+        /// LCDParameters is filled only for an online connection to a gas ultrasonic device. For any
+        /// other connection type, or for a liquid ultrasonic or liquid Coriolis device, it stays null. LCDParameter then
         /// catches the failed lookup, and the page lines come out empty.
         /// </summary>
         private void SetParametersLCD()
         {
-            if (_modbusService.ConnectionType != ConnectionTypeEnum.Gcom)
+            if (_modbusService.ConnectionType != ConnectionTypeEnum.OnLine)
             {
                 return;
             }
 
             switch (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code)
             {
-                case DeviceGroupEnum.GAS:
+                case DeviceGroupEnum.GasUltraSonic:
                     LCDParameters = ParametersGasUltraSound();
                     break;
-                case DeviceGroupEnum.USM:
-                case DeviceGroupEnum.STR:
-                case DeviceGroupEnum.EPG:
-                case DeviceGroupEnum.Coriolis:
+                case DeviceGroupEnum.LiquidUltraSonic:
+                case DeviceGroupEnum.LiquidCoriolis:
                     break;
                 default:
                     // An unlisted device group throws. Init catches it, and because this runs
@@ -300,11 +298,11 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             // Only the time of day, in the current culture's long time format, reaches the report.
             var myTIme=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
             var myTIme1=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
-            var myTOtalvolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcPos, RegisterCodeEnum.ErrorTotalVolumeOcPos);
-            var myTotalMass=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcPos, RegisterCodeEnum.ErrorTotalVolumeErrNcPos);
-            var myAdjustT=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcNeg, RegisterCodeEnum.ErrorTotalVolumeOcNeg);
-            var myAdjustE=GetTotalVolume(RegisterCodeEnum.ErrorTotalVolumeErrNcNeg, RegisterCodeEnum.ErrorTotalVolumeOcNeg);
-            var myMechanicalT=GetParameterValue(RegisterCodeEnum.ErrorTotalVolumeOcPos);
+            var myTOtalvolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcPos, RegisterCodeEnum.TotalVolumeOcPos);
+            var myTotalMass=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcPos, RegisterCodeEnum.TotalVolumeErrNcPos);
+            var myAdjustT=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
+            var myAdjustE=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
+            var myMechanicalT=GetParameterValue(RegisterCodeEnum.TotalVolumeOcPos);
 			var myMechanicalE=GetParameterValue(RegisterCodeEnum.TotalVolumeOcNeg);
 			
             _DataLogs = new List<DataLogs> { new DataLogs { Parameter = myTIme,Value=myTIme1 } };
@@ -358,7 +356,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 			
             // The language register is formatted with "D", so a stored 0 becomes "0". Any other
             // value, including the empty string from a failed read, is shown as "En".
-            var language = GetParameterValue(RegisterCodeEnum.LcdModuleConfigLanguage, "D");
+            var language = GetParameterValue(RegisterCodeEnum.LcdInt_Language, "D");
             _LCDdisplay = new List<LCDdisplay>{new LCDdisplay()
             {
                 LCD_Language = (language == "0") ? "RU" : "En",
@@ -457,7 +455,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 			
             // Q_Qmax of every forward point is scaled by this value. It is read as a float and
             // widened to double. A failed read gives 0.
-            double qmax =GetParameter<float>(RegisterCodeEnum.QP);
+            double qmax =GetParameter<float>(RegisterCodeEnum.Q_p);
             
             double X1 =GetParameter<double>(RegisterCodeEnum.QcalibrationForwardX1);
             double X2 =GetParameter<double>(RegisterCodeEnum.QcalibrationForwardX2);

@@ -481,8 +481,8 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
         {
             var registers = new List<RS485>
             {
-                new RS485 { Config = RegisterCodeEnum.RS485_1_Settings, Protocol = RegisterCodeEnum.RS485_01_Protocol, Adress = RegisterCodeEnum.RS485_01_Adr, ResponseDelay = RegisterCodeEnum.RS485Converter1ResponseDelay },
-                new RS485 { Config = RegisterCodeEnum.RS485_2_Settings, Protocol = RegisterCodeEnum.RS485_02_Protocol, Adress = RegisterCodeEnum.RS485_02_Adr, ResponseDelay = RegisterCodeEnum.RS485Converter1ResponseDelay },
+                new RS485 { Config = RegisterCodeEnum.Field_RS485Port1Config, Protocol = RegisterCodeEnum.Field_RS485Port1Protocol, Adress = RegisterCodeEnum.Field_RS485Port1Address, ResponseDelay = RegisterCodeEnum.RS485Converter1ResponseDelay },
+                new RS485 { Config = RegisterCodeEnum.Field_RS485Port2Config, Protocol = RegisterCodeEnum.Field_RS485Port2Protocol, Adress = RegisterCodeEnum.Field_RS485Port2Address, ResponseDelay = RegisterCodeEnum.RS485Converter1ResponseDelay },
             };
             _SerialInterface = new List<SerialInterface>();
 

@@ -156,7 +156,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             Parameter.Add("IdentificationParameterCRC", "0x" + GetParameterValue(RegisterCodeEnum.IdentificationParameterCRC, "X"));
             //Device info
             Parameter.Add("DeviceName", GetParameterValue(RegisterCodeEnum.DeviceName));
-            Parameter.Add("SerialNumber", GetParameterValue(RegisterCodeEnum.Serialnuber));
+            Parameter.Add("SerialNumber", GetParameterValue(RegisterCodeEnum.SerialNumber));
             Parameter.Add("ParameterCRC", GetParameterValue(RegisterCodeEnum.ParameterCRC));
             //Parameters device
 
@@ -188,9 +188,9 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
 
             //Process parameters
-            Parameter.Add("ProcessParametersPtupdatecycle", GetParameterValue(RegisterCodeEnum.Ptupdatecycle));
-            Parameter.Add("ProcessParametersDesignPressure", GetParameterValue(RegisterCodeEnum.DesignPressure));
-            Parameter.Add("ProcessParametersAtmosphericPressure", GetParameterValue(RegisterCodeEnum.AtmosphericPressure));
+            Parameter.Add("ProcessParametersPtupdatecycle", GetParameterValue(RegisterCodeEnum.ProcessParametersPtupdatecycle));
+            Parameter.Add("ProcessParametersDesignPressure", GetParameterValue(RegisterCodeEnum.ProcessParametersDesignPressure));
+            Parameter.Add("ProcessParametersAtmosphericPressure", GetParameterValue(RegisterCodeEnum.ProcessParametersAtmosphericPressure));
 
             //GPS CORD
             Parameter.Add("GPSLatitude", GetParameterValue(RegisterCodeEnum.GPSLatitude));
@@ -198,7 +198,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
             //Other
             Parameter.Add("MetrologyCRC", "0x" + GetParameterValue(RegisterCodeEnum.MetrologyCRC, "X"));
-            Parameter.Add("FirmWareCRC", "0x" + GetParameterValue(RegisterCodeEnum.FirmWareCRC, "X"));
+            Parameter.Add("FirmWareCRC", "0x" + GetParameterValue(RegisterCodeEnum.ProgramCRC, "X"));
 
             // Stacking is formatted with "D" (decimal), yet it still gets the 0x prefix.
             Parameter.Add("Stacking", "0x" + GetParameterValue(RegisterCodeEnum.Stacking, "D"));
