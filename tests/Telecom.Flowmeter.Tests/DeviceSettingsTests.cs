@@ -17,6 +17,7 @@ using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Serial;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Models;
@@ -78,6 +79,8 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.MACAddressPart2, typeof(ushort)), (RegisterCodeEnum.AddressingMode, typeof(ushort)),
             (RegisterCodeEnum.StaticIP, typeof(uint)), (RegisterCodeEnum.NetMask, typeof(uint)), (RegisterCodeEnum.Gateway, typeof(uint)),
             (RegisterCodeEnum.PRM_DYN_IP, typeof(uint)), (RegisterCodeEnum.PRM_DYN_MASK, typeof(uint)), (RegisterCodeEnum.PRM_DYN_GW, typeof(uint)),
+            (RegisterCodeEnum.SettingsTransmitProtocol1, typeof(ushort)), (RegisterCodeEnum.SettingsTransmitIp1, typeof(ushort)),
+            (RegisterCodeEnum.SettingsTransmitPortConfigurationProtocol1, typeof(ushort)),
         };
 
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
@@ -377,6 +380,20 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal((ushort)0, settings.AddressingMode);
             Assert.Equal("192.168.1.100", settings.StaticIP);
             Assert.Equal("255.255.255.0", settings.NetMask);
+        }
+
+        [Fact]
+        public async Task SerialSettings_PortConfiguration_IsSplitIntoItsFields()
+        {
+            // 19200 baud, even parity, two stop bits, terminating resistor on.
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.SettingsTransmitPortConfigurationProtocol1], 0x0125);
+            await ConnectAsync();
+            var settings = new SerialSettingsViewModel(_modbus, _container.Resolve<ILogger>(), _container.Resolve<INotificationService>(), new Junction(JunctionType.Rs485, 1));
+
+            Assert.Equal((ushort)0x20, settings.BaudRate);
+            Assert.Equal((ushort)1, settings.Parity);
+            Assert.Equal((ushort)4, settings.StopBit);
+            Assert.Equal((ushort)0x100, settings.ResistorState);
         }
     }
 }
