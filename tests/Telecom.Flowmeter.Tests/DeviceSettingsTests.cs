@@ -179,11 +179,16 @@ namespace Telecom.Flowmeter.Tests
             _container.RegisterSingleton<IDiagnosticDeviceService, DiagnosticDeviceService>();
             _container.RegisterSingleton<IUnitsService, UnitsService>();
             ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
-            // The register extensions keep the first Modbus service they meet for the process; the
-            // program has one, each test here has its own.
-            typeof(ModbusEx).GetField("_ModbusService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            ForgetModbusOfRegisterExtensions();
             _modbus = _container.Resolve<IModbus>();
         }
+
+        /// <summary>
+        /// The register extensions keep the first Modbus service they meet for the process; the
+        /// program has one, each test here has its own, so it is dropped before and after each.
+        /// </summary>
+        private static void ForgetModbusOfRegisterExtensions() =>
+            typeof(ModbusEx).GetField("_ModbusService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
         private async Task ConnectAsync()
         {
@@ -210,6 +215,7 @@ namespace Telecom.Flowmeter.Tests
                 // Dispatcher.Invoke(Action), which Mono's WindowsBase lacks; the link is closed by then.
             }
             _modbus.Dispose();
+            ForgetModbusOfRegisterExtensions();
         }
 
         [Fact]
