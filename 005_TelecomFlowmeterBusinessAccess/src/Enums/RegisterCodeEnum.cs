@@ -5968,6 +5968,14 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         WhirlwindFrequency = 120077,
         #endregion
 
+        #region Codes the calibration and diagnostics modules (011, 015, 025, 028, 035) read
+        /// <summary>
+        /// Numbered from 180001, clear of the ranges above. Продукт для расчёта приведённой
+        /// плотности (0 - мазут, 1 - нефть).
+        /// </summary>
+        Product = 180001,
+        #endregion
+
         #region Codes the archives module (014) reads
         /// <summary>
         /// Archive registers of the meter families (pitot, ultrasonic, Coriolis), numbered from 130001,

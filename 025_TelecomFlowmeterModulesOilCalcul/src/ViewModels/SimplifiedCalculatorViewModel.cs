@@ -82,21 +82,21 @@ namespace Telecom.Flowmeter.Modules.OilCalculator.ViewModels
         {
             // The property named for the oil product case is bound to the water register code, as
             // the warning below confirms.
-            OilProductCaseW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.WaterUserRO));
-            OilProductUserRoW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.OilProductUserRO));
+            OilProductCaseW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.WaterUserRo));
+            OilProductUserRoW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.OilProductUserRo));
 
             // Each missing register disables the sub-view and raises a separate warning, so both
             // can be reported together.
             if (OilProductCaseW.IsInit == false)
             {
                 IsEnabled = false;
-                _notificationService.ShowWarning($"Регистр fram.mp1.water_user_ro не найден, code:{RegisterCodeEnum.WaterUserRO}.");
+                _notificationService.ShowWarning($"Регистр fram.mp1.water_user_ro не найден, code:{RegisterCodeEnum.WaterUserRo}.");
             }
 
             if (OilProductUserRoW.IsInit == false)
             {
                 IsEnabled = false;
-                _notificationService.ShowWarning($"Регистр fram.mp1.oil_product_user_ro не найден, code:{RegisterCodeEnum.OilProductUserRO}.");
+                _notificationService.ShowWarning($"Регистр fram.mp1.oil_product_user_ro не найден, code:{RegisterCodeEnum.OilProductUserRo}.");
             }
         }
 

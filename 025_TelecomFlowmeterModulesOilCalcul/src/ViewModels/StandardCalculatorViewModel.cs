@@ -52,14 +52,14 @@ namespace Telecom.Flowmeter.Modules.OilCalculator.ViewModels
             _modeService.WorkModeChanged += _modeService_WorkModeChanged;
             // Set through the field rather than the property because no view is bound yet, so no
             // change notification is needed.
-            _IsEnabledWriteButton = _modeService.DeviceWorkMode != OperationModeEnum.None;
+            _IsEnabledWriteButton = _modeService.DeviceWorkMode != OperationModeEnum.Operating;
 
             Init();
         }
 
         private void _modeService_WorkModeChanged(object sender, Services.DiagnosticDevice.EventModels.WorkModeEventArgs e)
         {
-            IsEnabledWriteButton = _modeService.DeviceWorkMode != OperationModeEnum.None;
+            IsEnabledWriteButton = _modeService.DeviceWorkMode != OperationModeEnum.Operating;
         }
 
         /// <summary>
@@ -68,39 +68,39 @@ namespace Telecom.Flowmeter.Modules.OilCalculator.ViewModels
         /// </summary>
         private void Init()
         {
-            PhiPvW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.StandartPhiPv, null));
+            PhiPvW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.PhiPv));
             if (!PhiPvW.IsInit)
             {
                 IsEnabled = false;
                 // Only this warning includes the register code; the others name the register
                 // alone.
-                _notificationService.ShowWarning(string.Format("Регистр fram.mp1.phi_pv не найден, code:{0}.", RegisterCodeEnum.StandartPhiPv), true);
+                _notificationService.ShowWarning(string.Format("Регистр fram.mp1.phi_pv не найден, code:{0}.", RegisterCodeEnum.PhiPv), true);
             }
-            WmpW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.StandartWmp, null));
+            WmpW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.Wmp));
             if (!WmpW.IsInit)
             {
                 IsEnabled = false;
                 _notificationService.ShowWarning("Регистр fram.mp1.wmp не найден.", true);
             }
-            PhiKsW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.StandartPhiKs, null));
+            PhiKsW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.PhiKs));
             if (!PhiKsW.IsInit)
             {
                 IsEnabled = false;
                 _notificationService.ShowWarning("Регистр fram.mp1.phi_ks не найден.", true);
             }
-            PvW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.StandartPv, null));
+            PvW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.Pv));
             if (!PvW.IsInit)
             {
                 IsEnabled = false;
                 _notificationService.ShowWarning("Регистр fram.mp1.pv не найден.", true);
             }
-            TempCaseW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.CurrentTemperature, null));
+            TempCaseW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.TempCase));
             if (!TempCaseW.IsInit)
             {
                 IsEnabled = false;
                 _notificationService.ShowWarning("Регистр fram.mp1.temp_case не найден.", true);
             }
-            OilProductCaseW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.OilProductCase, null));
+            OilProductCaseW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.OilProductCase));
             if (!OilProductCaseW.IsInit)
             {
                 IsEnabled = false;
@@ -186,7 +186,7 @@ namespace Telecom.Flowmeter.Modules.OilCalculator.ViewModels
         /// </summary>
         public void WriteExecute()
         {
-            if(_modeService.DeviceWorkMode == OperationModeEnum.None)
+            if(_modeService.DeviceWorkMode == OperationModeEnum.Operating)
             {
                 throw new InvalidOperationException(Resources.MessageChangeDeviceMode);
             }

@@ -166,23 +166,23 @@ namespace Telecom.Flowmeter.Modules.ZeroSetting.Infrastructure
             // Only these register codes have a display title; any other code makes Result throw.
             switch (_register.RegisterCode.Code)
             {
-                case RegisterCodeEnum.FlowRate:
+                case RegisterCodeEnum.FlowRateMass:
                     return Properties.Resources.FlowRateMassTitle;
                 case RegisterCodeEnum.Density:
                     return Properties.Resources.DensityTitle;
                 case RegisterCodeEnum.Temperature:
                     return Properties.Resources.TemperatureTitle;
-                case RegisterCodeEnum.MSTResoFreq:
+                case RegisterCodeEnum.ResonantFrequency:
                     return Properties.Resources.ResonantFrequencyTitle;
                 case RegisterCodeEnum.PhaseDifference:
                     return Properties.Resources.PhaseDifferenceTitle;
-                case RegisterCodeEnum.MSTVoltage1:
+                case RegisterCodeEnum.DetectCoilVoltage1:
                     return Properties.Resources.DetectCoil1VoltageTitle;
-                case RegisterCodeEnum.MSTVoltage2:
+                case RegisterCodeEnum.DetectCoilVoltage2:
                     return Properties.Resources.DetectCoil2VoltageTitle;
-                case RegisterCodeEnum.DriverCurrent:
+                case RegisterCodeEnum.DriveCoilCurrent:
                     return Properties.Resources.DriveCoilCurrentTitle;
-                case RegisterCodeEnum.QualityFactor:
+                case RegisterCodeEnum.Quality:
                     return Properties.Resources.QualityTitle;
 
                 default:

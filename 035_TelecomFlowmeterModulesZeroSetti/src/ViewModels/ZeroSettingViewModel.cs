@@ -112,16 +112,16 @@ namespace Telecom.Flowmeter.Modules.ZeroSetting.ViewModels
 
         private void Init()
         {
-            _zeroSettingUserValue = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.Q_0_user_value));
-            _zeroSettingForceWrite = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.Q_0_reset));
+            _zeroSettingUserValue = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.ZeroSettingUserValue));
+            _zeroSettingForceWrite = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.ZeroSettingForceWrite));
 
             StartCalibrationCommand = new DelegateCommand(StartCalibrationExecute, CanStartCalibration);
             RepeatCalibrationCommand = new DelegateCommand(RepeatCalibrationExecute);
             WriteToDeviceCommand = new DelegateCommand(WriteToDeviceExecute);
             ForceWriteToDeviceCommand = new DelegateCommand(ForceWriteToDeviceExecute);
             CalibrationTimeW = new WrapperNumber<ushort>(CALIBRATION_TIME_DEFAULT, MIN_CALIBRATION_TIME, MAX_CALIBRATION_TIME);
-            _zeroSettingUserValueR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Q_0_user_value);
-            _thresholdMinR = ModbusService.GetRegisterByCode(RegisterCodeEnum.Q_0_min_threshold);
+            _zeroSettingUserValueR = ModbusService.GetRegisterByCode(RegisterCodeEnum.ZeroSettingUserValue);
+            _thresholdMinR = ModbusService.GetRegisterByCode(RegisterCodeEnum.ZeroSettingThresholdMin);
 
             if (_zeroSettingUserValueR == null)
             {
@@ -377,7 +377,7 @@ namespace Telecom.Flowmeter.Modules.ZeroSetting.ViewModels
 
                 var registers = new List<IPollingProcess>()
                 {
-                    GetRegister(RegisterCodeEnum.Q_m, RegisterCodeEnum.linear_mf_lim_aver, RegisterCodeEnum.linear_mf_lim_disp),
+                    GetRegister(RegisterCodeEnum.FlowRateMass, RegisterCodeEnum.FlowRateMassAverLim, RegisterCodeEnum.FlowRateMassDispLim),
                 };
 
                 return registers;
