@@ -1,3 +1,5 @@
+using System;
+using System.Linq.Expressions;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Mvvm;
 
@@ -29,6 +31,14 @@ namespace Telecom.Flowmeter.Common.Validations
         {
             get => _Confirmed;
             set => SetProperty(ref _Confirmed, value);
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged for the property the expression names, e.g. () => Users.
+        /// </summary>
+        protected void OnPropertyChanged<T>(Expression<Func<T>> propertyExpression)
+        {
+            RaisePropertyChanged(((MemberExpression)propertyExpression.Body).Member.Name);
         }
     }
 }

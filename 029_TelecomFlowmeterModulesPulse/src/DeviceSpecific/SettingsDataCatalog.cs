@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Telecom.Flowmeter.Common.Extensions;
 using Telecom.Flowmeter.Common.Models;
-using Telecom.Flowmeter.Modules.Pulse.Common;
 using Telecom.Flowmeter.Modules.Pulse.Properties;
 
 namespace Telecom.Flowmeter.Modules.Pulse.DeviceSpecific

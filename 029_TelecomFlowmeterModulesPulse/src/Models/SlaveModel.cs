@@ -242,7 +242,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Models
             // Set explicitly so a new model starts as Unchanged whatever the enum's default value
             // is. IntegrityChanged is raised only if the value differs, and no handler can be
             // attached yet.
-            ContentIntegrity = ContentIntegrityEnum.Unchanged;
+            ContentIntegrity = ContentIntegrityEnum.Undefined;
         }
         #endregion
 
@@ -286,7 +286,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Models
                 TestFrequency = this.TestFrequency,
                 MaximumOutputFrequency = this.MaximumOutputFrequency,
                 ImpulseFactor = this.ImpulseFactor,
-                ContentIntegrity = ContentIntegrityEnum.Unchanged
+                ContentIntegrity = ContentIntegrityEnum.Undefined
             };
         }
 

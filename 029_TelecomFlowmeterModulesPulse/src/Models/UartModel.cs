@@ -128,7 +128,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Models
 
         public UartModel()
         {
-            ContentIntegrity = ContentIntegrityEnum.Unchanged;
+            ContentIntegrity = ContentIntegrityEnum.Undefined;
         }
         #endregion
 
@@ -159,7 +159,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Models
                 DataBit = this.DataBit,
                 Parity = this.Parity,
                 StopBit = this.StopBit,
-                ContentIntegrity = ContentIntegrityEnum.Unchanged
+                ContentIntegrity = ContentIntegrityEnum.Undefined
             };
         }
 

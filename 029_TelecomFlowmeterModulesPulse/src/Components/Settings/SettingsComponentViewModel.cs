@@ -118,7 +118,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings
         {
             // Only a disconnect clears the panel. A connect event leaves the models alone until
             // Initialize runs again.
-            if (eventArgs.ConnectionType == ConnectionTypeEnum.Disconnect)
+            if (eventArgs.ConnectionType == ConnectionTypeEnum.Disconnection)
                 ClearViewModel();
 
         }

@@ -76,7 +76,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
 
             Model.CopyFrom(temp);
             // Set after copying, so freshly read values count as unmodified.
-            Model.ContentIntegrity = ContentIntegrityEnum.Original;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
 
             ResultModel.CopyFrom(temp);
 
@@ -88,7 +88,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
 
             SettingsDeviceManager.Dto dto = Model.ToSlaveDto();
             if (!await _deviceManager.WriteRegistersOfSlave(dto)) return false;
-            Model.ContentIntegrity = ContentIntegrityEnum.Original;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
             // ResultModel is updated only after the device accepted the write.
             ResultModel.CopyFrom(Model);
             return true;

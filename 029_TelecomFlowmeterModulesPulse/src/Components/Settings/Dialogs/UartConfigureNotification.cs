@@ -76,7 +76,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
 
             Model.CopyFrom(temp);
             // Set after the copy, so the read values count as unmodified.
-            Model.ContentIntegrity = ContentIntegrityEnum.Original;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
 
             ResultModel.CopyFrom(temp);
 
@@ -88,7 +88,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
 
             var dto = Model.ToUartDto();
             if (!await _deviceManager.WriteRegistersOfUart(dto)) return false;
-            Model.ContentIntegrity = ContentIntegrityEnum.Original;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
             // Copied only once the device accepted the write, never for a rejected one.
             ResultModel.CopyFrom(Model);
             return true; 

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.Pulse.Views
+{
+    public partial class PulseView : UserControl
+    {
+        public PulseView()
+        {
+            InitializeComponent();
+        }
+    }
+}
