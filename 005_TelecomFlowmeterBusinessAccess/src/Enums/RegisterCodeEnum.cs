@@ -5974,6 +5974,14 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         /// плотности (0 - мазут, 1 - нефть).
         /// </summary>
         Product = 180001,
+        /// <summary>
+        /// Номер датчика, сигнал которого считывается через Waveform
+        /// </summary>
+        SelectPath = 180002,
+        /// <summary>
+        /// Отсчёты сигнала датчика, выбранного через SelectPath
+        /// </summary>
+        Waveform = 180003,
         #endregion
 
         #region Codes the archives module (014) reads
@@ -6158,6 +6166,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         UltrasonicSensors_LenghtB = 170077,
         UpdateRateDigitalOutput1 = 170078,
         UpdateRateDigitalOutput2 = 170079,
+        QP = 170080,
         #endregion
     }
 }

@@ -85,12 +85,12 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
                 HexSignalSpeedAB = new HexSignalSpeedViewModel(
                     ModbusService,
                     NotificationService,
-                    RegisterCodeEnum.SignalSpeedABLo,
+                    RegisterCodeEnum.HexSignalSpeedIncAB,
                     "Signal speed inc AB");
                 HexSignalSpeedBA = new HexSignalSpeedViewModel(
                     ModbusService,
                     NotificationService,
-                    RegisterCodeEnum.SignalSpeedBALo,
+                    RegisterCodeEnum.HexSignalSpeedIncBA,
                     "Signal speed inc BA");
                 VariableParameters = new VariableParametersViewModel(
                     ModbusService,
@@ -131,7 +131,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
 
                 _writeRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.SelectPath);
                 _readRegister = ModbusService.GetRegisterByCode(RegisterCodeEnum.Waveform);
-                _ShotOrderR = ModbusService.GetRegisterByCode(RegisterCodeEnum.ShootingOrder);
+                _ShotOrderR = ModbusService.GetRegisterByCode(RegisterCodeEnum.ShotOrder);
                 ShootingOrderCommand = new DelegateCommand(ShootingOrderExecute);
 
                 // Must run after PathsSourceView is set, because it may apply the extended-range
@@ -171,7 +171,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
             if (canEditRegister)
             {
                 SetupSensorsCommand = new DelegateCommand(SetupSensorsExecute);
-                var register = base.ModbusService.GetRegisterByCode(RegisterCodeEnum.ExtendedRange);
+                var register = base.ModbusService.GetRegisterByCode(RegisterCodeEnum.IsExtendedRange);
                 IsExtendedRangeW = new WrapperRegister(register);
                 IsExtendedRangeW.PropertyChanged += IsExtendedRangeW_PropertyChanged;
 
@@ -248,7 +248,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
             // Waveforms are refreshed on every register request from the service. Over BLE, one
             // immediate read is done unless broadcasting is playing.
             ModbusService.RegistersRequest += ModbusService_RegistersRequest;
-            if (ModbusService.ConnectionType == ConnectionTypeEnum.Ble)
+            if (ModbusService.ConnectionType == ConnectionTypeEnum.OnLine)
             {
                 if (!ModbusService.Broadcasting.IsPlay)
                 {
@@ -489,7 +489,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
             {
                 // Shooting order is shown only over USB and only if the device defines the
                 // register.
-                return _ShotOrderR == null || ModbusService.ConnectionType != ConnectionTypeEnum.Usb
+                return _ShotOrderR == null || ModbusService.ConnectionType != ConnectionTypeEnum.OnLine
                 ? Visibility.Collapsed
                 : Visibility.Visible;
             }

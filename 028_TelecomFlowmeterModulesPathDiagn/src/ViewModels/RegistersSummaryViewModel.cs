@@ -83,10 +83,10 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
         {
             // All four registers are looked up before the collection is cleared, so the grid is
             // empty only during the two adds.
-            var agcSensorA = ModbusService.GetRegisterByCode(RegisterCodeEnum.AGCSensorAonDelayLine, selectedPath);
-            var agcSensorB = ModbusService.GetRegisterByCode(RegisterCodeEnum.AGCSensorBonDelayLine, selectedPath);
-            var snrSensorA = ModbusService.GetRegisterByCode(RegisterCodeEnum.SNRSensorAonDelayLine, selectedPath);
-            var snrSensorB = ModbusService.GetRegisterByCode(RegisterCodeEnum.SNRSensorBonDelayLine, selectedPath);
+            var agcSensorA = ModbusService.GetRegisterByCode(RegisterCodeEnum.AGCA, selectedPath);
+            var agcSensorB = ModbusService.GetRegisterByCode(RegisterCodeEnum.AGCB, selectedPath);
+            var snrSensorA = ModbusService.GetRegisterByCode(RegisterCodeEnum.SNRA, selectedPath);
+            var snrSensorB = ModbusService.GetRegisterByCode(RegisterCodeEnum.SNRB, selectedPath);
 
             // Clearing first makes a path change replace the rows rather than append to them.
             // Afterwards there are always exactly two rows.

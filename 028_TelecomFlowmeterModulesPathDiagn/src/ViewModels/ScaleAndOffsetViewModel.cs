@@ -55,7 +55,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
             NotificationService = notificationService;
             ModbusService = modbusService;
             DotsPerPeriodW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.DotsPerPeriod));
-            CentralDotW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.ScaleAndOffsetSensorCentralDot));
+            CentralDotW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.CentralDot));
             WriteCommand = new DelegateCommand(WriteExecuteAsync);
         }
 

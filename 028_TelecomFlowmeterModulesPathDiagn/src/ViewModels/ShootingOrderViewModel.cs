@@ -62,7 +62,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
 
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
-            if (e.ConnectionType == ConnectionTypeEnum.DIS_CONNECT)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 DispatcherExtension.Dispatcher.InvokeAsync(() =>
                 {
@@ -75,7 +75,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
         {
             try
             {
-                _shotOrder = _modbusService.GetRegisterByCode(RegisterCodeEnum.ShootingOrder);
+                _shotOrder = _modbusService.GetRegisterByCode(RegisterCodeEnum.ShotOrder);
 
                 if (_shotOrder is null)
                 {

@@ -94,14 +94,14 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
             // up against the first one only.
             IMeasurePoint defaultMeasurePoint = ModbusService.DeviceProperties.MeasuringPoints.First();
 
-            FrequencyW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.FrequencyTest));
+            FrequencyW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.Frequency));
             TxHalfPeriodW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.TxHalfPeriod));
-            TxRowHalfPeriodDampW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.TxRowHalfPeriodDamp));
+            TxRowHalfPeriodDampW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.RowTxHalfPeriodDamp));
             DelayRowTxHalfPeriodDampW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.DelayRowTxHalfPeriodDamp));
             SignalInqSpeedlevelW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.SignalInqSpeedlevel));
             // _setPathNumberW is not exposed and is not released in Dispose, unlike the five
             // public wrappers.
-            _setPathNumberW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.PathNumber, defaultMeasurePoint));
+            _setPathNumberW = new WrapperRegister(ModbusService.GetRegisterByCode(RegisterCodeEnum.SetPathNumber, defaultMeasurePoint));
         }
 
         /// <summary>
@@ -136,9 +136,9 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
         /// </summary>
         public async Task UpdateAsync(IPath selectedPath)
         {
-            FrequencyW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.FrequencyTest, selectedPath).Value.Convert(typeof(float));
+            FrequencyW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.Frequency, selectedPath).Value.Convert(typeof(float));
             TxHalfPeriodW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.TxHalfPeriod, selectedPath).Value.Convert(typeof(ushort));
-            TxRowHalfPeriodDampW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.TxRowHalfPeriodDamp, selectedPath).Value.Convert(typeof(ushort));
+            TxRowHalfPeriodDampW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.RowTxHalfPeriodDamp, selectedPath).Value.Convert(typeof(ushort));
             DelayRowTxHalfPeriodDampW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.DelayRowTxHalfPeriodDamp, selectedPath).Value.Convert(typeof(ushort));
             SignalInqSpeedlevelW.Value = ModbusService.GetRegisterByCode(RegisterCodeEnum.SignalInqSpeedlevel, selectedPath).Value.Convert(typeof(float));
         }

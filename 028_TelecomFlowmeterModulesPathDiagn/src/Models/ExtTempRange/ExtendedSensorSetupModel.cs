@@ -45,10 +45,10 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
             // Each band maps to a pair: index 0 is the lower limit and index 1 is the upper limit.
             Dictionary<TemperatureModeEnum, WrapperNumber<float>[]> modeValues = new Dictionary<TemperatureModeEnum, WrapperNumber<float>[]>();
 
-            RegisterModel registerVeryLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_VeryLowEnd, Path.Code);
-            RegisterModel registerLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_LowEnd, Path.Code);
-            RegisterModel registerNormalEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_NormalEnd, Path.Code);
-            RegisterModel registerHighEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_HighEnd, Path.Code);
+            RegisterModel registerVeryLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowTemperatureUpperLimit, Path.Code);
+            RegisterModel registerLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowTemperatureUpperLimit, Path.Code);
+            RegisterModel registerNormalEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighTemperatureUpperLimit, Path.Code);
+            RegisterModel registerHighEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighTemperatureUpperLimit, Path.Code);
 
             _modbusService.ReadHoldingRegister(registerVeryLowEnd);
             _modbusService.ReadHoldingRegister(registerLowEnd);
@@ -335,7 +335,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
             if (modeModel.TemperatureMode == TemperatureModeEnum.VeryLow
                 && modeModel.UpperLimit.IsChanged)
             {
-                RegisterModel registerVeryLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_VeryLowEnd, Path.Code);
+                RegisterModel registerVeryLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowTemperatureUpperLimit, Path.Code);
                 _modbusService.WriteRegister(
                     registerVeryLowEnd,
                     modeModel.UpperLimit.Value.Convert(registerVeryLowEnd.RegisterSystemType)
@@ -344,7 +344,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
             else if (modeModel.TemperatureMode == TemperatureModeEnum.Low
                 && modeModel.UpperLimit.IsChanged)
             {
-                RegisterModel registerLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_LowEnd, Path.Code);
+                RegisterModel registerLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowTemperatureUpperLimit, Path.Code);
                 _modbusService.WriteRegister(
                     registerLowEnd,
                     modeModel.UpperLimit.Value.Convert(registerLowEnd.RegisterSystemType)
@@ -353,7 +353,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
             else if (modeModel.TemperatureMode == TemperatureModeEnum.Normal
                 && modeModel.UpperLimit.IsChanged)
             {
-                RegisterModel registerNormalEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_NormalEnd, Path.Code);
+                RegisterModel registerNormalEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighTemperatureUpperLimit, Path.Code);
                 _modbusService.WriteRegister(
                     registerNormalEnd,
                     modeModel.UpperLimit.Value.Convert(registerNormalEnd.RegisterSystemType)
@@ -362,7 +362,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
             else if (modeModel.TemperatureMode == TemperatureModeEnum.High
                 && modeModel.UpperLimit.IsChanged)
             {
-                RegisterModel registerHighEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.PathRange_HighEnd, Path.Code);
+                RegisterModel registerHighEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighTemperatureUpperLimit, Path.Code);
                 _modbusService.WriteRegister(
                     registerHighEnd,
                     modeModel.UpperLimit.Value.Convert(registerHighEnd.RegisterSystemType)

@@ -64,50 +64,50 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
                 // Within the block each setting steps by four codes, one per non-normal range:
                 // frequency is 0x50 for VeryLow, 0x51 for Low, 0x52 for High and 0x53 for
                 // VeryHigh.
-                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x50, path);
-                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x54, path);
-                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x58, path);
-                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x5c, path);
-                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x60, path);
+                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowFrequency, path);
+                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowTxHalfPeriod, path);
+                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowRowTxHalfPeriodDamp, path);
+                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowDelayRowTxHalfPeriodDamp, path);
+                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowSignalInqSpeedlevel, path);
             }
             else if (TemperatureMode == TemperatureModeEnum.Low)
             {
                 Name = Resources.Low;
-                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x51, path);
-                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x55, path);
-                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x59, path);
-                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x5d, path);
-                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x61, path);
+                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowFrequency, path);
+                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowTxHalfPeriod, path);
+                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowRowTxHalfPeriodDamp, path);
+                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowDelayRowTxHalfPeriodDamp, path);
+                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowSignalInqSpeedlevel, path);
             }
             else if (TemperatureMode == TemperatureModeEnum.Normal)
             {
                 Name = Resources.Normal;
                 // Normal does not follow the 0x50–0x63 block; it uses 0x3b7–0x3ba and 0x22, so it
                 // cannot be derived by offset from the other ranges.
-                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x3b7, path);
-                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x3b8, path);
-                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x3b9, path);
-                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x3ba, path);
-                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x22, path);
+                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.Frequency, path);
+                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.TxHalfPeriod, path);
+                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.RowTxHalfPeriodDamp, path);
+                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.DelayRowTxHalfPeriodDamp, path);
+                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.SignalInqSpeedlevel, path);
             }
             else if (TemperatureMode == TemperatureModeEnum.High)
             {
                 Name = Resources.High;
-                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x52, path);
-                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x56, path);
-                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x5a, path);
-                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x5e, path);
-                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x62, path);
+                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighFrequency, path);
+                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighTxHalfPeriod, path);
+                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighRowTxHalfPeriodDamp, path);
+                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighDelayRowTxHalfPeriodDamp, path);
+                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighSignalInqSpeedlevel, path);
             }
             else if (TemperatureMode == TemperatureModeEnum.VeryHigh)
             {
                 UpperLimitIsReadOnly = true;
                 Name = Resources.VeryHigh;
-                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x53, path);
-                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x57, path);
-                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x5b, path);
-                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x5f, path);
-                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.im_0x63, path);
+                frequencyRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighFrequency, path);
+                txHalfPeriodRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighTxHalfPeriod, path);
+                rowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighRowTxHalfPeriodDamp, path);
+                delayRowTxHalfPeriodDampingRegister = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighDelayRowTxHalfPeriodDamp, path);
+                signalInqSpeedLevel = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighSignalInqSpeedlevel, path);
             }
             // Wrappers are built after the branch so every mode gets the same five properties
             // regardless of which registers were looked up.
