@@ -265,8 +265,8 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
         /// <summary>
         /// LCDParameters is filled only for an online connection to a gas ultrasonic device. For any
-        /// other connection type, or for a liquid ultrasonic or liquid Coriolis device, it stays null. LCDParameter then
-        /// catches the failed lookup, and the page lines come out empty.
+        /// other connection type, or for a liquid ultrasonic or liquid Coriolis device, it stays
+        /// null. LCDParameter then catches the failed lookup, and the page lines come out empty.
         /// </summary>
         private void SetParametersLCD()
         {
@@ -455,7 +455,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 			
             // Q_Qmax of every forward point is scaled by this value. It is read as a float and
             // widened to double. A failed read gives 0.
-            double qmax =GetParameter<float>(RegisterCodeEnum.Q_p);
+            double qmax =GetParameter<float>(RegisterCodeEnum.QP);
             
             double X1 =GetParameter<double>(RegisterCodeEnum.QcalibrationForwardX1);
             double X2 =GetParameter<double>(RegisterCodeEnum.QcalibrationForwardX2);
