@@ -128,7 +128,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Models
 
         public SlaveModel()
         {
-            ContentIntegrity = ContentIntegrityEnum.Unmodified;
+            ContentIntegrity = ContentIntegrityEnum.Undefined;
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Models
                 TestCurrent = this.TestCurrent,
                 MinValue = this.MinValue,
                 MaxValue = this.MaxValue,
-                ContentIntegrity = ContentIntegrityEnum.Unmodified
+                ContentIntegrity = ContentIntegrityEnum.Undefined
             };
         }
         /// <summary>

@@ -73,7 +73,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Models
 
         public UartModel()
         {
-            ContentIntegrity = ContentIntegrityEnum.Unmodified;
+            ContentIntegrity = ContentIntegrityEnum.Undefined;
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Models
                 DataBit = this.DataBit,
                 Parity = this.Parity,
                 StopBit = this.StopBit,
-                ContentIntegrity = ContentIntegrityEnum.Unmodified
+                ContentIntegrity = ContentIntegrityEnum.Undefined
             };
         }
         public void CopyFrom(UartModel model)

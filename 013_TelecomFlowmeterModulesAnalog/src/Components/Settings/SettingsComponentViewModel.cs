@@ -138,12 +138,12 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings
         }
 
         /// <summary>
-        /// Only a change of the local-port kind resets the view. Other connection kinds leave the
-        /// shown values in place.
+        /// Only a disconnection resets the view. Other connection kinds leave the shown values in
+        /// place.
         /// </summary>
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg status)
         {
-            if (status.ConnectionType == ConnectionTypeEnum.LocalPort)
+            if (status.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 ClearViewModel();
             }

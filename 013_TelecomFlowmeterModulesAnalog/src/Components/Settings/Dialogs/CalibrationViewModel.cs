@@ -105,7 +105,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Dialogs
                 {
                     return false;
                 }
-                if (Parameters.ExchangeStatus == ExchangeStatusEnum.Works)
+                if (Parameters.ExchangeStatus == ExchangeStatusEnum.InProcess)
                 {
                     return false;
                 }

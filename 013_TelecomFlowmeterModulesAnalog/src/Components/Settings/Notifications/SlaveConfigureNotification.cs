@@ -25,7 +25,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
         {
             _deviceManager = new SettingsDeviceManager(modbusService, logger);
             _deviceManager.ExchangeStatusChanged += DeviceManager_ExchangeStatusChanged;
-            this.ContentIntegrity = ContentIntegrityEnum.Unknown;
+            this.ContentIntegrity = ContentIntegrityEnum.Undefined;
             this.IsInitiated = _deviceManager.IsInitiated;
             Model = new SlaveModel();
             ResultModel = new SlaveModel();
@@ -78,7 +78,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
             settingsDataDto = readDeviceResult.Result;
             Model.MinValue = settingsDataDto.MinValue;
             Model.MaxValue = settingsDataDto.MaxValue;
-            Model.ContentIntegrity = ContentIntegrityEnum.NotModified;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
             ResultModel.CopyFrom(Model);
             return true;
         }
@@ -94,7 +94,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
             // ------------ Регистры диапазонов ------------
             writeDeviceResult = await _deviceManager.WriteRegistersRanges(settingsDataDto);
             if (!writeDeviceResult) { return false; }
-            Model.ContentIntegrity = ContentIntegrityEnum.NotModified;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
             ResultModel.CopyFrom(Model);
             return true;
         }

@@ -46,7 +46,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
 
             _deviceManager.ExchangeStatusChanged += DeviceManager_ExchangeStatusChanged;
 
-            ContentIntegrity = ContentIntegrityEnum.Initial;
+            ContentIntegrity = ContentIntegrityEnum.Undefined;
             IsInitiated = _deviceManager.IsInitiated;
 
             Model = new UartModel();
@@ -92,7 +92,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
 
             Model.CopyFrom(model);
             // Freshly read values become the unedited baseline.
-            Model.ContentIntegrity = ContentIntegrityEnum.Origin;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
 
             ResultModel.CopyFrom(model);
 
@@ -111,7 +111,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
             // On a failed write, Model keeps the edits and ResultModel keeps its previous values.
             if (!promise) return false;
 
-            Model.ContentIntegrity = ContentIntegrityEnum.Origin;
+            Model.ContentIntegrity = ContentIntegrityEnum.Initiated;
 
             ResultModel.CopyFrom(Model);
 

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Dialogs
+{
+    public partial class UartConfigureView : UserControl
+    {
+        public UartConfigureView()
+        {
+            InitializeComponent();
+        }
+    }
+}

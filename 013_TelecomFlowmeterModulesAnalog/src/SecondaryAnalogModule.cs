@@ -1,0 +1,26 @@
+using Prism.Ioc;
+using Unity;
+using Telecom.Flowmeter.Common.Modules;
+using Telecom.Flowmeter.Modules.Analog.Views;
+
+namespace Telecom.Flowmeter.Modules.Analog
+{
+    public class SecondaryAnalogModule : CommonModule
+    {
+        public SecondaryAnalogModule(IUnityContainer container) : base(container)
+        {
+        }
+
+        protected override void InitializeModule(IContainerProvider containerProvider)
+        {
+        }
+
+        protected override void RegisterTypesModule(IContainerRegistry containerRegistry)
+        {
+            // The configuration dialogs are interaction requests of the settings component, which
+            // opens them itself; only the page is registered.
+            // The view is registered for region navigation under its default key, the type name.
+            containerRegistry.RegisterForNavigation<AnalogView>();
+        }
+    }
+}
