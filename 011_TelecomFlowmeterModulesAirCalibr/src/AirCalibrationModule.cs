@@ -41,15 +41,14 @@ namespace Telecom.Flowmeter.Modules.AirCalibration
         {
             // Returning null leaves the region empty; only a serial connection gets the
             // calibration screen.
-            if (_modbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.Serial)
+            if (_modbusService.ConnectionType != BusinessAccess.Enums.ConnectionTypeEnum.OnLine)
                 return null;
             var deviceGroup = _modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code;
             switch (deviceGroup)
             {
-                // Only these two device groups get the gas ultrasonic view; every other group
+                // Only the gas ultrasonic group gets the gas ultrasonic view; every other group
                 // falls through to null.
-                case BusinessAccess.Enums.DeviceGroupEnum.UsplusM:
-                case BusinessAccess.Enums.DeviceGroupEnum.UsplusGo:
+                case BusinessAccess.Enums.DeviceGroupEnum.GasUltraSonic:
                     return Container.Resolve(typeof(GasUltraSonicView));
             }
 

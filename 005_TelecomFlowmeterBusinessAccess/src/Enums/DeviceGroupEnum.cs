@@ -18,5 +18,9 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
 		Galderix = 11,
 		FlowmeterGroup = 12,
 		TelecomFlowI_MultiOutput_Coriolis = 13,
+		/// <summary>
+		/// Reference-meter group the air calibration (011) shows with instance/measure headers.
+		/// </summary>
+		TESTO = 14,
 	}
 }

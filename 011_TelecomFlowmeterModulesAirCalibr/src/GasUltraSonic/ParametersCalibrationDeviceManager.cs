@@ -19,7 +19,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
         {
             try
             {
-                AddRegister<ushort>(RegisterCodeEnum.CalibrationMethod, model => model.CalibrationMethod);
+                AddRegister<ushort>(RegisterCodeEnum.Calibration_Method, model => model.CalibrationMethod);
 
                 IsInitiated = true;
             }
@@ -38,8 +38,8 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
         /// </summary>
         public async Task<OperationModeEnum> GetDeviceWorkMode()
         {
-            var mode = await _modbusService.ReadCoilsAsync<OperationModeEnum>(_modbusService.GetRegisterByCode(RegisterCodeEnum.WorkMode));
-            return mode.IsSuccess ? mode.Result : OperationModeEnum.ModeIdle;            
+            var mode = await _modbusService.ReadCoilsAsync<OperationModeEnum>(_modbusService.GetRegisterByCode(RegisterCodeEnum.SystemMode));
+            return mode.IsSuccess ? mode.Result : OperationModeEnum.Operating;            
         }
 
         #endregion

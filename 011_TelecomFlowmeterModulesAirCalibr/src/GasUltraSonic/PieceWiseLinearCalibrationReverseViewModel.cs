@@ -91,7 +91,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
                 _Header2 = Resources.LabelCalibrationMeasure;
                 IsVisibleHeader = true;
             }
-            if (_GroupName == DeviceGroupEnum.AirUltraSonic)
+            if (_GroupName == DeviceGroupEnum.GasUltraSonic)
             {
                 _Header1 = Resources.LabelFlowRate;
                 _Header2 = Resources.LabelCalibrationDeviation;

@@ -145,7 +145,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
                 _Header2 = Resources.LabelCalibrationMeasure;
                 IsVisibleHeader = true;
             }
-            else if (_GroupName == DeviceGroupEnum.UltraSonicGas)
+            else if (_GroupName == DeviceGroupEnum.GasUltraSonic)
             {
                 _Header1 = Resources.LabelFlowRate;
                 _Header2 = Resources.LabelCalibrationDeviation;

@@ -79,7 +79,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.Models
         /// </summary>
         private static double PercentCalc(double instanceSampleX, double measureSampleY, DeviceGroupEnum DeviceGroup)
         {
-            if(DeviceGroup == DeviceGroupEnum.GasUltrasonicGroup)
+            if(DeviceGroup == DeviceGroupEnum.GasUltraSonic)
             {
                 if (instanceSampleX != 0)
                 {

@@ -14,7 +14,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.Services
             {
                 // The adjust factor is the only register this manager maps. If adding it throws,
                 // the map is cleared, the error is logged and IsInitiated is not set.
-                AddRegister(RegisterCodeEnum.RegisterCode840, model => model.AdjustFactor);
+                AddRegister(RegisterCodeEnum.Calibration_AdjustFactor, model => model.AdjustFactor);
 
                 IsInitiated = true;
 

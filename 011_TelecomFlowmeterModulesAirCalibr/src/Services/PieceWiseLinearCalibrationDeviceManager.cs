@@ -269,101 +269,101 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.Services
             // partially built map remains in use.
             try
             {
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX01,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X01,
                     model => model.InstanceSample_X01);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX02,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X02,
                     model => model.InstanceSample_X02);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX03,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X03,
                     model => model.InstanceSample_X03);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX04,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X04,
                     model => model.InstanceSample_X04);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX05,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X05,
                     model => model.InstanceSample_X05);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX06,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X06,
                     model => model.InstanceSample_X06);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX07,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X07,
                     model => model.InstanceSample_X07);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX08,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X08,
                     model => model.InstanceSample_X08);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX09,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X09,
                     model => model.InstanceSample_X09);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX10,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X10,
                        model => model.InstanceSample_X10);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX11,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X11,
                 model => model.InstanceSample_X11);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX12,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X12,
                 model => model.InstanceSample_X12);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX13,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X13,
                 model => model.InstanceSample_X13);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX14,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X14,
                 model => model.InstanceSample_X14);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMetrageX15,
+                AddRegister<double>(RegisterCodeEnum.Calibration_InstanceSample_X15,
                 model => model.InstanceSample_X15);
 
                 // The Y registers use the same one-to-fifteen numbering as the X registers above,
                 // and each MeasureSample_Ynn pairs with InstanceSample_Xnn of the same number.
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY01,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y01,
                         model => model.MeasureSample_Y01);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY02,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y02,
                     model => model.MeasureSample_Y02);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY03,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y03,
                     model => model.MeasureSample_Y03);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY04,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y04,
                     model => model.MeasureSample_Y04);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY05,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y05,
                     model => model.MeasureSample_Y05);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY06,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y06,
                     model => model.MeasureSample_Y06);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY07,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y07,
                     model => model.MeasureSample_Y07);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY08,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y08,
                     model => model.MeasureSample_Y08);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY09,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y09,
                     model => model.MeasureSample_Y09);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY10,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y10,
                        model => model.MeasureSample_Y10);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY11,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y11,
                 model => model.MeasureSample_Y11);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY12,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y12,
                 model => model.MeasureSample_Y12);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY13,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y13,
                 model => model.MeasureSample_Y13);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY14,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y14,
                 model => model.MeasureSample_Y14);
 
-                AddRegister<double>(RegisterCodeEnum.AirCalibrationSampleMeasureY15,
+                AddRegister<double>(RegisterCodeEnum.Calibration_MeasureSample_Y15,
                 model => model.MeasureSample_Y15);
 
                 // The point count is registered as ushort, matching the CountCalibrationPoints
                 // property type, while the sample values are registered as double.
-                AddRegister<ushort>(RegisterCodeEnum.AirCalibrationPointsCount,
+                AddRegister<ushort>(RegisterCodeEnum.Calibration_CountPoints,
                         model => model.CountCalibrationPoints);
 
                 // This is set only after every register has been added without an exception.

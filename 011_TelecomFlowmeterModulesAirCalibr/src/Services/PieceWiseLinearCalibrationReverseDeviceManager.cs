@@ -13,43 +13,43 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.Services
             {
                 // The point count is a ushort in register 850. Nothing in the Dto ties it to the
                 // 15-slot arrays, so slots beyond the count keep whatever they held.
-                AddRegister(RegisterCodeEnum.RegisterCode850, model => model.CountCalibrationPoints);
+                AddRegister(RegisterCodeEnum.Calibration_CountPoints_Revers, model => model.CountCalibrationPoints);
 
                 // X samples occupy registers 851 to 865 in point order, so X01 pairs with 851 and
                 // X15 with 865.
-                AddRegister(RegisterCodeEnum.RegisterCode851, model => model.InstanceSample_X01);
-                AddRegister(RegisterCodeEnum.RegisterCode852, model => model.InstanceSample_X02);
-                AddRegister(RegisterCodeEnum.RegisterCode853, model => model.InstanceSample_X03);
-                AddRegister(RegisterCodeEnum.RegisterCode854, model => model.InstanceSample_X04);
-                AddRegister(RegisterCodeEnum.RegisterCode855, model => model.InstanceSample_X05);
-                AddRegister(RegisterCodeEnum.RegisterCode856, model => model.InstanceSample_X06);
-                AddRegister(RegisterCodeEnum.RegisterCode857, model => model.InstanceSample_X07);
-                AddRegister(RegisterCodeEnum.RegisterCode858, model => model.InstanceSample_X08);
-                AddRegister(RegisterCodeEnum.RegisterCode859, model => model.InstanceSample_X09);
-                AddRegister(RegisterCodeEnum.RegisterCode860, model => model.InstanceSample_X10);
-                AddRegister(RegisterCodeEnum.RegisterCode861, model => model.InstanceSample_X11);
-                AddRegister(RegisterCodeEnum.RegisterCode862, model => model.InstanceSample_X12);
-                AddRegister(RegisterCodeEnum.RegisterCode863, model => model.InstanceSample_X13);
-                AddRegister(RegisterCodeEnum.RegisterCode864, model => model.InstanceSample_X14);
-                AddRegister(RegisterCodeEnum.RegisterCode865, model => model.InstanceSample_X15);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X01_Revers, model => model.InstanceSample_X01);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X02_Revers, model => model.InstanceSample_X02);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X03_Revers, model => model.InstanceSample_X03);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X04_Revers, model => model.InstanceSample_X04);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X05_Revers, model => model.InstanceSample_X05);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X06_Revers, model => model.InstanceSample_X06);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X07_Revers, model => model.InstanceSample_X07);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X08_Revers, model => model.InstanceSample_X08);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X09_Revers, model => model.InstanceSample_X09);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X10_Revers, model => model.InstanceSample_X10);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X11_Revers, model => model.InstanceSample_X11);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X12_Revers, model => model.InstanceSample_X12);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X13_Revers, model => model.InstanceSample_X13);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X14_Revers, model => model.InstanceSample_X14);
+                AddRegister(RegisterCodeEnum.Calibration_InstanceSample_X15_Revers, model => model.InstanceSample_X15);
 
                 // Y samples start at 871, not 866. Point n uses register 870 + n, so Y01 pairs
                 // with 871 and Y15 with 885. Codes 866 to 870 are not mapped here.
-                AddRegister(RegisterCodeEnum.RegisterCode871, model => model.MeasureSample_Y01);
-                AddRegister(RegisterCodeEnum.RegisterCode872, model => model.MeasureSample_Y02);
-                AddRegister(RegisterCodeEnum.RegisterCode873, model => model.MeasureSample_Y03);
-                AddRegister(RegisterCodeEnum.RegisterCode874, model => model.MeasureSample_Y04);
-                AddRegister(RegisterCodeEnum.RegisterCode875, model => model.MeasureSample_Y05);
-                AddRegister(RegisterCodeEnum.RegisterCode876, model => model.MeasureSample_Y06);
-                AddRegister(RegisterCodeEnum.RegisterCode877, model => model.MeasureSample_Y07);
-                AddRegister(RegisterCodeEnum.RegisterCode878, model => model.MeasureSample_Y08);
-                AddRegister(RegisterCodeEnum.RegisterCode879, model => model.MeasureSample_Y09);
-                AddRegister(RegisterCodeEnum.RegisterCode880, model => model.MeasureSample_Y10);
-                AddRegister(RegisterCodeEnum.RegisterCode881, model => model.MeasureSample_Y11);
-                AddRegister(RegisterCodeEnum.RegisterCode882, model => model.MeasureSample_Y12);
-                AddRegister(RegisterCodeEnum.RegisterCode883, model => model.MeasureSample_Y13);
-                AddRegister(RegisterCodeEnum.RegisterCode884, model => model.MeasureSample_Y14);
-                AddRegister(RegisterCodeEnum.RegisterCode885, model => model.MeasureSample_Y15);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y01_Revers, model => model.MeasureSample_Y01);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y02_Revers, model => model.MeasureSample_Y02);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y03_Revers, model => model.MeasureSample_Y03);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y04_Revers, model => model.MeasureSample_Y04);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y05_Revers, model => model.MeasureSample_Y05);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y06_Revers, model => model.MeasureSample_Y06);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y07_Revers, model => model.MeasureSample_Y07);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y08_Revers, model => model.MeasureSample_Y08);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y09_Revers, model => model.MeasureSample_Y09);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y10_Revers, model => model.MeasureSample_Y10);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y11_Revers, model => model.MeasureSample_Y11);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y12_Revers, model => model.MeasureSample_Y12);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y13_Revers, model => model.MeasureSample_Y13);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y14_Revers, model => model.MeasureSample_Y14);
+                AddRegister(RegisterCodeEnum.Calibration_MeasureSample_Y15_Revers, model => model.MeasureSample_Y15);
 
                 // This is reached only if all 31 registers were added without an exception.
                 IsInitiated = true;

@@ -149,7 +149,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.ViewModels
         /// </summary>
         private async void DiagnosticDeviceService_WorkModeChanged(object sender, Telecom.Flowmeter.Services.DiagnosticDevice.EventModels.WorkModeEventArgs e)
         {
-            if (e.NewValue != OperationModeEnum.CalParmAreDisplayed)
+            if (e.NewValue != OperationModeEnum.Calibration)
             {
                 SelectedCalibrationMethod = CalibrationMethod.NoCalibration;
                 IsEnableControl = false;
@@ -183,7 +183,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.ViewModels
         private async Task<bool> CheckEnableCalibrationMode()
         {
             var workMode = await ParametersDeviceManager.GetDeviceWorkMode();
-            return workMode == OperationModeEnum.CalParmAreDisplayed;
+            return workMode == OperationModeEnum.Calibration;
         }
 
         private async Task ReadAllCalibrationDataFromDevice()
