@@ -26,7 +26,7 @@ namespace Telecom.Flowmeter.Modules.Splitter.Components.Settings.Notifications
             _deviceManager = new SettingsDeviceManager(modbusService, logger);
             _deviceManager.ExchangeStatusChanged += DeviceManager_ExchangeStatusChanged;
 
-            ContentIntegrity = ContentIntegrityEnum.None;
+            ContentIntegrity = ContentIntegrityEnum.Undefined;
             IsInitiated = _deviceManager.IsInitiated;
             Model = new SettingsModel();
             ResultModel = new SettingsModel();
@@ -64,7 +64,7 @@ namespace Telecom.Flowmeter.Modules.Splitter.Components.Settings.Notifications
             var model = promiseReadResult.Result.ToModel();
             Model.CopyFrom(model);
             // This is set after the copy, marking the shown values as matching the device.
-            Model.ContentIntegrity = (ContentIntegrityEnum.Read);
+            Model.ContentIntegrity = (ContentIntegrityEnum.Initiated);
             ResultModel.CopyFrom(model);
 
             return true;
@@ -80,7 +80,7 @@ namespace Telecom.Flowmeter.Modules.Splitter.Components.Settings.Notifications
             if (!await _deviceManager.WriteRegisters(dto, true)) 
                 return false;
             
-            Model.ContentIntegrity = (ContentIntegrityEnum.Read);
+            Model.ContentIntegrity = (ContentIntegrityEnum.Initiated);
             // ResultModel is updated only after the write succeeds; on failure it keeps the last
             // confirmed values.
             ResultModel.CopyFrom(Model);
