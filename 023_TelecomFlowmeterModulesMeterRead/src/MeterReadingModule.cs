@@ -47,7 +47,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading
         /// </summary>
         private object GetCountersDataViewModel()
         {
-            if (_modbusService.ConnectionType != ConnectionTypeEnum.Modbus)
+            if (_modbusService.ConnectionType != ConnectionTypeEnum.OnLine)
             {
                 return null;
             }
@@ -59,7 +59,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading
                     return Container.Resolve<ViewModels.LiquidUltraSonic.CountersDataViewModel>();
                 // Liquid and process Coriolis meters share one counters view model.
                 case DeviceGroupEnum.LiquidCoriolis:
-                case DeviceGroupEnum.ProcessCoriolis:
+                case DeviceGroupEnum.TelecomFlowI_MultiOutput_Coriolis:
                     return Container.Resolve<ViewModels.LiquidCoriolis.CountersDataViewModel>();
                 case DeviceGroupEnum.GasPitot:
                     // This is the GasPitot view model, taken from the imported namespace.
@@ -77,8 +77,8 @@ namespace Telecom.Flowmeter.Modules.MeterReading
         private object GetView()
         {
 
-            if (_modbusService.ConnectionType == ConnectionTypeEnum.Modbus ||
-                _modbusService.ConnectionType == ConnectionTypeEnum.Ftp)
+            if (_modbusService.ConnectionType == ConnectionTypeEnum.OnLine ||
+                _modbusService.ConnectionType == ConnectionTypeEnum.OffLine)
             {
                 // Here ConnectedDevice is read with no null check, so it must be set while the
                 // connection type is Modbus or Ftp.
@@ -97,7 +97,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading
                     return Container.Resolve<Views.GasPitot.ChartsView>();
                 }
                 else if (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code ==
-                         DeviceGroupEnum.ProcessCoriolis)
+                         DeviceGroupEnum.TelecomFlowI_MultiOutput_Coriolis)
                 {
                     return Container.Resolve<Views.LiquidCoriolis.ChartsView>();
                 }

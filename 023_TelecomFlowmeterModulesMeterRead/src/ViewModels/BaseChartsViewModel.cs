@@ -166,7 +166,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
         {
             // Reads the memory size register as a ushort; the report buttons apply only for sizes
             // from 4096 up to but excluding 8192, so 4096 gives true and 8192 gives false.
-            ushort size = (ushort)ModbusConverter.Convert1(_modbusService.GetRegisterByCode(RegisterCodeEnum.RegisterMemoryMap_DataSizeMemm, null).Value, typeof(ushort));
+            ushort size = (ushort)ModbusConverter.Convert1(_modbusService.GetRegisterByCode(RegisterCodeEnum.RegisterMemoryMap_DataSizeMemm, (string)null).Value, typeof(ushort));
             if (size >= 4096 && size < 8192)
                 return true;
 

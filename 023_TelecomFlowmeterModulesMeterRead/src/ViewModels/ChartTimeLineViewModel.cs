@@ -8,6 +8,7 @@ using Prism.Mvvm;
 using Prism.Commands;
 using Prism.Services.Dialogs;
 using Telecom.Flowmeter.Modules.MeterReading.Enums;
+using Telecom.Flowmeter.Common.Extensions;
 using Telecom.Flowmeter.Modules.MeterReading.Properties;
 using Telecom.Flowmeter.Services.Modbus;
 using Unity;
@@ -146,7 +147,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
                         new Models.ComboBoxItem(SeriesTypeEnum.None, Resources.Empty),
                     };
 
-            if (deviceGroup.Code == DeviceGroupEnum.FlowmeterUltrasonicA)
+            if (deviceGroup.Code == DeviceGroupEnum.GasUltraSonic)
             {
                 Charts.AddRange(new[]
                 {
@@ -162,7 +163,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
                     new Models.ComboBoxItem(SeriesTypeEnum.AutomaticGainControl, Resources.AGCTitle),
                 });
             }
-            if (deviceGroup.Code == DeviceGroupEnum.FlowmeterUltrasonicDProgasB)
+            if (deviceGroup.Code == DeviceGroupEnum.LiquidUltraSonic)
             {
                 Charts.AddRange(new[]
                 {
@@ -174,7 +175,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
                     new Models.ComboBoxItem(SeriesTypeEnum.AvgPerformance, Resources.AvgPerformance),
                 });
             }
-            if (deviceGroup.Code == DeviceGroupEnum.RecorderKX)
+            if (deviceGroup.Code == DeviceGroupEnum.GasPitot)
             {
                 Charts.AddRange(new[]
                 {

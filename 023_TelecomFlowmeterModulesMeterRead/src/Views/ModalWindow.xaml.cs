@@ -43,7 +43,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.Views
         /// </summary>
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
-            if (e.ConnectionType == ConnectionTypeEnum.Default)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 // Close must run on the window's own thread; InvokeAsync queues it and does not
                 // block the thread that raised the event.

@@ -45,7 +45,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasPitot
         /// </summary>
         protected override double ExpressionValue(double currentValue)
         {
-            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.PressureSystem, currentValue));
+            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.Pressure, currentValue));
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasPitot
         /// </summary>
         protected override string GetFormatter()
         {
-            var unit = UnitsService.GetCaption(UnitsEnum.PressureSystem);
+            var unit = UnitsService.GetCaption(UnitsEnum.Pressure);
 
             if (IsMaximize) return "0.0000000";
 

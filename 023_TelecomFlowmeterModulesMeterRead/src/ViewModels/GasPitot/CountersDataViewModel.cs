@@ -10,7 +10,7 @@ using Telecom.Flowmeter.Services.Units;
 
 namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasPitot
 {
-    internal class CountersDataViewModel : Counters.BaseCountersDataViewModel
+    internal class CountersDataViewModel : BaseCountersDataViewModel
     {
         /// <summary>
         /// Both services go straight to the base; this class keeps no state itself.

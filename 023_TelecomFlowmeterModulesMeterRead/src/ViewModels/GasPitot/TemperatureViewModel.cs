@@ -61,12 +61,12 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasPitot
         {
             // The raw value is first converted to the selected temperature unit, then passed to
             // the base expression.
-            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.TemperatureCaption, currentValue));
+            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.Temperature, currentValue));
         }
 
         protected override string GetFormatter()
         {
-            var unitsValue = UnitsService.GetCaption(UnitsEnum.TemperatureCaption);
+            var unitsValue = UnitsService.GetCaption(UnitsEnum.Temperature);
             if (IsMaximize)
             {
                 return "0.0000000";

@@ -37,7 +37,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
         /// Takes the path layout once at construction. A later change to DeviceProperties.IsCross
         /// is not picked up by this instance.
         /// </summary>
-        public AutomaticGainControlViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.Agc)
+        public AutomaticGainControlViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.AutomaticGainControl)
         {
             IsCross = modbusService.DeviceProperties.IsCross;
         }

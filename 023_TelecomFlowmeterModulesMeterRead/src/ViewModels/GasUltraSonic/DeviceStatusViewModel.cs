@@ -21,10 +21,10 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
         #region Constructors
 
         /// <summary>
-        /// Passes ChartTypeEnum.Speed to the base class, and its values go through speed unit
+        /// Passes ChartTypeEnum.DeviceStatus to the base class, and its values go through speed unit
         /// conversion.
         /// </summary>
-        public DeviceStatusViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.Speed)
+        public DeviceStatusViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.DeviceStatus)
         {
             IsCross = modbusService.DeviceProperties.IsCross;
             // Looks up a brush from the application resources. The "as" cast yields null if the

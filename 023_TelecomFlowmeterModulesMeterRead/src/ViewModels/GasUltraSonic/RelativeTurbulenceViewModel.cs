@@ -70,6 +70,15 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
 
         #endregion
 
+        #region Constructors
+
+        public RelativeTurbulenceViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.RelativeTurbulence)
+        {
+            GetParameters();
+        }
+
+        #endregion
+
         #region Methods
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
 
         #region Constructors
 
-        public SignalNoiseRelationViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.Snr)
+        public SignalNoiseRelationViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.SignalNoiseRelation)
         {
             // The layout is read once. Later changes to the device properties are not reflected.
             IsCross = modbusService.DeviceProperties.IsCross;

@@ -24,7 +24,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
         /// The path layout is captured once, and the alternative brush is taken from the
         /// application resources.
         /// </summary>
-        public VelocityOfGasViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.Velocity)
+        public VelocityOfGasViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VelocityOfGas)
         {
             IsCross = modbusService.DeviceProperties.IsCross;
             MinusValuesColor = Application.Current.FindResource("LiveCharts.RowAlternative.Static.Background") as Brush;

@@ -22,7 +22,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
     internal class VelocityOfSoundViewModel : ChartRowSeriesViewModel
     {
         public VelocityOfSoundViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService) :
-            base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VelocityOfSound)
+            base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.SpeedOfSound)
         {
             // Read before the base constructor's work uses it only if the base defers that work;
             // CreateLabel and GetRegister both depend on this flag.
@@ -70,7 +70,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
 
         protected override string GetFormatter()
         {
-            var unit = UnitsService.GetCaption(UnitsEnum.SpeedCaption);
+            var unit = UnitsService.GetCaption(UnitsEnum.Speed);
 
             // Maximized view shows seven decimals.
             if (IsMaximize) return "0.0000000";

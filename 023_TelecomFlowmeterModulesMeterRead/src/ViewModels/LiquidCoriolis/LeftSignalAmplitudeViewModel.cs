@@ -13,10 +13,10 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
     internal class LeftSignalAmplitudeViewModel : ChartRowSeriesViewModel
     {
         /// <summary>
-        /// Passes ChartTypeEnum.LeftSignalAzimuth so the base chart is tied to this chart type.
+        /// Passes ChartTypeEnum.LeftSignalAmplitude so the base chart is tied to this chart type.
         /// </summary>
         public LeftSignalAmplitudeViewModel(IModbus modbusService, NLog.ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.LeftSignalAzimuth)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.LeftSignalAmplitude)
         {
         }
 

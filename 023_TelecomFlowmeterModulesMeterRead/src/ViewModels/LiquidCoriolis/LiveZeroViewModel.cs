@@ -50,7 +50,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
         protected override string GetFormatter()
         {
             // The format follows the mass rate unit, matching the title.
-            var caption = UnitsService.GetCaption(UnitsEnum.MassRateSi);
+            var caption = UnitsService.GetCaption(UnitsEnum.FlowRateMass);
 
             if (IsMaximize)
             {

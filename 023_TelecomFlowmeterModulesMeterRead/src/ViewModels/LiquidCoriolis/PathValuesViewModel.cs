@@ -73,7 +73,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
             var mp = _modbusService.DeviceProperties.MeasuringPoints.First();
             // The calculator choice is device wide, so it is looked up without a measuring point
             // code.
-            _calculatorChoiceR = _modbusService.GetRegisterByCode(RegisterCodeEnum.SelectTheOilCalculator, null);
+            _calculatorChoiceR = _modbusService.GetRegisterByCode(RegisterCodeEnum.SelectTheOilCalculator, (string)null);
             _massOilNettoPosR = _modbusService.GetRegisterByCode(RegisterCodeEnum.MassOilNettoPosMeasurePoint1, mp.Code);
             _flowRateMassR = _modbusService.GetRegisterByCode(RegisterCodeEnum.AccumulatedMass, mp.Code);
             _flowRateOilNettoMassR = _modbusService.GetRegisterByCode(RegisterCodeEnum.OilFlowRateMeasurePoint1, mp.Code);
@@ -201,7 +201,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
             {
                 // DR group devices get net oil captions; all others get reduced mass captions with
                 // the density unit.
-                if (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.DR)
+                if (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.LiquidCoriolis)
                 {
                     return string.Format("Масса чистого нефтепродукта, [{0}]", _unitsService.Captions.MassCaption.Caption);
                 }
@@ -214,7 +214,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
         {
             get
             {
-                if (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.DR)
+                if (_modbusService.ConnectedDevice.Device.DeviceType.DeviceGroup.Code == DeviceGroupEnum.LiquidCoriolis)
                 {
                     return string.Format("Массовый расход чистого нефтепродукта, [{0}]", _unitsService.Captions.FlowRateMassCaption.Caption);
                 }

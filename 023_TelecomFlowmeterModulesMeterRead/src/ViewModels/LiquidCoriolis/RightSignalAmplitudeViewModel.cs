@@ -13,10 +13,10 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
     internal class RightSignalAmplitudeViewModel : ChartRowSeriesViewModel
     {
         /// <summary>
-        /// Passes ChartTypeEnum.RightSignalAzimuth so the base chart is tied to this chart type.
+        /// Passes ChartTypeEnum.RightSignalAmplitude so the base chart is tied to this chart type.
         /// </summary>
         public RightSignalAmplitudeViewModel(IModbus modbusService, NLog.ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.RightSignalAzimuth)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.RightSignalAmplitude)
         {
         }
 

@@ -58,7 +58,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
         {
             // Raw values are converted to the selected unit before the base expression is applied,
             // so the base works on converted values.
-            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.ExtraCurrentValue, currentValue));
+            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.Amperage, currentValue));
         }
 
         protected override void CreateLabel()
@@ -73,7 +73,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
 
         protected override string GetFormatter()
         {
-            var unitsModel = UnitsService.GetCaption(UnitsEnum.ExtraCurrentValue);
+            var unitsModel = UnitsService.GetCaption(UnitsEnum.Amperage);
             if (IsMaximize)
             {
                 // The maximized view shows seven decimals regardless of unit.

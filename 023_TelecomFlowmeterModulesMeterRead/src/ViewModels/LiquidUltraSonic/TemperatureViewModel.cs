@@ -55,7 +55,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
         protected override double ExpressionValue(double currentValue)
         {
             // Values are converted to the selected unit before the base expression runs.
-            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.ExtraMediumTemperature, currentValue));
+            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.Temperature, currentValue));
         }
 
         protected override void CreateLabel()
@@ -69,7 +69,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
 
         protected override string GetFormatter()
         {
-            var unitsModel = UnitsService.GetCaption(UnitsEnum.ExtraMediumTemperature);
+            var unitsModel = UnitsService.GetCaption(UnitsEnum.Temperature);
             if (IsMaximize)
             {
                 // Seven decimals when maximized, whatever the unit.

@@ -35,7 +35,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
     class TotalSpeedSoundViewModel : ChartRowSeriesViewModel
     {
         public TotalSpeedSoundViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.Speed)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.SpeedOfSound)
         {
         }
 

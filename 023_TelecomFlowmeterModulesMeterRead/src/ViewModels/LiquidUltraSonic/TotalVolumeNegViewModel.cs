@@ -35,7 +35,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
     class TotalVolumeNegViewModel : ChartRowSeriesViewModel
     {
         public TotalVolumeNegViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VolumeNeg)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.TotalVolumeNeg)
         {
         }
 

@@ -35,7 +35,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
     class TotalVolumePosViewModel : ChartRowSeriesViewModel
     {
         public TotalVolumePosViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VolumePos)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.TotalVolumePos)
         {
 
         }

@@ -35,7 +35,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
     class VelocityFlowRateViewModel : ChartRowSeriesViewModel
     {
         public VelocityFlowRateViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.Speed)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VolumeFlowRate)
         {
         }
 

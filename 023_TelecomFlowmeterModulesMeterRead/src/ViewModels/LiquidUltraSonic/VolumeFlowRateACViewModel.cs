@@ -35,7 +35,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
     class VolumeFlowRateACViewModel : ChartRowSeriesViewModel
     {
         public VolumeFlowRateACViewModel(IModbus modbusService, ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
-            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VolumeAC)
+            : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.VolumeFlowRateAC)
         {
         }
         protected override void GetChartRegisters()

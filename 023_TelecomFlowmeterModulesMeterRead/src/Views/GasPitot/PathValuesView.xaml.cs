@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using NLog;
-using Telecom.Flowmeter.Services.Data;
 using Prism.Events;
 
 

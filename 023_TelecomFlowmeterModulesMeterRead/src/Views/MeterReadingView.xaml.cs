@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.MeterReading.Views
+{
+    public partial class MeterReadingView : UserControl
+    {
+        public MeterReadingView()
+        {
+            InitializeComponent();
+        }
+    }
+}
