@@ -17,14 +17,15 @@ using Telecom.Flowmeter.Services.Settings;
 using Unity;
 using Xunit;
 using PulseUart = Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs.UartConfigureNotification;
+using SplitterSettings = Telecom.Flowmeter.Modules.Splitter.Components.Settings.Notifications.SettingsConfigureNotification;
 using AnalogSlave = Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications.SlaveConfigureNotification;
 
 namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
     /// The device of <see cref="ModbusDeviceFixture"/> plus the secondary modules' port registers
-    /// (RS232 from address 600, RS485 with the analog output settings and ranges from 700), held by
-    /// the stand-in.
+    /// (RS232 from address 600, RS485 with the analog output settings and ranges from 700, the
+    /// splitter's master and slave ports from 800), held by the stand-in.
     /// </summary>
     public sealed class SecondaryModulesFixture : IDisposable
     {
@@ -34,6 +35,10 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.BaseAddressRS485, 1, 1), (RegisterCodeEnum.BaudRateRS485, 2, 2), (RegisterCodeEnum.ParityRS485, 1, 1), (RegisterCodeEnum.StopBitsRS485, 1, 1),
             (RegisterCodeEnum.PollSlavePeriod, 1, 1), (RegisterCodeEnum.RegisterSlaveAddress, 1, 1), (RegisterCodeEnum.RegisterSlaveFormat, 1, 1),
             (RegisterCodeEnum.CurrentOutputMode, 1, 1), (RegisterCodeEnum.TestCurrent, 3, 2), (RegisterCodeEnum.MinMeasuredValue, 3, 2), (RegisterCodeEnum.MaxMeasuredValue, 3, 2),
+            (RegisterCodeEnum.BaseAddress, 1, 1), (RegisterCodeEnum.BaudRateMaster1, 2, 2), (RegisterCodeEnum.ParityMaster1, 1, 1), (RegisterCodeEnum.StopBitsMaster1, 1, 1),
+            (RegisterCodeEnum.WaitSymbolsMaster1, 1, 1), (RegisterCodeEnum.TimeOutMaster1, 1, 1), (RegisterCodeEnum.BaudRateMaster2, 2, 2), (RegisterCodeEnum.ParityMaster2, 1, 1),
+            (RegisterCodeEnum.StopBitsMaster2, 1, 1), (RegisterCodeEnum.WaitSymbolsMaster2, 1, 1), (RegisterCodeEnum.TimeOutMaster2, 1, 1), (RegisterCodeEnum.BaudRateSlave, 2, 2),
+            (RegisterCodeEnum.ParitySlave, 1, 1), (RegisterCodeEnum.StopBitsSlave, 1, 1), (RegisterCodeEnum.WaitSymbolsSlave, 1, 1),
         };
 
         public SecondaryModulesFixture()
@@ -47,6 +52,7 @@ namespace Telecom.Flowmeter.Tests
                 foreach (var (code, typeId, points) in Registers)
                 {
                     if (code == RegisterCodeEnum.BaseAddressRS485) address = 700;
+                    if (code == RegisterCodeEnum.BaseAddress) address = 800;
                     db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
                     db.RegisterProfiles.Add(new RegisterProfileEntity
                     {
@@ -75,7 +81,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The port settings of the secondary modules (Pulse 029, Analog 013) read from and written to
+    /// The port settings of the secondary modules (Pulse 029, Analog 013, Splitter 034) read from and written to
     /// the device stand-in through their configuration notifications, as the settings dialogs do.
     /// The dialogs themselves confirm a write with a MessageBox, which Mono lacks.
     /// </summary>
@@ -165,6 +171,34 @@ namespace Telecom.Flowmeter.Tests
                 slave.IsValid = false;
                 Assert.False(await slave.WriteToDevice());
                 Assert.Equal(new ushort[] { 3 }, _fixture.Get(RegisterCodeEnum.BaseAddressRS485));
+            }
+        }
+
+        [Fact]
+        public async Task SplitterSettings_AreReadAndAWriteTheDeviceRefusesFails()
+        {
+            _fixture.Set(RegisterCodeEnum.BaseAddress, 7);
+            _fixture.Set(RegisterCodeEnum.BaudRateMaster2, BitConverter.GetBytes(57600u).Convert());
+            _fixture.Set(RegisterCodeEnum.TimeOutMaster1, 300);
+            await ConnectAsync();
+
+            using (var read = new SplitterSettings(_modbus, LogManager.GetCurrentClassLogger()))
+            {
+                Assert.True(read.IsInitiated);
+                Assert.True(await read.ReadFromDevice());
+                Assert.Equal((ushort?)7, read.ResultModel.BusAddress);
+                Assert.Equal((uint?)57600, read.ResultModel.Master2BaudRate);
+                Assert.Equal((ushort?)300, read.ResultModel.Master1TimeOut);
+
+                using (var write = new SplitterSettings(_modbus, LogManager.GetCurrentClassLogger(), read.ResultModel))
+                {
+                    write.Model.BusAddress = 8;
+                    write.IsValid = true;
+                    _fixture.Modbus.Device.RefuseWrites(_fixture.Addresses[RegisterCodeEnum.BaseAddress], 4);
+                    Assert.False(await write.WriteToDevice());
+                    Assert.Equal(new ushort[] { 7 }, _fixture.Get(RegisterCodeEnum.BaseAddress));
+                    Assert.Equal((ushort?)7, read.ResultModel.BusAddress);
+                }
             }
         }
     }
