@@ -8,6 +8,7 @@ using Prism.Unity;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Modules.AirCalibration.Services;
 using Telecom.Flowmeter.Modules.OilCalculator.ViewModels;
 using Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels;
 using Telecom.Flowmeter.Services.Modbus;
@@ -21,13 +22,14 @@ namespace Telecom.Flowmeter.Tests
     /// <summary>
     /// The device of <see cref="ModbusDeviceFixture"/> plus ushort registers for the calculator
     /// choice and product (oil calculator, 025) and the scale and offset (path diagnostics, 028),
-    /// from address 600 on.
+    /// and a float register for the air calibration's adjust factor (011), from address 600 on.
     /// </summary>
     public sealed class CalibrationModulesFixture : IDisposable
     {
         public static readonly RegisterCodeEnum[] Codes =
         {
             RegisterCodeEnum.CalculatorChoice, RegisterCodeEnum.Product, RegisterCodeEnum.DotsPerPeriod, RegisterCodeEnum.CentralDot,
+            RegisterCodeEnum.Calibration_AdjustFactor,
         };
 
         public CalibrationModulesFixture()
@@ -35,22 +37,25 @@ namespace Telecom.Flowmeter.Tests
             Modbus = new ModbusDeviceFixture();
             using (var db = new SqliteDataAccessService())
             {
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
                 ushort address = 600;
                 int id = 3600;
                 foreach (var code in Codes)
                 {
+                    var points = code == RegisterCodeEnum.Calibration_AdjustFactor ? 2 : 1;
                     db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
                     db.RegisterProfiles.Add(new RegisterProfileEntity
                     {
-                        Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = 1, RegisterCategoryId = 1,
-                        Name = code.ToString(), Address = address, NumberOfPoint = 1, RegisterCodeId = (int)code,
+                        Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = points == 2 ? 3 : 1, RegisterCategoryId = 1,
+                        Name = code.ToString(), Address = address, NumberOfPoint = points, RegisterCodeId = (int)code,
                         Permissions = new List<PermissionProfileEntity>
                         {
                             new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true }
                         }
                     });
-                    Modbus.Device.SetHoldingRegisters(address, 0);
-                    Addresses[code] = address++;
+                    Modbus.Device.SetHoldingRegisters(address, new ushort[points]);
+                    Addresses[code] = address;
+                    address += (ushort)points;
                     id++;
                 }
                 db.SaveChanges();
@@ -62,6 +67,8 @@ namespace Telecom.Flowmeter.Tests
         public Dictionary<RegisterCodeEnum, ushort> Addresses { get; } = new Dictionary<RegisterCodeEnum, ushort>();
 
         public ushort Get(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 1)[0];
+
+        public float GetFloat(RegisterCodeEnum code) => Modbus.Device.GetHoldingRegisters(Addresses[code], 2).Convert().Convert<float>();
 
         public void Dispose() => Modbus.Dispose();
     }
@@ -81,6 +88,7 @@ namespace Telecom.Flowmeter.Tests
             _fixture = fixture;
             Thread.CurrentPrincipal = fixture.Modbus.Principal;
             _container = ConnectingModulesTests.AppContainer();
+            _container.RegisterInstance(new Common.Extensions.UnityContainerExtension(_container));
             ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
             ForgetModbusOfRegisterExtensions();
         }
@@ -147,6 +155,22 @@ namespace Telecom.Flowmeter.Tests
             await Until(() => notifications.Messages.Any());
             Assert.Equal((ushort)7, _fixture.Get(RegisterCodeEnum.CentralDot));
             Assert.Contains(notifications.Messages, e => e.Message == Modules.PathDiagnostics.Properties.Resources.RegisterDataSaved);
+        }
+
+        [Fact]
+        public async Task AirCalibration_ConstantFactor_IsWrittenToTheDeviceAndReadBack()
+        {
+            await ConnectAsync();
+            using (var manager = _container.Resolve<ConstantFactorCalibrationDeviceManager>())
+            {
+                Assert.True(manager.IsInitiated);
+                Assert.True(await manager.WriteRegisters(new ConstantFactorCalibrationDeviceManager.Dto { AdjustFactor = 1.25f }, true));
+                Assert.Equal(1.25f, _fixture.GetFloat(RegisterCodeEnum.Calibration_AdjustFactor));
+
+                var read = await manager.ReadRegisters();
+                Assert.True(read.IsSuccess);
+                Assert.Equal(1.25f, read.Result.AdjustFactor);
+            }
         }
     }
 }
