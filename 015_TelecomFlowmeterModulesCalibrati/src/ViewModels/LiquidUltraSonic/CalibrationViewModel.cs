@@ -143,7 +143,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
         /// <summary>
         /// Запуск калибровки
         /// </summary>
-        private async void DeviceSetting_StartCalibration(object sender, EventArgs e)
+        private async void DeviceSetting_StartCalibration(object sender, System.EventArgs e)
         {
             try
             {
