@@ -5982,6 +5982,25 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         /// Отсчёты сигнала датчика, выбранного через SelectPath
         /// </summary>
         Waveform = 180003,
+        /// <summary>
+        /// The bench calibration (015): the pitot calibration registers, the parts of a path's
+        /// measured distance, the register read to keep the link busy, and the projection values
+        /// the sound-speed calculator reads and writes for device type 1200.
+        /// </summary>
+        Pitot_Calibration_Actual_Temperature = 180004,
+        Pitot_Calibration_Actual_GasFlowVelocity = 180005,
+        Pitot_ProbeFactor = 180006,
+        Pitot_Correction = 180007,
+        Pitot_Calibration_PressureW = 180008,
+        Pitot_Calibration_Apply = 180009,
+        MeasuringDistanceXsolid = 180010,
+        MeasuringDistanceWin = 180011,
+        InstrumentReadingList = 180012,
+        PROJ_PERP_AVG_VOL_REGISTER = 180013,
+        PROJ_NUM_REGISTER = 180014,
+        PROJ_WHEEL_STEP_REGISTER = 180015,
+        PROJ_WHEEL_STEP_SUOG_REGISTER = 180016,
+        PROJ_ANGLE_REGISTER = 180017,
         #endregion
 
         #region Codes the archives module (014) reads

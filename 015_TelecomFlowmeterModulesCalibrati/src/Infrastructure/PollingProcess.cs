@@ -107,19 +107,19 @@ namespace Telecom.Flowmeter.Modules.Calibration.Infrastructure
                     {
                         return Resources.TemperatureTitle;
                     }
-                case RegisterCodeEnum.TubeResonantFrequency:
+                case RegisterCodeEnum.ResonantFrequency:
                     {
                         return Resources.ResonantFrequencyTitle;
                     }
-                case RegisterCodeEnum.TubePhaseDifference:
+                case RegisterCodeEnum.PhaseDifference:
                     {
                         return Resources.PhaseDifferenceTitle;
                     }
-                case RegisterCodeEnum.DetectorCoil1Voltage:
+                case RegisterCodeEnum.DetectCoilVoltage1:
                     {
                         return Resources.DetectCoil1VoltageTitle;
                     }
-                case RegisterCodeEnum.DetectorCoil2Voltage:
+                case RegisterCodeEnum.DetectCoilVoltage2:
                     {
                         return Resources.DetectCoil2VoltageTitle;
                     }

@@ -59,10 +59,10 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
             _blockingObject = blockingObject;
             _modbusService = modbusService;
 
-            RegisterTimeAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.Crossing_TimeAB_340, Path.Code);
-            RegisterTimeBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.Crossing_TimeBA_341, Path.Code);
-            RegisterTimeHwDelayAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossHwDelayAB_958, Path.Code);
-            RegisterTimeHwDelayBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossHwDelayBA_959, Path.Code);
+            RegisterTimeAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeAB, Path.Code);
+            RegisterTimeBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeBA, Path.Code);
+            RegisterTimeHwDelayAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeHwDelayAB, Path.Code);
+            RegisterTimeHwDelayBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeHwDelayBA, Path.Code);
 
             if (RegisterTimeAB == null || RegisterTimeBA == null)
             {

@@ -59,7 +59,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
                 // The event fires on every assignment, even when SetProperty finds the value
                 // unchanged.
                 SetProperty(ref _IsValid, value);
-                IsValidChanged?.Invoke(this, EventArgs.Empty);
+                IsValidChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
                 DeviceTypeEnum deviceTypeEnum = _modbusService.ConnectedDevice.Device.DeviceType.Code;
                 // On these device types the length is derived from three registers, so editing is
                 // disabled and no backup is taken.
-                if (deviceTypeEnum == DeviceTypeEnum.FlowSICD600 || deviceTypeEnum == DeviceTypeEnum.FlowSICD700)
+                if (deviceTypeEnum == DeviceTypeEnum.RENTERA600 || deviceTypeEnum == DeviceTypeEnum.RENTERA700)
                 {
                     IsEnabled = false;
                     GetLenghtMultiRow();
@@ -97,7 +97,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
         /// </summary>
         private void GetLenghtTwoRow()
         {
-            RegisterModel rigisterLength = _modbusService.GetRegisterByCode(RegisterCodeEnum.MeasuringDistance, _Path.Code);
+            RegisterModel rigisterLength = _modbusService.GetRegisterByCode(RegisterCodeEnum.Lenght, _Path.Code);
             if (rigisterLength != null)
             {
                 _backupRowLenght = rigisterLength.Value.Convert<float>();
@@ -111,7 +111,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
         /// </summary>
         private void GetLenghtMultiRow()
         {
-            RegisterModel rigisterLength = _modbusService.GetRegisterByCode(RegisterCodeEnum.MeasuringDistance, _Path.Code);
+            RegisterModel rigisterLength = _modbusService.GetRegisterByCode(RegisterCodeEnum.Lenght, _Path.Code);
             RegisterModel rigisterLenghtXSolid = _modbusService.GetRegisterByCode(RegisterCodeEnum.MeasuringDistanceXsolid, _Path.Code);
             RegisterModel rigisterLenghtWIn = _modbusService.GetRegisterByCode(RegisterCodeEnum.MeasuringDistanceWin, _Path.Code);
 
@@ -145,7 +145,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
             {
                 if (_backupRowLenght.HasValue == false) return;
 
-                RegisterModel rigisterLenghtField = _modbusService.GetRegisterByCode(RegisterCodeEnum.MeasuringDistance, _Path.Code);
+                RegisterModel rigisterLenghtField = _modbusService.GetRegisterByCode(RegisterCodeEnum.Lenght, _Path.Code);
 
                 byte[] backup = _backupRowLenght.Convert();
                 if (rigisterLenghtField != null && backup != null)
@@ -168,7 +168,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
         {
             try
             {
-                RegisterModel rigisterLengthField = _modbusService.GetRegisterByCode(RegisterCodeEnum.MeasuringDistance, _Path.Code);
+                RegisterModel rigisterLengthField = _modbusService.GetRegisterByCode(RegisterCodeEnum.Lenght, _Path.Code);
                 byte[] data = RowLenght.Convert();
 
                 Promise pr = await _modbusService.WriteRegisterAsync(rigisterLengthField, data);

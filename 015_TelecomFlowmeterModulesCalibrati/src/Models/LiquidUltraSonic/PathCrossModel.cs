@@ -52,10 +52,10 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.LiquidUltraSonic
             _blockingObject = blockingObject;
             T = t;
             SpeedOfSound = speedOfSound;
-            RegisterTimeAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.Crossing_TimeAB_340, _path.Code);
-            RegisterTimeBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.Crossing_TimeBA_341, _path.Code);
-            RegisterTimeHwDelayAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossHwDelayAB_958, _path.Code);
-            RegisterTimeHwDelayBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossHwDelayBA_959, _path.Code);
+            RegisterTimeAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeAB, _path.Code);
+            RegisterTimeBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeBA, _path.Code);
+            RegisterTimeHwDelayAB = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeHwDelayAB, _path.Code);
+            RegisterTimeHwDelayBA = _modbusService.GetRegisterByCode(RegisterCodeEnum.CrossTimeHwDelayBA, _path.Code);
 
             if (RegisterTimeAB == null || RegisterTimeBA == null)
             {

@@ -32,7 +32,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.LiquidUltraSonic
             _modbusService = modbusService;
             _logger = logger;
 
-            LenghtW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.PathCodeLength_957, Path.Code));
+            LenghtW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.Lenght, Path.Code));
         }
 
         #endregion

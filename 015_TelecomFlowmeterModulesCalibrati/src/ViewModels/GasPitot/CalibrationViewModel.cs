@@ -44,12 +44,12 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasPitot
             _mode = modeService;
             LoadModelFromRegisters();
             // Writing is enabled for every mode except Normal.
-            _model.IsReadyForWrite = modeService.DeviceWorkMode == OperationModeEnum.Normal ? false : true;
+            _model.IsReadyForWrite = modeService.DeviceWorkMode == OperationModeEnum.Operating ? false : true;
             _mode.WorkModeChanged += WorkModeChanged;
         }
         private void WorkModeChanged(object sender, WorkModeEventArgs e)
         {
-            _model.IsReadyForWrite = (e.NewValue == OperationModeEnum.Normal) ? false : true;
+            _model.IsReadyForWrite = (e.NewValue == OperationModeEnum.Operating) ? false : true;
         }
 
         #region Properties
@@ -156,11 +156,11 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasPitot
 
         private OperationModeEnum GetWorkingMode()
         {
-            RegisterModel registerModeRd = _modbusService.GetRegisterByCode(RegisterCodeEnum.InterfaceDeviceMode);
+            RegisterModel registerModeRd = _modbusService.GetRegisterByCode(RegisterCodeEnum.SystemMode);
             PromiseResult<OperationModeEnum> modePromise = _modbusService.ReadCoils<OperationModeEnum>(registerModeRd);
             // A failed mode read counts as Normal, so when the mode is unknown ChangeParameter
             // refuses instead of writing.
-            return !modePromise.IsSuccess ? OperationModeEnum.Normal : modePromise.Result;
+            return !modePromise.IsSuccess ? OperationModeEnum.Operating : modePromise.Result;
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasPitot
             {
                 // Reads the mode live from the device rather than trusting IsReadyForWrite, which
                 // only follows WorkModeChanged events.
-                if (this.GetWorkingMode() != OperationModeEnum.Normal)
+                if (this.GetWorkingMode() != OperationModeEnum.Operating)
                 {
                     if (_modbusService.AuthService.IsDeveloper || _modbusService.AuthService.IsService)
                     {

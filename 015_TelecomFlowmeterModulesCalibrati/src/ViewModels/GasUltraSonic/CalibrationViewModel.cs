@@ -115,8 +115,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                 return;
             // The device is switched into qualification control before polling is paused, so the
             // mode write still goes through.
-            if (CurrentDeviceMode != OperationModeEnum.QualificationControl)
-                ChangeMode(OperationModeEnum.QualificationControl);
+            if (CurrentDeviceMode != OperationModeEnum.Calibration)
+                ChangeMode(OperationModeEnum.Calibration);
             // The returned token must be passed to every child and back to Resume; losing it
             // leaves polling paused.
             _blockingObject = ModbusService.Pause();
@@ -149,7 +149,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
             {
                 try
                 {
-                    if (e == SaveToDeviceEventArgs.SaveToDevice)
+                    if (e == SaveToDeviceEventArgs.SaveToDeviceRun)
                         foreach (var item in CalibrationResult.Results)
                             await item.SaveToDevice();
                     else if (e == SaveToDeviceEventArgs.SaveToDeviceCancel)
@@ -167,7 +167,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
             {
                 // Any read or conversion failure is swallowed here, so the results below are still
                 // recalculated.
-                var status = (ushort)ModbusService.GetRegisterByCode(RegisterCodeEnum.Registr3, (string)null)
+                var status = (ushort)ModbusService.GetRegisterByCode(RegisterCodeEnum.DeviceType, (string)null)
                     .Value
                     .Convert1(typeof(ushort));
                 // Device settings are reloaded only when the status register reads 1200.
@@ -304,7 +304,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
         {
             // Writes the operating mode to the mode coil and tells other modules that the mode
             // changed.
-            var model = ModbusService.GetRegisterByCode(RegisterCodeEnum.Registr6145, (string)null);
+            var model = ModbusService.GetRegisterByCode(RegisterCodeEnum.SystemMode, (string)null);
             ModbusService.WriteCoils(model, WorkingMode);
             EventAggregatorService.GetEvent<ChangeDeviceModeEvent>().Publish();
         }
@@ -320,7 +320,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                 _calibrationCancelToken.Cancel();
             ModbusService.Resume(_blockingObject);
             //Return Device work Mode
-            if (OperationModeEnum.QualificationControl != CurrentDeviceMode)
+            if (OperationModeEnum.Calibration != CurrentDeviceMode)
                 ChangeMode(CurrentDeviceMode);
 
             CalculatorSpeedSound.Dispose();

@@ -199,8 +199,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
         {
             try
             {
-                var shotPeriod = this._modbusService.GetRegisterByCode(RegisterCodeEnum.TheShotPeriod);
-                var numberMeasurementsPerSecond = this._modbusService.GetRegisterByCode(RegisterCodeEnum.NumberMeasurementsPerSecond);
+                var shotPeriod = this._modbusService.GetRegisterByCode(RegisterCodeEnum.ShotPeriod);
+                var numberMeasurementsPerSecond = this._modbusService.GetRegisterByCode(RegisterCodeEnum.RowAverage);
                 var _backupShotPeriodValue = _backupShotPeriod.Convert();
                 var _backupRowAverageValue = _backupRowAverage.Convert();
                 foreach (var item in PathLengthItemsModel)
@@ -252,8 +252,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
 
             try
             {
-                var shotPeriod = this._modbusService.GetRegisterByCode(RegisterCodeEnum.TheShotPeriod);
-                var rowAverage = this._modbusService.GetRegisterByCode(RegisterCodeEnum.NumberMeasurementsPerSecond);
+                var shotPeriod = this._modbusService.GetRegisterByCode(RegisterCodeEnum.ShotPeriod);
+                var rowAverage = this._modbusService.GetRegisterByCode(RegisterCodeEnum.RowAverage);
                 // This is cached for PreparationForCalibration, which polls this exact register
                 // instance.
                 this._performance = _modbusService.GetRegisterByCode(RegisterCodeEnum.Performance, _modbusService.DeviceProperties.MeasuringPoints.First().Code);
@@ -295,9 +295,9 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                 {
                     this._preparationForCalibrationToken = new System.Threading.CancellationTokenSource();
                     var shotPeriodRegister =
-                        this._modbusService.GetRegisterByCode(RegisterCodeEnum.TheShotPeriod);
+                        this._modbusService.GetRegisterByCode(RegisterCodeEnum.ShotPeriod);
                     var registerRowAverage =
-                        this._modbusService.GetRegisterByCode(RegisterCodeEnum.NumberMeasurementsPerSecond);
+                        this._modbusService.GetRegisterByCode(RegisterCodeEnum.RowAverage);
                     var performance =
                         this._modbusService.GetRegisterByCode(RegisterCodeEnum.Performance,
                             this._modbusService.DeviceProperties.MeasuringPoints.First().Code);
@@ -316,7 +316,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                         var promise = await this._modbusService.WriteRegisterAsync(shotPeriodRegister, shotPeriodSaveValue, true, this._blockingObject);
 
                         // A failed write is thrown to the catch below. That catch reports the
-                        // error with closeApplication set.
+                        // error with autoHide set.
                         if (!promise.IsSuccess)
                             throw promise.InnerException;
                     }
@@ -394,7 +394,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                 }
                 catch (Exception ex)
                 {
-                    this._notificationService.ShowError(ex, closeApplication: true);
+                    this._notificationService.ShowError(ex, autoHide: true);
                 }
             });
         }

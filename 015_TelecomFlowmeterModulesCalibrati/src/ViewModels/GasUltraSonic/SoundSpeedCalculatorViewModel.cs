@@ -81,7 +81,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
             // The method list depends on this register, so it must already hold a value when the
             // view model is built; it is read from the cached register, not polled from the
             // device.
-            deviceType = _modbusService.GetRegisterByCode(RegisterCodeEnum.DEVICE_TYPE_REGISTER).Value.Convert<ushort>();
+            deviceType = _modbusService.GetRegisterByCode(RegisterCodeEnum.DeviceType).Value.Convert<ushort>();
 
             if (deviceType == 1200)
                 MethodItems = new ObservableCollection<IMethod>(new IMethod[] { new MR113Method(), new MR118Method(), new MR273Method(), new SoundSpeedAirMethod(), new WaterSpeedTestMethod(), new SoundSpeedAirMethod900() });
@@ -433,7 +433,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                 SetProperty(ref _CalculatedSpeedSound, value);
                 // Raised on every set, even when the value is unchanged, so listeners also hear
                 // the -1 resets.
-                SpeedSoundChanged?.Invoke(this, EventArgs.Empty);
+                SpeedSoundChanged?.Invoke(this, System.EventArgs.Empty);
             }
         }
         #endregion

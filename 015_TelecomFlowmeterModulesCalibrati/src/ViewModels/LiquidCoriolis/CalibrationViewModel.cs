@@ -108,15 +108,15 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidCoriolis
                 // spread-limit register. One missing register drops the whole list.
                 return new List<IPollingProcess>()
                 {
-                    GetRegister( RegisterCodeEnum.LiquidLimitMaxTimePeriod,  RegisterCodeEnum.Registr348,  RegisterCodeEnum.Registr357 ),
-                     GetRegister ( RegisterCodeEnum.LiquidLimitMinTimePeriod,  RegisterCodeEnum.Registr349,  RegisterCodeEnum.Registr358 ),
-                 GetRegister(RegisterCodeEnum.LiquidLimit8,  RegisterCodeEnum.Registr350,  RegisterCodeEnum.Registr359),
-                  GetRegister(RegisterCodeEnum.LiquidLimitQmax,  RegisterCodeEnum.Registr352,  RegisterCodeEnum.Registr361),
-                   GetRegister(RegisterCodeEnum.LiquidLimit7,  RegisterCodeEnum.Registr351,  RegisterCodeEnum.Registr360),
-                    GetRegister(RegisterCodeEnum.Registr283,  RegisterCodeEnum.Registr354,  RegisterCodeEnum.Registr365),
-                     GetRegister(RegisterCodeEnum.Registr284,  RegisterCodeEnum.Registr355,  RegisterCodeEnum.Registr366),
-                      GetRegister(RegisterCodeEnum.Registr282,  RegisterCodeEnum.Registr353,  RegisterCodeEnum.Registr364),
-                       GetRegister(RegisterCodeEnum.Registr347,  RegisterCodeEnum.Registr356,  RegisterCodeEnum.Registr367),
+                    GetRegister( RegisterCodeEnum.FlowRateMass,  RegisterCodeEnum.FlowRateMassAverLim,  RegisterCodeEnum.FlowRateMassDispLim ),
+                     GetRegister ( RegisterCodeEnum.Density,  RegisterCodeEnum.DensityAverLim,  RegisterCodeEnum.DensityDispLim ),
+                 GetRegister(RegisterCodeEnum.Temperature,  RegisterCodeEnum.TemperatureAverLim,  RegisterCodeEnum.TemperatureDispLim),
+                  GetRegister(RegisterCodeEnum.PhaseDifference,  RegisterCodeEnum.PhaseDifferenceAverLim,  RegisterCodeEnum.PhaseDifferenceDispLim),
+                   GetRegister(RegisterCodeEnum.ResonantFrequency,  RegisterCodeEnum.ResonantFrequencyAverLim,  RegisterCodeEnum.ResonantFrequencyDispLim),
+                    GetRegister(RegisterCodeEnum.DetectCoilVoltage2,  RegisterCodeEnum.DetectCoilVoltage2AverLim,  RegisterCodeEnum.DetectCoilVoltage2DispLim),
+                     GetRegister(RegisterCodeEnum.DriveCoilCurrent,  RegisterCodeEnum.DriveCoilCurrentAverLim,  RegisterCodeEnum.DriveCoilCurrentDispLim),
+                      GetRegister(RegisterCodeEnum.DetectCoilVoltage1,  RegisterCodeEnum.DetectCoilVoltage1AverLim,  RegisterCodeEnum.DetectCoilVoltage1DispLim),
+                       GetRegister(RegisterCodeEnum.Quality,  RegisterCodeEnum.QualityAverLim,  RegisterCodeEnum.QualityDispLim),
 
                 };
             }

@@ -77,8 +77,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
             // The original mode is remembered so Dispose can switch back only when it was not
             // service already.
             CurrentDeviceMode = _DiagnosticDeviceService.DeviceWorkMode;
-            if (CurrentDeviceMode != OperationModeEnum.service)
-                ChangeMode(OperationModeEnum.service);
+            if (CurrentDeviceMode != OperationModeEnum.Maintenance)
+                ChangeMode(OperationModeEnum.Maintenance);
             // The token returned here is shared with the child view models and must be passed to
             // Resume on dispose.
             _blockingObject = ModbusService.Pause();
@@ -279,7 +279,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
         private void ChangeMode(OperationModeEnum WorkingMode)
         {
             // The operating mode register is looked up without a measuring point code.
-            var register = ModbusService.GetRegisterByCode(ModbusRegisters.UM_OperatingMode, null);
+            var register = ModbusService.GetRegisterByCode(ModbusRegisters.SystemMode);
             ModbusService.WriteCoils(register, WorkingMode, true);
             EventAggregatorService.GetEvent<ChangeDeviceModeEvent>().Publish();
         }
@@ -347,7 +347,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
             DeviceSetting.Dispose();
             // Normal polling resumes before the mode is restored, using the same blocking token.
             ModbusService.Resume(_blockingObject);
-            if (CurrentDeviceMode != OperationModeEnum.service)
+            if (CurrentDeviceMode != OperationModeEnum.Maintenance)
                 ChangeMode(CurrentDeviceMode);
             _blockingObject = null;
             EventAggregatorService.GetEvent<OperationPanelVisibilityEvent>().Publish(true);

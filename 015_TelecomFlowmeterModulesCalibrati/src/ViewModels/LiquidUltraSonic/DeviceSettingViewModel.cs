@@ -93,7 +93,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
 
         private void StartCalibrationExecute()
         {
-            StartCalibrationEventHandler?.Invoke(this, EventArgs.Empty);
+            StartCalibrationEventHandler?.Invoke(this, System.EventArgs.Empty);
         }
 
         private async void SaveToDeviceExecute()
@@ -114,7 +114,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                 {
                     // Read after the writes so the operating mode reflects the new settings; it
                     // uses the code of the first measuring point.
-                    var performanceR = _modbusService.GetRegisterByCode(RegisterCodeEnum.OperatingMode, _modbusService.DeviceProperties.MeasuringPoints.First().Code);
+                    var performanceR = _modbusService.GetRegisterByCode(RegisterCodeEnum.Performance, _modbusService.DeviceProperties.MeasuringPoints.First().Code);
 
                     foreach (var pathLength in PathLengthItems)
                     {

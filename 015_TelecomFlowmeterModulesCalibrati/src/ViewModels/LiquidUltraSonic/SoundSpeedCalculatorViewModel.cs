@@ -75,7 +75,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                 _cancelToken = new CancellationTokenSource();
                 // The temperature register belongs to the first measuring point; First() throws if
                 // the device has none, and that error is shown and logged below.
-                _temperatureFirstSensorR = ModbusService.GetRegisterByCode(ModbusRegisters.TemperatureFirstSensor,
+                _temperatureFirstSensorR = ModbusService.GetRegisterByCode(ModbusRegisters.Temperature,
                     ModbusService.DeviceProperties.MeasuringPoints.First().Code);
                 // The range 0 to 100 °C with a default of 20 °C is set in Celsius and converted
                 // into the display units.
