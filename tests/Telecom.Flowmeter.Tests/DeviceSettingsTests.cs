@@ -12,10 +12,15 @@ using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Common.Serialize;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Design.BusyIndicators;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogIn;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.LCD;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Serial;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
@@ -37,13 +42,16 @@ namespace Telecom.Flowmeter.Tests
     /// <summary>
     /// The device of <see cref="ModbusDeviceFixture"/> plus the registers the device settings jobs
     /// under test use: the gas ultrasonic solver map (typed as SolverSettingsDto holds them) from
-    /// address 200 on and the first pulse output from 400 on, all held by the stand-in.
+    /// address 200 on, the first pulse output from 400 on, the date/time, archive and network
+    /// settings from 500 on and the analog in, corrective factor, mode and LCD tabs from 600 on, all
+    /// held by the stand-in.
     /// </summary>
     public sealed class DeviceSettingsFixture : IDisposable
     {
         public const ushort SolverAddress = 200;
         public const ushort PulseOutAddress = 400;
         public const ushort TimeAndArchiveAddress = 500;
+        public const ushort TabsAddress = 600;
 
         public static readonly RegisterCodeEnum[] SolverCodes =
         {
@@ -83,6 +91,21 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.SettingsTransmitPortConfigurationProtocol1, typeof(ushort)),
         };
 
+        public static readonly (RegisterCodeEnum Code, Type Type)[] Tabs =
+        {
+            (RegisterCodeEnum.AI_Sensor_Select, typeof(ushort)), (RegisterCodeEnum.AI_Sensor_Unit, typeof(ushort)),
+            (RegisterCodeEnum.SystemMode, typeof(ushort)), (RegisterCodeEnum.ParameterCalculatingFlowRate0, typeof(float)),
+            (RegisterCodeEnum.LcdScreenRotationInterval, typeof(ushort)), (RegisterCodeEnum.LcdScreenActivityTime, typeof(ushort)),
+            (RegisterCodeEnum.LcdBrightness, typeof(ushort)), (RegisterCodeEnum.LcdLanguage, typeof(ushort)), (RegisterCodeEnum.IrDaBaudrate, typeof(ushort)),
+            (RegisterCodeEnum.PRM_LCD_LINE1_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_LINE1_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_LINE1_PARAM_ADR, typeof(ushort)),
+            (RegisterCodeEnum.PRM_LCD_LINE2_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_LINE2_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_LINE2_PARAM_ADR, typeof(ushort)),
+            (RegisterCodeEnum.PRM_LCD_2ND_LINE1_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_2ND_LINE1_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_2ND_LINE1_PARAM_ADR, typeof(ushort)),
+            (RegisterCodeEnum.PRM_LCD_2ND_LINE2_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_2ND_LINE2_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_2ND_LINE2_PARAM_ADR, typeof(ushort)),
+            (RegisterCodeEnum.PRM_LCD_3RD_LINE1_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE1_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE1_PARAM_ADR, typeof(ushort)),
+            (RegisterCodeEnum.PRM_LCD_3RD_LINE2_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE2_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE2_PARAM_ADR, typeof(ushort)),
+            (RegisterCodeEnum.DensityOc, typeof(float)),
+        };
+
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
         {
             { typeof(ushort), 1 }, { typeof(uint), 2 }, { typeof(float), 3 }, { typeof(short), 4 },
@@ -96,7 +119,7 @@ namespace Telecom.Flowmeter.Tests
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 4, Code = typeof(short).FullName });
                 var solver = SolverCodes.Select(c => (c, typeof(SolverSettingsDto).GetProperty(c.ToString()).PropertyType));
-                Addresses = Seed(db, solver, SolverAddress, 3000).Concat(Seed(db, PulseOut, PulseOutAddress, 3100)).Concat(Seed(db, TimeAndArchive, TimeAndArchiveAddress, 3200)).ToDictionary(e => e.Key, e => e.Value);
+                Addresses = Seed(db, solver, SolverAddress, 3000).Concat(Seed(db, PulseOut, PulseOutAddress, 3100)).Concat(Seed(db, TimeAndArchive, TimeAndArchiveAddress, 3200)).Concat(Seed(db, Tabs, TabsAddress, 3300)).ToDictionary(e => e.Key, e => e.Value);
                 db.SaveChanges();
             }
         }
@@ -178,6 +201,7 @@ namespace Telecom.Flowmeter.Tests
             _container.RegisterSingleton<ISettingsService, SettingsService>();
             _container.RegisterSingleton<IDiagnosticDeviceService, DiagnosticDeviceService>();
             _container.RegisterSingleton<IUnitsService, UnitsService>();
+            _container.RegisterSingleton<IBusyIndicatorService, BusyIndicatorService>();
             ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
             ForgetModbusOfRegisterExtensions();
             _modbus = _container.Resolve<IModbus>();
@@ -197,6 +221,23 @@ namespace Telecom.Flowmeter.Tests
             var user = sqlite.Users.Get(SqliteDatabaseFixture.Operator);
             var state = await _modbus.ConnectDeviceAsync(_fixture.Modbus.Setting(), CancellationToken.None, deviceType, _ => new IdentityModel(user, "secret"));
             Assert.True(state.Result, state.InnerException?.Message);
+        }
+
+        /// <summary>
+        /// The connection serves no manager for some groups the tabs pick their registers by; the
+        /// stand-in connects as a splitter and the tab then sees the group it is tested for.
+        /// </summary>
+        private void ShowDeviceAs(DeviceGroupEnum group) => _modbus.ConnectedDevice.Device.DeviceType.DeviceGroup.Code = group;
+
+        /// <summary>
+        /// Activates a tab as its region does and waits until its activation has read the device.
+        /// </summary>
+        private static async Task ActivateAsync(ActiveAwareDecorator tab)
+        {
+            var activated = new TaskCompletionSource<bool>();
+            tab.WriteCommand.CanExecuteChanged += (s, e) => activated.TrySetResult(true);
+            tab.IsActive = true;
+            Assert.Same(activated.Task, await Task.WhenAny(activated.Task, Task.Delay(10000)));
         }
 
         private T Manager<T>(Func<IModbus, INotificationService, ILogger, EventHandler<DeviceExchangeResult>, T> create) =>
@@ -400,6 +441,63 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal((ushort)1, settings.Parity);
             Assert.Equal((ushort)4, settings.StopBit);
             Assert.Equal((ushort)0x100, settings.ResistorState);
+        }
+
+        [Fact]
+        public async Task AnalogInSettings_SensorTypeAndItsUnit_AreShownFromTheDevice()
+        {
+            // A temperature sensor in kelvin: the type's first unit (celsius) must not replace it.
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.AI_Sensor_Select], (ushort)AnalogInSensorTypeEnum.Temperature, (ushort)AnalogInUnitTemperatureEnum.Kelvin);
+            await ConnectAsync();
+            var settings = new AnalogInSettingsViewModel(_modbus, _container.Resolve<ILogger>(), _container.Resolve<INotificationService>(), new Junction(JunctionType.AnalogIn, 1));
+
+            Assert.Equal((ushort)AnalogInSensorTypeEnum.Temperature, settings.SensorType);
+            Assert.Same(settings.TemperatureUnits, settings.SensorUnits);
+            Assert.Equal((ushort)AnalogInUnitTemperatureEnum.Kelvin, settings.SensorUnit);
+        }
+
+        [Fact]
+        public async Task CorrectiveFactors_AChangedFactorIsWrittenOutsideOperatingModeOnly()
+        {
+            _fixture.SetFloat(RegisterCodeEnum.ParameterCalculatingFlowRate0, 1.5f);
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.SystemMode], (ushort)OperationModeEnum.Operating);
+            await ConnectAsync();
+            ShowDeviceAs(DeviceGroupEnum.FlowmeterGroup);
+            var factors = _container.Resolve<CorrectiveFactorsViewModel>();
+            await ActivateAsync(factors);
+
+            var factor = factors.CorrectiveFactors[0].Wrapper;
+            Assert.Equal(1.5f, factor.Value);
+            factor.Value = 1.75f;
+            await Assert.ThrowsAsync<InvalidOperationException>(() => factors.PutDataToDevice());
+            Assert.Equal(1.5f, _fixture.GetFloat(RegisterCodeEnum.ParameterCalculatingFlowRate0));
+
+            Assert.True(await _container.Resolve<IDiagnosticDeviceService>().WorkModeChangeAsync(OperationModeEnum.Maintenance));
+            Assert.True(await factors.PutDataToDevice());
+            Assert.Equal(1.75f, _fixture.GetFloat(RegisterCodeEnum.ParameterCalculatingFlowRate0));
+        }
+
+        [Fact]
+        public async Task LcdScreens_AreShownFromTheDevice_AndAChosenParameterIsWrittenBack()
+        {
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.LcdBrightness], 3);
+            await ConnectAsync();
+            ShowDeviceAs(DeviceGroupEnum.GasPitot);
+            var lcd = _container.Resolve<LcdSettingsViewModel>();
+            await ActivateAsync(lcd);
+
+            Assert.True(lcd.IsEnabled);
+            Assert.Equal((ushort)3, lcd.LcdBrightnessW.Value);
+            var screen = lcd.SelectedLcdScreen;
+            Assert.Equal((ushort)0, screen.SelectedParameter1.ParameterCode);
+
+            lcd.LcdBrightnessW.Value = (ushort)7;
+            screen.SelectedParameter1 = screen.MeasureParameters.Single(e => e.Register == _modbus.GetRegisterByCode(RegisterCodeEnum.DensityOc));
+            Assert.True(await lcd.PutDataToDevice());
+            Assert.Equal((ushort)7, _fixture.GetUShort(RegisterCodeEnum.LcdBrightness));
+            Assert.Equal(screen.SelectedParameter1.ParameterCode, _fixture.GetUShort(RegisterCodeEnum.PRM_LCD_LINE1_CODE));
+            Assert.Equal(_fixture.Addresses[RegisterCodeEnum.DensityOc], _fixture.GetUShort(RegisterCodeEnum.PRM_LCD_LINE1_PARAM_ADR));
+            Assert.Equal((ushort)TypeCodeLcd.Single, _fixture.GetUShort(RegisterCodeEnum.PRM_LCD_LINE1_TYPE));
         }
     }
 }
