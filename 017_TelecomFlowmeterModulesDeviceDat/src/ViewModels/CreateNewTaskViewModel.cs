@@ -25,6 +25,7 @@ using Telecom.Flowmeter.BusinessAccess.Filters;
 using Telecom.Flowmeter.Design;
 using Telecom.Flowmeter.Modules.DeviceRegisters.Models;
 using RegisterModel = Telecom.Flowmeter.Modules.DeviceRegisters.Models.RegisterModel;
+using DeviceDataWritingTaskModel = Telecom.Flowmeter.BusinessAccess.Models.DeviceDataWritingTaskModel;
 
 namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
 {
@@ -107,7 +108,7 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
 
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
-            if (e.ConnectionType == ConnectionTypeEnum.Disconnected)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 // InvokeAsync queues the close on the dispatcher instead of running it inside the
                 // connection event callback.
@@ -394,18 +395,18 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
         }
 
         /// <summary>
-        /// Once starts at the moment of accepting and ignores BeginDate and BeginTime. Other codes
-        /// besides Once and Recurrently leave both times as built.
+        /// LaunchNow starts at the moment of accepting and ignores BeginDate and BeginTime. Other codes
+        /// besides LaunchNow and LaunchWithDelay leave both times as built.
         /// </summary>
         public DeviceDataWritingTaskModel GetDeviceDataWritingTaskModel()
         {
             var task = GetDeviceDataWritingTaskModel(SelectedLaunchType);
-            if (SelectedLaunchType.Code == DeviceDataWritingLaunchTypeEnum.Once)
+            if (SelectedLaunchType.Code == DeviceDataWritingLaunchTypeEnum.LaunchNow)
             {
                 task.BeginTime = DateTimeOffset.Now;
                 task.EndTime = DateTimeOffset.Now.Add(EndTime);
             }
-            else if (SelectedLaunchType.Code == DeviceDataWritingLaunchTypeEnum.Recurrently)
+            else if (SelectedLaunchType.Code == DeviceDataWritingLaunchTypeEnum.LaunchWithDelay)
             {
                 // The date comes from BeginDate and the clock time from BeginTime. Fractional
                 // seconds are dropped: 14:05:30.750 becomes 14:05:30.
@@ -437,7 +438,7 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
 
             if (IncludedPaths != null && IncludedPaths.Any(e => e.IsSelected) == true)
             {
-                task.PathNumbers = IncludedPaths.Where(e => e.IsSelected).Select(e => e.Path.Number).ToArray();
+                task.PathNumbers = IncludedPaths.Where(e => e.IsSelected).Select(e => (int)e.Path.Number).ToArray();
             }
 
             if (ReturnedRegisters != null

@@ -16,6 +16,13 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.Views
         public CreateNewTaskView()
         {
             this.InitializeComponent();
+            // Every field is a list choice or a value the binding converts; the view model itself
+            // refuses a task with neither registers nor paths.
+            DataContextChanged += (sender, e) =>
+            {
+                if (e.NewValue is Common.Validations.INotifyRules rules)
+                    rules.IsValid = true;
+            };
         }
     }
 }

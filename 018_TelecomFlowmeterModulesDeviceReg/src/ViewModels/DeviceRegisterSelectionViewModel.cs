@@ -190,7 +190,7 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
 
         private void ModbusService_ConnectionChanged(ConnectDeviceEventArg e)
         {
-            if (e.ConnectionType == ConnectionTypeEnum.Disconnect)
+            if (e.ConnectionType == ConnectionTypeEnum.Disconnection)
             {
                 // Closing is posted to the UI dispatcher instead of run inside the event handler,
                 // so it works whatever thread raises ConnectionChanged. The result is Abort, which

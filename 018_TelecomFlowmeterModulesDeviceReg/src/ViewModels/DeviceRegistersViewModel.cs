@@ -392,9 +392,9 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
         {
             get 
             {
-                // Export is shown only for serial connections, and only to users with the service
-                // or developer role.
-                if(_modbusService.ConnectionType != ConnectionTypeEnum.Serial || (!_modbusService.AuthService.IsService && !_modbusService.AuthService.IsDeveloper))
+                // Export is shown only while a recorded session is played back (offline), and only
+                // to users with the service or developer role.
+                if(_modbusService.ConnectionType != ConnectionTypeEnum.OffLine || (!_modbusService.AuthService.IsService && !_modbusService.AuthService.IsDeveloper))
                     return Visibility.Hidden;
                 return Visibility.Visible;
             }
