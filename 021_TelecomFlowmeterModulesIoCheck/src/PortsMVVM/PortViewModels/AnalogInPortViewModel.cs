@@ -80,19 +80,19 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
                 // codes, any other number throws and ends in the catch below.
                 if (!Junction.PortNumber.HasValue || Junction.PortNumber == 1)
                 {
-                    _regAnalogInValue = ModbusService.GetRegisterByCode(RegisterCodeEnum.AnalogInTest1_AnalogIn1, null);
-                    _regIfaceStatus = ModbusService.GetRegisterByCode(RegisterCodeEnum.InterfaceStatus_Hart1Error, null);
+                    _regAnalogInValue = ModbusService.GetRegisterByCode(RegisterCodeEnum.IoAnalogIn1Value);
+                    _regIfaceStatus = ModbusService.GetRegisterByCode(RegisterCodeEnum.Interface1Status);
 
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.AnalogIn1Test_HART1Addr, Accessor.Dynamic().From(() => this.HART1Address)));
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.AnalogInTest1_HART2Addr, Accessor.Dynamic().From(() => this.HART2Address)));
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_AnalogIn1HART1Address, Accessor.Dynamic().From(() => this.HART1Address)));
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_AnalogIn1HART2Address, Accessor.Dynamic().From(() => this.HART2Address)));
                 }
                 else if (Junction.PortNumber == 2)
                 {
-                    _regAnalogInValue = ModbusService.GetRegisterByCode(RegisterCodeEnum.AnalogInTest2_AnalogIn2, null);
-                    _regIfaceStatus = ModbusService.GetRegisterByCode(RegisterCodeEnum.InterfaceStatus_Hart2Error, null);
+                    _regAnalogInValue = ModbusService.GetRegisterByCode(RegisterCodeEnum.IoAnalogIn2Value);
+                    _regIfaceStatus = ModbusService.GetRegisterByCode(RegisterCodeEnum.Interface2Status);
 
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.AnalogIn2Test_HART1Addr, Accessor.Dynamic().From(() => this.HART1Address)));
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.AnalogIn2Test_HART2Addr, Accessor.Dynamic().From(() => this.HART2Address)));
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_AnalogIn2HART1Address, Accessor.Dynamic().From(() => this.HART1Address)));
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_AnalogIn2HART2Address, Accessor.Dynamic().From(() => this.HART2Address)));
                 }
                 else
                 {
@@ -104,8 +104,8 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
                 // Temperature and pressure are read from the first measuring point for either
                 // port; with no measuring points, measurePoint is null and the exception lands in
                 // the catch.
-                _regHartTemperature = ModbusService.GetRegisterByCode(RegisterCodeEnum.HARTParameters_HART1Temperature, measurePoint.Code);
-                _regHartPressure = ModbusService.GetRegisterByCode(RegisterCodeEnum.HARTParameters_HART1Pressure, measurePoint.Code);
+                _regHartTemperature = ModbusService.GetRegisterByCode(RegisterCodeEnum.Temperature, measurePoint.Code);
+                _regHartPressure = ModbusService.GetRegisterByCode(RegisterCodeEnum.Pressure, measurePoint.Code);
 
                 return true;
             }

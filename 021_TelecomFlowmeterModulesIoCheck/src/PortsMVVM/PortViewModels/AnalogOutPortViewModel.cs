@@ -41,11 +41,11 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
                 // and are logged.
                 if (!Junction.PortNumber.HasValue || Junction.PortNumber == 1)
                 {
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.AnalogOutTest1_FixedCurrent, Accessor.Dynamic().From(() => this.FixedCurrent)));
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_AnalogOut1FixedCurrent, Accessor.Dynamic().From(() => this.FixedCurrent)));
                 }
                 else if (Junction.PortNumber == 2)
                 {
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.AnalogOutTest2_FixedCurrent, Accessor.Dynamic().From(() => this.FixedCurrent)));
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_AnalogOut2FixedCurrent, Accessor.Dynamic().From(() => this.FixedCurrent)));
                 }
                 else
                 {

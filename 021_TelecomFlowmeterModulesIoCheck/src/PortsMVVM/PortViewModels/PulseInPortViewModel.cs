@@ -115,7 +115,7 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
                 // number fails and leaves no mappings.
                 if (!Junction.PortNumber.HasValue || Junction.PortNumber == 1)
                 {
-                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.PulseInState,
+                    RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.IoPulseInState,
                     Accessor.Dynamic().From(() => PulseInState)));
                 }
                 else

@@ -142,12 +142,12 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
                 switch (Junction.PortNumber)
                 {
                     case 1:
-                        _regParameter = ModbusService.GetRegisterByCode(RegisterCodeEnum.DIAG_OUT2_DRVSOURCE3_VALUEIDX);
-                        _regFixedFreq = ModbusService.GetRegisterByCode(RegisterCodeEnum.DIAG_OUT2_DRVSOURCE3_FIXFREQ);
+                        _regParameter = ModbusService.GetRegisterByCode(RegisterCodeEnum.Field_PulseOut1Parameter);
+                        _regFixedFreq = ModbusService.GetRegisterByCode(RegisterCodeEnum.Field_PulseOut1TestFrequency);
                         break;
                     case 2:
-                        _regParameter = ModbusService.GetRegisterByCode(RegisterCodeEnum.DIAG_OUT3_DRVSOURCE4_VALUEIDX);
-                        _regFixedFreq = ModbusService.GetRegisterByCode(RegisterCodeEnum.DIAG_OUT3_DRVSOURCE4_FIXFREQ);
+                        _regParameter = ModbusService.GetRegisterByCode(RegisterCodeEnum.Field_PulseOut2Parameter);
+                        _regFixedFreq = ModbusService.GetRegisterByCode(RegisterCodeEnum.Field_PulseOut2TestFrequency);
                         break;
                     default:
                         // Only ports 1 and 2 have register pairs; any other port number ends here
@@ -375,13 +375,13 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
             {
                 imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name,
                     ModbusService.DeviceProperties.HeadType, Junction.Contacts,
-                    JunctionTypeEnum.DigitalOutput);
+                    JunctionTypeEnum.PulseOut);
             }
             else
             {
                 imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name,
                     ModbusService.DeviceProperties.HeadType, Junction.Contacts,
-                    JunctionTypeEnum.DigitalOutput, IoCheckFunctionEnum.WaveformCheck);
+                    JunctionTypeEnum.PulseOut, IoCheckFunctionEnum.WaveformCheck);
             }
 
             return imageSource?.GetImage();

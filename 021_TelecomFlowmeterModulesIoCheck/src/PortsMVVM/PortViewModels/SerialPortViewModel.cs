@@ -9,7 +9,7 @@ using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Modbus.Promises;
 using Telecom.Flowmeter.Services.Notification;
-using Telecom.Flowmeter.Infrastructure.Common;
+using StaticReflection = Telecom.Flowmeter.Infrastructure.Common.StaticReflection;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Modules.IoCheck.Enums;
 using Telecom.Flowmeter.Modules.IoCheck.Services;
@@ -43,8 +43,8 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
             {
                 switch (Junction.PortNumber)
                 {
-                    case 1: RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.RCode_553, StaticReflection.Accessor.Dynamic().From(() => PortConfig))); break;
-                    case 2: RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.RCode_556, StaticReflection.Accessor.Dynamic().From(() => PortConfig))); break;
+                    case 1: RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_RS485Port1Config, StaticReflection.Accessor.Dynamic().From(() => PortConfig))); break;
+                    case 2: RegisterMappings.Add(new RegisterMapping(ModbusService, RegisterCodeEnum.Field_RS485Port2Config, StaticReflection.Accessor.Dynamic().From(() => PortConfig))); break;
                     default: throw new Exception(string.Format(Resources.MessageRegistersForPortNumberIsNotDefined, Junction.PortNumber, Junction.ShortName));
                 }
 
@@ -147,15 +147,15 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
             // resistor-off variant from the current bit.
             if (SelectedIndex == 0)
             {
-                imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.Common);
+                imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.RS485);
             }
             else if (IsResistorConnected)
             {
-                imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.Common, IoCheckFunctionEnum.ResistorOn);
+                imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.RS485, IoCheckFunctionEnum.ResistorOn);
             }
             else
             {
-                imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.Common, IoCheckFunctionEnum.ResistorOff);
+                imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.RS485, IoCheckFunctionEnum.ResistorOff);
             }
 
             // Returns null when the factory yields no source.
