@@ -6,7 +6,7 @@ using Prism.Mvvm;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Common.Extensions;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.EventArgs;
 using Telecom.Flowmeter.Services.Modbus.Promises;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using NLog;
 using Prism.Mvvm;
 using Telecom.Flowmeter.Modules.DeviceSettings.Utilities;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Promises;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Promises;
 using NLog;

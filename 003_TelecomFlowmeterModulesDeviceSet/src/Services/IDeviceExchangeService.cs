@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus.Promises;
 
 namespace Telecom.Flowmeter.Modules.DeviceSettings.Services

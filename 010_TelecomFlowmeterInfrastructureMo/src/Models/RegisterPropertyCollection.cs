@@ -28,7 +28,7 @@ namespace Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models
         /// <param name="register">Регистр полученный из системных настроек</param>
         /// <param name="property">Выражение отображающее указатель на свойство объекта TObject</param>
         /// <param name="canCasting">Флаг определяющий возможность приведения типа (не проверка доступности конвертора)</param>
-        private void AddRegister<TProperty>(BusinessAccess.Models.RegisterModel register, Expression<Func<TObject, TProperty>> property, bool canCasting = false)
+        public void AddRegister<TProperty>(BusinessAccess.Models.RegisterModel register, Expression<Func<TObject, TProperty>> property, bool canCasting = false)
         {
             if (register is null)
             {

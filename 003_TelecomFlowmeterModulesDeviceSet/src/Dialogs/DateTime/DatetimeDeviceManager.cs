@@ -7,7 +7,7 @@ using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Properties;
 using Telecom.Flowmeter.Modules.DeviceSettings.Services;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Modbus.Promises;

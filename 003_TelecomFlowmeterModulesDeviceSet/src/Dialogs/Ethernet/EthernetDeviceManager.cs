@@ -5,7 +5,7 @@ using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Models;
 using Telecom.Flowmeter.Modules.DeviceSettings.Services;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using RegisterModel = Telecom.Flowmeter.BusinessAccess.Models.RegisterModel;
 

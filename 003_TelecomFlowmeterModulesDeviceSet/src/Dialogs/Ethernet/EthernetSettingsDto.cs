@@ -4,7 +4,7 @@ using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Models;
 using Telecom.Flowmeter.Modules.DeviceSettings.Services;
 using Telecom.Flowmeter.Modules.DeviceSettings.ValueConverters;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 
 namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet

@@ -4,7 +4,7 @@ using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Common.Serialize;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Services;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Notification;
 

@@ -6,7 +6,7 @@ using Telecom.Flowmeter.Common.Serialize;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Properties;
 using Telecom.Flowmeter.Modules.DeviceSettings.Services;
-using Telecom.Flowmeter.Modules.DeviceSettings.Workers;
+using Telecom.Flowmeter.Infrastructure.ModbusHelpers.Models;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Notification;
 
