@@ -18,6 +18,12 @@ using Telecom.Flowmeter.Modules.Archives;
 using Telecom.Flowmeter.Modules.Archives.Models;
 using Telecom.Flowmeter.Modules.Archives.Reader.Impl;
 using Telecom.Flowmeter.Modules.ChangeLogRegister.Services;
+using Telecom.Flowmeter.Modules.ChangeLogRegister.ViewModels;
+using Telecom.Flowmeter.Modules.ChangeLogRegister.Writer;
+using Telecom.Flowmeter.Modules.Archives.ViewModels;
+using Telecom.Flowmeter.Modules.EventLog.ViewModels;
+using System.Data;
+using System.Data.Entity;
 using Telecom.Flowmeter.Modules.EventLog.Services;
 using Telecom.Flowmeter.Services.HistoryData;
 using Telecom.Flowmeter.Services.Modbus;
@@ -28,6 +34,7 @@ using Telecom.Flowmeter.Services.Settings;
 using Unity;
 using Xunit;
 using ArchiveType = Telecom.Flowmeter.Modules.Archives.Enum.ArchiveType;
+using ChangeLogResources = Telecom.Flowmeter.Modules.ChangeLogRegister.Properties.Resources;
 
 namespace Telecom.Flowmeter.Tests
 {
@@ -40,7 +47,7 @@ namespace Telecom.Flowmeter.Tests
     {
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
         {
-            { typeof(ushort), 1 }, { typeof(uint), 2 }, { typeof(float), 3 }, { typeof(double), 5 },
+            { typeof(ushort), 1 }, { typeof(uint), 2 }, { typeof(float), 3 }, { typeof(double), 5 }, { typeof(string), 7 }, { typeof(ulong), 8 },
         };
 
         public LogsAndArchivesFixture()
@@ -50,11 +57,18 @@ namespace Telecom.Flowmeter.Tests
             {
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 5, Code = typeof(double).FullName });
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 7, Code = typeof(string).FullName });
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 8, Code = typeof(ulong).FullName });
+                // The operator (code 7 on the device) is a user of the connected device's type.
+                db.Users.Include(u => u.DeviceTypes).Single(u => u.Id == SqliteDatabaseFixture.Operator).DeviceTypes.Add(db.DeviceTypes.Find((int)DeviceTypeEnum.Splitter));
+                // The event the device logs below; severity, source and direction 1 are in the database already.
+                db.EventMessages.Add(new EventMessageEntity { Id = 2, FirmWareId = ModbusDeviceFixture.FirmWareId, Code = 2003, Name = "E2003", Description = "Питание", DescriptionEn = "Power" });
                 var id = 4000;
                 ushort address = 600;
                 foreach (var (code, type) in new[]
                 {
-                    (RegisterCodeEnum.SolverStatus, typeof(uint)), (RegisterCodeEnum.EventLogConfig, typeof(ushort)),
+                    (RegisterCodeEnum.SolverStatus, typeof(ulong)), (RegisterCodeEnum.EventLogConfig, typeof(ushort)),
+                    (RegisterCodeEnum.DeviceName, typeof(string)),
                     // Change log: session, index to read, current index, then the entry block.
                     (RegisterCodeEnum.EventLogRegLock, typeof(ushort)), (RegisterCodeEnum.EventLogRegIndexToRead, typeof(ushort)),
                     (RegisterCodeEnum.EventLogRegCurrentIndex, typeof(ushort)),
@@ -78,7 +92,7 @@ namespace Telecom.Flowmeter.Tests
                     (RegisterCodeEnum.StopToReadCoriolis, typeof(ushort)),
                 })
                 {
-                    var points = type == typeof(double) ? 4 : type == typeof(ushort) ? 1 : 2;
+                    var points = type == typeof(double) || type == typeof(ulong) ? 4 : type == typeof(ushort) ? 1 : 2;
                     db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
                     db.RegisterProfiles.Add(new RegisterProfileEntity
                     {
@@ -136,13 +150,7 @@ namespace Telecom.Flowmeter.Tests
         {
             _fixture = fixture;
             Thread.CurrentPrincipal = fixture.Modbus.Principal;
-            _container = new UnityContainer();
-            _container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
-            _container.RegisterSingleton<IEventAggregator, EventAggregator>();
-            _container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
-            _container.RegisterSingleton<INotificationService, NotificationService>();
-            _container.RegisterSingleton<IModbus, ModbusService>();
-            _container.RegisterSingleton<ISettingsService, SettingsService>();
+            _container = ConnectingModulesTests.AppContainer();
             ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
             typeof(ModbusEx).GetField("_ModbusService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             _modbus = _container.Resolve<IModbus>();
@@ -161,7 +169,7 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
-        public async Task ChangeLog_EntryIsReadFromTheDevice()
+        public async Task ChangeLog_EntryIsReadIntoTheDatabaseAndTabledForThePdf()
         {
             _fixture.Set(RegisterCodeEnum.EventLogRegCurrentIndex, 1);
             _fixture.Set(RegisterCodeEnum.JournalRegIndex, 1);
@@ -170,22 +178,28 @@ namespace Telecom.Flowmeter.Tests
             _fixture.Set(RegisterCodeEnum.JournalRegOldData, BitConverter.GetBytes(5u));
             _fixture.Set(RegisterCodeEnum.JournalRegNewData, BitConverter.GetBytes(9u));
             _fixture.Set(RegisterCodeEnum.JournalRegUserLogin, 7);
-            using (var reader = _container.Resolve<Rentera100ChangeLogRegisterReader>())
-            {
-                Assert.True(await reader.InitContext());
-                var entries = await new DeviceReader(reader).ReadAll(null, new CancellationTokenSource());
+            var viewModel = _container.Resolve<ChangeLogRegisterViewModel>();
 
-                var entry = Assert.IsType<LogRegisterModel>(Assert.Single(entries));
-                Assert.Equal(1, entry.EntryMemoryIndex);
-                Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), entry.EntryDate.DateTime);
-                Assert.Equal(ModbusDeviceFixture.DataAddress, entry.RawAddress);
-                Assert.Equal(9u, entry.NewValue.Convert<uint>());
-                Assert.Equal(5u, entry.OldValue.Convert<uint>());
-                Assert.Equal(7, entry.RawUser);
-            }
+            await viewModel.ReadAsync();
+
+            // Stored with the register and the user the device names, and shown from the database.
+            var entry = Assert.Single(viewModel.Items);
+            Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), entry.EntryDate.DateTime);
+            Assert.Equal(ModbusDeviceFixture.DataAddress, entry.RegisterProfile.Address);
+            Assert.Equal("operator", entry.User.Login);
+            Assert.Equal((ushort)5, entry.DisplayOldValue);
+            Assert.Equal((ushort)9, entry.DisplayNewValue);
             // The session was opened and entry 1 selected on the device.
             Assert.Equal(1, _fixture.Get(RegisterCodeEnum.EventLogRegLock));
             Assert.Equal(1, _fixture.Get(RegisterCodeEnum.EventLogRegIndexToRead));
+
+            // The PDF's table, sorted as PdfFileCreator sorts it (its save dialog and the file
+            // need PresentationFramework).
+            var view = PdfFileCreator.ToDataTable(viewModel.Items).DefaultView;
+            view.Sort = $"{ChangeLogResources.Date} DESC";
+            var row = view.ToTable().Rows.Cast<DataRow>().Single();
+            Assert.Equal("R100", row[ChangeLogResources.ParamRegisterName]);
+            Assert.Equal("9", row[ChangeLogResources.ParamNewValue]);
         }
 
         [Fact]
@@ -203,30 +217,33 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
-        public async Task EventLog_EntryIsReadFromTheDevice()
+        public async Task EventLog_EntryIsReadIntoTheDatabaseAndTabledForExcel()
         {
             _fixture.Set(RegisterCodeEnum.EventLogConfig, 1);
             _fixture.Set(RegisterCodeEnum.EventLogCurrentIndex, 1);
             _fixture.Set(RegisterCodeEnum.DeviceEventIndex, 1);
             _fixture.Set(RegisterCodeEnum.DeviceEventDate, BitConverter.GetBytes(PackedDate));
-            _fixture.Set(RegisterCodeEnum.DeviceEventSeverity, 2);
+            // Information, measurer, incoming on the device (0, 10, 1).
+            _fixture.Set(RegisterCodeEnum.DeviceEventSeverity, 0);
             _fixture.Set(RegisterCodeEnum.DeviceEventMessage, 2003);
-            _fixture.Set(RegisterCodeEnum.DeviceEventSource, 1);
+            _fixture.Set(RegisterCodeEnum.DeviceEventSource, 10);
             _fixture.Set(RegisterCodeEnum.DeviceEventDirection, 1);
-            using (var reader = _container.Resolve<Rentera100EventLogReader>())
-            {
-                Assert.True(await reader.InitContext());
-                // Bit 0 of the log configuration selects the cyclic log.
-                Assert.True(reader.IsCyclicMode);
-                var entries = await new DeviceReader(reader).ReadAll(null, new CancellationTokenSource());
+            var viewModel = _container.Resolve<EventLogViewModel>();
 
-                var entry = Assert.IsType<LogEventModel>(Assert.Single(entries));
-                Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), entry.EntryDate.DateTime);
-                Assert.Equal(2003, entry.MessageCode);
-                Assert.Equal(2, entry.SeverityCode);
-                Assert.Equal(1, entry.DirectionCode);
-            }
+            await viewModel.ReadAsync();
+
+            var entry = Assert.Single(viewModel.Items);
+            Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 15), entry.EntryDate.DateTime);
+            Assert.Equal("Power", entry.EventMessage.Description);
+            Assert.Equal((int)EventSeverityEnum.Information, entry.EventSeverityId);
+            Assert.Equal((int)EventSourceEnum.Measurer, entry.EventSourceId);
+            Assert.Equal((int)EventDirectionEnum.Incoming, entry.EventDirectionId);
             Assert.Equal(1, _fixture.Get(RegisterCodeEnum.EventLogLock));
+
+            // The rows ExcelFileCreatorV1 writes (its save dialog needs PresentationFramework).
+            var row = EventLogViewModel.ToDataTable(viewModel.Items).Rows.Cast<DataRow>().Single();
+            Assert.Equal("Power", row["Сообщение"]);
+            Assert.Equal("Device", row["Источник"]);
         }
 
         [Fact]
@@ -239,19 +256,23 @@ namespace Telecom.Flowmeter.Tests
             _fixture.Set(RegisterCodeEnum.ArchiveCoriolisDeviceIndex, 42);
             _fixture.Set(RegisterCodeEnum.ArchiveCoriolisTemperature, BitConverter.GetBytes(21.5f));
             _fixture.Set(RegisterCodeEnum.ArchiveCoriolisMass, BitConverter.GetBytes(1234.5));
-            using (var reader = new LiquidCoriolisReader(_modbus, ArchiveType.Day))
+            // As the module's factory for the Coriolis day view builds it.
+            var viewModel = new LiquidCoriolisViewModel(_container, ArchiveType.Day);
+            try
             {
-                var records = await reader.ReadRecordArchiveAsync(new Progress<int>(), CancellationToken.None);
+                await WaitFor(() => viewModel.CountRecord == 2);
+                viewModel.ReadCommand.Execute();
+                await WaitFor(() => viewModel.RecordArchive.Count == 2);
 
-                Assert.Equal(2, records.Count);
-                Assert.All(records, r => Assert.Equal(((ushort)42, 21.5f, 1234.5), (r.DeviceIndex, r.Temperature, r.MassPos)));
+                Assert.All(viewModel.RecordArchive, r => Assert.Equal(((ushort)42, 21.5f, 1234.5), (r.DeviceIndex, r.Temperature, r.MassPos)));
                 Assert.Equal(1, _fixture.Get(RegisterCodeEnum.ArchiveLock));
                 Assert.Equal((ushort)ArchiveType.Day, _fixture.Get(RegisterCodeEnum.ArchiveTypeToRead));
                 Assert.Equal(2, _fixture.Get(RegisterCodeEnum.ArchiveIndexToRead));
 
+                // The export as ExportExecute writes it into the file its save dialog opens.
                 using (var stream = new MemoryStream())
                 {
-                    new BuilderExcel<LiquidCoriolisRecordDto>(ArchiveType.Day, false, "0001", "Coriolis").CreateReport(stream, records.ToArray(), "Archive");
+                    new BuilderExcel<LiquidCoriolisRecordDto>(ArchiveType.Day, viewModel.IsOldArchive, "0001", "Coriolis").CreateReport(stream, viewModel.RecordArchive.ToArray(), "Archive");
                     stream.Position = 0;
                     using (var document = SpreadsheetDocument.Open(stream, false))
                     {
@@ -261,6 +282,17 @@ namespace Telecom.Flowmeter.Tests
                     }
                 }
             }
+            finally
+            {
+                viewModel.Dispose();
+            }
+        }
+
+        private static async Task WaitFor(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+                await Task.Delay(50);
+            Assert.True(condition());
         }
 
         [Fact]
