@@ -545,7 +545,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             // RS-485 tables fill four columns with Width 300 on every row, the same as the output
             // tables.
             RS485_1.Add(new CommonInfo() {  Column1 = "RS-485/1", Column2 = "", Column3 = "", Column4 = "", Color = 11,Width=300 });
-            RS485_1.Add(new CommonInfo() { Column1= Telecom.Flowmeter.Modules.Reports.Properties.Resources.Mode, Column2 = GetValue("RS485_1Mode"), Column3= Telecom.Flowmeter.Modules.Reports.Properties.Resources.Bits, Column4 = GetValue("RS485_2Parity"), Color = 2 ,Width=300});
+            RS485_1.Add(new CommonInfo() { Column1= Telecom.Flowmeter.Modules.Reports.Properties.Resources.Mode, Column2 = GetValue("RS485_1Mode"), Column3= Telecom.Flowmeter.Modules.Reports.Properties.Resources.Bits, Column4 = GetValue("RS485_1Parity"), Color = 2 ,Width=300});
             RS485_1.Add(new CommonInfo() { Column1= Telecom.Flowmeter.Modules.Reports.Properties.Resources.Address, Column2 = GetValue("RS485_1Adr"), Column3= Telecom.Flowmeter.Modules.Reports.Properties.Resources.StopBits, Column4 = GetValue("RS485_1Stop"), Color = 2 ,Width = 300});
             RS485_1.Add(new CommonInfo() { Column1= Telecom.Flowmeter.Modules.Reports.Properties.Resources.Speed, Column2 = GetValue("RS485_1Speed"), Column3= Telecom.Flowmeter.Modules.Reports.Properties.Resources.TermResistor, Column4 = GetValue("RS485_1Term"), Color = 2 , Width = 300});
         }
