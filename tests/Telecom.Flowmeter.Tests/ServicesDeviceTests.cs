@@ -74,7 +74,7 @@ namespace Telecom.Flowmeter.Tests
         /// <summary>
         /// The task statuses, results and launch types that the database update brings.
         /// </summary>
-        private static void SeedWritingLookups()
+        internal static void SeedWritingLookups()
         {
             using (var db = new SqliteDataAccessService())
             {
@@ -129,6 +129,9 @@ namespace Telecom.Flowmeter.Tests
             finally
             {
                 await DisconnectAsync(modbus);
+                // The task store's change event is static: a service left subscribed would take
+                // later tests' tasks.
+                writing.Dispose();
             }
         }
 
