@@ -1,5 +1,7 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
+using Telecom.Flowmeter.Modules.MeterReading.ViewModels;
 
 namespace Telecom.Flowmeter.Modules.MeterReading.Views
 {
@@ -8,6 +10,12 @@ namespace Telecom.Flowmeter.Modules.MeterReading.Views
         public ChartTimeLineView()
         {
             InitializeComponent();
+            // The view model builds its plot and chart list once it knows the window hosting it.
+            Loaded += (s, e) =>
+            {
+                if (DataContext is ChartTimeLineViewModel viewModel && viewModel.MainWindow == null)
+                    viewModel.MainWindow = Window.GetWindow(this);
+            };
         }
 
         public void Dispose()

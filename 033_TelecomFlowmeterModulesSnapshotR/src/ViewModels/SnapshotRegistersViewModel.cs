@@ -216,14 +216,12 @@ namespace Telecom.Flowmeter.Modules.SnapshotRegisters.ViewModels
             var numberPath = ModbusService.DeviceProperties.MeasuringPoints.First().NumberPath;
 
             // With IncludeReadOnlyRegisters set, system registers are left out; otherwise
-            // read-only registers are left out as well. Registers whose prefix starts with "Mp"
-            // are kept only up to numberPath. The text from index 3 on must parse as an int, or
-            // int.Parse throws. For example, a prefix whose tail is "3" is kept only when
-            // numberPath is at least 3.
+            // read-only registers are left out as well. Measuring point registers ("Mp...") are
+            // all kept; path registers ("Row3") only up to numberPath.
             _modbusDeviceRegisters = ModbusService.ConnectedDevice.Registers
                 .Where(e => IncludeReadOnlyRegisters ? !e.IsSystem : !e.IsReadOnly && !e.IsSystem)
                 .Where(e => e.RegisterCodePrefix == null ||
-                    e.RegisterCodePrefix.StartsWith("Mp") == false ||
+                    e.RegisterCodePrefix.StartsWith("Mp") ||
                     int.Parse(e.RegisterCodePrefix.Substring(3)) <= numberPath)
                 .OrderBy(e => e.Address)
                 .ToList();
