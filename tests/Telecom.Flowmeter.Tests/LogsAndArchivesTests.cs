@@ -25,6 +25,7 @@ using Telecom.Flowmeter.Modules.EventLog.ViewModels;
 using System.Data;
 using System.Data.Entity;
 using Telecom.Flowmeter.Modules.EventLog.Services;
+using Telecom.Flowmeter.Modules.Reports.Reader;
 using Telecom.Flowmeter.Services.HistoryData;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
@@ -217,6 +218,22 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task ChangeLog_EntryOfAnUnknownUserIsReportedAndNotStored()
+        {
+            _fixture.Set(RegisterCodeEnum.EventLogRegCurrentIndex, 1);
+            _fixture.Set(RegisterCodeEnum.JournalRegIndex, 1);
+            _fixture.Set(RegisterCodeEnum.JournalRegDate, BitConverter.GetBytes(PackedDate));
+            _fixture.Set(RegisterCodeEnum.JournalRegRegisterNumber, ModbusDeviceFixture.DataAddress);
+            _fixture.Set(RegisterCodeEnum.JournalRegUserLogin, 99);
+            var viewModel = _container.Resolve<ChangeLogRegisterViewModel>();
+
+            await viewModel.ReadAsync();
+
+            Assert.DoesNotContain(viewModel.Items, a => a.RawUser == 99);
+            Assert.Contains(_container.Resolve<INotificationService>().Messages, m => m.Message == ChangeLogResources.MessageChangeLogErrorUserNotFound);
+        }
+
+        [Fact]
         public async Task EventLog_EntryIsReadIntoTheDatabaseAndTabledForExcel()
         {
             _fixture.Set(RegisterCodeEnum.EventLogConfig, 1);
@@ -286,6 +303,37 @@ namespace Telecom.Flowmeter.Tests
             {
                 viewModel.Dispose();
             }
+        }
+
+        [Fact]
+        public async Task GeneralInfo_ReportBlockIsReadFromTheReportFile()
+        {
+            // As GeneralInfoViewModel builds its reader (the view model itself, its tables and the
+            // PDF of its StackPanel need PresentationFramework).
+            var reader = new DataReader(_modbus, _container.Resolve<INotificationService>());
+            // A device without the report file: the read fails, and the screen shows empty tables.
+            await Assert.ThrowsAsync<InvalidOperationException>(() => reader.ReadReportFromDevice());
+
+            // The report file as the saving settings screen writes it: name, serial numbers,
+            // company, address, city, country, then the ray configuration and each ray's sensors.
+            var block = new byte[reader.LenghtReport * 2];
+            System.Text.Encoding.Default.GetBytes("FM-1").CopyTo(block, 0);
+            BitConverter.GetBytes(1234u).CopyTo(block, 10);
+            BitConverter.GetBytes(55u).CopyTo(block, 14);
+            System.Text.Encoding.Default.GetBytes("ACME").CopyTo(block, 22);
+            System.Text.Encoding.Default.GetBytes("Norway").CopyTo(block, 322);
+            block[446] = 1;
+            BitConverter.GetBytes(111u).CopyTo(block, 234 * 2);
+            BitConverter.GetBytes(222u).CopyTo(block, 234 * 2 + 4);
+            // Two bytes a register, the first one high, as the saving settings screen packs them.
+            _fixture.Modbus.Device.SetFileRecords(40000, 0, Enumerable.Range(0, block.Length / 2).Select(i => (ushort)(block[2 * i] << 8 | block[2 * i + 1])).ToArray());
+
+            var data = await reader.ReadReportFromDevice();
+            var fields = reader.CreateDictionary(data);
+
+            Assert.Equal(1, data[446]);
+            Assert.Equal(("FM-1", "1234", "55", "ACME", "Norway"), (fields["IdName"], fields["Serial"], fields["SerialBOI"], fields["Company"], fields["Country"]));
+            Assert.Equal(("1", "111", "222"), (fields["ConfigRays"], fields["Ray1Serial1A"], fields["Ray1Serial1B"]));
         }
 
         private static async Task WaitFor(Func<bool> condition)
