@@ -29,9 +29,11 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
         private bool _IsValid;
         private bool _IsEnabled = true;
         private readonly ILogger _logger;
+        private readonly object _blockingObject;
 
-        public PathLengthModel(IPath path, IModbus modbusService, ILogger logger)
+        public PathLengthModel(IPath path, IModbus modbusService, ILogger logger, object blockingObject = null)
         {
+            _blockingObject = blockingObject;
             Path = path;
             _modbusService = modbusService;
             _logger = logger;
@@ -171,7 +173,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
                 RegisterModel rigisterLengthField = _modbusService.GetRegisterByCode(RegisterCodeEnum.Lenght, _Path.Code);
                 byte[] data = RowLenght.Convert();
 
-                Promise pr = await _modbusService.WriteRegisterAsync(rigisterLengthField, data);
+                Promise pr = await _modbusService.WriteRegisterAsync(rigisterLengthField, data, true, _blockingObject);
 
                 // A failed write is turned into an exception so it is logged and rethrown like any
                 // other error.

@@ -21,13 +21,15 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.LiquidUltraSonic
         private IPath _Path;
         private readonly IModbus _modbusService;
         private NLog.ILogger _logger;
+        private readonly object _blockingObject;
 
         #endregion
 
         #region Ctor
 
-        public PathLengthModel(IPath path, IModbus modbusService, NLog.ILogger logger)
+        public PathLengthModel(IPath path, IModbus modbusService, NLog.ILogger logger, object blockingObject = null)
         {
+            _blockingObject = blockingObject;
             Path = path;
             _modbusService = modbusService;
             _logger = logger;
@@ -87,7 +89,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.LiquidUltraSonic
                 {
                     // Lenght is updated only after the write finishes, so GetT uses the previous
                     // length until then.
-                    await LenghtW.WriteAsync(null);
+                    await LenghtW.WriteAsync(_blockingObject);
                     Lenght = Convert.ToDouble(LenghtW.Value);
                 }
             }

@@ -237,7 +237,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
             {
                 foreach (var path in measurePoint.Paths)
                 {
-                    this.PathLengthItemsModel.Add(new PathLengthModel(path, this._modbusService, _logger));
+                    this.PathLengthItemsModel.Add(new PathLengthModel(path, this._modbusService, _logger, this._blockingObject));
                 }
             }
 

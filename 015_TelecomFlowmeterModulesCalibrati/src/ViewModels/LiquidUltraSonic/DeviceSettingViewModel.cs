@@ -67,7 +67,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                var paths = _modbusService.DeviceProperties.MeasuringPoints.First().Paths;
                foreach (var path in paths)
                {
-                   PathLengthItems.Add(new PathLengthModel(path, _modbusService, _logger));
+                   PathLengthItems.Add(new PathLengthModel(path, _modbusService, _logger, _blockingObject));
                }
                foreach (var item in PathLengthItems)
                {
@@ -123,9 +123,9 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                         pathLength.SaveToDeviceExecute();
                     }
                
-                    await ShotPeriodW.WriteAsync();
-                    await RowAverageW.WriteAsync();
-                    await _modbusService.ReadHoldingRegisterAsync(performanceR);
+                    await ShotPeriodW.WriteAsync(_blockingObject);
+                    await RowAverageW.WriteAsync(_blockingObject);
+                    await _modbusService.ReadHoldingRegisterAsync(performanceR, _blockingObject);
 
                     var num = _modbusService.DeviceProperties.MeasuringPoints.First().NumberPath;
                     var shotDelay = Convert.ToDouble(ShotPeriodW.Value);
