@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Threading;
+using System.Transactions;
 using Newtonsoft.Json;
 using Telecom.Flowmeter.DataAccess.Sqlite.Migrations.DataService;
 
@@ -92,14 +93,26 @@ namespace DataServer
             ThreadPool.GetMinThreads(out var workers, out var ports);
             ThreadPool.SetMinThreads(Math.Max(workers, 32), Math.Max(ports, 32));
 
+            // Mono's WCF opens each endpoint's listener inside a TransactionScope that it completes
+            // on close and never disposes: the opening thread would keep that transaction as its
+            // ambient one (SQLite connections opened there enlist in it, and fail once it is
+            // complete). The thread gets its own ambient transaction back.
+            var ambient = Transaction.Current;
             var services = new DataServices(this);
             var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
-            foreach (var contract in new[] { typeof(IReleaseService), typeof(IDeviceGroupsService), typeof(IDeviceTypesService), typeof(IFirmWaresService) })
+            try
             {
-                var host = new ServiceHost(services, new Uri(baseAddress, contract.Name.Substring(1)));
-                host.AddServiceEndpoint(contract, binding, "");
-                host.Open();
-                _hosts.Add(host);
+                foreach (var contract in new[] { typeof(IReleaseService), typeof(IDeviceGroupsService), typeof(IDeviceTypesService), typeof(IFirmWaresService) })
+                {
+                    var host = new ServiceHost(services, new Uri(baseAddress, contract.Name.Substring(1)));
+                    host.AddServiceEndpoint(contract, binding, "");
+                    host.Open();
+                    _hosts.Add(host);
+                }
+            }
+            finally
+            {
+                Transaction.Current = ambient;
             }
         }
 

@@ -51,7 +51,7 @@ namespace Telecom.Flowmeter.Tests
             return container.Resolve<IUpdateDataBaseMigrationService>();
         }
 
-        [Fact(Skip = "Under Mono, once the WCF round trips of this job have run, SQLite connections opened later on pool threads fail with 'The current TransactionScope is already complete' and break the other database tests; runs on Windows")]
+        [Fact]
         public async Task UpdateDataBaseAddsTheServersDeviceTypesAndFirmWaresAndItsVersion()
         {
             using (var server = new DataServerStandIn())
@@ -82,7 +82,7 @@ namespace Telecom.Flowmeter.Tests
             }
         }
 
-        [Fact(Skip = "Under Mono, once the WCF round trips of this job have run, SQLite connections opened later on pool threads fail with 'The current TransactionScope is already complete' and break the other database tests; runs on Windows")]
+        [Fact]
         public async Task UpdateDataBaseReportsAnErrorWhenTheServerDoesNotAnswer()
         {
             var update = CreateService();
