@@ -14,6 +14,12 @@ using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Settings;
+using Prism.Services.Dialogs;
+using Telecom.Flowmeter.Services.Notification;
+using Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs;
+using Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Notifications;
+using Telecom.Flowmeter.Modules.ExternalDisplay.Enums;
+using Telecom.Flowmeter.Modules.ExternalDisplay.Models;
 using Unity;
 using Xunit;
 using PulseUart = Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs.UartConfigureNotification;
@@ -25,11 +31,12 @@ namespace Telecom.Flowmeter.Tests
     /// <summary>
     /// The device of <see cref="ModbusDeviceFixture"/> plus the secondary modules' port registers
     /// (RS232 from address 600, RS485 with the analog output settings and ranges from 700, the
-    /// splitter's master and slave ports from 800), held by the stand-in.
+    /// splitter's master and slave ports from 800, the external display's settings and screens
+    /// from 1000), held by the stand-in.
     /// </summary>
     public sealed class SecondaryModulesFixture : IDisposable
     {
-        private static readonly (RegisterCodeEnum Code, int TypeId, int Points)[] Registers =
+        private static readonly (RegisterCodeEnum Code, int TypeId, int Points)[] Registers = new[]
         {
             (RegisterCodeEnum.BaseAddressRS232, 1, 1), (RegisterCodeEnum.BaudRateRS232, 2, 2), (RegisterCodeEnum.ParityRS232, 1, 1), (RegisterCodeEnum.StopBitsRS232, 1, 1),
             (RegisterCodeEnum.BaseAddressRS485, 1, 1), (RegisterCodeEnum.BaudRateRS485, 2, 2), (RegisterCodeEnum.ParityRS485, 1, 1), (RegisterCodeEnum.StopBitsRS485, 1, 1),
@@ -39,7 +46,23 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.WaitSymbolsMaster1, 1, 1), (RegisterCodeEnum.TimeOutMaster1, 1, 1), (RegisterCodeEnum.BaudRateMaster2, 2, 2), (RegisterCodeEnum.ParityMaster2, 1, 1),
             (RegisterCodeEnum.StopBitsMaster2, 1, 1), (RegisterCodeEnum.WaitSymbolsMaster2, 1, 1), (RegisterCodeEnum.TimeOutMaster2, 1, 1), (RegisterCodeEnum.BaudRateSlave, 2, 2),
             (RegisterCodeEnum.ParitySlave, 1, 1), (RegisterCodeEnum.StopBitsSlave, 1, 1), (RegisterCodeEnum.WaitSymbolsSlave, 1, 1),
-        };
+        }.Concat(ExternalDisplayRegisters()).ToArray();
+
+        /// <summary>
+        /// The external display's settings and screen count from 1000, then the nine registers of
+        /// each of its 64 screen slots (names of eight registers, factor and bar range floats).
+        /// </summary>
+        private static IEnumerable<(RegisterCodeEnum, int, int)> ExternalDisplayRegisters()
+        {
+            for (var code = RegisterCodeEnum.ExternalDisplayLanguage; code <= RegisterCodeEnum.ExternalDisplayScreenCount; code++)
+                yield return (code, 1, 1);
+            for (var slot = 0; slot < 64; slot++)
+            {
+                var first = RegisterCodeEnum.ExternalDisplayS1ParameterNameRu + 9 * slot;
+                for (var offset = 0; offset < 9; offset++)
+                    yield return (first + offset, offset < 2 ? 6 : offset < 6 ? 1 : 3, offset < 2 ? 8 : offset < 6 ? 1 : 2);
+            }
+        }
 
         public SecondaryModulesFixture()
         {
@@ -47,12 +70,14 @@ namespace Telecom.Flowmeter.Tests
             using (var db = new SqliteDataAccessService())
             {
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
+                db.RegisterTypes.Add(new RegisterTypeEntity { Id = 6, Code = typeof(string).FullName });
                 ushort address = 600;
                 var id = 6000;
                 foreach (var (code, typeId, points) in Registers)
                 {
                     if (code == RegisterCodeEnum.BaseAddressRS485) address = 700;
                     if (code == RegisterCodeEnum.BaseAddress) address = 800;
+                    if (code == RegisterCodeEnum.ExternalDisplayLanguage) address = 1000;
                     db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
                     db.RegisterProfiles.Add(new RegisterProfileEntity
                     {
@@ -200,6 +225,205 @@ namespace Telecom.Flowmeter.Tests
                     Assert.Equal((ushort?)7, read.ResultModel.BusAddress);
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// The services as App registers them, connected once to the device of
+    /// <see cref="SecondaryModulesFixture"/>: the external display's register maps keep the Modbus
+    /// service they first find, so its tests share one. Prism's dialog service shows a WPF window,
+    /// which Mono lacks; here a dialog's view model is built by the container by Prism's naming
+    /// convention, opened with the parameters and filled in by <see cref="FillDialog"/>.
+    /// </summary>
+    public sealed class ExternalDisplayFixture : IDialogService, IDisposable
+    {
+        public ExternalDisplayFixture()
+        {
+            Container = ConnectingModulesTests.AppContainer();
+            Container.RegisterInstance(new Common.Extensions.UnityContainerExtension(Container));
+            Container.RegisterInstance<IDialogService>(this);
+        }
+
+        /// <summary>
+        /// Connects on the first call, under the principal the test thread carries.
+        /// </summary>
+        public async Task ConnectAsync()
+        {
+            if (Modbus.IsConnected)
+                return;
+            var sqlite = Device.Modbus.Database.Service;
+            var deviceType = sqlite.DeviceTypes.GetAll().Single(a => a.Code == DeviceTypeEnum.Splitter);
+            var user = sqlite.Users.Get(SqliteDatabaseFixture.Operator);
+            var state = await Modbus.ConnectDeviceAsync(Device.Modbus.Setting(), CancellationToken.None, deviceType, _ => new IdentityModel(user, "secret"));
+            Assert.True(state.Result, state.InnerException?.Message);
+        }
+
+        public SecondaryModulesFixture Device { get; } = new SecondaryModulesFixture();
+
+        public IUnityContainer Container { get; }
+
+        public IModbus Modbus => Container.Resolve<IModbus>();
+
+        public Action<IDialogAware> FillDialog { get; set; }
+
+        public void Show(string name, IDialogParameters parameters, Action<IDialogResult> callback)
+        {
+            var type = typeof(ConfigurationViewModel).Assembly.GetType(typeof(ConfigurationViewModel).Namespace + "." + name + "Model");
+            var viewModel = (IDialogAware)Container.Resolve(type);
+            viewModel.RequestClose += callback;
+            viewModel.OnDialogOpened(parameters);
+            FillDialog(viewModel);
+        }
+
+        public void ShowDialog(string name, IDialogParameters parameters, Action<IDialogResult> callback) => Show(name, parameters, callback);
+
+        public void Dispose()
+        {
+            try
+            {
+                if (Modbus.IsConnected)
+                    Modbus.DisconnectDeviceAsync().Wait();
+            }
+            catch (AggregateException e) when (e.InnerException is MissingMethodException)
+            {
+                // The diagnostic service answers the disconnect through Dispatcher.Invoke(Action),
+                // which Mono's WindowsBase lacks; the link is closed by then.
+            }
+            Modbus.Dispose();
+            Device.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The external display module (001): its configuration and screens read from and written to
+    /// the device stand-in through the configuration dialog's view model, the screen dialog's view
+    /// model and the data provider they use. The configuration dialog confirms a write in a
+    /// MessageBox (WPF, which Mono lacks), so writes go through the provider as it does then.
+    /// </summary>
+    [Collection(nameof(DeviceSettingsCollection))]
+    public class ExternalDisplayTests : IClassFixture<ExternalDisplayFixture>
+    {
+        private readonly ExternalDisplayFixture _fixture;
+        private readonly SecondaryModulesFixture _device;
+
+        public ExternalDisplayTests(ExternalDisplayFixture fixture)
+        {
+            _fixture = fixture;
+            _device = fixture.Device;
+            Thread.CurrentPrincipal = _device.Modbus.Principal;
+        }
+
+        private static ushort[] Text(string text) => System.Text.Encoding.GetEncoding(1251).GetBytes(text.PadRight(16, '\0')).Convert();
+
+        private async Task<ConfigurationViewModel> OpenAsync(ConfigurationModel configuration)
+        {
+            await _fixture.ConnectAsync();
+            var viewModel = _fixture.Container.Resolve<ConfigurationViewModel>();
+            viewModel.OnDialogOpened(new DialogParameters { { "configuration", configuration } });
+            return viewModel;
+        }
+
+        private static async Task ReadAsync(ConfigurationViewModel viewModel)
+        {
+            viewModel.ReadCommand.Execute();
+            for (var i = 0; i < 200 && viewModel.BusyIndicator.Item2; i++)
+                await Task.Delay(50);
+        }
+
+        private async Task<bool> WriteAsync(ConfigurationModel configuration)
+        {
+            using (var provider = new ConfigurationDataProvider(_fixture.Modbus, LogManager.GetCurrentClassLogger()))
+                return await provider.WriteToDevice(configuration);
+        }
+
+        [Fact]
+        public async Task Configuration_IsReadFromTheDeviceAndWrittenBack()
+        {
+            _device.Set(RegisterCodeEnum.ExternalDisplayLanguage, 1);
+            _device.Set(RegisterCodeEnum.ExternalDisplaySlaveAddress, 17);
+            _device.Set(RegisterCodeEnum.ExternalDisplayScreenCount, 1);
+            _device.Set(RegisterCodeEnum.ExternalDisplayS1ParameterNameEn, Text("Flow"));
+            _device.Set(RegisterCodeEnum.ExternalDisplayS1DataUnits, 19);
+            _device.Set(RegisterCodeEnum.ExternalDisplayS1AdjustFactor, BitConverter.GetBytes(2.5f).Convert());
+            var shown = new ConfigurationModel();
+            var viewModel = await OpenAsync(shown);
+
+            await ReadAsync(viewModel);
+            Assert.Equal((ushort?)1, shown.Settings.Language);
+            Assert.Equal((ushort?)17, shown.Settings.SlaveAddress);
+            var screen = Assert.Single(shown.Screens);
+            Assert.Equal("Flow", screen.ParameterNameEn);
+            Assert.Equal((ushort)19, screen.DataUnit);
+            Assert.Equal(2.5f, screen.AdjustFactor);
+
+            viewModel.Configuration.Settings.SlaveAddress = 5;
+            viewModel.Configuration.Screens[0].AdjustFactor = 4f;
+            Assert.True(await WriteAsync(viewModel.Configuration));
+            Assert.Equal(new ushort[] { 5 }, _device.Get(RegisterCodeEnum.ExternalDisplaySlaveAddress));
+            Assert.Equal(4f, _device.Get(RegisterCodeEnum.ExternalDisplayS1AdjustFactor, 2).Convert().Convert<float>());
+        }
+
+        /// <summary>
+        /// Adding a screen is not run here: the add command's handler also holds the MessageBox
+        /// of a full display, which Mono cannot load.
+        /// </summary>
+        [Fact]
+        public async Task Screen_EditedInItsDialogAndMovedFirst_IsWrittenToTheFirstSlot()
+        {
+            var configuration = new ConfigurationModel { Settings = SettingsModel.CreateDefault() };
+            configuration.Screens.Add(new ScreenModel { ParameterNameRu = "Расход", ParameterNameEn = "Flow", DataUnit = 19 });
+            configuration.Screens.Add(new ScreenModel { ParameterNameRu = "T", ParameterNameEn = "T", DataUnit = 32 });
+            var viewModel = await OpenAsync(configuration);
+            _fixture.FillDialog = dialog =>
+            {
+                var screen = (ScreenEditViewModel)dialog;
+                screen.SelectedDataGroup = HartDataGroupEnum.Pressure;
+                screen.SelectedDataUnit = 12;
+                screen.Screen.ParameterNameRu = "Давление";
+                screen.Screen.ParameterNameEn = "Pressure";
+                screen.Screen.RegAddress = 200;
+                screen.IsValid = true;
+                screen.ApplyCommand.Execute();
+            };
+
+            viewModel.SelectedScreen = viewModel.Configuration.Screens[1];
+            viewModel.EditCommand.Execute();
+            viewModel.MoveUpCommand.Execute();
+
+            Assert.True(await WriteAsync(viewModel.Configuration));
+            Assert.Equal(new ushort[] { 2 }, _device.Get(RegisterCodeEnum.ExternalDisplayScreenCount));
+            Assert.Equal(Text("Pressure"), _device.Get(RegisterCodeEnum.ExternalDisplayS1ParameterNameEn, 8));
+            Assert.Equal(new ushort[] { 200 }, _device.Get(RegisterCodeEnum.ExternalDisplayS1RegAddress));
+            Assert.Equal(new ushort[] { 12 }, _device.Get(RegisterCodeEnum.ExternalDisplayS1DataUnits));
+            Assert.Equal(Text("Flow"), _device.Get(RegisterCodeEnum.ExternalDisplayS2ParameterNameEn, 8));
+        }
+
+        [Fact]
+        public async Task Configuration_AScreenTheDeviceRefuses_FailsAndLeavesItUnwritten()
+        {
+            var configuration = new ConfigurationModel { Settings = SettingsModel.CreateDefault() };
+            foreach (var name in new[] { "One", "Two", "Three" })
+                configuration.Screens.Add(new ScreenModel { ParameterNameRu = name, ParameterNameEn = name, DataUnit = 32 });
+            await _fixture.ConnectAsync();
+            _device.Modbus.Device.RefuseWrites(_device.Addresses[RegisterCodeEnum.ExternalDisplayS3ParameterNameRu], 4);
+
+            Assert.False(await WriteAsync(configuration));
+            Assert.Equal(Text("Two"), _device.Get(RegisterCodeEnum.ExternalDisplayS2ParameterNameEn, 8));
+            Assert.Equal(new ushort[8], _device.Get(RegisterCodeEnum.ExternalDisplayS3ParameterNameEn, 8));
+        }
+
+        [Fact]
+        public async Task Configuration_WithMoreScreensThanTheDisplayHolds_IsNotTaken()
+        {
+            _device.Set(RegisterCodeEnum.ExternalDisplaySlaveAddress, 9);
+            _device.Set(RegisterCodeEnum.ExternalDisplayScreenCount, 65);
+            var shown = new ConfigurationModel();
+            var viewModel = await OpenAsync(shown);
+
+            await ReadAsync(viewModel);
+            Assert.Null(shown.Settings.SlaveAddress);
+            Assert.Empty(shown.Screens);
+            Assert.Contains(_fixture.Container.Resolve<INotificationService>().Messages, e => e.Message == Modules.ExternalDisplay.Properties.Resources.MessageExchangeError);
         }
     }
 }

@@ -21,7 +21,8 @@ namespace Telecom.Flowmeter.Common.Models
     }
 
     /// <summary>
-    /// Same as above, with a typed group instead of a string.
+    /// Same as above, with a typed group instead of a string; an item given no group takes the
+    /// group type's default.
     /// </summary>
     public sealed class ItemDescriptor<TVAL, TGRP>
     {
@@ -31,7 +32,7 @@ namespace Telecom.Flowmeter.Common.Models
 
         public TGRP Group { get; }
 
-        public ItemDescriptor(string name, TVAL value, TGRP group)
+        public ItemDescriptor(string name, TVAL value, TGRP group = default)
         {
             Name = name;
             Value = value;

@@ -10,8 +10,8 @@ using System.Windows;
 using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
+using Telecom.Flowmeter.Common.Extensions;
 using Telecom.Flowmeter.Common.Validations;
-using Telecom.Flowmeter.Modules.ExternalDisplay.Components.Dialogs;
 using Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Notifications;
 using Telecom.Flowmeter.Modules.ExternalDisplay.DeviceSpecific;
 using Telecom.Flowmeter.Modules.ExternalDisplay.Enums;
@@ -233,7 +233,7 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
             ConfigurationSets = new ObservableCollection<ConfigurationSetModel>();
             // Only sets of the M_500 device type are listed, matching the type used when creating
             // new sets.
-            ConfigurationSets.AddRange(_sqliteAccessService.ConfigurationSets.GetAllByDeviceType(DeviceTypeEnum.M_500));
+            ConfigurationSets.AddRange(_sqliteAccessService.ConfigurationSets.GetAllByDeviceType(DeviceTypeEnum.ExternalDisplay));
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
                 }
 
                 // Created sets always belong to the M_500 device type.
-                DeviceTypeModel deviceType = _sqliteAccessService.DeviceTypes.GetByCode(DeviceTypeEnum.M_500);
+                DeviceTypeModel deviceType = _sqliteAccessService.DeviceTypes.GetByCode(DeviceTypeEnum.ExternalDisplay);
                 ConfigurationSetModel entity = new ConfigurationSetModel()
                 {
                     Name                        = string.IsNullOrWhiteSpace(configurationName) ? "new configuration" : configurationName,
@@ -389,7 +389,7 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
                 ConfigurationSetModel saveTo;
                 if (viewModel.IsNew)
                 {
-                    DeviceTypeModel deviceType = _sqliteAccessService.DeviceTypes.GetByCode(DeviceTypeEnum.M_500);
+                    DeviceTypeModel deviceType = _sqliteAccessService.DeviceTypes.GetByCode(DeviceTypeEnum.ExternalDisplay);
                     saveTo = new ConfigurationSetModel()
                     {
                         Name                  = string.IsNullOrWhiteSpace(viewModel.Name) ? "new configuration" : viewModel.Name,

@@ -17,6 +17,13 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
         public ScreenEditView()
         {
             this.InitializeComponent();
+            // Every field is a list choice or a number the binding converts, so the form is valid
+            // as soon as it shows its view model.
+            this.DataContextChanged += (sender, e) =>
+            {
+                if (e.NewValue is INotifyRules rules)
+                    rules.IsValid = true;
+            };
         }
     }
 

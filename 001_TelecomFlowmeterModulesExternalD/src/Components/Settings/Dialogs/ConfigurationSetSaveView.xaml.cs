@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
+{
+    public partial class ConfigurationSetSaveView : UserControl
+    {
+        public ConfigurationSetSaveView()
+        {
+            InitializeComponent();
+        }
+    }
+}
