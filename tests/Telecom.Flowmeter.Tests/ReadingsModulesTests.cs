@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using ClosedXML.Excel;
+using CommonServiceLocator;
 using NLog;
 using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
@@ -14,7 +15,9 @@ using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Prism.Events;
+using Prism.Unity;
 using Telecom.Flowmeter.Common.Events;
+using Telecom.Flowmeter.Modules.MeterReading.Models;
 using Telecom.Flowmeter.Modules.MnemoScheme.ViewModels;
 using Telecom.Flowmeter.Modules.Shields.ViewModels;
 using Telecom.Flowmeter.Modules.SnapshotRegisters.Enums;
@@ -29,6 +32,7 @@ using Telecom.Flowmeter.Services.StaticDeviceInfo;
 using Telecom.Flowmeter.Services.Units;
 using Unity;
 using Xunit;
+using MeterReading = Telecom.Flowmeter.Modules.MeterReading;
 
 namespace Telecom.Flowmeter.Tests
 {
@@ -66,11 +70,48 @@ namespace Telecom.Flowmeter.Tests
                         }
                     });
                 }
+                for (var i = 0; i < Readings.Length; i++)
+                {
+                    var (code, prefix, type, realTime) = Readings[i];
+                    var id = 4100 + i;
+                    db.RegisterCodes.Add(new RegisterCodeEntity { Id = (int)code, Code = code.ToString() });
+                    db.RegisterProfiles.Add(new RegisterProfileEntity
+                    {
+                        Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = type == typeof(float) ? 3 : 1, RegisterCategoryId = 1,
+                        Name = code.ToString(), Address = ReadingAddress + 2 * i, NumberOfPoint = type == typeof(float) ? 2 : 1, RegisterCodeId = (int)code,
+                        RegisterCodePrefix = prefix, ReadRealTime = realTime,
+                        // The Reynolds number's range, which the bar chart's absolute scale takes.
+                        MinValue = code == RegisterCodeEnum.ReynoldsNumber ? BitConverter.GetBytes(0f) : null,
+                        MaxValue = code == RegisterCodeEnum.ReynoldsNumber ? BitConverter.GetBytes(1e6f) : null,
+                        Permissions = new List<PermissionProfileEntity>
+                        {
+                            new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true }
+                        }
+                    });
+                }
                 db.SaveChanges();
             }
             for (var i = 0; i < RangeCodes.Length; i++)
                 SetFloat(i, 0);
+            foreach (var reading in Readings)
+                SetReading(reading.Code, new byte[reading.Type == typeof(float) ? 4 : 2]);
         }
+
+        public const ushort ReadingAddress = 700;
+
+        /// <summary>
+        /// The meter-reading registers (023), those of the first measuring point prefixed "Mp1",
+        /// from address 700 on, two registers apart.
+        /// </summary>
+        public static readonly (RegisterCodeEnum Code, string Prefix, Type Type, bool RealTime)[] Readings =
+        {
+            (RegisterCodeEnum.TotalVolumeOcP, "Mp1", typeof(float), false),
+            (RegisterCodeEnum.ReynoldsNumber, "Mp1", typeof(float), true),
+            (RegisterCodeEnum.SelectTheOilCalculator, null, typeof(ushort), false),
+        };
+
+        public void SetReading(RegisterCodeEnum code, byte[] value) =>
+            Modbus.Device.SetHoldingRegisters((ushort)(ReadingAddress + 2 * Array.FindIndex(Readings, r => r.Code == code)), value.Convert());
 
         public ModbusDeviceFixture Modbus { get; }
 
@@ -296,6 +337,110 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(new[] { false, true }, panel);
             // Its connection handler runs on the WPF dispatcher, which Mono lacks.
             _container.Resolve<IUnitsService>().Dispose();
+        }
+
+        /// <summary>
+        /// The units service as App registers it, resolved once connected: its connection handler
+        /// goes through Dispatcher.Invoke(Action), which Mono lacks, so it gets no unit converter
+        /// here and every value it converts reads 0. The tests check what is read past it.
+        /// </summary>
+        private IUnitsService Units()
+        {
+            _container.RegisterSingleton<IUnitsService, UnitsService>();
+            return _container.Resolve<IUnitsService>();
+        }
+
+        [Fact]
+        public async Task MeterReading_CountersOfAGasUltrasonicMeter_AreReadFromTheDevice()
+        {
+            await ConnectAsync();
+            _fixture.SetReading(RegisterCodeEnum.TotalVolumeOcP, BitConverter.GetBytes(1234.5f));
+            // As PrismApplication sets it: the counters reach their services through the locator.
+            ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(_container));
+            using (Units())
+            {
+                // As MeterReadingModule.GetCountersDataViewModel resolves it for this group.
+                var counters = _container.Resolve<MeterReading.ViewModels.GasUltraSonic.CountersDataViewModel>();
+                var rows = counters.CountersSource.ToList();
+                // Its poll handler runs through Dispatcher.InvokeAsync<T>, which Mono lacks.
+                counters.Dispose();
+
+                Assert.Equal(12, rows.Count);
+                Assert.Equal(MeterReading.Properties.Resources.TotalVolumeOcPos, rows[0].Label);
+                // What that handler does on each poll: a counter not polled in real time is read.
+                foreach (var row in rows)
+                    await CountersDataModel.ReadAsync(row);
+                Assert.Equal(1234.5f, Modbus.GetRegisterByCode(RegisterCodeEnum.TotalVolumeOcP, "Mp1").Value.Convert<float>());
+            }
+        }
+
+        [Fact]
+        public async Task MeterReading_OilValuesOfALiquidCoriolisMeter_ShownWhenItsCalculatorIsOn()
+        {
+            _fixture.SetReading(RegisterCodeEnum.SelectTheOilCalculator, BitConverter.GetBytes((ushort)1));
+            await ConnectAsync();
+
+            using (Units())
+            using (var values = _container.Resolve<MeterReading.ViewModels.LiquidCoriolis.PathValuesViewModel>())
+                Assert.True(values.VisibleParam);
+        }
+
+        [Fact]
+        public async Task MeterReading_ChartBarOfAGasPitotMeter_ShowsTheValueReadFromTheDevice()
+        {
+            _fixture.SetReading(RegisterCodeEnum.ReynoldsNumber, BitConverter.GetBytes(25000f));
+            // Read on connecting; later polls reach the bars through Dispatcher.InvokeAsync,
+            // which Mono's WindowsBase leaves unimplemented.
+            await ConnectAsync();
+
+            using (Units())
+            using (var chart = _container.Resolve<MeterReading.ViewModels.GasPitot.ReynoldsNumberViewModel>())
+            {
+                Assert.Equal(new[] { MeterReading.Properties.Resources.Mp + "1" }, chart.Labels);
+                Assert.Equal(25000, Assert.Single(chart.Values).Value);
+            }
+        }
+
+        [Fact]
+        public async Task MeterReading_ChartScaleMode_IsSavedInTheDatabase()
+        {
+            await ConnectAsync();
+            using (Units())
+            {
+                using (var chart = _container.Resolve<MeterReading.ViewModels.GasPitot.ReynoldsNumberViewModel>())
+                {
+                    // The register's range, in five steps.
+                    Assert.Equal(0, chart.ScaleSettings.AxisXMinValue);
+                    Assert.Equal(1e6, chart.ScaleSettings.AxisXMaxValue);
+                    Assert.Equal(2e5, chart.ScaleSettings.Step);
+
+                    chart.ScaleSettings.IsAbsolute = false;
+                    Assert.Equal("%", chart.Title);
+                }
+                Assert.False(_container.Resolve<ISqliteAccessService>().ChartsScaleSettings.GetByChartType(ChartTypeEnum.ReynoldsNumber).IsAbsolute);
+
+                using (var chart = _container.Resolve<MeterReading.ViewModels.GasPitot.ReynoldsNumberViewModel>())
+                {
+                    Assert.Equal(-5, chart.ScaleSettings.AxisXMinValue);
+                    Assert.Equal(5, chart.ScaleSettings.AxisXMaxValue);
+                    Assert.Equal("%", chart.Title);
+                }
+            }
+        }
+
+        [Fact]
+        public async Task MeterReading_ChartOfRegistersTheDeviceLacks_HasNoBarsAndScalesItself()
+        {
+            await ConnectAsync();
+            using (Units())
+            using (var chart = _container.Resolve<MeterReading.ViewModels.GasPitot.TemperatureViewModel>())
+            {
+                Assert.Null(chart.Values);
+                // No range to scale by: automatic, yet the chart's setting row is stored.
+                Assert.True(chart.ScaleSettings.IsAutoScale);
+                Assert.True(double.IsNaN(chart.ScaleSettings.AxisXMaxValue));
+                Assert.NotNull(_container.Resolve<ISqliteAccessService>().ChartsScaleSettings.GetByChartType(ChartTypeEnum.Temperature));
+            }
         }
     }
 }
