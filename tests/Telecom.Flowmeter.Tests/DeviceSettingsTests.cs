@@ -6,26 +6,34 @@ using System.Threading.Tasks;
 using CommonServiceLocator;
 using NLog;
 using Prism.Events;
+using Prism.Services.Dialogs;
 using Prism.Unity;
 using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Common.Serialize;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Services.CheckFirmware;
 using Telecom.Flowmeter.Design.BusyIndicators;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogIn;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogOut;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DataRanges;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DateTime;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Ethernet;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.FirmwareUpgrade;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeometricExpansion;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Interfaces;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.LCD;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Serial;
 using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Managers;
 using Telecom.Flowmeter.Modules.DeviceSettings.Enums;
 using Telecom.Flowmeter.Modules.DeviceSettings.Models;
+using Telecom.Flowmeter.Modules.DeviceSettings.ViewModels;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Exceptions;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
@@ -43,7 +51,8 @@ namespace Telecom.Flowmeter.Tests
     /// The device of <see cref="ModbusDeviceFixture"/> plus the registers the device settings jobs
     /// under test use: the gas ultrasonic solver map (typed as SolverSettingsDto holds them) from
     /// address 200 on, the first pulse output from 400 on, the date/time, archive and network
-    /// settings from 500 on and the analog in, corrective factor, mode and LCD tabs from 600 on, all
+    /// settings from 500 on and the analog in and out, corrective factor, mode, LCD, panel, data range
+    /// and geometric expansion tabs from 600 on, all
     /// held by the stand-in.
     /// </summary>
     public sealed class DeviceSettingsFixture : IDisposable
@@ -104,6 +113,9 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.PRM_LCD_3RD_LINE1_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE1_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE1_PARAM_ADR, typeof(ushort)),
             (RegisterCodeEnum.PRM_LCD_3RD_LINE2_CODE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE2_TYPE, typeof(ushort)), (RegisterCodeEnum.PRM_LCD_3RD_LINE2_PARAM_ADR, typeof(ushort)),
             (RegisterCodeEnum.DensityOc, typeof(float)),
+            (RegisterCodeEnum.HeadType, typeof(ushort)), (RegisterCodeEnum.BoardVersion, typeof(ushort)), (RegisterCodeEnum.DevOutputDinamic_4_20mA_0, typeof(uint)),
+            (RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower, typeof(float)), (RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper, typeof(float)),
+            (RegisterCodeEnum.GeometricExpansionTemperatureSource, typeof(ushort)), (RegisterCodeEnum.GeometricExpansionPressureConst, typeof(float)),
         };
 
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
@@ -498,6 +510,131 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(screen.SelectedParameter1.ParameterCode, _fixture.GetUShort(RegisterCodeEnum.PRM_LCD_LINE1_CODE));
             Assert.Equal(_fixture.Addresses[RegisterCodeEnum.DensityOc], _fixture.GetUShort(RegisterCodeEnum.PRM_LCD_LINE1_PARAM_ADR));
             Assert.Equal((ushort)TypeCodeLcd.Single, _fixture.GetUShort(RegisterCodeEnum.PRM_LCD_LINE1_TYPE));
+        }
+
+        /// <summary>
+        /// Hands each dialog the module shows to the test, which opens its view model.
+        /// </summary>
+        private sealed class Dialogs : IDialogService
+        {
+            private readonly Action<string, IDialogParameters, Action<IDialogResult>> _show;
+
+            public Dialogs(Action<string, IDialogParameters, Action<IDialogResult>> show) => _show = show;
+
+            public void Show(string name, IDialogParameters parameters, Action<IDialogResult> callback) => _show(name, parameters, callback);
+
+            public void ShowDialog(string name, IDialogParameters parameters, Action<IDialogResult> callback) => _show(name, parameters, callback);
+        }
+
+        [Fact]
+        public async Task PanelInterface_BoardIsReadFromTheDevice_AndAJunctionIsSetInTheConfigurationDialog()
+        {
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.HeadType], (ushort)HeadTypeEnum.Telecom_Flow_LF);
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.BoardVersion], 2);
+            await ConnectAsync();
+            IDialogResult closed = null;
+            _container.RegisterInstance<IDialogService>(new Dialogs((name, parameters, callback) =>
+            {
+                Assert.Equal("ConfigurationDialogView", name);
+                var dialog = _container.Resolve<ConfigurationDialogViewModel>();
+                dialog.RequestClose += result => closed = closed ?? result;
+                dialog.RequestClose += callback;
+                dialog.OnDialogOpened(parameters);
+                ((PulseOutSettingsViewModel)dialog.InViewModel).FactorW.Value = 25f;
+                dialog.WriteCommand.Execute();
+                dialog.CloseCommand.Execute();
+            }));
+            var panel = _container.Resolve<PanelInterfaceViewModel>();
+
+            Assert.Equal(HeadTypeEnum.Telecom_Flow_LF, panel.HeadType);
+            Assert.Equal(2, panel.BoardVersion);
+
+            panel.ShowJunctionSettingsCommand.Execute(panel.Junctions.Single(e => e.JunctionType == JunctionType.PulseOut));
+            Assert.IsType<PulseOutSettingsViewModel>(panel.JunctionSettings);
+            Assert.Equal(25f, _fixture.GetFloat(RegisterCodeEnum.Out1_K_Ratio));
+            // Closing hands the written settings back to the panel.
+            Assert.Equal(ButtonResult.OK, closed.Result);
+            Assert.IsType<PulseOutSettingsViewModel>(closed.Parameters.GetValue<BaseSettingsViewModel>("outViewModel"));
+        }
+
+        [Fact]
+        public async Task AnalogOutSettings_MappingRegister_IsSplitIntoItsFourParameters()
+        {
+            // One byte a parameter, the first in the low byte.
+            _fixture.SetUInt(RegisterCodeEnum.DevOutputDinamic_4_20mA_0, 0x0A050E02);
+            await ConnectAsync();
+            var settings = new AnalogOutSettingsViewModel(_modbus, _container.Resolve<ILogger>(), _container.Resolve<INotificationService>(), new Junction(JunctionType.AnalogOut, 1));
+
+            Assert.Equal(new uint[] { 2, 14, 5, 10 }, new[] { settings.MappingParameter1Selected, settings.MappingParameter2Selected, settings.MappingParameter3Selected, settings.MappingParameter4Selected });
+        }
+
+        [Fact]
+        public async Task DataRanges_LowerAndUpperLimits_AreShownFromTheDevice()
+        {
+            _fixture.SetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower, 1.5f);
+            _fixture.SetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper, 90f);
+            await ConnectAsync();
+            var ranges = _container.Resolve<DataRangeSettingsViewModel>();
+            await ActivateAsync(ranges);
+
+            // The ranges whose registers this device lacks are not listed.
+            var range = Assert.Single(ranges.Ranges);
+            Assert.Equal(Modules.DeviceSettings.Properties.Resources.DataRangeVolumeFlowOperating, range.Title);
+            Assert.Equal(1.5f, range.LowerW.Value);
+            Assert.Equal(90f, range.UpperW.Value);
+        }
+
+        [Fact]
+        public async Task GeometricExpansion_SourceAndConstant_AreShownFromTheDevice()
+        {
+            // Writing asks for confirmation in a WPF MessageBox first, which Mono lacks: only the read is tested.
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.GeometricExpansionTemperatureSource], 2);
+            _fixture.SetFloat(RegisterCodeEnum.GeometricExpansionPressureConst, 101.3f);
+            await ConnectAsync();
+            var expansion = _container.Resolve<GeometricExpansionViewModel>();
+            await ActivateAsync(expansion);
+
+            Assert.Equal((ushort)2, expansion.TemperatureSourceW.Value);
+            Assert.Equal(101.3f, expansion.PressureConstW.Value);
+        }
+
+        [Fact]
+        public async Task FirmwareUpgrade_ServerIsAskedWithTheKeyFromItsDialog_AndListsItsFirmware()
+        {
+            await ConnectAsync();
+            // The firmware server stand-in offers a file for firmware version 3 and key "key".
+            _modbus.ConnectedDevice.Device.FirmWare.Version = 3;
+            _container.RegisterInstance<IDialogService>(new Dialogs((name, parameters, callback) =>
+            {
+                Assert.Equal("FirmwareUpgradeInputKeyView", name);
+                var dialog = _container.Resolve<FirmwareUpgradeInputKeyViewModel>();
+                dialog.RequestClose += callback;
+                dialog.OnDialogOpened(parameters);
+                dialog.InputKey = " key ";
+                dialog.AcceptCommand.Execute();
+            }));
+            _container.RegisterSingleton<ICheckFirmware, CheckFirmware>();
+            var settings = _container.Resolve<ISettingsService>();
+            var before = settings.ReadRegister("FirmwareServer", "https://firmware.example");
+            using (var server = new FirmwareServerStandIn())
+            {
+                settings.WriteRegister("FirmwareServer", server.Address);
+                try
+                {
+                    var upgrade = _container.Resolve<FirmwareUpgradeViewModel>();
+                    var listed = new TaskCompletionSource<bool>();
+                    upgrade.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(upgrade.IsCanDownload) && upgrade.IsCanDownload) listed.TrySetResult(true); };
+
+                    upgrade.CheckRemoteFirmwareCommand.Execute();
+
+                    Assert.Same(listed.Task, await Task.WhenAny(listed.Task, Task.Delay(10000)));
+                    Assert.Equal("firmware-0003-000001.hex", Assert.Single(upgrade.FirmwareList).FirmwareName);
+                }
+                finally
+                {
+                    settings.WriteRegister("FirmwareServer", before);
+                }
+            }
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.ViewModels
             // A disconnect reported through this event closes the dialog with Cancel.
             modbusService.ConnectionChanged += ModbusOnConnectionChanged;
 
-            CloseCommand = new DelegateCommand(() => { RequestClose?.Invoke(null); });
+            CloseCommand = new DelegateCommand(() => { RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters { { "outViewModel", OutViewModel } })); });
         }
 
         private async void ReadExecute()

@@ -79,49 +79,49 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DataRanges
             // The first call builds the list; later calls only refresh the ranges already in it.
             if (Ranges == null)
             {
-                // Each range pairs the "Up" and "Down" register of one measured value. The order
+                // Each range pairs the lower and upper limit register of one measured value. The order
                 // of the Add calls is the order the user sees.
                 Ranges = new ObservableCollection<RangeModel>();
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeVolumeFlowOperating,
-                    GetWrapper(RegisterCodeEnum.VolumeFlowOperatingUp),
-                    GetWrapper(RegisterCodeEnum.VolumeFlowOperatingDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeVolumeFlowNormalized,
-                    GetWrapper(RegisterCodeEnum.VolumeFlowNormalizedUp),
-                    GetWrapper(RegisterCodeEnum.VolumeFlowNormalizedDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVolumeFlowNormalizedLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVolumeFlowNormalizedUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeVoG,
-                    GetWrapper(RegisterCodeEnum.VoGUp),
-                    GetWrapper(RegisterCodeEnum.VoGDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVoGLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVoGUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeVoS,
-                    GetWrapper(RegisterCodeEnum.VoSUp),
-                    GetWrapper(RegisterCodeEnum.VoSDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVoSLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeVoSUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeMolarMass,
-                    GetWrapper(RegisterCodeEnum.MolarMassUp),
-                    GetWrapper(RegisterCodeEnum.MolarMassDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeMolarMassLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeMolarMassUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeMassFlow,
-                    GetWrapper(RegisterCodeEnum.MassFlowUp),
-                    GetWrapper(RegisterCodeEnum.MassFlowDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeMassFlowLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeMassFlowUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeDensityOperating,
-                    GetWrapper(RegisterCodeEnum.DensityOperatingUp),
-                    GetWrapper(RegisterCodeEnum.DensityOperatingDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeDensityOperatingLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeDensityOperatingUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeDensityNormalized,
-                    GetWrapper(RegisterCodeEnum.DensityNormalizedUp),
-                    GetWrapper(RegisterCodeEnum.DensityNormalizedDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeDensityNormalizedLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeDensityNormalizedUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangeTemperature,
-                    GetWrapper(RegisterCodeEnum.TemperatureUp),
-                    GetWrapper(RegisterCodeEnum.TemperatureDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeTemperatureLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangeTemperatureUpper)));
                 Ranges.Add(new RangeModel(
                     Resources.DataRangePressure,
-                    GetWrapper(RegisterCodeEnum.PressureUp),
-                    GetWrapper(RegisterCodeEnum.PressureDown)));
+                    GetWrapper(RegisterCodeEnum.Field_DataRangePressureLower),
+                    GetWrapper(RegisterCodeEnum.Field_DataRangePressureUpper)));
                 // Walks backwards so that RemoveAt does not shift entries not yet checked. For
                 // example, with 10 entries, removing index 9 leaves indices 0 to 8 in place.
                 for (var i = Ranges.Count - 1; i >= 0; i--)
