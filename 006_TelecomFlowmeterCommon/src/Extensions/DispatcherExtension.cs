@@ -9,47 +9,14 @@ namespace Telecom.Flowmeter.Common.Extensions
 
         /// <summary>
         /// Captures the dispatcher of the running application when the class is first touched, so
-        /// that must happen after the application exists. Where no WPF application runs (none
-        /// started, or no PresentationFramework), a background thread runs a dispatcher loop in
-        /// its place.
+        /// that must happen after the application exists. The master service's DispatcherExtension
+        /// finds it, or runs a dispatcher loop in its place where no WPF application runs.
         /// </summary>
         static DispatcherExtension()
         {
-            _Dispatcher = ApplicationDispatcher() ?? StartDispatcherThread();
+            _Dispatcher = Services.MasterService.Extensions.DispatcherExtension.Dispatcher;
         }
 
         public static Dispatcher Dispatcher => _Dispatcher;
-
-        private static Dispatcher ApplicationDispatcher()
-        {
-            try
-            {
-                return CurrentApplicationDispatcher();
-            }
-            catch (System.IO.FileNotFoundException)
-            {
-                return null;
-            }
-        }
-
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static Dispatcher CurrentApplicationDispatcher() => Application.Current?.Dispatcher;
-
-        private static Dispatcher StartDispatcherThread()
-        {
-            Dispatcher dispatcher = null;
-            using (var started = new System.Threading.ManualResetEventSlim())
-            {
-                var thread = new System.Threading.Thread(() =>
-                {
-                    dispatcher = Dispatcher.CurrentDispatcher;
-                    started.Set();
-                    Dispatcher.Run();
-                }) { IsBackground = true, Name = nameof(DispatcherExtension) };
-                thread.Start();
-                started.Wait();
-            }
-            return dispatcher;
-        }
     }
 }

@@ -1,32 +1,16 @@
-using Prism.Mvvm;
 using Telecom.Flowmeter.Common.Models;
+using Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors.Models;
 
 namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 {
     /// <summary>
-    /// One row of the corrective factors tab: its caption and the register that holds the factor.
+    /// One row of the corrective factors tab: the module's NewCorrectiveFactorDto under the name
+    /// the tabs use, with its caption and the register that holds the factor.
     /// </summary>
-    class CorrectiveFactorDto : BindableBase
+    class CorrectiveFactorDto : NewCorrectiveFactorDto
     {
-        private string _Name;
-        private WrapperRegister _Wrapper;
-
-        public CorrectiveFactorDto(string name, WrapperRegister wrapper)
+        public CorrectiveFactorDto(string name, WrapperRegister wrapper) : base(name, wrapper)
         {
-            Name = name;
-            Wrapper = wrapper;
-        }
-
-        public string Name
-        {
-            get { return _Name; }
-            set { SetProperty(ref _Name, value); }
-        }
-
-        public WrapperRegister Wrapper
-        {
-            get { return _Wrapper; }
-            set { SetProperty(ref _Wrapper, value); }
         }
     }
 }
