@@ -569,7 +569,7 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
-        public async Task DataRanges_LowerAndUpperLimits_AreShownFromTheDevice()
+        public async Task DataRanges_LowerAndUpperLimits_AreShownFromTheDevice_AndAChangedOneWrittenBack()
         {
             _fixture.SetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower, 1.5f);
             _fixture.SetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper, 90f);
@@ -582,6 +582,14 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(Modules.DeviceSettings.Properties.Resources.DataRangeVolumeFlowOperating, range.Title);
             Assert.Equal(1.5f, range.LowerW.Value);
             Assert.Equal(90f, range.UpperW.Value);
+
+            // The screen's write asks in a WPF MessageBox first, which Mono lacks; the range's own write follows it.
+            _fixture.SetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower, 2f);
+            range.UpperW.Value = 95f;
+            Assert.True(range.Write());
+            Assert.Equal(95f, _fixture.GetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper));
+            // The lower limit was not edited, so the device keeps its own newer value.
+            Assert.Equal(2f, _fixture.GetFloat(RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower));
         }
 
         [Fact]

@@ -2,23 +2,29 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using NLog;
 using Prism.Events;
 using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.Services.CheckFirmware;
+using Telecom.Flowmeter.DataAccess.Sqlite;
+using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Telecom.Flowmeter.Services.HistoryData.Notificators;
+using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Notification;
 using Telecom.Flowmeter.Services.Settings;
 using Telecom.Flowmeter.Services.StaticDeviceInfo;
+using Telecom.Flowmeter.Services.Units;
 using Unity;
 using Xunit;
 
 namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
-    /// The services of 036, 040, 043 and 044 over the test database, resolved from a container
+    /// The services of 036, 040, 043, 044 and 045 over the test database, resolved from a container
     /// as App.RegisterTypes registers them (Prism adds the event aggregator).
     /// </summary>
     public class ServicesTests : IClassFixture<SqliteDatabaseFixture>
@@ -66,7 +72,43 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(1, raised);
             Assert.Equal("Archive read failed", notifications.Messages.Single().Message);
         }
-            [Fact]
+
+        [Fact]
+        public void Units_ConvertBetweenTwoUnitsOfOneGroup()
+        {
+            // Distance in metres in the device (firmware default), millimetres chosen on the units page;
+            // each unit's formula is its factor to the metre.
+            using (var data = new SqliteDataAccessService())
+            {
+                data.Units.Add(new UnitsEntity { Id = (int)UnitsEnum.Distance, Code = nameof(UnitsEnum.Distance), Name = "Длина", NameEn = "Distance" });
+                data.UnitsValues.Add(new UnitsValueEntity { Id = 1, UnitsId = 1, Code = "m", Name = "Meter", NameEn = "Meter", Caption = "м", CaptionEn = "m", Formula = 1 });
+                data.UnitsValues.Add(new UnitsValueEntity { Id = 2, UnitsId = 1, Code = "mm", Name = "Millimeter", NameEn = "Millimeter", Caption = "мм", CaptionEn = "mm", Formula = 0.001 });
+                data.UnitsModes.Add(new UnitsModeEntity { Id = 1, UnitsId = 1, Mode = (int)UnitsModeEnum.CustomSettings, UnitsValueId = 2 });
+                data.UnitsDefaults.Add(new UnitsDefaultEntity { Id = 1, UnitsId = 1, UnitsValueId = 1, FirmWareId = SqliteDatabaseFixture.FirmWareId });
+                data.SaveChanges();
+            }
+            var container = Container();
+            container.RegisterSingleton<IModbus, ModbusService>();
+            container.RegisterSingleton<IUnitsService, UnitsService>();
+            var units = container.Resolve<IUnitsService>();
+            Assert.Equal(0, units.GetUnitsValue(UnitsEnum.Distance, 2));
+
+            // On connecting, the service loads the firmware's defaults and builds its converters inside
+            // Dispatcher.Invoke(Action), which Mono lacks; the test does the same steps without it.
+            const BindingFlags hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(UnitsService).GetProperty("UnitsDefaults", hidden)
+                .SetValue(units, container.Resolve<ISqliteAccessService>().UnitsDefaults.GetAllByFirmWareId(SqliteDatabaseFixture.FirmWareId));
+            typeof(UnitsService).GetField("_UnitsConverter", hidden)
+                .SetValue(units, typeof(UnitsService).GetMethod("CreateUnitsConverter", hidden).Invoke(units, null));
+
+            Assert.Equal(2000, units.GetUnitsValue(UnitsEnum.Distance, 2));
+            Assert.Equal("mm", units.GetCaption(UnitsEnum.Distance).Code);
+            Assert.Equal(2000, units.ConvertFrom(1, 2));
+            Assert.Equal(2, units.ConvertFromCurrentTo(1, 2000));
+            units.Dispose();
+        }
+
+        [Fact]
         public async Task CheckFirmware_DownloadsAnAcceptedVersion_NotARefusedOne()
         {
             var container = Container();
