@@ -76,12 +76,12 @@ namespace Telecom.Flowmeter.Services.Settings
 
         public bool SetAnimated(bool isAnimated)
         {
-            return Change("IsAnimated", isAnimated ? 1 : 0);
+            return Change("IsAnimated", isAnimated ? 1 : 0, 1);
         }
 
         public bool SetNotificationPosition(NotificationPositionEnum position)
         {
-            return Change("NotificationPosition", (int)position);
+            return Change("NotificationPosition", (int)position, (int)NotificationPositionEnum.Default);
         }
 
         public T ReadRegister<T>(string name, T defaultValue = default)
@@ -152,9 +152,9 @@ namespace Telecom.Flowmeter.Services.Settings
             AppDomain.CurrentDomain.GetData("DataDirectory") as string
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), APP_DATA);
 
-        private bool Change<T>(string name, T value)
+        private bool Change<T>(string name, T value, T defaultValue = default)
         {
-            var old = ReadRegister<T>(name);
+            var old = ReadRegister(name, defaultValue);
             if (Equals(old, value))
                 return false;
             WriteRegister(name, value);
