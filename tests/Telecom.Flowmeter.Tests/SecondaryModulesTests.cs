@@ -25,6 +25,8 @@ using Xunit;
 using PulseUart = Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs.UartConfigureNotification;
 using SplitterSettings = Telecom.Flowmeter.Modules.Splitter.Components.Settings.Notifications.SettingsConfigureNotification;
 using AnalogSlave = Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications.SlaveConfigureNotification;
+using AnalogChangePassword = Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications.ChangePasswordNotification;
+using AnalogSettingsPanel = Telecom.Flowmeter.Modules.Analog.Components.Settings.SettingsComponentViewModel;
 
 namespace Telecom.Flowmeter.Tests
 {
@@ -36,6 +38,8 @@ namespace Telecom.Flowmeter.Tests
     /// </summary>
     public sealed class SecondaryModulesFixture : IDisposable
     {
+        public const int Developer = 4;
+
         private static readonly (RegisterCodeEnum Code, int TypeId, int Points)[] Registers = new[]
         {
             (RegisterCodeEnum.BaseAddressRS232, 1, 1), (RegisterCodeEnum.BaudRateRS232, 2, 2), (RegisterCodeEnum.ParityRS232, 1, 1), (RegisterCodeEnum.StopBitsRS232, 1, 1),
@@ -71,6 +75,10 @@ namespace Telecom.Flowmeter.Tests
             {
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 3, Code = typeof(float).FullName });
                 db.RegisterTypes.Add(new RegisterTypeEntity { Id = 6, Code = typeof(string).FullName });
+                // A developer and a service user with passwords, both of the splitter's device type.
+                var splitter = new List<DeviceTypeEntity> { db.DeviceTypes.Find((int)DeviceTypeEnum.Splitter) };
+                db.Users.Add(new UserEntity { Id = Developer, Name = "Разработчик", NameEn = "Developer", Login = UsersEnum.Developer.ToString(), CodeOnDevice = 10, Order = 4, HasPassword = true, DeviceTypes = splitter });
+                db.Users.Add(new UserEntity { Id = Developer + 1, Name = "Сервис", NameEn = "Service", Login = UsersEnum.Service.ToString(), CodeOnDevice = 9, Order = 3, HasPassword = true, DeviceTypes = splitter });
                 ushort address = 600;
                 var id = 6000;
                 foreach (var (code, typeId, points) in Registers)
@@ -83,7 +91,11 @@ namespace Telecom.Flowmeter.Tests
                     {
                         Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = typeId, RegisterCategoryId = 1,
                         Name = code.ToString(), Address = address, NumberOfPoint = points, RegisterCodeId = (int)code,
-                        Permissions = new List<PermissionProfileEntity> { new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true } }
+                        Permissions = new List<PermissionProfileEntity>
+                        {
+                            new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true },
+                            new PermissionProfileEntity { Id = id + 10000, UserId = Developer, Read = true, Write = true },
+                        }
                     });
                     Addresses[code] = address;
                     Modbus.Device.SetHoldingRegisters(address, new ushort[points]);
@@ -102,7 +114,33 @@ namespace Telecom.Flowmeter.Tests
 
         public ushort[] Get(RegisterCodeEnum code, int points = 1) => Modbus.Device.GetHoldingRegisters(Addresses[code], (ushort)points);
 
-        public void Dispose() => Modbus.Dispose();
+        private IUnityContainer _services;
+
+        /// <summary>
+        /// The services of the port tests, built once for all of them: the device managers'
+        /// register maps keep the Modbus service they first find.
+        /// </summary>
+        public IUnityContainer Services => _services ??= CreateServices();
+
+        private static IUnityContainer CreateServices()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
+            // The register maps of the device managers find the Modbus service through it.
+            container.RegisterInstance(new Common.Extensions.UnityContainerExtension(container));
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
+            container.RegisterSingleton<IModbus, ModbusService>();
+            container.RegisterSingleton<ISettingsService, SettingsService>();
+            container.RegisterSingleton<INotificationService, NotificationService>();
+            return container;
+        }
+
+        public void Dispose()
+        {
+            _services?.Resolve<IModbus>().Dispose();
+            Modbus.Dispose();
+        }
     }
 
     /// <summary>
@@ -114,28 +152,22 @@ namespace Telecom.Flowmeter.Tests
     public class SecondaryModulesTests : IClassFixture<SecondaryModulesFixture>, IDisposable
     {
         private readonly SecondaryModulesFixture _fixture;
+        private readonly IUnityContainer _container;
         private readonly IModbus _modbus;
 
         public SecondaryModulesTests(SecondaryModulesFixture fixture)
         {
             _fixture = fixture;
             Thread.CurrentPrincipal = fixture.Modbus.Principal;
-            var container = new UnityContainer();
-            container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
-            // The register maps of the device managers find the Modbus service through it.
-            container.RegisterInstance(new Common.Extensions.UnityContainerExtension(container));
-            container.RegisterSingleton<IEventAggregator, EventAggregator>();
-            container.RegisterSingleton<ISqliteAccessService, SqliteAccessService>();
-            container.RegisterSingleton<IModbus, ModbusService>();
-            container.RegisterSingleton<ISettingsService, SettingsService>();
-            _modbus = container.Resolve<IModbus>();
+            _container = fixture.Services;
+            _modbus = _container.Resolve<IModbus>();
         }
 
-        private async Task ConnectAsync()
+        private async Task ConnectAsync(int userId = SqliteDatabaseFixture.Operator)
         {
             var sqlite = _fixture.Modbus.Database.Service;
             var deviceType = sqlite.DeviceTypes.GetAll().Single(a => a.Code == DeviceTypeEnum.Splitter);
-            var user = sqlite.Users.Get(SqliteDatabaseFixture.Operator);
+            var user = sqlite.Users.Get(userId);
             var state = await _modbus.ConnectDeviceAsync(_fixture.Modbus.Setting(), CancellationToken.None, deviceType, _ => new IdentityModel(user, "secret"));
             Assert.True(state.Result, state.InnerException?.Message);
         }
@@ -144,7 +176,6 @@ namespace Telecom.Flowmeter.Tests
         {
             if (_modbus.IsConnected)
                 _modbus.DisconnectDeviceAsync().Wait();
-            _modbus.Dispose();
         }
 
         [Fact]
@@ -197,6 +228,21 @@ namespace Telecom.Flowmeter.Tests
                 Assert.False(await slave.WriteToDevice());
                 Assert.Equal(new ushort[] { 3 }, _fixture.Get(RegisterCodeEnum.BaseAddressRS485));
             }
+        }
+
+        [Fact]
+        public async Task ChangePassword_OfAPanelOpenedByADeveloper_ListsTheUsersOfTheDeviceType()
+        {
+            await ConnectAsync(SecondaryModulesFixture.Developer);
+            AnalogChangePassword dialog = null;
+            using (var panel = _container.Resolve<AnalogSettingsPanel>())
+            {
+                panel.ChangePasswordDialogRequest.Raised += (sender, e) => dialog = (AnalogChangePassword)e.Context;
+                panel.ChangePasswordCommand.Execute();
+            }
+
+            Assert.Equal(new[] { "Developer", "Service" }, dialog.Users.Select(a => a.Login).OrderBy(a => a));
+            Assert.Equal(SecondaryModulesFixture.Developer, dialog.SelectedUser.Id);
         }
 
         [Fact]

@@ -85,7 +85,8 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings
         public SettingsComponentViewModel(
             IModbus modbusService,
             ILogger logger,
-            INotificationService notificationService)
+            INotificationService notificationService,
+            ISqliteAccessService sqliteAccessService)
         {
             if (modbusService == null)
             {
@@ -103,6 +104,7 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings
             _modbusService = modbusService;
             _logger = logger;
             _notificationService = notificationService;
+            _sqliteAccessService = sqliteAccessService;
 
             Initializer = new ComponentInitializer(modbusService, logger, Initialize, UnInitialize);
 
@@ -320,8 +322,6 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings
 
         private void ChangePasswordExecute()
         {
-            // The notification is given _sqliteAccessService, and this class never assigns that
-            // field.
             ChangePasswordDialogRequest.Raise(
                 new ChangePasswordNotification(_modbusService, _sqliteAccessService)
                 { Title = Resources.ChangePassword },

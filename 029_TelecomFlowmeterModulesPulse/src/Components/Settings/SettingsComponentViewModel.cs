@@ -73,7 +73,8 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings
 
         public SettingsComponentViewModel(IModbus modbusService,
             ILogger logger,
-          INotificationService notificationService
+          INotificationService notificationService,
+          ISqliteAccessService sqliteAccessService
             )
         {
             if (modbusService == null) throw new ArgumentNullException(nameof(modbusService));
@@ -83,6 +84,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings
             _modbusService = modbusService;
             _logger = logger;
             _notificationService = notificationService;
+            _sqliteAccessService = sqliteAccessService;
 
             Initializer = new ComponentInitializer(modbusService, logger, Initialize, UnInitialize);
 
