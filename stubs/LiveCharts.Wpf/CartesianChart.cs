@@ -1,5 +1,6 @@
 // Stand-in for LiveCharts.Wpf (not served): a chart that draws each series of its Series as a
-// plain WPF polyline scaled to the data, and redraws when series, values or single values change.
+// plain WPF polyline (a row series as horizontal bars) scaled to the data, and redraws when series,
+// values or single values change.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,6 +38,9 @@ namespace LiveCharts.Wpf
         {
             AddVisualChild(_canvas);
             SizeChanged += (s, e) => Invalidate();
+            // As the real chart: series declared in XAML go into this collection, and the chart is never 0 high.
+            SetCurrentValue(SeriesProperty, new SeriesCollection());
+            SetCurrentValue(MinHeightProperty, 50d);
         }
 
         public SeriesCollection Series
@@ -91,6 +95,9 @@ namespace LiveCharts.Wpf
                 {
                     line.Changed += OnChanged;
                     _unsubscribe.Add(() => line.Changed -= OnChanged);
+                    // A logical child of the chart, so that a series declared in XAML binds to the chart's DataContext.
+                    if (line.Parent == null)
+                        AddLogicalChild(line);
                 }
 
                 var values = view?.Values;
@@ -129,6 +136,8 @@ namespace LiveCharts.Wpf
 
             double minX = all.Min(p => p.X), maxX = all.Max(p => p.X);
             double minY = all.Min(p => p.Y), maxY = all.Max(p => p.Y);
+            // Bars start at zero, and the outer rows keep half a row clear.
+            if (series.Any(view => view is RowSeries)) { minX = Math.Min(minX, 0); maxX = Math.Max(maxX, 0); minY -= 0.5; maxY += 0.5; }
             if (maxX == minX) { minX -= 1; maxX += 1; }
             if (maxY == minY) { minY -= 1; maxY += 1; }
 
@@ -142,6 +151,15 @@ namespace LiveCharts.Wpf
             {
                 var view = series[i] as LineSeries;
                 var stroke = Palette[i % Palette.Length];
+                if (view is RowSeries)
+                {
+                    foreach (var p in lines[i].Where(IsFinite))
+                    {
+                        Point from = ToScreen(new Point(0, p.Y)), to = ToScreen(p);
+                        _canvas.Children.Add(new Line { X1 = from.X, Y1 = from.Y, X2 = to.X, Y2 = to.Y, Stroke = stroke, StrokeThickness = 0.6 * height / (maxY - minY) });
+                    }
+                    continue;
+                }
                 foreach (var segment in Split(lines[i]))
                 {
                     var screen = new PointCollection(segment.Select(ToScreen));
@@ -181,7 +199,8 @@ namespace LiveCharts.Wpf
             for (int i = 0; i < values.Count; i++)
             {
                 DefaultMapper.Map(mapper, values[i], i, out var x, out var y);
-                points.Add(new Point(x, y));
+                // A row series lays its values along X, one row per value.
+                points.Add(view is RowSeries ? new Point(y, x) : new Point(x, y));
             }
 
             // Drawn in the order of the values, as the series holds them.

@@ -7,7 +7,7 @@ using LiveCharts.Definitions.Series;
 
 namespace LiveCharts.Wpf
 {
-    public class LineSeries : DependencyObject, ISeriesView
+    public class LineSeries : FrameworkElement, ISeriesView
     {
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             nameof(Title), typeof(string), typeof(LineSeries));
