@@ -11,8 +11,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
     public partial class CorrectiveFactorsGalderixView : System.Windows.Controls.TabItem
     {
         /// <summary>
-        /// Tab for corrective factors. Its markup declares no content, so the tab shows nothing of
-        /// its own.
+        /// Tab for the Galderix corrective factors; its view model comes by the naming convention.
         /// </summary>
         public CorrectiveFactorsGalderixView()
         {
