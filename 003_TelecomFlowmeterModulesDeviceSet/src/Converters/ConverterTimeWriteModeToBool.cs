@@ -24,9 +24,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Converters
                 return Enum.Parse(typeof(TimeWriteModeEnum), parameter.ToString());
             }
 
-            // An unchecked button changes nothing, leaving the selected mode for the checked button
+            // An unchecked button returns null, leaving the selected mode for the checked button
             // to set.
-            return Binding.DoNothing;
+            return null;
         }
     }
 }
