@@ -515,7 +515,7 @@ namespace Telecom.Flowmeter.Tests
         /// <summary>
         /// Hands each dialog the module shows to the test, which opens its view model.
         /// </summary>
-        private sealed class Dialogs : IDialogService
+        internal sealed class Dialogs : IDialogService
         {
             private readonly Action<string, IDialogParameters, Action<IDialogResult>> _show;
 

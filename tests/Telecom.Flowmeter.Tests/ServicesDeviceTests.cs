@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using NLog;
 using Prism.Events;
+using Prism.Services.Dialogs;
 using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
+using Telecom.Flowmeter.Design.BusyIndicators;
+using Telecom.Flowmeter.Modules.AllDevices.Models;
+using Telecom.Flowmeter.Modules.AllDevices.UserControls;
+using Telecom.Flowmeter.Modules.AllDevices.ViewModels;
 using Telecom.Flowmeter.Services.DeviceDataWriting;
 using Telecom.Flowmeter.Services.DiagnosticDevice;
 using Telecom.Flowmeter.Services.DiagnosticSession;
@@ -139,6 +145,19 @@ namespace Telecom.Flowmeter.Tests
         public async Task DiagnosticSession_IsRecordedAndPlayedBack()
         {
             var container = Container();
+            container.RegisterSingleton<IBusyIndicatorService, BusyIndicatorService>();
+            container.RegisterInstance<IDialogService>(new DeviceSettingsTests.Dialogs((name, parameters, callback) =>
+            {
+                Assert.Equal("RecordTimeDiagnosticSessionView", name);
+                var dialog = new RecordTimeDiagnosticSessionViewModel { Name = "Session", Description = "Check" };
+                dialog.RequestClose += callback;
+                dialog.AcceptCommand.Execute();
+            }));
+            var shown = new List<IBusyIndicator>();
+            container.Resolve<IEventAggregator>().GetEvent<BusyIndicatorEvent>().Subscribe(shown.Add);
+            // Built as AllDevicesViewModel builds it, and before the test listens to the service, so
+            // it has read its list again when the test sees the recording end.
+            var part = new RecordingDiagnosticSessionViewModel(container);
             var sessions = container.Resolve<IDiagnosticSessionService>();
             var results = new BlockingCollection<DiagnosticSessionResultEnum>();
             sessions.Changed += (session, result) => results.Add(result);
@@ -146,16 +165,30 @@ namespace Telecom.Flowmeter.Tests
             var modbus = await ConnectAsync(container);
             try
             {
-                sessions.StartRecording("Session", "Check", TimeSpan.FromSeconds(1), null);
+                part.SetDevice(new DeviceWithStatusModel(modbus.ConnectedDevice.Device, modbus));
+                Assert.True(part.RecordCommand.CanExecute());
+                part.RecordCommand.Execute();
                 Assert.True(results.TryTake(out var started, 10000));
                 Assert.Equal(DiagnosticSessionResultEnum.Progress, started);
+                // The dialog records a minute at least: the indicator's cancel stops it once a frame is recorded.
+                var recording = (BusyIndicatorProgress)shown.Single();
+                for (var i = 0; i < 100 && recording.Value == recording.Minimum; i++)
+                    await Task.Delay(100);
+                recording.CancelCallback();
                 Assert.True(results.TryTake(out var ended, 10000));
-                Assert.Equal(DiagnosticSessionResultEnum.Complete, ended);
+                Assert.Equal(DiagnosticSessionResultEnum.Canceled, ended);
+                Assert.Null(shown.Last());
 
-                var stored = container.Resolve<ISqliteAccessService>().DiagnosticSessions.Get(sessions.DiagnosticSession.Id);
-                Assert.Equal(DiagnosticSessionResultEnum.Complete, stored.Result);
+                part.SelectedDiagnosticSession = part.DiagnosticSessions.Single(a => a.Id == sessions.DiagnosticSession.Id);
+                // The service tells the end before it has closed the session file.
+                for (var i = 0; i < 100 && sessions.Open(part.SelectedDiagnosticSession) == null; i++)
+                    await Task.Delay(100);
+                part.OpenCommand.Execute();
+                for (var i = 0; i < 100 && modbus.ConnectionType != ConnectionTypeEnum.OffLine; i++)
+                    await Task.Delay(100);
+                Assert.Equal(ConnectionTypeEnum.OffLine, modbus.ConnectionType);
 
-                var playBack = sessions.Open(stored);
+                var playBack = modbus.Broadcasting.DiagnosticSession;
                 Assert.NotEmpty(playBack.Frames);
                 var register = playBack.DictionaryRegisters[ModbusDeviceFixture.DataAddress];
                 var frame = playBack.Frames.First();

@@ -63,6 +63,12 @@ namespace Telecom.Flowmeter.Modules.AllDevices.Properties {
             }
         }
 
+        public static string DiagnosticSessionRecording {
+            get {
+                return ResourceManager.GetString("DiagnosticSessionRecording", resourceCulture);
+            }
+        }
+
         public static string FoundDevices {
             get {
                 return ResourceManager.GetString("FoundDevices", resourceCulture);

@@ -6,7 +6,8 @@ using Prism.Services.Dialogs;
 namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
 {
     /// <summary>
-    /// Asks how long a diagnostic session is recorded; OK returns it as "duration".
+    /// Asks the name and description of a diagnostic session and how long it is recorded; OK
+    /// returns them as "name", "description" and "duration".
     /// </summary>
     internal class RecordTimeDiagnosticSessionViewModel : BindableBase, IDialogAware
     {
@@ -24,6 +25,10 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
             set => SetProperty(ref _Minutes, value);
         }
 
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
         public DelegateCommand AcceptCommand { get; }
 
         public DelegateCommand CancelCommand { get; }
@@ -36,7 +41,10 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
         {
             if (Minutes <= 0)
                 return;
-            RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters { { "duration", TimeSpan.FromMinutes(Minutes) } }));
+            RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters
+            {
+                { "name", Name }, { "description", Description }, { "duration", TimeSpan.FromMinutes(Minutes) }
+            }));
         }
 
         public bool CanCloseDialog() => true;
