@@ -8,7 +8,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Interfaces
     public partial class PanelInterfaceView : TabItem
     {
         /// <summary>
-        /// An empty tab that holds only its XAML content.
+        /// The interface panel tab; its view model comes from the view model locator.
         /// </summary>
         public PanelInterfaceView()
         {
