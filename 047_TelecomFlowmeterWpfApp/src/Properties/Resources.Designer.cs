@@ -113,6 +113,12 @@ namespace Telecom.Flowmeter.WpfApp.Properties {
             }
         }
         
+        public static string ExecutionModule {
+            get {
+                return ResourceManager.GetString("ExecutionModule", resourceCulture);
+            }
+        }
+        
         public static string GeneralInfo {
             get {
                 return ResourceManager.GetString("GeneralInfo", resourceCulture);
@@ -149,6 +155,12 @@ namespace Telecom.Flowmeter.WpfApp.Properties {
             }
         }
         
+        public static string LoadFirmware {
+            get {
+                return ResourceManager.GetString("LoadFirmware", resourceCulture);
+            }
+        }
+        
         public static string MeasuringSections {
             get {
                 return ResourceManager.GetString("MeasuringSections", resourceCulture);
@@ -173,6 +185,12 @@ namespace Telecom.Flowmeter.WpfApp.Properties {
             }
         }
         
+        public static string OilCalculator {
+            get {
+                return ResourceManager.GetString("OilCalculator", resourceCulture);
+            }
+        }
+        
         public static string PathDiagnostics {
             get {
                 return ResourceManager.GetString("PathDiagnostics", resourceCulture);
@@ -182,6 +200,12 @@ namespace Telecom.Flowmeter.WpfApp.Properties {
         public static string ProgramAlreadyRunning {
             get {
                 return ResourceManager.GetString("ProgramAlreadyRunning", resourceCulture);
+            }
+        }
+        
+        public static string ReducedDensity {
+            get {
+                return ResourceManager.GetString("ReducedDensity", resourceCulture);
             }
         }
         

@@ -39,15 +39,26 @@ namespace Telecom.Flowmeter.WpfApp.Services
                     Item(Resources.EventLog, "EventLogView", OnLine),
                     Item(Resources.RegisterLog, "ChangeLogRegisterView", OnLine)),
                 Context(
-                    Item(Resources.SettingDevice, "DeviceSettingsView", OnLine),
+                    Item(Resources.SettingDevice, "DeviceSettingsView", OnLine, new[] { DeviceGroupEnum.GasUltraSonic, DeviceGroupEnum.LiquidUltraSonic,
+                        DeviceGroupEnum.LiquidCoriolis, DeviceGroupEnum.LiquidGalderix, DeviceGroupEnum.GasPitot }),
+                    Item(Resources.SettingDevice, "SplitterView", OnLine, allowDeviceType: new[] { DeviceTypeEnum.Splitter }),
+                    Item(Resources.SettingDevice, "ExternalDisplayView", OnLine, allowDeviceType: new[] { DeviceTypeEnum.ExternalDisplay }),
+                    Item(Resources.SettingDevice, "PulseView", OnLine, allowDeviceType: new[] { DeviceTypeEnum.PulseConverter }),
+                    Item(Resources.SettingDevice, "AnalogView", OnLine, allowDeviceType: new[] { DeviceTypeEnum.AnalogConverter }),
                     Item(Resources.MeasuringSections, "MeasuringPointsConfigView", OnLine),
                     Item(Resources.ZeroSetting, "ZeroSettingView", OnLine),
                     Item(Resources.Calibration, "CalibrationView", OnLine),
                     Item(Resources.AirCalibration, "AirCalibrationView", OnLine, new[] { DeviceGroupEnum.GasUltraSonic }),
+                    Item(Resources.OilCalculator, "OilCalculatorView", OnLine),
+                    Item(Resources.ReducedDensity, "ReducedDensityView", OnLine),
                     Item(Resources.CheckingIO, "IoCheckView", OnLine),
                     Item(Resources.GeneralInfo, "GeneralInfoView", OnLine),
+                    Item(Resources.GeneralInfoEdit, "SavingSettingsView", OnLine),
                     Item(Resources.ReportParameters, "ReportDeviceInfo", OnLine),
-                    Item(Resources.Development, "DevelopmentView", OnLine, allowUsers: new[] { UsersEnum.Developer })),
+                    Item(Resources.ExecutionModule, "ShieldsView", OnLine, new[] { DeviceGroupEnum.GasUltraSonic, DeviceGroupEnum.LiquidUltraSonic,
+                        DeviceGroupEnum.LiquidCoriolis, DeviceGroupEnum.GasPitot }),
+                    Item(Resources.Development, "DevelopmentView", OnLine, allowUsers: new[] { UsersEnum.Developer }),
+                    Item(Resources.LoadFirmware, "LoadFirmWareView", OnLine, allowUsers: new[] { UsersEnum.Developer })),
             };
 
             ItemsView = CollectionViewSource.GetDefaultView(Items);
@@ -60,8 +71,8 @@ namespace Telecom.Flowmeter.WpfApp.Services
             new NavigateContext(ActiveExecute, items, _logger);
 
         private static NavigateModel Item(string title, string viewName, ConnectionTypeEnum[] allowConnectionType = null,
-            DeviceGroupEnum[] allowDeviceGroup = null, UsersEnum[] allowUsers = null) =>
-            new NavigateModel(title, viewName, null, null, null, allowUsers, null, allowConnectionType, allowDeviceGroup);
+            DeviceGroupEnum[] allowDeviceGroup = null, UsersEnum[] allowUsers = null, DeviceTypeEnum[] allowDeviceType = null) =>
+            new NavigateModel(title, viewName, null, null, null, allowUsers, null, allowConnectionType, allowDeviceGroup, allowDeviceType);
 
         /// <summary>
         /// The archives module registers one view per device group, named "Group.ArchivesXView"
