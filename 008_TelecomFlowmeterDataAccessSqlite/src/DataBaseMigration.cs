@@ -91,7 +91,7 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
 
             // foreign keys=true makes SQLite enforce the REFERENCES clauses, so parent rows must
             // exist before child rows are saved.
-            using (var dbContext = new SqliteDataAccessService($"Data Source=|DataDirectory|\\{TEMPONARY_DATA_NAME};foreign keys=true;Version=3"))
+            using (var dbContext = new SqliteDataAccessService($"Data Source=|DataDirectory|/{TEMPONARY_DATA_NAME};foreign keys=true;Version=3"))
             {
                 try
                 {

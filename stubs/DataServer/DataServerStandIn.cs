@@ -1,11 +1,13 @@
 // Stand-in for the remote data service (the maker's server, not to be had): a WCF host on 127.0.0.1
-// answering the data-service calls of the database update (046) from a data file.
+// answering the data-service calls of the database update (046) and of the template database
+// (008 DataBaseMigration.CreateDataBase) from a data file.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Threading;
 using System.Transactions;
 using Newtonsoft.Json;
@@ -44,10 +46,80 @@ namespace DataServer
         FirmWareDataContract[] FirmWaresGetAll(string computerName);
     }
 
+    [ServiceContract(Name = "IExportsService", Namespace = "http://tempuri.org/")]
+    public interface IExportsService
+    {
+        [OperationContract(Action = "http://tempuri.org/IExportsService/GetDevice", ReplyAction = "http://tempuri.org/IExportsService/GetDeviceResponse")]
+        DeviceDataContract GetDevice();
+    }
+
+    [ServiceContract(Name = "IUsersService", Namespace = "http://tempuri.org/")]
+    public interface IUsersService
+    {
+        [OperationContract(Action = "http://tempuri.org/IUsersService/UsersGetAll", ReplyAction = "http://tempuri.org/IUsersService/UsersGetAllResponse")]
+        UserDataContract[] UsersGetAll();
+    }
+
+    [ServiceContract(Name = "IRegisterTypesService", Namespace = "http://tempuri.org/")]
+    public interface IRegisterTypesService
+    {
+        [OperationContract(Action = "http://tempuri.org/IRegisterTypesService/RegisterTypesGetAll", ReplyAction = "http://tempuri.org/IRegisterTypesService/RegisterTypesGetAllResponse")]
+        RegisterTypeDataContract[] RegisterTypesGetAll();
+    }
+
+    [ServiceContract(Name = "IUnitsService", Namespace = "http://tempuri.org/")]
+    public interface IUnitsService
+    {
+        [OperationContract(Action = "http://tempuri.org/IUnitsService/UnitsGetAll", ReplyAction = "http://tempuri.org/IUnitsService/UnitsGetAllResponse")]
+        UnitsDataContract[] UnitsGetAll();
+
+        [OperationContract(Action = "http://tempuri.org/IUnitsService/UnitsGetAllDefault", ReplyAction = "http://tempuri.org/IUnitsService/UnitsGetAllDefaultResponse")]
+        UnitsDefaultDataContract[] UnitsGetAllDefault();
+
+        [OperationContract(Action = "http://tempuri.org/IUnitsService/UnitsGetAllUnitsValue", ReplyAction = "http://tempuri.org/IUnitsService/UnitsGetAllUnitsValueResponse")]
+        UnitsValueDataContract[] UnitsGetAllUnitsValue();
+    }
+
+    [ServiceContract(Name = "IEventSourcesService", Namespace = "http://tempuri.org/")]
+    public interface IEventSourcesService
+    {
+        [OperationContract(Action = "http://tempuri.org/IEventSourcesService/EventSourcesGetAll", ReplyAction = "http://tempuri.org/IEventSourcesService/EventSourcesGetAllResponse")]
+        EventSourceDataContract[] EventSourcesGetAll();
+    }
+
+    [ServiceContract(Name = "IEventSeveritiesService", Namespace = "http://tempuri.org/")]
+    public interface IEventSeveritiesService
+    {
+        [OperationContract(Action = "http://tempuri.org/IEventSeveritiesService/EventSeveritiesGetAll", ReplyAction = "http://tempuri.org/IEventSeveritiesService/EventSeveritiesGetAllResponse")]
+        EventSeverityDataContract[] EventSeveritiesGetAll();
+    }
+
+    [ServiceContract(Name = "IEventDirectionsService", Namespace = "http://tempuri.org/")]
+    public interface IEventDirectionsService
+    {
+        [OperationContract(Action = "http://tempuri.org/IEventDirectionsService/EventDirectionsGetAll", ReplyAction = "http://tempuri.org/IEventDirectionsService/EventDirectionsGetAllResponse")]
+        EventDirectionDataContract[] EventDirectionsGetAll();
+    }
+
+    [ServiceContract(Name = "IEventStatusLayoutsService", Namespace = "http://tempuri.org/")]
+    public interface IEventStatusLayoutsService
+    {
+        [OperationContract(Action = "http://tempuri.org/IEventStatusLayoutsService/EventStatusLayoutsGetAll", ReplyAction = "http://tempuri.org/IEventStatusLayoutsService/EventStatusLayoutsGetAllResponse")]
+        EventStatusLayoutDataContract[] EventStatusLayoutsGetAll();
+    }
+
+    [ServiceContract(Name = "IEventDiagGroupsService", Namespace = "http://tempuri.org/")]
+    public interface IEventDiagGroupsService
+    {
+        [OperationContract(Action = "http://tempuri.org/IEventDiagGroupsService/EventDiagGroupsGetAll", ReplyAction = "http://tempuri.org/IEventDiagGroupsService/EventDiagGroupsGetAllResponse")]
+        EventDiagGroupDataContract[] EventDiagGroupsGetAll();
+    }
+
     /// <summary>
     /// What the data server holds: the version of the actual database and its device groups,
-    /// device types and firmware versions. Read from the data file (JSON, member names as in the
-    /// data contracts).
+    /// device types, firmware versions (with their event and diagnostic messages), users, register
+    /// types, units and event references, and the register maps of firmware versions by firmware
+    /// id. Read from the data file (JSON, member names as in the data contracts).
     /// </summary>
     [DataContract]
     public class DataServerData
@@ -56,12 +128,37 @@ namespace DataServer
         [DataMember] public DeviceGroupDataContract[] DeviceGroups { get; set; }
         [DataMember] public DeviceTypeDataContract[] DeviceTypes { get; set; }
         [DataMember] public FirmWareDataContract[] FirmWares { get; set; }
+        [DataMember] public UserDataContract[] Users { get; set; }
+        [DataMember] public RegisterTypeDataContract[] RegisterTypes { get; set; }
+        [DataMember] public UnitsDataContract[] Units { get; set; }
+        [DataMember] public UnitsValueDataContract[] UnitsValues { get; set; }
+        [DataMember] public UnitsDefaultDataContract[] UnitsDefaults { get; set; }
+        [DataMember] public EventSourceDataContract[] EventSources { get; set; }
+        [DataMember] public EventSeverityDataContract[] EventSeverities { get; set; }
+        [DataMember] public EventDirectionDataContract[] EventDirections { get; set; }
+        [DataMember] public EventStatusLayoutDataContract[] EventStatusLayouts { get; set; }
+        [DataMember] public EventDiagGroupDataContract[] EventDiagGroups { get; set; }
+        [DataMember] public Dictionary<int, RegisterGroup[]> RegisterMaps { get; set; }
+    }
+
+    /// <summary>
+    /// A group of a firmware's register map: its registers and nested groups.
+    /// </summary>
+    [DataContract]
+    public class RegisterGroup
+    {
+        [DataMember] public int Id { get; set; }
+        [DataMember] public string Name { get; set; }
+        [DataMember] public RegisterGroup[] Groups { get; set; }
+        [DataMember] public RegisterDataContract[] Registers { get; set; }
     }
 
     /// <summary>
     /// The data server as the program sees it: endpoints ReleaseService, DeviceGroupsService,
-    /// DeviceTypesService and FirmWaresService (BasicHttpBinding) under a base address on
-    /// 127.0.0.1, as the program's configuration names them
+    /// DeviceTypesService, FirmWaresService, ExportsService, UsersService, RegisterTypesService,
+    /// UnitsService, EventSourcesService, EventSeveritiesService, EventDirectionsService,
+    /// EventStatusLayoutsService and EventDiagGroupsService (BasicHttpBinding) under a base address
+    /// on 127.0.0.1, as the program's configuration names them
     /// (http://127.0.0.1:PORT/DataService/NameService). It answers every computer name alike.
     /// Tests start it in-process; the program never does.
     /// </summary>
@@ -102,10 +199,19 @@ namespace DataServer
             var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
             try
             {
-                foreach (var contract in new[] { typeof(IReleaseService), typeof(IDeviceGroupsService), typeof(IDeviceTypesService), typeof(IFirmWaresService) })
+                foreach (var contract in new[]
+                {
+                    typeof(IReleaseService), typeof(IDeviceGroupsService), typeof(IDeviceTypesService), typeof(IFirmWaresService),
+                    typeof(IExportsService), typeof(IUsersService), typeof(IRegisterTypesService), typeof(IUnitsService),
+                    typeof(IEventSourcesService), typeof(IEventSeveritiesService), typeof(IEventDirectionsService),
+                    typeof(IEventStatusLayoutsService), typeof(IEventDiagGroupsService)
+                })
                 {
                     var host = new ServiceHost(services, new Uri(baseAddress, contract.Name.Substring(1)));
                     host.AddServiceEndpoint(contract, binding, "");
+                    // Mono keeps as many channels waiting for requests as sessions are allowed (ten),
+                    // each on a pool thread, which grows by two threads a second: one a host.
+                    host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 1 });
                     host.Open();
                     _hosts.Add(host);
                 }
@@ -125,7 +231,9 @@ namespace DataServer
         public void Dispose() => Stop();
 
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
-        private sealed class DataServices : IReleaseService, IDeviceGroupsService, IDeviceTypesService, IFirmWaresService
+        private sealed class DataServices : IReleaseService, IDeviceGroupsService, IDeviceTypesService, IFirmWaresService,
+            IExportsService, IUsersService, IRegisterTypesService, IUnitsService, IEventSourcesService, IEventSeveritiesService,
+            IEventDirectionsService, IEventStatusLayoutsService, IEventDiagGroupsService
         {
             private readonly DataServerStandIn _server;
 
@@ -144,6 +252,45 @@ namespace DataServer
             public DeviceTypeDataContract[] DeviceTypesGetAll(string computerName) => Data.DeviceTypes?.ToArray() ?? new DeviceTypeDataContract[0];
 
             public FirmWareDataContract[] FirmWaresGetAll(string computerName) => Data.FirmWares?.ToArray() ?? new FirmWareDataContract[0];
+
+            /// <summary>
+            /// The firmware versions that have a register map, each with the root of its map (no
+            /// group of its own, id 0) holding the map's groups.
+            /// </summary>
+            public DeviceDataContract GetDevice() => new DeviceDataContract
+            {
+                FirmWares = All(Data.FirmWares).Where(_ => Data.RegisterMaps?.ContainsKey(_.Id) == true)
+                    .ToDictionary(_ => _, _ => new GroupDataContract { Items = Groups(Data.RegisterMaps[_.Id], null) })
+            };
+
+            /// <summary>The groups as the export nests them: each one's subgroups, then its registers.</summary>
+            private static ItemDataContract[] Groups(RegisterGroup[] groups, int? parentId) => All(groups).Select(_ => new GroupDataContract
+            {
+                Id = _.Id, Name = _.Name, ParentId = parentId,
+                Items = Groups(_.Groups, _.Id).Concat(All(_.Registers)).ToArray()
+            }).ToArray<ItemDataContract>();
+
+            public UserDataContract[] UsersGetAll() => All(Data.Users);
+
+            public RegisterTypeDataContract[] RegisterTypesGetAll() => All(Data.RegisterTypes);
+
+            public UnitsDataContract[] UnitsGetAll() => All(Data.Units);
+
+            public UnitsDefaultDataContract[] UnitsGetAllDefault() => All(Data.UnitsDefaults);
+
+            public UnitsValueDataContract[] UnitsGetAllUnitsValue() => All(Data.UnitsValues);
+
+            public EventSourceDataContract[] EventSourcesGetAll() => All(Data.EventSources);
+
+            public EventSeverityDataContract[] EventSeveritiesGetAll() => All(Data.EventSeverities);
+
+            public EventDirectionDataContract[] EventDirectionsGetAll() => All(Data.EventDirections);
+
+            public EventStatusLayoutDataContract[] EventStatusLayoutsGetAll() => All(Data.EventStatusLayouts);
+
+            public EventDiagGroupDataContract[] EventDiagGroupsGetAll() => All(Data.EventDiagGroups);
+
+            private static T[] All<T>(IEnumerable<T> items) => items?.ToArray() ?? new T[0];
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Telecom.Flowmeter.Tests
     public class UpdateDataBaseMigrationServiceTests : IClassFixture<SqliteDatabaseFixture>
     {
         /// <summary>Base address of the data-service endpoints in App.config.</summary>
-        private const string DataServiceAddress = "http://127.0.0.1:8733/DataService/";
+        internal const string DataServiceAddress = "http://127.0.0.1:8733/DataService/";
 
         private readonly SqliteDatabaseFixture _db;
 
@@ -26,12 +26,13 @@ namespace Telecom.Flowmeter.Tests
             _db = db;
         }
 
-        /// <summary>The service as App registers it, over the fixture's SqliteAccessService.</summary>
-        private IUpdateDataBaseMigrationService CreateService()
+        /// <summary>
+        /// Mono's WCF finds the contract of a configured endpoint by scanning the types of every
+        /// loaded assembly; an assembly whose WPF types do not load here fails that scan once and
+        /// is skipped afterwards.
+        /// </summary>
+        internal static void ScanClientContracts()
         {
-            // Mono's WCF finds the contract of a configured endpoint by scanning the types of every
-            // loaded assembly; an assembly whose WPF types do not load here fails that scan once and
-            // is skipped afterwards.
             for (var attempt = 0; ; attempt++)
             {
                 try
@@ -43,7 +44,12 @@ namespace Telecom.Flowmeter.Tests
                 {
                 }
             }
+        }
 
+        /// <summary>The service as App registers it, over the fixture's SqliteAccessService.</summary>
+        private IUpdateDataBaseMigrationService CreateService()
+        {
+            ScanClientContracts();
             var container = new UnityContainer();
             container.RegisterInstance<ILogger>(LogManager.GetCurrentClassLogger());
             container.RegisterInstance(_db.Service);
