@@ -8,12 +8,15 @@ using Prism.Events;
 using Telecom.Flowmeter.BusinessAccess;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Identity;
+using Telecom.Flowmeter.BusinessAccess.Models;
+using Telecom.Flowmeter.Design.BusyIndicators;
 using Telecom.Flowmeter.Services.Modbus.Models;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Telecom.Flowmeter.Services.Modbus;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Settings;
+using Prism.Regions;
 using Prism.Services.Dialogs;
 using Telecom.Flowmeter.Services.Notification;
 using Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs;
@@ -270,6 +273,56 @@ namespace Telecom.Flowmeter.Tests
                     Assert.Equal(new ushort[] { 7 }, _fixture.Get(RegisterCodeEnum.BaseAddress));
                     Assert.Equal((ushort?)7, read.ResultModel.BusAddress);
                 }
+            }
+        }
+
+        [Fact]
+        public async Task DevelopmentPage_ChangesAPasswordOnTheDevice_AndLoadsDefaultValuesThroughTheChosenPort()
+        {
+            await ConnectAsync(SecondaryModulesFixture.Developer);
+            var sqlite = _container.Resolve<ISqliteAccessService>();
+            if (sqlite.DevelopmentConnections.GetDefault() == null)
+                sqlite.DevelopmentConnections.Add(new DevelopmentConnectionModel
+                {
+                    Port = "COM1", Timeout = 100, Address = 1, BaudRate = 9600, DataBits = 8,
+                    Protocol = ProtocolEnum.RTU, Parity = System.IO.Ports.Parity.None, StopBits = System.IO.Ports.StopBits.One
+                });
+            // The page's services as App registers them.
+            var page = _container.CreateChildContainer();
+            page.RegisterInstance<Prism.Ioc.IContainerProvider>(new Prism.Unity.Ioc.UnityContainerExtension(page));
+            page.RegisterSingleton<IRegionManager, RegionManager>();
+            page.RegisterSingleton<IRegionBehaviorFactory, RegionBehaviorFactory>();
+            page.RegisterSingleton<IBusyIndicatorService, BusyIndicatorService>();
+            page.RegisterInstance<IDialogService>(new DeviceSettingsTests.Dialogs((name, parameters, callback) =>
+            {
+                // The change-password dialog's accept needs WPF's MessageBox, which Mono lacks: its OK is handed in.
+                if (name == "ChangePasswordView")
+                {
+                    callback(new DialogResult(ButtonResult.OK, new DialogParameters { { "login", UsersEnum.Service.ToString() }, { "password", "new" } }));
+                    return;
+                }
+                Assert.Equal("LoadDefaultValuesView", name);
+                var load = page.Resolve<Modules.Development.ViewModels.LoadDefaultValuesViewModel>();
+                load.RequestClose += callback;
+                // As the dialog's view sets it.
+                load.IsValid = true;
+                load.PortNameSelected = "/dev/flowmeter-no-such-port";
+                load.BaudRateSelected = 9600;
+                load.AcceptCommand.Execute();
+            }));
+            var messages = page.Resolve<INotificationService>();
+            using (var development = page.Resolve<Modules.Development.ViewModels.DevelopmentViewModel>())
+            {
+                // The splitter keeps no passwords, so the device refuses the change.
+                development.ChangePasswordCommand.Execute();
+                Assert.Equal(Modules.Development.Properties.Resources.PasswordNotChanged, messages.Messages.Last().Message);
+
+                development.LoadDefaultValuesCommand.Execute();
+                for (var i = 0; i < 50 && !messages.Messages.Last().Message.StartsWith(Modules.Development.Properties.Resources.DefaultValuesNotLoaded); i++)
+                    await Task.Delay(100);
+                Assert.IsType<Services.Notification.Models.NotifyErrorModel>(messages.Messages.Last());
+                Assert.StartsWith(Modules.Development.Properties.Resources.DefaultValuesNotLoaded, messages.Messages.Last().Message);
+                Assert.Contains("/dev/flowmeter-no-such-port", messages.Messages.Last().Message);
             }
         }
     }

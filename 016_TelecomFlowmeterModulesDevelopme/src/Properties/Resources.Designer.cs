@@ -39,6 +39,30 @@ namespace Telecom.Flowmeter.Modules.Development.Properties {
             }
         }
 
+        public static string DefaultValuesLoaded {
+            get {
+                return ResourceManager.GetString("DefaultValuesLoaded", resourceCulture);
+            }
+        }
+
+        public static string DefaultValuesNotLoaded {
+            get {
+                return ResourceManager.GetString("DefaultValuesNotLoaded", resourceCulture);
+            }
+        }
+
+        public static string PasswordHasChanged {
+            get {
+                return ResourceManager.GetString("PasswordHasChanged", resourceCulture);
+            }
+        }
+
+        public static string PasswordNotChanged {
+            get {
+                return ResourceManager.GetString("PasswordNotChanged", resourceCulture);
+            }
+        }
+
         public static string UploadDeviceData {
             get {
                 return ResourceManager.GetString("UploadDeviceData", resourceCulture);

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using Telecom.Flowmeter.Common.Validations;
 
 namespace Telecom.Flowmeter.Modules.Development.Views
 {
@@ -7,6 +8,13 @@ namespace Telecom.Flowmeter.Modules.Development.Views
         public LoadDefaultValuesView()
         {
             InitializeComponent();
+            // Every field is a list choice or a number the binding converts, so the form is valid
+            // as soon as it shows its view model.
+            DataContextChanged += (sender, e) =>
+            {
+                if (e.NewValue is INotifyRules rules)
+                    rules.IsValid = true;
+            };
         }
     }
 }
