@@ -119,6 +119,12 @@ namespace Telecom.Flowmeter.WpfApp.Properties {
             }
         }
         
+        public static string ExecutionModuleEdit {
+            get {
+                return ResourceManager.GetString("ExecutionModuleEdit", resourceCulture);
+            }
+        }
+        
         public static string GeneralInfo {
             get {
                 return ResourceManager.GetString("GeneralInfo", resourceCulture);

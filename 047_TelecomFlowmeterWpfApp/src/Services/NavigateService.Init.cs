@@ -57,6 +57,9 @@ namespace Telecom.Flowmeter.WpfApp.Services
                     Item(Resources.ReportParameters, "ReportDeviceInfo", OnLine),
                     Item(Resources.ExecutionModule, "ShieldsView", OnLine, new[] { DeviceGroupEnum.GasUltraSonic, DeviceGroupEnum.LiquidUltraSonic,
                         DeviceGroupEnum.LiquidCoriolis, DeviceGroupEnum.GasPitot }),
+                    Item(Resources.ExecutionModuleEdit, "WriteableFormUltraSonicView", OnLine, new[] { DeviceGroupEnum.GasUltraSonic, DeviceGroupEnum.LiquidUltraSonic }),
+                    Item(Resources.ExecutionModuleEdit, "WriteableFormCoriolisView", OnLine, new[] { DeviceGroupEnum.LiquidCoriolis }),
+                    Item(Resources.ExecutionModuleEdit, "WriteableFormPitoView", OnLine, new[] { DeviceGroupEnum.GasPitot }),
                     Item(Resources.Development, "DevelopmentView", OnLine, allowUsers: new[] { UsersEnum.Developer }),
                     Item(Resources.LoadFirmware, "LoadFirmWareView", OnLine, allowUsers: new[] { UsersEnum.Developer })),
             };
