@@ -476,6 +476,7 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
                 { "screen", SelectedScreen }
             };
 
+            ScreenModel editedScreen = SelectedScreen;
             _dialogService.Show(nameof(Dialogs.ScreenEditView), dialogParameters, dialogResult =>
             {
                 if (dialogResult.Result == ButtonResult.OK)
@@ -483,17 +484,17 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
                     ScreenModel screen = dialogResult.Parameters.GetValue<ScreenModel>("screen");
 
                     // The number is copied back along with the other edited fields.
-                    SelectedScreen.Number                      = screen.Number;
+                    editedScreen.Number                        = screen.Number;
 
-                    SelectedScreen.ParameterNameRu             = screen.ParameterNameRu;
-                    SelectedScreen.ParameterNameEn             = screen.ParameterNameEn;
-                    SelectedScreen.RegAddress                  = screen.RegAddress;
-                    SelectedScreen.DataType                    = screen.DataType;
-                    SelectedScreen.DataUnit                    = screen.DataUnit;
-                    SelectedScreen.DecimalPointPosition        = screen.DecimalPointPosition;
-                    SelectedScreen.AdjustFactor                = screen.AdjustFactor;
-                    SelectedScreen.RangeBarMaxValue            = screen.RangeBarMaxValue;
-                    SelectedScreen.RangeBarMinValue            = screen.RangeBarMinValue;
+                    editedScreen.ParameterNameRu               = screen.ParameterNameRu;
+                    editedScreen.ParameterNameEn               = screen.ParameterNameEn;
+                    editedScreen.RegAddress                    = screen.RegAddress;
+                    editedScreen.DataType                      = screen.DataType;
+                    editedScreen.DataUnit                      = screen.DataUnit;
+                    editedScreen.DecimalPointPosition          = screen.DecimalPointPosition;
+                    editedScreen.AdjustFactor                  = screen.AdjustFactor;
+                    editedScreen.RangeBarMaxValue              = screen.RangeBarMaxValue;
+                    editedScreen.RangeBarMinValue              = screen.RangeBarMinValue;
                 }
             });
         }
