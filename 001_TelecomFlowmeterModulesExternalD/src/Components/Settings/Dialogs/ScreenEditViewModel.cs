@@ -138,7 +138,7 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Components.Settings.Dialogs
             // selector shows no choice instead of a value from another group.
             get
             {
-                if (!DataUnits.Any(e => e.Value == Screen.DataUnit))
+                if (DataUnits == null || !DataUnits.Any(e => e.Value == Screen.DataUnit))
                     return null;
 
                 return Screen.DataUnit;
