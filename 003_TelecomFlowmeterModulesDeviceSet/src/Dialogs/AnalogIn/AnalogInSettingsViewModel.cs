@@ -315,9 +315,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogIn
             }
             else
             {
-                // The reads are started without being awaited, so values and IsInit may still be
-                // changing when the checks below run.
-                Array.ForEach(_wrappers, async @_ => await @_.ReadAsync());
+                // All reads complete before the checks below run.
+                await Task.WhenAll(_wrappers.Select(@_ => @_.ReadAsync()));
             }
 
             // The type is assigned before the unit because setting SensorType resets SensorUnit.
