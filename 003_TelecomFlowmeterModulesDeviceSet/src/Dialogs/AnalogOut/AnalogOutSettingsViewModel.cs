@@ -296,9 +296,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.AnalogOut
             }
             else
             {
-                // ForEach with an async lambda starts each read but does not wait for it, so the
-                // values read below may come from before these reads complete.
-                Array.ForEach(_wrappers, async wReg => await wReg.ReadAsync());
+                // Every read is awaited before the values below are used.
+                await Task.WhenAll(_wrappers.Select(wReg => wReg.ReadAsync()));
             }
 
             // The selections keep their previous values when the mapping register is invalid.
