@@ -258,10 +258,25 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive
 			bool isCustomArchiveIntervalWrited = false;
 			bool isArchiveCompositionTimeWrited = false;
 			bool isHistoryDataCleared = false;
+			bool isIntervalRequested = MustRewriteIntervalSettings;
+			bool isCompositionTimeRequested = MustRewriteCompositionTimeSettings;
+			bool isClearRequested = MustClearHistoryData;
+
+			if (_snapshotSettings == null)
+			{
+				_snapshotSettings = new ArchiveSettingsDto()
+				{
+					ArchiveConfig = ArchiveConfig,
+					EventLogConfig = EventLogConfig,
+					CustomArchiveInterval = CustomArchiveInterval,
+					ArchiveRecordTime = ArchiveCompositionTime,
+				};
+			}
 
 			// The archive and event log configs are always written. The other three steps run only
 			// when the user asked for them.
 			isArchiveWrited = await ArchiveDeviceManager.WriteArchiveConfig(data);
+			if (isArchiveWrited) ArchiveConfig = data.ArchiveConfig;
 			// If the write succeeds, the snapshot takes the value just sent. If it fails, the
 			// property goes back to the snapshot value, and its setter also resets the checkboxes
 			// or time fields. The screen then shows what the device still holds.
@@ -270,6 +285,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive
 				  isArchiveWrited ? DataManipulationEnum.DoSave : DataManipulationEnum.DoRestore);
 
 			isEventLogWrited = await ArchiveDeviceManager.WriteEventConfig(data);
+			if (isEventLogWrited) EventLogConfig = data.EventLogConfig;
 			SaveOrRestoreSettings(() => _snapshotSettings.EventLogConfig,
 				 () => this.EventLogConfig,
 				  isEventLogWrited ? DataManipulationEnum.DoSave : DataManipulationEnum.DoRestore);
@@ -279,6 +295,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive
 			if (MustRewriteCompositionTimeSettings)
 			{
 				isArchiveCompositionTimeWrited = await ArchiveDeviceManager.WriteArchiveRecordTime(data);
+				if (isArchiveCompositionTimeWrited) ArchiveCompositionTime = data.ArchiveRecordTime;
 				SaveOrRestoreSettings(() => _snapshotSettings.ArchiveRecordTime,
 					 () => this.ArchiveCompositionTime,
 					  isArchiveCompositionTimeWrited ? DataManipulationEnum.DoSave : DataManipulationEnum.DoRestore);
@@ -291,6 +308,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive
 			if (MustRewriteIntervalSettings)
 			{
 				isCustomArchiveIntervalWrited = await ArchiveDeviceManager.WriteArchiveInterval(data);
+				if (isCustomArchiveIntervalWrited) CustomArchiveInterval = data.CustomArchiveInterval;
 				SaveOrRestoreSettings(() => _snapshotSettings.CustomArchiveInterval,
 					 () => this.CustomArchiveInterval,
 					  isCustomArchiveIntervalWrited ? DataManipulationEnum.DoSave : DataManipulationEnum.DoRestore);
@@ -332,16 +350,16 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Archive
 			// step.
 			if (!isArchiveWrited
 				|| !isEventLogWrited
-				|| (MustRewriteIntervalSettings && !isCustomArchiveIntervalWrited)
-				|| (MustRewriteCompositionTimeSettings && !isArchiveCompositionTimeWrited)
-				|| (MustClearHistoryData && !isHistoryDataCleared))
+				|| (isIntervalRequested && !isCustomArchiveIntervalWrited)
+				|| (isCompositionTimeRequested && !isArchiveCompositionTimeWrited)
+				|| (isClearRequested && !isHistoryDataCleared))
 			{
 				MessageBox.Show(string.Format(Resources.DataTokenCustomArchiveEventlogWriteFail,
 					isArchiveWrited ? Resources.MessageSuccess : Resources.MessageError,
 					isEventLogWrited ? Resources.MessageSuccess : Resources.MessageError,
-					MustRewriteIntervalSettings & isCustomArchiveIntervalWrited ? Resources.MessageSuccess : Resources.MessageError,
-					MustRewriteCompositionTimeSettings & isArchiveCompositionTimeWrited ? Resources.MessageSuccess : Resources.MessageError,
-					MustClearHistoryData & isHistoryDataCleared ? Resources.MessageSuccess : Resources.MessageError),
+					isIntervalRequested & isCustomArchiveIntervalWrited ? Resources.MessageSuccess : Resources.MessageError,
+					isCompositionTimeRequested & isArchiveCompositionTimeWrited ? Resources.MessageSuccess : Resources.MessageError,
+					isClearRequested & isHistoryDataCleared ? Resources.MessageSuccess : Resources.MessageError),
 					Resources.TitleMessageBoxWarning,
 					 MessageBoxButton.OK,
 					  MessageBoxImage.Exclamation);
