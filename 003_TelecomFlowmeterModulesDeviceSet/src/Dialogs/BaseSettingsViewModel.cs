@@ -96,18 +96,33 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs
         public bool IsEnabled
         {
             get { return _isEnabled; }
-            set { SetProperty(ref _isEnabled, value); }
+            set { SetProperty(ref _isEnabled, value); WriteCommand?.RaiseCanExecuteChanged(); }
         }
 
         public abstract Task<bool> GetDataFromDevice();
         public abstract Task<bool> PutDataToDevice();
 
         /// <summary>
-        /// async void with no handler, so an exception from GetDataFromDevice is not caught here.
+        /// async void: exceptions from GetDataFromDevice are caught here and shown to the user.
         /// </summary>
         private async void ReadExecute()
         {
-            await GetDataFromDevice();
+            try
+            {
+                await GetDataFromDevice();
+            }
+            catch (ModbusServiceException ex)
+            {
+                NotificationService?.ShowError(ex.Message, true);
+            }
+            catch (FormatException)
+            {
+                NotificationService?.ShowError(Resources.FormatIsNoValid, true);
+            }
+            catch (Exception ex)
+            {
+                NotificationService?.ShowError(ex.Message, true);
+            }
         }
 
         /// <summary>
