@@ -58,7 +58,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
             ModeService = modeService;
             _modbusService = modbusService;
             
-            // The handler is attached here and detached in Deactivated, so a view model that is
+            // The handler is attached here and in Activated and detached in Deactivated, so a view model that is
             // deactivated stops following mode changes.
             ModeService.WorkModeChanged += ModeService_WorkModeChanged;
 
@@ -185,8 +185,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
                 ThirdCorrectiveFactorDto.AsParallel().ForAll(e => e.Wrapper.Read());
                 FouthCorrectiveFactorDto.AsParallel().ForAll(e => e.Wrapper.Read());
                 FifthCorrectiveFactorDto.AsParallel().ForAll(e => e.Wrapper.Read());
+                SixthCorrectiveFactorDto.AsParallel().ForAll(e => { e.LeftItem.Wrapper.Read(); e.RightItem.Wrapper.Read(); });
 
-                // The panel visibility is recalculated after the five groups have been read, so it
+                // The panel visibility is recalculated after the six groups have been read, so it
                 // reflects the password register as it is after this refresh. The property is
                 // raised again explicitly because this runs on a worker thread.
                 IsCheatPanelVisible = IsCheatRegisterValid() ? Visibility.Visible : Visibility.Hidden;
@@ -341,9 +342,17 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
         /// </summary>
         protected override async Task Activated()
         {
+            ModeService.WorkModeChanged -= ModeService_WorkModeChanged;
+            ModeService.WorkModeChanged += ModeService_WorkModeChanged;
             busyIndicatorService.Show(busyIndicator);
-            await Init();
-            busyIndicatorService.Hide();
+            try
+            {
+                await Init();
+            }
+            finally
+            {
+                busyIndicatorService.Hide();
+            }
         }
 
         /// <summary>
@@ -503,7 +512,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
                 )
             };
 
-            // The first read runs once all six groups exist, because the read touches five of
+            // The first read runs once all six groups exist, because the read touches all of
             // them.
             await GetDataFromDevice();
         }
