@@ -153,7 +153,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters
         {
             // The collections are rebuilt on every activation, so counters from an earlier
             // activation are never mixed with new ones.
-            await Task.Run(() =>
+            await Common.Extensions.DispatcherExtension.Dispatcher.InvokeAsync(() =>
             {
 
                 CountersSource = new ObservableCollection<CountersDataModel>();
