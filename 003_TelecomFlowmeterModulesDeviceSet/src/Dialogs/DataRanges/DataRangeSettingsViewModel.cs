@@ -136,7 +136,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DataRanges
             {
                 // Only the ranges kept on the first call are read again, so a range removed then
                 // stays absent until Deactivated clears the list.
-                Array.ForEach(Ranges.ToArray(), async _ => await _.ReadAsync());
+                foreach (var range in Ranges.ToArray()) { await range.ReadAsync(); }
             }
             // True only when every range left in the list reports IsInit. An empty list gives
             // true.
