@@ -40,7 +40,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.DataRanges
         /// </summary>
         public bool IsInit => LowerW.IsInit | UpperW.IsInit;
         public bool IsChanged => LowerW.IsChanged | UpperW.IsChanged;
-        public bool IsValid => LowerW.IsValid | UpperW.IsValid;
+        public bool IsValid => LowerW.IsValid & UpperW.IsValid;
 
         #endregion
 
