@@ -96,6 +96,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.FirmwareUpgrade
                 // a line is kept whole if it contains such a name anywhere.
                 var r = new Regex(@"firmware-\d{4}-\d{6}.(hex|zip)");
                 var list = serverInfo.Split('\n');
+                FirmwareList.Clear();
                 foreach (var item in list)
                 {
                   if(r.IsMatch(item))
