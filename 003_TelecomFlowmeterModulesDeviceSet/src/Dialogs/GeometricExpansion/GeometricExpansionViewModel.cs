@@ -96,9 +96,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeometricExpansion
             }
             else
             {
-                // Array.ForEach does not await an async lambda, so these reads may still be
-                // running when the result below is computed.
-                Array.ForEach(_wrappers, async _ => await _.ReadAsync());
+                // All reads are awaited before the result below is computed.
+                await Task.WhenAll(_wrappers.Select(_ => _.ReadAsync()));
             }
 
             // True only when every wrapper reports IsInit.
@@ -136,9 +135,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.GeometricExpansion
 
         protected override async Task Deactivated()
         {
-            // Deactivated runs before any read when _wrappers is still null, and Array.ForEach
-            // throws on a null array.
-            Array.ForEach(_wrappers, e => e.Dispose());
+            // Deactivated may run before any read when _wrappers is still null; nothing is disposed then.
+            if (_wrappers != null)
+                Array.ForEach(_wrappers, e => e.Dispose());
             _wrappers = null;
             TemperatureConstW = null;
             PressureConstW = null;
