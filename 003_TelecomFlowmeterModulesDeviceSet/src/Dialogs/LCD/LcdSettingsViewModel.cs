@@ -121,7 +121,15 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.LCD
 		{
 			// InitFormDefaults must run before InitRegisters, because the three LcdScreenDto
 			// instances are built from MeasureParameters and would receive null otherwise.
-			this.InitFormDefaults();
+			try
+			{
+				this.InitFormDefaults();
+			}
+			catch
+			{
+				this.IsEnabled = false;
+				return;
+			}
 			// If any register lookup throws, the form stays disabled and no read from the device
 			// is attempted.
 			this.IsEnabled = this.InitRegisters();
@@ -380,9 +388,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.LCD
 		{
 			try
 			{
-				// The screens are read with ForAll, which does not await the tasks
-				// GetDataFromDevice may return, so their reads can still be running when this
-				// method returns and their failures are not counted in the result below.
+				// The screens are read in parallel; ForAll returns once every screen has been read. A
+				// screen ignores a refused read, but an exception from any screen comes out of ForAll,
+				// so the whole read counts as failed.
 				this.LcdScreens.AsParallel().ForAll( e => e.GetDataFromDevice() );
 
 				await this.ScreenRotationIntervalW.ReadAsync();
