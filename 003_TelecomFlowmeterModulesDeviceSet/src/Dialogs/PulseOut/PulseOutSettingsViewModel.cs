@@ -156,7 +156,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.PulseOut
             {
                 // Later calls reuse the wrappers already built and only re-read them from the
                 // device.
-                Array.ForEach(_wrappers, async _ => await _.ReadAsync());
+                await Task.WhenAll(_wrappers.Select(_ => _.ReadAsync()));
             }
 
             // Reports true only when every register has been initialised.
