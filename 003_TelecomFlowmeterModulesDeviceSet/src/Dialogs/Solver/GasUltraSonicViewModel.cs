@@ -875,6 +875,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             _fractionC2H4 = solverViewModel._fractionC2H4;
             _fractionNh3 = solverViewModel._fractionNh3;
             _fractionH2S = solverViewModel._fractionH2S;
+            CreateCompositionTable();
             base.CopyDataFrom(viewModel);
         }
         #endregion
@@ -1564,7 +1565,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
                 // Unsubscribes the table's components so that old objects do not keep calling this
                 // view model.
-                GasCompositionItems.ForEach(e => e.FractionChanged -= GasComposition_OnFractionChanged);
+                GasCompositionItems?.ForEach(e => e.FractionChanged -= GasComposition_OnFractionChanged);
                 CalcResult = null;
 
             });
