@@ -158,8 +158,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
                 if (!await SolverDeviceManager.ReadRegisters(data)) return false;
 
-                // Needs CalcResult to be non-null from an earlier LoadCalcResult, otherwise this
-                // throws and the method returns false.
+                // Creates CalcResult here when an earlier LoadCalcResult left it unset.
                 SetProperty(data);
 
                 LoadCalcResult();
@@ -272,8 +271,10 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
             AmbientPressure = data.AmbientPressure;
 
-            // Calculated values are copied into the existing CalcResult; LoadCalcResult then
+            // Calculated values are copied into CalcResult, created if absent; LoadCalcResult then
             // replaces it with fresh reads.
+            if (CalcResult == null) CalcResult = new CalcResult();
+
             CalcResult.Temperature = data.Temperature;
 
             CalcResult.Pressure = data.Pressure;
