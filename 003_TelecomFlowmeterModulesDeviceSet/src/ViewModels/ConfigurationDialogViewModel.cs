@@ -198,7 +198,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.ViewModels
                 return InViewModel?.DeviceExchangeResult != DeviceExchangeResult.InProcess;
             });
 
-            WriteCommand = new DelegateCommand(WriteExecute);
+            WriteCommand = new DelegateCommand(WriteExecute, () =>
+                InViewModel != null && InViewModel.DeviceExchangeResult != DeviceExchangeResult.InProcess);
         }
 
 
