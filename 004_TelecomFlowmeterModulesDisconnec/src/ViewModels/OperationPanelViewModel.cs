@@ -29,7 +29,14 @@ namespace Telecom.Flowmeter.Modules.Disconnect.ViewModels
         {
             // The cast throws InvalidCastException if ModbusService does not implement
             // IConnectionFacade.
-            await ((IConnectionFacade)ModbusService).DisconnectDeviceAsync();
+            try
+            {
+                await ((IConnectionFacade)ModbusService).DisconnectDeviceAsync();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+            }
         }
 
         public DelegateCommand DisconnectCommand { get; private set; }
