@@ -85,11 +85,15 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
         {
             // Copies the serial settings onto the row already stored instead of attaching the
             // mapped entity, so its key and any other columns are kept.
+            if (RepoFirstOrDefault() == null)
+            {
+                return RepoAdd(model) != null;
+            }
+
             return RepoUpdate(() =>
             {
                 DevelopmentConnectionEntity entity = Mapper.Map<DevelopmentConnectionEntity>(model);
-                // Assumes one connection row exists; when the table is empty existEntity is null
-                // and the next assignment throws.
+                // One connection row exists here; an empty table is handled by adding the model above.
                 DevelopmentConnectionEntity existEntity = DataAccessService.DevelopmentConnections.FirstOrDefault();
                 existEntity.Address = entity.Address;
                 existEntity.BaudRate = entity.BaudRate;
