@@ -26,7 +26,17 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
             // Callers sharing this lock are serialized, so the duplicate check below sees rows
             // committed by other writers.
             Locker.WaitOne();
-            using (var tr = DataAccessService.Database.BeginTransaction())
+            DbContextTransaction tr;
+            try
+            {
+                tr = DataAccessService.Database.BeginTransaction();
+            }
+            catch
+            {
+                Locker.ReleaseMutex();
+                throw;
+            }
+            using (tr)
             {
                 try
                 {
