@@ -126,13 +126,14 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
 
 
         /// <summary>
-        /// deviceId is not used in the filter; any register in the group whose device has this
-        /// firmware is returned.
+        /// Returns the registers of the given device in the group, when that device has this
+        /// firmware.
         /// </summary>
         public IEnumerable<RegisterModel> GetByGroupId(int deviceId, int firmWareId, int? groupId, IFilterEntity filter)
         {
             return FilterSecurity(RepoFind<RegisterEntity>(Include(filter), _ => 
-                _.GroupId == groupId 
+                _.DeviceId == deviceId
+                && _.GroupId == groupId 
                 && _.Device.FirmWareId  == firmWareId ));
         }
 
