@@ -126,11 +126,12 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         /// <returns></returns>
         public object Clone()
         {
-            // DeviceGroupId and DeviceGroup are not copied, and the DeviceType array and Users
-            // list are shared with the original.
+            // The DeviceType array and Users list are shared with the original.
             return new DeviceTypeModel()
             {
                 Code = this.Code,
+                DeviceGroupId = this.DeviceGroupId,
+                DeviceGroup = this.DeviceGroup,
                 Priority = this.Priority,
                 Description = this.Description,
                 DeviceType = this.DeviceType,
