@@ -92,13 +92,21 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         {
             try
             {
-                // Advances to the first text node, which may be beyond the current element if that
-                // element is empty.
+                // Advances to the first text node inside the current element; an empty element
+                // yields null.
+                if (reader.IsEmptyElement)
+                {
+                    return null;
+                }
                 do
                 {
                     if (reader.NodeType == XmlNodeType.Text)
                     {
                         return Convert.FromBase64String(reader.Value);
+                    }
+                    if (reader.NodeType == XmlNodeType.EndElement)
+                    {
+                        return null;
                     }
                 }
                 while (reader.Read());
