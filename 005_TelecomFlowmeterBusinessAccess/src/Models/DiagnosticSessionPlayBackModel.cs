@@ -87,8 +87,10 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         {
             DiagnosticSessionPlayBackModel model = new DiagnosticSessionPlayBackModel();
 
-            while (xmlReader.Read())
+            bool alreadyAdvanced = false;
+            while (alreadyAdvanced || xmlReader.Read())
             {
+                alreadyAdvanced = false;
                 if (xmlReader.NodeType == XmlNodeType.Element)
                 {
                     if (xmlReader.Name == "registers")
@@ -98,7 +100,10 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
                         model.RealTimeRegisters = model.Registers.Where(a => a.IsRealTime).ToArray();
                     }
                     else if (xmlReader.Name == "auth")
+                    {
                         model.UserId = GetAuthUserId(xmlReader);
+                        alreadyAdvanced = true;
+                    }
                     else if (xmlReader.Name == "device")
                     {
                         model.SerialNumber = ulong.Parse(xmlReader.GetAttribute("sn"));
