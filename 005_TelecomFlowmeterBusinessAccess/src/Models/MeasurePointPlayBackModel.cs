@@ -22,16 +22,17 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
             {
                 measurePoint = new MeasurePointPlayBackModel();
                 measurePoint.Number = int.Parse(xmlReader.GetAttribute("number"));
-                // Skips ahead to the paths element; child elements before it are ignored, and if
-                // there is none, Paths stays null.
-                while (xmlReader.Read())
+                // Reads the point's children up to its end tag, where the reader is left; only the
+                // paths element is taken, and if there is none, Paths stays null.
+                bool isEmpty = xmlReader.IsEmptyElement;
+                int depth = xmlReader.Depth;
+                while (!isEmpty && xmlReader.Read() && xmlReader.Depth > depth)
                 {
                     if (xmlReader.NodeType == XmlNodeType.Element)
                     {
                         if (xmlReader.Name == "paths")
                         {
-                            measurePoint.Paths = GetPaths(xmlReader);
-                            break;
+                            measurePoint.Paths = xmlReader.IsEmptyElement ? new PathPlayBackModel[0] : GetPaths(xmlReader);
                         }
                     }
                 }
