@@ -8,6 +8,7 @@ using Telecom.Flowmeter.BusinessAccess.Enums;
 using Unity;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
@@ -410,9 +411,38 @@ namespace Telecom.Flowmeter.BusinessAccess
                 return default(T);
             }
             var binFormatter = new BinaryFormatter();
+            binFormatter.Binder = new ExpectedTypeBinder(typeof(T));
             using (var ms = new MemoryStream(data))
             {
                 return (T)binFormatter.Deserialize(ms);
+            }
+        }
+
+        /// <summary>
+        /// Допускает при десериализации только ожидаемый тип
+        /// и тип его элементов.
+        /// </summary>
+        private sealed class ExpectedTypeBinder : SerializationBinder
+        {
+            private readonly Type _type;
+
+            public ExpectedTypeBinder(Type type)
+            {
+                _type = type;
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == _type.FullName)
+                {
+                    return _type;
+                }
+                var element = _type.IsArray ? _type.GetElementType() : null;
+                if (element != null && typeName == element.FullName)
+                {
+                    return element;
+                }
+                throw new SerializationException(typeName);
             }
         }
 
