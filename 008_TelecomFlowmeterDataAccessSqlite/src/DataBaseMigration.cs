@@ -142,12 +142,14 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
                     Console.ForegroundColor = ConsoleColor.Red;
                     Console.WriteLine(exDb);
                     Console.ResetColor();
+                    throw;
                 }
                 catch (Exception excp)
                 {
                     Console.ForegroundColor = ConsoleColor.Red;
                     Console.WriteLine(excp);
                     Console.ResetColor();
+                    throw;
                 }
                 finally
                 {
