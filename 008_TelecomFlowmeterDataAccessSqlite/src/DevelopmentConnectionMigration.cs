@@ -1,4 +1,5 @@
 using System.Data.Entity.Migrations.Model;
+using System.Linq;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 
 namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
@@ -28,6 +29,7 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
         public override void ExportData(SqliteDataAccessService DbContext)
         {
             // One default serial connection. Id is assigned by AUTOINCREMENT.
+            if (!DbContext.DevelopmentConnections.Any())
             DbContext.DevelopmentConnections.Add(new DevelopmentConnectionEntity()
             {
                 Port = "COM1",
