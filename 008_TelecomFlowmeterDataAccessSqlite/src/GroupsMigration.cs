@@ -75,6 +75,7 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
             catch
             {
                 transaction.Rollback();
+                throw;
             }
             finally
             {
