@@ -11,8 +11,8 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
     {
         public override void CreateTable(SqliteDataAccessService DbContext)
         {
-            // If the table already holds rows, re-adding an existing Code hits the unique
-            // constraint and rolls back.
+            // ExportData adds only the types whose Id is not stored yet; a stored Code under
+            // another Id would still hit the unique constraint and roll back.
             var sqlCreateTable = $@"CREATE TABLE IF NOT EXISTS RegisterTypes (
                             Id           INTEGER     PRIMARY KEY,
                             Code         TEXT (50)   NOT NULL UNIQUE ON CONFLICT ROLLBACK
@@ -28,9 +28,10 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
             using (var registerTypesServiceClient = new RegisterTypesServiceClient())
             {
                 var registerTypes = registerTypesServiceClient.RegisterTypesGetAll();
+                var existingIds = DbContext.RegisterTypes.Select(t => t.Id).ToList();
                 // The service's Ids are kept as they are, because RegisterProfiles.RegisterTypeId
                 // uses the same values.
-                DbContext.RegisterTypes.AddRange(registerTypes.Select(r => new RegisterTypeEntity
+                DbContext.RegisterTypes.AddRange(registerTypes.Where(r => !existingIds.Contains(r.Id)).Select(r => new RegisterTypeEntity
                 {
                     Id = r.Id,
                     Code = r.Code,
