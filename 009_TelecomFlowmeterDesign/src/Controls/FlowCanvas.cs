@@ -46,6 +46,7 @@ namespace Telecom.Flowmeter.Design.Controls
         }));
         private double _durationFlow;
         private DispatcherTimer _flowTimer;
+        private FrameworkElement _sizeParent;
 
         public FlowCanvas()
         {
@@ -65,17 +66,16 @@ namespace Telecom.Flowmeter.Design.Controls
 
         private void FlowCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Loaded is detached here, so a later reload does not rebuild the timer or the
-            // transforms.
-            Loaded -= FlowCanvas_Loaded;
+            // Loaded stays attached, so a later reload rebuilds the timer and the transforms.
             if (_flowTimer != null)
             {
                 _flowTimer.Stop();
                 _flowTimer = null;
             }
-            if (Parent is FrameworkElement parent)
+            if (_sizeParent != null)
             {
-                parent.SizeChanged -= Parent_SizeChanged;
+                _sizeParent.SizeChanged -= Parent_SizeChanged;
+                _sizeParent = null;
             }
         }
 
@@ -90,6 +90,7 @@ namespace Telecom.Flowmeter.Design.Controls
             _flowTimer = new DispatcherTimer(TimeSpan.FromSeconds(1), DispatcherPriority.Background, FlowTick, DispatcherExtension.Dispatcher);
             var parent = Parent as FrameworkElement;
             parent.SizeChanged += Parent_SizeChanged;
+            _sizeParent = parent;
 
             // TranslateX and TranslateY are percentages of the parent size. For example, an
             // 800x400 parent with TranslateX = 10 gives an 80 px shift, and the canvas becomes
