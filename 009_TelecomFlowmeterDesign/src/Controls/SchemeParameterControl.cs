@@ -92,6 +92,9 @@ namespace Telecom.Flowmeter.Design.Controls
             // The scale transform is inserted at index 0, ahead of the translate, so the offset
             // itself is not scaled. Right after capture the ratio is 1.
             _fullScreenH = Application.Current.MainWindow.RenderSize.Height;
+            var previousScale = GetTransform<ScaleTransform>();
+            if (previousScale != null)
+                ((TransformGroup)RenderTransform).Children.Remove(previousScale);
             ((TransformGroup)RenderTransform).Children.Insert(0, new ScaleTransform(GetScaleW(), GetScaleH()));
             Application.Current.MainWindow.SizeChanged += MainWindow_SizeChanged;
         }
