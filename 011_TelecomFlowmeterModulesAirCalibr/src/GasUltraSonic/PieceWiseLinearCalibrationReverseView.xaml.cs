@@ -23,7 +23,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
             if (e.Command == ApplicationCommands.Paste)
             {
                 var text = Clipboard.GetData(DataFormats.UnicodeText) as string;
-                if (e.OriginalSource.GetType() == typeof(TextBox) && CultureInfo.CurrentCulture.Name == "ru-RU")
+                if (text != null && e.OriginalSource.GetType() == typeof(TextBox) && CultureInfo.CurrentCulture.Name == "ru-RU")
                 {
                     TextBox textbox = (TextBox)e.OriginalSource;
                     text = text.Replace('.', ',');
