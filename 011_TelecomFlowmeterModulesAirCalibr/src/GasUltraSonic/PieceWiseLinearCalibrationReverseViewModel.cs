@@ -218,6 +218,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
+                case NotifyCollectionChangedAction.Reset:
                     if (CalibrationPoints.Count < MAX_COUNT_CALIBRATION_POINTS)
                     {
                         CanUserAddRows = true;
@@ -264,11 +265,12 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
             }
 
             var dto = new PieceWiseLinearCalibrationReverseDeviceManager.Dto();
+            int slot = 1;
             foreach (var calibrationPoint in template)
             {
-                // The slot index is the point's sorted Number, not its position in the filtered
-                // list, so a zero point dropped from the middle leaves a gap in the indices.
-                dto.SetPointValue(calibrationPoint.Number, calibrationPoint.InstanceSampleX, calibrationPoint.MeasureSampleY);
+                // The slot index is the point's position in the filtered list, so slots stay
+                // contiguous from 1 even when a zero point is dropped from the middle.
+                dto.SetPointValue(slot++, calibrationPoint.InstanceSampleX, calibrationPoint.MeasureSampleY);
             }
             // The count is the number of points sent, not the highest slot index used.
             dto.CountCalibrationPoints = (ushort)template.Count();
