@@ -184,7 +184,8 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
             }
             else
             {
-                str = Clipboard.GetText(TextDataFormat.UnicodeText).Replace(',', '.');
+                var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                str = Clipboard.GetText(TextDataFormat.UnicodeText).Replace(",", separator).Replace(".", separator);
             }
             
             // Pasted rows end in a carriage return, so splitting on it leaves each row's line feed
@@ -262,8 +263,6 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
                 return;
             }
             // Numbering starts at 1 and follows the sorted view order, not insertion order.
-            // WriteToDevice uses Number as the device slot index, so sorting decides which
-            // register each point lands in.
             var i = 1;
             //Заполнение Series значениями из коллекции
             _chartValues.Clear();
@@ -371,11 +370,12 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
 
             var dto = new PieceWiseLinearCalibrationDeviceManager.Dto();
 
-            // Number comes from the sorted view. Because zero-X rows are skipped, slot numbers can
-            // have gaps while the count is still only the number of non-empty points.
+            // Slots follow the sorted view order. Zero-X rows are skipped, so the non-empty points
+            // fill slots 1..count without gaps.
+            var slot = 1;
             foreach (var item in notEmptyPoints)
             {
-                dto.SetPointValue(item.Number, item.InstanceSampleX, item.MeasureSampleY);
+                dto.SetPointValue(slot++, item.InstanceSampleX, item.MeasureSampleY);
             }
 
             dto.CountCalibrationPoints = (ushort)notEmptyPoints.Count();
