@@ -126,8 +126,16 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                 }
                 // Each row wraps a stored device together with the Modbus service, so its status
                 // can follow the connection.
+                var oldDevices = Devices;
                 Devices = new ObservableCollection<DeviceWithStatusModel>(SqliteAccessService.Devices
                     .GetAll().Select(e => new DeviceWithStatusModel(e, ModbusService)));
+                if (oldDevices != null)
+                {
+                    foreach (var item in oldDevices)
+                    {
+                        item.Dispose();
+                    }
+                }
                 if (selectId.HasValue)
                 {
                     // Setting SelectedDevice also reloads sessions and updates the recording view
@@ -171,19 +179,27 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                     Title = Resources.ConnectDevice,
                     CanCancel = false
                 });
-                // The saved connection setting is stored serialized and restored as the interface
-                // that the Modbus service accepts.
-                var profile = model.BaseDevice.ConnectionSetting.Deserialize<IConnectionSetting>();
-                var deviceType = SqliteAccessService.DeviceTypes.Get(model.BaseDevice.DeviceType.Id);
-                var state = await ModbusService
-                    .ConnectDeviceAsync(profile, cancellationToken.Token, deviceType, Authentication);
-                // A failed connection is reported through the returned promise. The busy indicator
-                // is hidden on both outcomes.
-                if (!state.Result)
+                try
                 {
-                    NotificationService.ShowPromise(state, true);
+                    // The saved connection setting is stored serialized and restored as the interface
+                    // that the Modbus service accepts.
+                    var profile = model.BaseDevice.ConnectionSetting.Deserialize<IConnectionSetting>();
+                    var deviceType = SqliteAccessService.DeviceTypes.Get(model.BaseDevice.DeviceType.Id);
+                    var state = await ModbusService
+                        .ConnectDeviceAsync(profile, cancellationToken.Token, deviceType, Authentication);
+                    // A failed connection is reported through the returned promise. The busy indicator
+                    // is hidden on both outcomes.
+                    if (!state.Result)
+                    {
+                        NotificationService.ShowPromise(state, true);
+                    }
+                    BusyIndicatorService.Hide();
                 }
-                BusyIndicatorService.Hide();
+                catch (Exception ex)
+                {
+                    BusyIndicatorService.Hide();
+                    NotificationService.ShowError(ex, true);
+                }
             });
         }
 
@@ -401,19 +417,27 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
             BusyIndicatorService.Show(busyIndicator);
             await Task.Run(async () =>
             {
-                var state = await ModbusService.ConnectDeviceAsync(profile, cancellationToken.Token, deviceType, Authentication);
-                if (!state.Result)
+                try
                 {
-                    // The state message is shown only if present, and the inner exception message
-                    // is reported in addition to it.
-                    if (!string.IsNullOrEmpty(state.Message))
+                    var state = await ModbusService.ConnectDeviceAsync(profile, cancellationToken.Token, deviceType, Authentication);
+                    if (!state.Result)
                     {
-                        NotificationService.ShowInfo(state.Message, true);
-                    }
+                        // The state message is shown only if present, and the inner exception message
+                        // is reported in addition to it.
+                        if (!string.IsNullOrEmpty(state.Message))
+                        {
+                            NotificationService.ShowInfo(state.Message, true);
+                        }
 
-                    NotificationService.ShowError(state.InnerException?.Message, true);
+                        NotificationService.ShowError(state.InnerException?.Message, true);
+                    }
+                    BusyIndicatorService.Hide();
                 }
-                BusyIndicatorService.Hide();
+                catch (Exception ex)
+                {
+                    BusyIndicatorService.Hide();
+                    NotificationService.ShowError(ex, true);
+                }
             });
         }
 
