@@ -249,9 +249,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                     }
                     else
                     {
-                        // Order matters here. Clearing Password runs its setter, which sets
-                        // IsValid to false for a user without a password, so IsValid must be set
-                        // to true afterwards.
+                        // Clearing Password runs its setter, which also sets IsValid to true for
+                        // a user without a password.
                         Password = string.Empty;
                         IsValid = true;
                     }
@@ -272,9 +271,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                 SetProperty(ref _Password, value);
                 if (SelectedUser != null)
                 {
-                    // True only when the role has a password and the password is non-empty. For a
-                    // role without a password, any Password change sets IsValid to false.
-                    IsValid = SelectedUser.HasPassword & !string.IsNullOrEmpty(Password);
+                    // True when the role needs no password, or when the password is non-empty.
+                    IsValid = !SelectedUser.HasPassword || !string.IsNullOrEmpty(Password);
                 }
                 else
                 {
