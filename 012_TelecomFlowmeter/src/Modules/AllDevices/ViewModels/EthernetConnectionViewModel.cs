@@ -199,9 +199,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                 switch (ChangedComboBox.Name)
                 {
                     // Only the ComboBox named "cbSlaveAddress" is matched. With no match, for
-                    // example "0" or "300", FirstOrDefault yields 0, which is not in the list.
-                    // More than ten digits overflow int, and Int32.Parse throws.
-                    case "cbSlaveAddress": SlaveAddressSelected = SlavesAddresses.Where(name => name == Int32.Parse(InputKeys)).FirstOrDefault(); break;
+                    // example "0", "300" or a number too long for int, the selection stays as it was.
+                    case "cbSlaveAddress": if (Int32.TryParse(InputKeys, out int typedAddress) && SlavesAddresses.Any(name => name == typedAddress)) SlaveAddressSelected = SlavesAddresses.First(name => name == typedAddress); break;
 
                 }
 
