@@ -372,7 +372,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                     case "cbAddress":
                         // Addresses need an exact numeric match. If none matches, AddressSelected
                         // becomes null.
-                        AddressSelected = Addresses.Where(name => name.Address == int.Parse(InputKeys)).FirstOrDefault();
+                        int.TryParse(InputKeys, out int typedAddress);
+                        AddressSelected = Addresses.Where(name => name.Address == typedAddress).FirstOrDefault();
                         break;
                     case "cbBaudRate":
                         // Rates match by prefix in list order. For example, "1" picks 1200, "11"
@@ -445,11 +446,11 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
                 if (IsAutoPort)
                 {
                     // The factor is the number of ports found when the dialog was built.
-                    SearchSteps *= PortNames.Count;
+                    SearchSteps *= Math.Max(PortNames.Count, 1);
                 }
                 else
                 {
-                    SearchSteps /= PortNames.Count;
+                    SearchSteps /= Math.Max(PortNames.Count, 1);
                 }
             }
         }
