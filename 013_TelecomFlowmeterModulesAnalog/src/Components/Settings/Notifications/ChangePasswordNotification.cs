@@ -49,9 +49,10 @@ namespace Telecom.Flowmeter.Modules.Analog.Components.Settings.Notifications
             {
                 var deviceTypeId = _modbusService.ConnectedDevice.Device.DeviceTypeId;
                 Users = new ObservableCollection<UserModel>(sqliteAccessService.Users.GetAllByDeviceTypeId(deviceTypeId).Where(e => e.HasPassword));
-                // First throws InvalidOperationException when the current user is not in this
-                // list, for example when that user has no password.
-                SelectedUser = Users.First(e => e.Id == _modbusService.AuthService.CurrentUser.Identity.User.Id);
+                // When the current user is not in this list, for example when that user has no
+                // password, the current user is selected directly.
+                SelectedUser = Users.FirstOrDefault(e => e.Id == _modbusService.AuthService.CurrentUser.Identity.User.Id)
+                               ?? _modbusService.AuthService.CurrentUser.Identity.User;
             }
             else
             {
