@@ -210,7 +210,7 @@ namespace Telecom.Flowmeter.Modules.Archives
                 xmlWriter.WriteStartElement(new Cell(),
                                     new OpenXmlAttribute("t", null, "str"),
                                     new OpenXmlAttribute("s", null, "2"));
-                xmlWriter.WriteElement(new CellValue(value.ToString()));
+                xmlWriter.WriteElement(new CellValue(Convert.ToString(value)));
                 xmlWriter.WriteEndElement();
             }
         }
@@ -230,7 +230,7 @@ namespace Telecom.Flowmeter.Modules.Archives
                     // One second is 10,000,000 ticks, so 90 gives 900,000,000 ticks, which is
                     // 00:01:30. The uint is multiplied as a long here, so the product does not
                     // wrap.
-                    return new TimeSpan((uint)value * 10000000);
+                    return new TimeSpan((long)(uint)value * 10000000);
                 }
 
                 return value;
