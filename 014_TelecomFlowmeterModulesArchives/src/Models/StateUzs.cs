@@ -26,6 +26,10 @@ namespace Telecom.Flowmeter.Modules.Archives.Models
             EventType = eventType;
             Title = title;
             BitMask = bitMask;
+            var position = 0;
+            for (var m = bitMask; m != 0 && (m & 1) == 0; m >>= 1)
+                position++;
+            BitPosition = position;
             TagName = tagName;
             Group = group;
             Value = value;
