@@ -152,6 +152,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Models
         public float _3_methylpentane { get; set; }
         [DisplayExt("_3_hexane", Set2 = true)]
         public float _3_hexane { get; set; }
+        [DisplayExt("_methylcyclopentane", Set2 = true)]
         public float _methylcyclopentane { get; set; }
         [DisplayExt("_cyclohexane", Set2 = true)]
         public float _cyclohexane { get; set; }
