@@ -68,7 +68,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Reader.Impl
             // runs from it to the last slot and then wraps to 1. With CountRecordMaximum 10 and
             // current index 4, slots 4 to 10 are read first (7 records), then 1 to 3, for 10
             // records in oldest-to-newest order.
-            for (ushort i = currentIndex; i < Context.CountRecordMaximum + 1; i++)
+            for (ushort i = Math.Max(currentIndex, (ushort)1); i < Context.CountRecordMaximum + 1; i++)
             {
                 progress.Report(++countProgress);
                 resultList.Add(await ReadCurrentIndexArchive(i, cancellationToken));
