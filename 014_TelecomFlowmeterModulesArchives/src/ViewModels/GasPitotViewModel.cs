@@ -23,7 +23,7 @@ namespace Telecom.Flowmeter.Modules.Archives.ViewModels
         /// Selecting a row decodes its status word into the bit flags; no selection clears them by
         /// decoding 0.
         /// </summary>
-        public GasUltraSonicRecordDto SelectRecordArchive
+        public GasPitotRecordDto SelectRecordArchive
         {
             set
             {
