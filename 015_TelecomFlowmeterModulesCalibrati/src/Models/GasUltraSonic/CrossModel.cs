@@ -163,13 +163,21 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
 
         public async Task SaveToDevice()
         {
-            Promise promise = null;
+            BasePromise promise = null;
             await Task.Run(async () =>
             {
                 // The current delays are read first so they can be backed up before being
                 // overwritten with zero. Reversing this order would back up the zeros.
-                await _modbusService.ReadHoldingRegisterAsync(RegisterTimeHwDelayAB, _blockingObject);
-                await _modbusService.ReadHoldingRegisterAsync(RegisterTimeHwDelayBA, _blockingObject);
+                promise = await _modbusService.ReadHoldingRegisterAsync(RegisterTimeHwDelayAB, _blockingObject);
+                if (!promise.IsSuccess)
+                {
+                    throw promise.InnerException;
+                }
+                promise = await _modbusService.ReadHoldingRegisterAsync(RegisterTimeHwDelayBA, _blockingObject);
+                if (!promise.IsSuccess)
+                {
+                    throw promise.InnerException;
+                }
 
                 _backupTimeHwDelayABValue = RegisterTimeHwDelayAB.Value;
                 _backupTimeHwDelayBAValue = RegisterTimeHwDelayBA.Value;
