@@ -85,6 +85,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
 
         private object _blockingObject;
 
+        private Task _calibrationProcessTask;
+
         #endregion
 
         #region Constructors
@@ -110,7 +112,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
         private void Init(IUnityContainer container)
         {
             // Without a valid metrology assembly nothing is built, so the child view models stay
-            // null and Dispose would fail on them.
+            // null and Dispose skips them.
             if (SettingsService.MetrologyAssembly is null || SettingsService.MetrologyAssembly.IsValid == false)
                 return;
             // The device is switched into qualification control before polling is paused, so the
@@ -259,6 +261,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
             if (_calibrationCancelToken.IsCancellationRequested)
                 return;
             _calibrationCancelToken.Cancel();
+            _calibrationProcessTask?.Wait();
             CalibrationResult.IsVisible = Visibility.Visible;
             SetResult();
         }
@@ -271,7 +274,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
 
         private async void CalibrationProcess()
         {
-            await Task.Run(() =>
+            await (_calibrationProcessTask = Task.Run(() =>
                  {
                      var numberPath = ModbusService.DeviceProperties.MeasuringPoints.FirstOrDefault().NumberPath;
                      // One sampling cycle lasts shot period × 2 × path count milliseconds. For
@@ -289,7 +292,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                          if (writeTime.TotalMilliseconds > 0)
                              Thread.Sleep(writeTime);
                      }
-                 });
+                 }));
         }
 
 
@@ -318,6 +321,9 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
             // Stops a sampling loop that is still running before polling resumes.
             if (_calibrationCancelToken != null && !_calibrationCancelToken.IsCancellationRequested)
                 _calibrationCancelToken.Cancel();
+            _calibrationProcessTask?.Wait();
+            if (CalculatorSpeedSound == null)
+                return;
             ModbusService.Resume(_blockingObject);
             //Return Device work Mode
             if (OperationModeEnum.Calibration != CurrentDeviceMode)
