@@ -157,9 +157,11 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.GasUltraSonic
                 {
                     projPerpAvgVol = projPerpAvgVolPromise.Result.Value.Convert<float>();
                     // Asin needs SpeedSound / projPerpAvgVol within [-1, 1]; outside that the
-                    // angle is NaN and NaN is written. Example: 340 / 680 = 0.5 gives alpha of
+                    // angle is NaN and nothing is written. Example: 340 / 680 = 0.5 gives alpha of
                     // about 0.5236 rad.
                     alpha = (float)Math.Asin((double)SpeedSound / projPerpAvgVol);
+                    if (float.IsNaN(alpha))
+                        throw new ArgumentOutOfRangeException(nameof(SpeedSound));
                     ProjNum = projNumPromise.Result.Value.Convert<ushort>();
                     wheelStep = wheelStepPromise.Result.Value.Convert<float>();
                     // Step = (1 + path count) * wheel step / cos(alpha), sent as the four bytes of
