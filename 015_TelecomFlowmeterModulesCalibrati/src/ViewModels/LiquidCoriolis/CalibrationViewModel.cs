@@ -172,9 +172,10 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidCoriolis
                 }
                 catch (Exception ex)
                 {
-                    // A polling failure is only logged. The busy indicator is then left showing,
-                    // because cleanup below runs only after a cancel.
+                    // A polling failure is logged, the busy indicator is closed and the error is shown.
                     _logger.Error(ex);
+                    CalibrationCancel();
+                    DispatcherExtension.Dispatcher.Invoke(() => _notificationService.ShowError(ex));
                 }
 
             }, token).ContinueWith(t =>
@@ -196,8 +197,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidCoriolis
             // marshalled there.
             DispatcherExtension.Dispatcher.Invoke(() =>
             {
-                _busyIndicatorChanged.Stop();
-                _busyIndicatorService.Hide();
+                _busyIndicatorChanged?.Stop();
+                _busyIndicatorService?.Hide();
             });
         }
 
@@ -232,6 +233,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidCoriolis
             _modbusService.Resume(_blockingObject);
             _busyIndicatorService = null;
             _CalibrationTimeW = null;
+            _busyIndicatorChanged?.Stop();
             _busyIndicatorChanged = null;
             _busyIndicator = null;
             _modbusService = null;
