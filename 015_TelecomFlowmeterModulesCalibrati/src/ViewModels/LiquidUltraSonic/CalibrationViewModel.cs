@@ -236,6 +236,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                     break;
             }
 
+            token.ThrowIfCancellationRequested();
+
             // Results are set only when the run reached its end time without cancellation.
             if (!token.IsCancellationRequested)
             {
