@@ -37,6 +37,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
         private ObservableCollection<PathLengthModel> _PathLengthItems;
         private object _blockingObject;
         private BusyIndicatorProgress _busyIndicator;
+        private Task _initTask;
         public event EventHandler<bool> HasSavedChanged;
 
         public DeviceSettingViewModel(IModbus modbusService, IBusyIndicatorService busyIndicatorService, ILogger logger, object blockingObject)
@@ -61,7 +62,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
         /// </summary>
         private async void Init()
         {
-            await Task.Run(() =>
+            _initTask = Task.Run(() =>
            {
                // Only the first measuring point is used; an empty list throws inside the task.
                var paths = _modbusService.DeviceProperties.MeasuringPoints.First().Paths;
@@ -78,6 +79,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                ShotPeriodW.PropertyChanged += WrapperRegister_PropertyChanged;
                RowAverageW.PropertyChanged += WrapperRegister_PropertyChanged;
            });
+            await _initTask;
         }
         /// <summary>
         /// Any edit to a watched register value cancels the saved state, so calibration cannot
@@ -100,7 +102,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
         {
             // Nothing is written unless every register passes validation, so the meter never gets
             // a partial set of invalid values.
-            if (!ShotPeriodW.IsValid ||
+            if (ShotPeriodW == null || RowAverageW == null ||
+                !ShotPeriodW.IsValid ||
                 !RowAverageW.IsValid ||
                 !PathLengthItems.All(e => e.LenghtW.IsValid))
             {
@@ -282,17 +285,24 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
         #region Dispose
 
         /// <summary>
-        /// Only detaches the handlers subscribed in Init; it assumes Init has already created the
-        /// registers.
+        /// Only detaches the handlers subscribed in Init; if Init is still running, detaching
+        /// waits until it has finished.
         /// </summary>
         public void Dispose()
         {
+            if (_initTask != null && !_initTask.IsCompleted)
+            {
+                _initTask.ContinueWith(t => Dispose());
+                return;
+            }
             foreach (var item in PathLengthItems)
             {
                 item.LenghtW.PropertyChanged -= WrapperRegister_PropertyChanged;
             }
-            ShotPeriodW.PropertyChanged -= WrapperRegister_PropertyChanged;
-            RowAverageW.PropertyChanged -= WrapperRegister_PropertyChanged;
+            if (ShotPeriodW != null)
+                ShotPeriodW.PropertyChanged -= WrapperRegister_PropertyChanged;
+            if (RowAverageW != null)
+                RowAverageW.PropertyChanged -= WrapperRegister_PropertyChanged;
         }
 
         #endregion
