@@ -113,8 +113,15 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
                         {
                             // The shared blocking object is passed so this read is coordinated
                             // with the other Modbus users on the screen.
-                            await ModbusService.ReadHoldingRegisterAsync(_temperatureFirstSensorR, _blockingObject);
-                            TemperatureFirstSensor = _temperatureFirstSensorR.Value.Convert(_temperatureFirstSensorR.RegisterSystemType);
+                            try
+                            {
+                                await ModbusService.ReadHoldingRegisterAsync(_temperatureFirstSensorR, _blockingObject);
+                                TemperatureFirstSensor = _temperatureFirstSensorR.Value.Convert(_temperatureFirstSensorR.RegisterSystemType);
+                            }
+                            catch (Exception ex)
+                            {
+                                Logger.Error(ex);
+                            }
                         }
 
                         // The cancelled delay throws TaskCanceledException, which ends the loop
