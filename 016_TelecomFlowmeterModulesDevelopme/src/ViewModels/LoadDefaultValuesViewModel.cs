@@ -311,7 +311,7 @@ namespace Telecom.Flowmeter.Modules.Development.ViewModels
                 ProtocolSelected = Protocols.FirstOrDefault(a => a == developmentConnection.Protocol);
                 ParitySelected = Parity.FirstOrDefault(a => a.Parity == developmentConnection.Parity);
                 StopBitsSelected = StopBits.FirstOrDefault(a => a.StopBits == developmentConnection.StopBits);
-            });
+            }).ConfigureAwait(false);
         }
 
         #endregion
