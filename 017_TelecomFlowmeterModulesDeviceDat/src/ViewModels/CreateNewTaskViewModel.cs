@@ -313,7 +313,9 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
             var registers = Task.Run(async () => { var r = await GetRegisters(); 
                 return r; }).Result;
             AllRegisters = new ObservableCollection<Telecom.Flowmeter.Modules.DeviceRegisters.Models.RegisterModel>(registers);
-            ReturnedRegisters = new ObservableCollection<RegisterModel>(registers);
+            ReturnedRegisters = new ObservableCollection<RegisterModel>(model.Registers == null
+                ? registers
+                : registers.Where(e => model.Registers.Any(a => a == e.Address)));
 
             SelectRegistersCommand = new DelegateCommand(SelectRegistersExecute);
             InitPaths(model.PathNumbers);
@@ -410,8 +412,9 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
             {
                 // The date comes from BeginDate and the clock time from BeginTime. Fractional
                 // seconds are dropped: 14:05:30.750 becomes 14:05:30.
-                task.BeginTime = new DateTime(BeginDate.Value.Year, BeginDate.Value.Month, BeginDate.Value.Day, BeginTime.Hours, BeginTime.Minutes, BeginTime.Seconds);
-                task.EndTime = BeginDate.Value.Add(EndTime);
+                var begin = new DateTime(BeginDate.Value.Year, BeginDate.Value.Month, BeginDate.Value.Day, BeginTime.Hours, BeginTime.Minutes, BeginTime.Seconds);
+                task.BeginTime = begin;
+                task.EndTime = begin.Add(EndTime);
             }
 
             return task;
