@@ -341,6 +341,7 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
             // code "FM" and version "2.1" give "FM_2.1_". A connected device is required here.
             _inputName = $"{_modbusService.ConnectedDevice.Device.DeviceType.Code}_{_modbusService.ConnectedDevice.Device.FirmWare.Version}";
             dialogParams.Add("inputName", $"{_inputName}_");
+            _inputName = string.Empty;
 
             // Prism's ShowDialog is modal and runs the callback before it returns, so _inputName
             // already holds the user's answer when it is checked below.
@@ -435,10 +436,9 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                     }
                 }));
 
-                if (!string.IsNullOrWhiteSpace(_inputName))
-                {
-                    _inputName = _inputName.Trim();
-                }
+                if (string.IsNullOrWhiteSpace(_inputName))
+                    return;
+                _inputName = _inputName.Trim();
 
                 var gr = new GroupRegistersModel(_inputName)
                 {
