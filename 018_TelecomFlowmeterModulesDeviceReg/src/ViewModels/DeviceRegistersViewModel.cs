@@ -374,16 +374,18 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                 SetProperty(ref _IsAutoUpdate, value);
                 if (IsAutoUpdate)
                 {
-                    _autoUpdateToken = new CancellationTokenSource();
-                    AutoUpdate(_autoUpdateToken.Token)
+                    var tokenSource = new CancellationTokenSource();
+                    _autoUpdateToken = tokenSource;
+                    AutoUpdate(tokenSource.Token)
                         .ContinueWith((t) =>
                         {
-                            _autoUpdateToken.Dispose();
+                            Interlocked.CompareExchange(ref _autoUpdateToken, null, tokenSource);
+                            tokenSource.Dispose();
                         });
                 }
                 else
                 {
-                    _autoUpdateToken.Cancel();
+                    _autoUpdateToken?.Cancel();
                 }
             }
         }
@@ -837,12 +839,13 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                         sheetData.Cell(sieh, 1).Value = item.Created.ToString("yyyy.MM.dd HH:mm:ss.FFF");
                         sheetData.Cell(sieh, 1).Style.NumberFormat.Format = "yyyy.MM.dd HH:mm:ss.000";
                         int col = 2;
-                        foreach (var sab in _session.Registers)
+                        foreach (var selected in _selectedRegisters)
                         {
-                            // Only session registers whose address is in the selected set get a
-                            // column. The columns are filled in session register order, not in the
-                            // order of the selection.
-                            if (_selectedRegisters.Select(e => e.Address).Contains(sab.Address))
+                            // Every selected register gets a column, in the order of the selection,
+                            // matching the headers. A register missing from the session leaves its
+                            // cell empty.
+                            var sab = _session.Registers.FirstOrDefault(e => e.Address == selected.Address);
+                            if (sab != null)
                             {
                                 var data = new byte[sab.Length];
                                 try
@@ -921,9 +924,8 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                                         NotificationService.ShowError("Нераспознанный тип регистра", true);
                                         break;
                                 }
-                                col++;
-
                             }
+                            col++;
 
                         }
                         sieh += 1;
@@ -931,10 +933,10 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                     }
                     sheetData.Column(1).Width = 25;
                     sheetData.Columns(2, sheetData.ColumnCount()).Width = 16;
-                    // The save dialog is opened from inside Task.Run, so it runs off the UI
-                    // thread.
-                    var saveFileDia = new Microsoft.Win32.SaveFileDialog() { Filter = "excel files|*.xlsx" };
-                    var result = saveFileDia.ShowDialog();
+                    // The save dialog is created and shown on the UI thread through the
+                    // dispatcher.
+                    var saveFileDia = Application.Current.Dispatcher.Invoke(() => new Microsoft.Win32.SaveFileDialog() { Filter = "excel files|*.xlsx" });
+                    var result = Application.Current.Dispatcher.Invoke(() => saveFileDia.ShowDialog());
                     if (result.HasValue && result.Value)
                     {
                         workbook.SaveAs(saveFileDia.FileName);
