@@ -75,6 +75,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
         private List<ColumnInfo> ColumnsInfo = null;
 
         private INotificationService _notification;
+        private bool _countReadFailed;
         #endregion
         #region Constructor
         public EventLogV1ViewModel(IUnityContainer container,
@@ -143,6 +144,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
         private async void ReadLogEvent()
         {
             Init();
+            InitTableFoorV1();
             _TempDB = new DataTable();
             _TempDB.Columns.Add(new DataColumn(Properties.Resources.Number, typeof(uint)));
             _TempDB.Columns.Add(new DataColumn(Properties.Resources.Date, typeof(DateTime)));
@@ -218,6 +220,11 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
         {
             // SortingColumns inside this load writes to dataGridHeader, so the header grid must
             // have raised its Loaded command by then.
+            Init();
+            _TempDB = new DataTable();
+            _TempDB.Columns.Add(new DataColumn(Properties.Resources.Number, typeof(uint)));
+            _TempDB.Columns.Add(new DataColumn(Properties.Resources.Date, typeof(DateTime)));
+            InitTableFoorV1();
             await LoadRecords();
             if (dataGrid != null)
             {
@@ -505,11 +512,12 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
         public ushort GetCurrenntIndex()
         {
             ushort CurrentIndex=0;
+            _countReadFailed = false;
             try
             {
                 // Two pointer registers are read. If they disagree, the full log size of 4352
-                // records is used instead. After an exception, the value read so far is returned,
-                // which is 0 if the first read failed.
+                // records is used instead. After an exception, 0 is returned and the failure is
+                // remembered so the following read reports an error.
                 CurrentIndex = (ushort)_modbus.ReadHoldingRegister(this._modbus.GetRegisterByCode(RegisterCodeEnum.EventLogRelativeNum)).Result.Value.Convert1(typeof(ushort));
                 ushort CurrentIndex1 = (ushort)_modbus.ReadHoldingRegister(this._modbus.GetRegisterByCode(RegisterCodeEnum.EventLogCurrentIndex)).Result.Value.Convert1(typeof(ushort));
                 CurrentIndex = CurrentIndex == CurrentIndex1?CurrentIndex: maxRecordsinLogEvents;
@@ -518,7 +526,8 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
             }
             catch
             {
-
+                CurrentIndex = 0;
+                _countReadFailed = true;
             }
             return CurrentIndex;
         }
@@ -527,6 +536,10 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
             List<int> resultList = new List<int>();
             try
             {
+                if (_countReadFailed)
+                {
+                    throw new InvalidOperationException("Ошибка чтения файла из прибора");
+                }
                 // 4352 records of 16 bytes each gives 69632 bytes, the largest log. The device
                 // stores the log in files of 20000 bytes numbered from 2000, which is a whole 1250
                 // records per file.
@@ -769,7 +782,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
             string PowerOffName = "";
             try
             {
-                PowerOffName = MessageItems.First(a => a.Code == 2003).Description;
+                PowerOffName = MessageItems.First(a => a.Code == 2003).Code.ToString();
             }
             catch
             {
