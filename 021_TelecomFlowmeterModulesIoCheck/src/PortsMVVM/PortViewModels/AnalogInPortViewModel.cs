@@ -166,30 +166,39 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
                     // that was not found is skipped.
                     while (!token.IsCancellationRequested)
                     {
-                        if (_regAnalogInValue != null)
+                        try
                         {
-                            _regAnalogInValue.Read();
-                            AnalogValue = _regAnalogInValue.Value.Convert<float>();
-                        }
-                        if (_regHartTemperature != null)
-                        {
-                            _regHartTemperature.Read();
-                            HartTemperature = _regHartTemperature.Value.Convert<float>();
-                        }
-                        if (_regHartPressure != null)
-                        {
-                            _regHartPressure.Read();
-                            HartPressure = _regHartPressure.Value.Convert<float>();
-                        }
-                        if (_regIfaceStatus != null)
-                        {
-                            _regIfaceStatus.Read();
-                            InterfaceStatus = _regIfaceStatus.Value.Convert<uint>();
-                        }
+                            if (_regAnalogInValue != null)
+                            {
+                                _regAnalogInValue.Read();
+                                AnalogValue = _regAnalogInValue.Value.Convert<float>();
+                            }
+                            if (_regHartTemperature != null)
+                            {
+                                _regHartTemperature.Read();
+                                HartTemperature = _regHartTemperature.Value.Convert<float>();
+                            }
+                            if (_regHartPressure != null)
+                            {
+                                _regHartPressure.Read();
+                                HartPressure = _regHartPressure.Value.Convert<float>();
+                            }
+                            if (_regIfaceStatus != null)
+                            {
+                                _regIfaceStatus.Read();
+                                InterfaceStatus = _regIfaceStatus.Value.Convert<uint>();
+                            }
 
-                        // Set on every pass, so a read that fails once and later succeeds restores
-                        // access.
-                        IsAccessible = true;
+                            // Set on every pass, so a read that fails once and later succeeds restores
+                            // access.
+                            IsAccessible = true;
+                        }
+                        catch (Exception ex) when (!(ex is OperationCanceledException))
+                        {
+                            IsAccessible = false;
+                            _logger.Error(ex);
+                            ClearValues();
+                        }
                         await Task.Delay(1000, token);
                     }
                 }
@@ -271,8 +280,8 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
             get { return _InterfaceStatus; }
             set
             {
-                // The flags are recomputed only when the status word really changes.
-                if (!SetProperty(ref _InterfaceStatus, value)) return;
+                // The flags are recomputed on every status read.
+                SetProperty(ref _InterfaceStatus, value);
                 // A cleared bit means the sensor responded: bit 0x0200 is pressure and bit 0x0400
                 // is temperature; for example, a status of 0x0200 shows pressure as not responded
                 // and temperature as responded.
