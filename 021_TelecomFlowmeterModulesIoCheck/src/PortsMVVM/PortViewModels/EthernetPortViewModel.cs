@@ -24,11 +24,10 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
 
         protected override DrawingImage GetImageSource()
         {
-            // Unlike the analog ports, there is no null check here, so a device without an
-            // Ethernet picture throws.
+            // Like the analog ports, a device without an Ethernet picture yields no image.
             var imageSource = ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name,
                 ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.Ethernet, null);
-            return imageSource.GetImage();
+            return imageSource?.GetImage();
         }
 
         protected override bool InitRegisterMappings()
