@@ -202,13 +202,17 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
             {
                 PromiseResult<IReadOnlyList<BusinessAccess.Models.RegisterModel>> registers = await ModbusService.ReadHoldingRegistersAsync(addressFrom, addressTo);
 
+                // A null or unsuccessful result counts as a failed read and leaves the display as it was.
+                bool isRead = registers != null && registers.IsSuccess;
+
                 // Display values are refreshed from the device register models, not from the
                 // returned result object.
-                ParseRegistersData();
+                if (isRead)
+                {
+                    ParseRegistersData();
+                }
 
-                // A null result counts as a failed read even though the display was already
-                // updated.
-                return registers != null;
+                return isRead;
             }
             catch (Exception ex)
             {
