@@ -203,13 +203,20 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
         /// </summary>
         private async void InitValues()
         {
-            IsAccessible = await ReadRegisters();
-            // Test mode counts as on only when the source register already reads 10.
-            _isEnableTestFreq = await GetStatusTestFreq();
-            RaisePropertyChanged(nameof(IsEnableTestFreq));
-            // The snapshot is taken after ReadRegisters so it holds the device's source index as
-            // read on open; ReturnValueRegisters writes this value back.
-            _oldParameter = (RegisterModel)_regParameter?.Clone();
+            try
+            {
+                IsAccessible = await ReadRegisters();
+                // Test mode counts as on only when the source register already reads 10.
+                _isEnableTestFreq = await GetStatusTestFreq();
+                RaisePropertyChanged(nameof(IsEnableTestFreq));
+                // The snapshot is taken after ReadRegisters so it holds the device's source index as
+                // read on open; ReturnValueRegisters writes this value back.
+                _oldParameter = (RegisterModel)_regParameter?.Clone();
+            }
+            catch (Exception exception)
+            {
+                _logger.Error(exception);
+            }
         }
 
         public override async void StartTestExecute()
@@ -359,7 +366,19 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
         /// </summary>
         private async void ReturnValueRegisters()
         {
-            await ModbusService.WriteRegisterAsync(_regParameter, _oldParameter.Value);
+            if (_oldParameter == null)
+            {
+                return;
+            }
+
+            try
+            {
+                await ModbusService.WriteRegisterAsync(_regParameter, _oldParameter.Value);
+            }
+            catch (Exception exception)
+            {
+                _logger.Error(exception, Resources.MessageDeviceSettingsWriteFail);
+            }
         }
 
         /// <summary>
