@@ -57,13 +57,21 @@ namespace Telecom.Flowmeter.Modules.MeasuringPointsConfig.ViewModels
         {
             // Registers are looked up on a worker thread; the constructor does not await this, so
             // the wrapper properties stay null for a short time after construction.
-            await Task.Run(() =>
+            try
             {
-                CutoffFlowW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointCutoffFlow));
-                DiameterMeasurePointW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointDiameter));
-                RangeVolumeFlowMinW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointValueRangeQMin));
-                RangeVolumeFlowMaxW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointValueRangeQMax));
-            });
+                await Task.Run(() =>
+                {
+                    CutoffFlowW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointCutoffFlow));
+                    DiameterMeasurePointW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointDiameter));
+                    RangeVolumeFlowMinW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointValueRangeQMin));
+                    RangeVolumeFlowMaxW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.MeasurePointValueRangeQMax));
+                });
+            }
+            catch (Exception ex)
+            {
+                _logger?.Error(ex);
+                _notificationService.ShowError(ex, true);
+            }
 
         }
 
@@ -101,19 +109,19 @@ namespace Telecom.Flowmeter.Modules.MeasuringPointsConfig.ViewModels
         }
 
         /// <summary>
-        /// async void is needed for the command handler; exceptions before the try, such as a null
-        /// wrapper while Init is still running, are not caught here.
+        /// async void is needed for the command handler; a null wrapper, such as while Init is
+        /// still running or after it failed, is reported like any other error.
         /// </summary>
         private async void WriteValueExecute()
         {
-            if (!IsValidToWrite())
-            {
-                _notificationService.ShowError(Resources.ParametersError, true);
-                return;
-            }
-
             try
             {
+                if (!IsValidToWrite())
+                {
+                    _notificationService.ShowError(Resources.ParametersError, true);
+                    return;
+                }
+
                 // Starts true and is ANDed with each result, so one failed register turns the
                 // final notice into an error while the remaining writes still run.
                 var isSuccess = true;
@@ -137,15 +145,22 @@ namespace Telecom.Flowmeter.Modules.MeasuringPointsConfig.ViewModels
         }
 
         /// <summary>
-        /// Reads have no error handling here, so a failed or null wrapper stops the remaining reads
-        /// and the exception escapes the async void handler.
+        /// A failed or null wrapper stops the remaining reads, and the exception is reported
+        /// through the notification service.
         /// </summary>
         private async void ReadValueExecute()
         {
-            await CutoffFlowW.ReadAsync();
-            await DiameterMeasurePointW.ReadAsync();
-            await RangeVolumeFlowMaxW.ReadAsync();
-            await RangeVolumeFlowMinW.ReadAsync();
+            try
+            {
+                await CutoffFlowW.ReadAsync();
+                await DiameterMeasurePointW.ReadAsync();
+                await RangeVolumeFlowMaxW.ReadAsync();
+                await RangeVolumeFlowMinW.ReadAsync();
+            }
+            catch (Exception ex)
+            {
+                _notificationService.ShowError(ex, true);
+            }
         }
         #endregion
 
