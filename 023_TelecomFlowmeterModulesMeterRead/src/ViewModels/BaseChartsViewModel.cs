@@ -145,7 +145,14 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
             {
                 // The window must be accessed on its owning thread; a call from the main thread
                 // would throw.
-                Dispatcher.FromThread(_thread).Invoke(() =>
+                // The thread may not have created its dispatcher yet, or may have just been cleared
+                // by Closed; there is then no window to bring forward.
+                Thread thread = _thread;
+                Dispatcher dispatcher = thread != null ? Dispatcher.FromThread(thread) : null;
+                if (dispatcher == null)
+                    return;
+
+                dispatcher.Invoke(() =>
                 {
                     // Null between the thread starting and the window being built, or after Closed
                     // ran.
