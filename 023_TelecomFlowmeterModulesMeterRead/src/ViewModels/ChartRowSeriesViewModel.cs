@@ -560,7 +560,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
         /// </summary>
         protected virtual void CreateLabel()
         {
-            foreach (var register in Registers)
+            foreach (var register in Enumerable.Reverse(Registers))
             {
                 Labels.Add(register.RegisterCode.Code.ToString());
             }
