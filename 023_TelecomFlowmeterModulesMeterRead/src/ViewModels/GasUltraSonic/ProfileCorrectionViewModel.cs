@@ -246,6 +246,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.GasUltraSonic
         {
             Labels = new List<string>();
             CreateLabel();
+            RaisePropertyChanged(nameof(Labels));
             ChartValue = new ChartValues<ObservablePoint>();
         }
 
