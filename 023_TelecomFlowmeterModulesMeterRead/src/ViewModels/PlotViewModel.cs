@@ -370,6 +370,8 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
         {
             IMeasurePoint measuringPoint = _modbusService.DeviceProperties.MeasuringPoints.First();
 
+            int serieIndex = 0;
+
             Plot.Axes.Add(GetAxisY("AxisY", $"{Resources.Performance}, %"));
 
             foreach(IPath path in measuringPoint.Paths)
@@ -378,9 +380,10 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
 
                 if (register != null)
                 {
-                    // Every path series gets colour index 0, unlike the other per-path charts,
+                    // Every path series gets its own colour index, like the other per-path charts,
                     // which count up.
-                    _serieses.Add(register, GetSeries(0, "AxisY", path.Name));
+                    _serieses.Add(register, GetSeries(serieIndex, "AxisY", path.Name));
+                    serieIndex++;
                 }
             }
 
@@ -545,7 +548,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
                         // A Y axis is reset only when the seen data range goes past its current
                         // view on either side; otherwise the user's Y zoom is kept while following
                         // live data.
-                        if (!(a.ActualMinimum < _minY) && !(a.ActualMaximum > _maxY))
+                        if (!(_minY < a.ActualMinimum) && !(_maxY > a.ActualMaximum))
                             continue;
 
                         a.Zoom(0);
@@ -605,7 +608,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
             {
                 foreach (var d in Legends)
                 {
-                    d.ActualColor = new SolidColorBrush(FromOxyColor(Plot.DefaultColors[d.Index]));
+                    d.ActualColor = new SolidColorBrush(FromOxyColor(Plot.DefaultColors[(int)Plot.Series[d.Index].Tag]));
                 }
             }
 
@@ -816,24 +819,30 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
                     if (points == null)
                         return;
 
-                    _serieses.AsParallel().ForAll(series =>
+                    lock (_syncObject)
                     {
-                        series.Value.Points.Clear();
-                        series.Value.Points.AddRange(
-                            GetDataPoint(points, series.Key)
-                        );
-                    });
+                        if (_serieses == null || _buffer == null)
+                            return;
 
-                    // The window bounds are set only after the points are filled, so a cache event
-                    // in between filters against the old bounds. When the cache returns null they
-                    // stay as they were.
-                    _loadStart = dmin;
-                    _loadEnd = dmax;
+                        _serieses.AsParallel().ForAll(series =>
+                        {
+                            series.Value.Points.Clear();
+                            series.Value.Points.AddRange(
+                                GetDataPoint(points, series.Key)
+                            );
+                        });
 
-                    // The freshly loaded range already covers anything held while the mouse was
-                    // down, so the held points are dropped to avoid plotting them twice.
-                    _buffer.Clear();
-                    _bufferIsEmpty = true;
+                        // The window bounds are set only after the points are filled, so a cache event
+                        // in between filters against the old bounds. When the cache returns null they
+                        // stay as they were.
+                        _loadStart = dmin;
+                        _loadEnd = dmax;
+
+                        // The freshly loaded range already covers anything held while the mouse was
+                        // down, so the held points are dropped to avoid plotting them twice.
+                        _buffer.Clear();
+                        _bufferIsEmpty = true;
+                    }
                 }
                 finally
                 {
@@ -965,8 +974,8 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
         }
 
         /// <summary>
-        /// Legend entries take colour index from their order in the dictionary, which here matches
-        /// the indexes given to GetSeries. The cache subscription comes last, after the series and
+        /// Legend entries take their colour from the colour index each series was given in
+        /// GetSeries. The cache subscription comes last, after the series and
         /// zoom are set.
         /// </summary>
         private void FillData()
@@ -985,7 +994,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels
                 Legends.Add(new OxyLegendModel(serieIndex, GetPlotModel)
                 {
                     Title = col.Value.Title,
-                    ActualColor = new SolidColorBrush(FromOxyColor(Plot.DefaultColors[serieIndex]))
+                    ActualColor = new SolidColorBrush(FromOxyColor(Plot.DefaultColors[(int)col.Value.Tag]))
                 });
 
                 serieIndex++;
