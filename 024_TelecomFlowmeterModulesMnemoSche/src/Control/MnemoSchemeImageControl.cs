@@ -26,6 +26,11 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.Control
         /// </summary>
         private Image _partImage;
 
+        /// <summary>
+        /// Number of the latest animator build; an older build that finishes later is discarded.
+        /// </summary>
+        private int _animatorBuild;
+
         #endregion
 
         /// <summary>
@@ -131,11 +136,19 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.Control
         {
             // The old animation is stopped and released before the new GIF is read, so it does not
             // keep running while the new one loads.
+            var build = ++_animatorBuild;
             AnimatorCore?.Dispose();
             AnimatorCore = null;
             // Reached only after DeviceType and HeadType were checked for null; Value throws if
             // either is empty.
-            AnimatorCore = await CreateAnimatorAsync(DeviceType.Value, HeadType.Value, Path, IsCross);
+            var animator = await CreateAnimatorAsync(DeviceType.Value, HeadType.Value, Path, IsCross);
+            if (build != _animatorBuild)
+            {
+                animator.Dispose();
+                return;
+            }
+            AnimatorCore?.Dispose();
+            AnimatorCore = animator;
             AnimatorCore.Play();
             // Assigned after Play, so the image gets the source of the animator that has just
             // started.
@@ -186,9 +199,13 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.Control
         /// </summary>
         private void PartImage_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Each load or unload subscription is used once; InitAnimation attaches them again for
-            // the next picture.
+            // Each load or unload subscription is used once; the load subscription is attached
+            // again here so the picture is rebuilt when the image returns to the tree.
             _partImage.Unloaded -= PartImage_Unloaded;
+            _partImage.Loaded -= PartImage_Loaded;
+            _partImage.Loaded += PartImage_Loaded;
+            // A build still reading its GIF is discarded when it finishes.
+            ++_animatorBuild;
             if (null == AnimatorCore)
             {
                 return;
@@ -281,6 +298,7 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.Control
                 return;
             }
             // The animator is created when the image enters the tree.
+            _partImage.Loaded -= PartImage_Loaded;
             _partImage.Loaded += PartImage_Loaded;
         }
 
