@@ -156,13 +156,15 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.ViewModels
         }
 
         /// <summary>
-        /// Only temperature and pressure captions follow unit changes; the speed and flow captions
-        /// keep the units read in the constructor until the screen is rebuilt.
+        /// Temperature, pressure, speed and flow captions follow unit changes.
         /// </summary>
         protected override void UnitsService_UnitsChanged(object sender, EventArgs e)
         {
             Temperature.Units = UnitsService.Captions.TemperatureCaption.Caption;
             Pressure.Units = UnitsService.Captions.PressureCaption.Caption;
+            _velocityOfSound.Units = UnitsService.Captions.SpeedCaption.Caption;
+            _velocityOfGas.Units = UnitsService.Captions.SpeedCaption.Caption;
+            _volumetricFlowActualCondition.Units = UnitsService.Captions.FlowRateVolumeCaption.Caption;
         }
 
         /// <summary>
