@@ -167,12 +167,14 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.ViewModels
         }
 
         /// <summary>
-        /// Only the pressure caption is re-read on a units change; flow values pick up the new
+        /// The pressure and flow captions are re-read on a units change; flow values pick up the new
         /// units on the next poll, when GetUnitsValue is called again.
         /// </summary>
         protected override void UnitsService_UnitsChanged(object sender, System.EventArgs e)
         {
             Pressure.Units = UnitsService.Captions.PressureCaption.Caption;
+            _flowRateMass.Units = UnitsService.Captions.FlowRateMassCaption.Caption;
+            _volumetricFlowActualCondition.Units = UnitsService.Captions.FlowRateVolumeCaption.Caption;
         }
 
         #endregion
