@@ -154,13 +154,16 @@ namespace Telecom.Flowmeter.Modules.MnemoScheme.ViewModels
         #region Методы
 
         /// <summary>
-        /// Only the temperature and pressure captions are re-read here; numeric values follow the
+        /// Only the unit captions are re-read here; numeric values follow the
         /// new units on the next poll, when GetUnitsValue is called again.
         /// </summary>
         protected override void UnitsService_UnitsChanged(object sender, System.EventArgs e)
         {
             Temperature.Units = UnitsService.Captions.TemperatureCaption.Caption;
             Pressure.Units = UnitsService.Captions.PressureCaption.Caption;
+            _velocityOfSound.Units = UnitsService.Captions.SpeedCaption.Caption;
+            _velocityOfGas.Units = UnitsService.Captions.SpeedCaption.Caption;
+            _volumetricFlowActualCondition.Units = UnitsService.Captions.FlowRateVolumeCaption.Caption;
         }
 
         private void GetRegisters()
