@@ -171,7 +171,10 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.GasPitot
                 EmulPressureW = new WrapperRegister(_modbusService.GetRegisterByCode(RegisterCodeEnum.EmulPressure));
 
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                _notificationService.ShowError(ex, true);
+            }
         }
 
         /// <summary>
