@@ -4,6 +4,7 @@ using Prism.Mvvm;
 using Prism.Regions;
 using Prism.Services.Dialogs;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.Common;
@@ -37,6 +38,7 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.LiquidUltraSo
 
         private IModbus _modbusService;
         private INotificationService _notificationService;
+        private CancellationTokenSource _pollingCts;
 
         DelegateCommand _AcceptCommand;
         DelegateCommand _CancelCommand;
@@ -96,6 +98,7 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.LiquidUltraSo
 
         public void OnDialogClosed()
         {
+            _pollingCts?.Cancel();
         }
 
         public void OnDialogOpened(IDialogParameters parameters)
@@ -108,12 +111,15 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.LiquidUltraSo
 
             // Polling runs on a thread-pool task, and every successful read pushes all twelve
             // values through the setters that notify the view.
+            _pollingCts?.Cancel();
+            _pollingCts = new CancellationTokenSource();
+            var token = _pollingCts.Token;
             Task.Run(async () =>
             {             
 
                 // Each read starts as soon as the previous one finishes. A failed read is skipped
-                // and tried again on the next pass. Only a wrong value count ends the loop.
-                while (true)
+                // and tried again on the next pass. Only a wrong value count or closing the dialog ends the loop.
+                while (!token.IsCancellationRequested)
                 {
                     var e = await _modbusService.ReadHoldingRegistersAsync(StartRegister, EndRegister);
 
