@@ -336,37 +336,37 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.Models.ExtTempRange
                 && modeModel.UpperLimit.IsChanged)
             {
                 RegisterModel registerVeryLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryLowTemperatureUpperLimit, Path.Code);
-                _modbusService.WriteRegister(
+                CheckPromise(_modbusService.WriteRegister(
                     registerVeryLowEnd,
                     modeModel.UpperLimit.Value.Convert(registerVeryLowEnd.RegisterSystemType)
-                    );
+                    ));
             }
             else if (modeModel.TemperatureMode == TemperatureModeEnum.Low
                 && modeModel.UpperLimit.IsChanged)
             {
                 RegisterModel registerLowEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.LowTemperatureUpperLimit, Path.Code);
-                _modbusService.WriteRegister(
+                CheckPromise(_modbusService.WriteRegister(
                     registerLowEnd,
                     modeModel.UpperLimit.Value.Convert(registerLowEnd.RegisterSystemType)
-                    );
+                    ));
             }
             else if (modeModel.TemperatureMode == TemperatureModeEnum.Normal
                 && modeModel.UpperLimit.IsChanged)
             {
                 RegisterModel registerNormalEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.HighTemperatureUpperLimit, Path.Code);
-                _modbusService.WriteRegister(
+                CheckPromise(_modbusService.WriteRegister(
                     registerNormalEnd,
                     modeModel.UpperLimit.Value.Convert(registerNormalEnd.RegisterSystemType)
-                    );
+                    ));
             }
             else if (modeModel.TemperatureMode == TemperatureModeEnum.High
                 && modeModel.UpperLimit.IsChanged)
             {
                 RegisterModel registerHighEnd = _modbusService.GetRegisterByCode(RegisterCodeEnum.VeryHighTemperatureUpperLimit, Path.Code);
-                _modbusService.WriteRegister(
+                CheckPromise(_modbusService.WriteRegister(
                     registerHighEnd,
                     modeModel.UpperLimit.Value.Convert(registerHighEnd.RegisterSystemType)
-                    );
+                    ));
             }
         }
 
