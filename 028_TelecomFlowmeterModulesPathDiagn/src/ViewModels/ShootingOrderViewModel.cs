@@ -191,6 +191,7 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
 
         private void AcceptExecute()
         {
+            var saved = false;
             try
             {
                 ulong shotOrder = 0;
@@ -206,16 +207,22 @@ namespace Telecom.Flowmeter.Modules.PathDiagnostics.ViewModels
                 }
 
                 // Success is shown only for a successful write. Exceptions are logged. The dialog
-                // closes with OK in every case.
+                // closes with OK only after a successful write and otherwise stays open.
                 if (_modbusService.WriteRegister(_shotOrder, shotOrder.Convert(typeof(ulong))).IsSuccess)
                 {
                     _notificationService.ShowSuccess(Resources.SavedSuccessfully);
+                    saved = true;
                 }
             }
             catch (Exception thrown)
             {
 
                 _logger.Error(thrown);
+            }
+            if (!saved)
+            {
+                MessageBox.Show(Resources.Error, Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
             RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
         }
