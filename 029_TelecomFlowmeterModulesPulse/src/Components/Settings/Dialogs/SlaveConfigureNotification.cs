@@ -38,6 +38,7 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
             IsInitiated = _deviceManager.IsInitiated;
 
             Model = new SlaveModel();
+            Model.IntegrityChanged += Model_IntegrityChanged;
             ResultModel = new SlaveModel();
         }
         public SlaveConfigureNotification(IModbus modbusService,
@@ -47,8 +48,9 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
             // ResultModel is the caller's own instance, so later CopyFrom calls update the
             // caller's model. Model is a clone, so unsaved edits never reach it.
             ResultModel = model;
+            Model.IntegrityChanged -= Model_IntegrityChanged;
             Model = (SlaveModel)model.Clone();
-            // Only this constructor forwards the model's integrity changes to the dialog.
+            // The clone's integrity changes are forwarded to the dialog.
             Model.IntegrityChanged += Model_IntegrityChanged;
         }
 
