@@ -1027,18 +1027,6 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             _UltrasonicSensors1_4.Add(new UltrasonicSensors1_4
             {
                 UltrasonicSensors = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Periods,
-                Rays1_1 = GetParameter("UltrasonicSensorsTimeDifference1_1"),
-                Rays1_2 = GetParameter("UltrasonicSensorsTimeDifference1_2"),
-                Rays1_3 = GetParameter("UltrasonicSensorsTimeDifference1_3"),
-                Rays1_4 = GetParameter("UltrasonicSensorsTimeDifference1_4"),
-                Rays2_1 = GetParameter("UltrasonicSensorsTimeDifference2_1"),
-                Rays2_2 = GetParameter("UltrasonicSensorsTimeDifference2_2"),
-                Rays2_3 = GetParameter("UltrasonicSensorsTimeDifference2_3"),
-                Rays2_4 = GetParameter("UltrasonicSensorsTimeDifference2_4"),
-            });
-            _UltrasonicSensors1_4.Add(new UltrasonicSensors1_4
-            {
-                UltrasonicSensors = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Periods,
                 Rays1_1 = GetParameter("UltrasonicSensorsPeriodsA1_1"),
                 Rays1_2 = GetParameter("UltrasonicSensorsPeriodsA1_2"),
                 Rays1_3 = GetParameter("UltrasonicSensorsPeriodsA1_3"),
