@@ -114,9 +114,13 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 // 111) so each fits one Modbus request; registers 0–6 (name and serial) are
                 // skipped as read-only.
                 Array.Copy(Data, 7, Data1, 0, Data1.Length);
-                // Only the second write's result is checked; a failure of the first reaches the
-                // user only if it throws.
+                // A failure of the first write is reported and the remaining writes are skipped.
                 var pr1 = await _modbus.WriteFileAsync1(FileReport, 7, Data1);
+                if (!pr1.IsSuccess)
+                {
+                    _notification.ShowError(pr1.InnerException.Message);
+                    return;
+                }
                 // With 211 registers this second chunk starts at 111 and holds 211 − 104 − 7 = 100
                 // registers.
                 ushort Address = (ushort)(7 + Data1.Length);
@@ -127,8 +131,8 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 {
                     _notification.ShowError(pr.InnerException.Message);
                 }
-                // Channel values go out after the fixed fields; WriteRays is not awaited, so
-                // errors here don't cover it.
+                // Channel values go out after the fixed fields; WriteRays is not awaited, so each
+                // channel write reports its own errors.
                 WriteRays();
             }
             catch (Exception ex)
@@ -233,6 +237,8 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
         /// </summary>
         private async void ReadRaysValue()
         {
+          try
+          {
 
             int Rays = await NumberOfRays();
 
@@ -260,13 +266,18 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
                 }
             }
+          }
+          catch (Exception ex)
+          {
+              _notification.ShowError(ex.Message);
+          }
         }
 
         /// <summary>
         /// Adds an A/B parameter pair for each channel that answers a read; channels that don't
         /// answer get no rows.
         /// </summary>
-        private async void InsertRays(int Rays)
+        private async Task InsertRays(int Rays)
         {
             ushort[] AddressRays = new ushort[] { AddressRay1, AddressRay2, AddressRay3, AddressRay4, AddressRay5, AddressRay6,
                  AddressRay7,AddressRay8 };
@@ -304,8 +315,8 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
         }
 
         /// <summary>
-        /// Each parsed value becomes two registers, low word first; unparsable values are left out,
-        /// shifting later ones down.
+        /// Each parsed value becomes two registers, low word first; writing stops at the first
+        /// unparsable value, so later ones are left out.
         /// </summary>
         public async void WriteUint(ushort Address, string[] valueUInt)
         {
@@ -321,16 +332,27 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                     allArr.Add(Result);
                     Result = allArr.SelectMany(x => x).ToArray();
                 }
+                else
+                {
+                    break;
+                }
             }
             if (Result != null)
             {
-                var pr = await _modbus.WriteFileAsync1(FileReport, Address, Result);
-                // Pause after each write before reporting, giving the device time between
-                // consecutive channel writes.
-                await Task.Delay(1200);
-                if (!pr.IsSuccess)
+                try
                 {
-                    _notification.ShowError(pr.InnerException.Message);
+                    var pr = await _modbus.WriteFileAsync1(FileReport, Address, Result);
+                    // Pause after each write before reporting, giving the device time between
+                    // consecutive channel writes.
+                    await Task.Delay(1200);
+                    if (!pr.IsSuccess)
+                    {
+                        _notification.ShowError(pr.InnerException.Message);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    _notification.ShowError(ex.Message);
                 }
             }
         }
@@ -341,8 +363,15 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
         /// </summary>
         private async void  AddRays()
         {
-            MaxRay = await NumberOfRays();
-            InsertRays(MaxRay);
+            try
+            {
+                MaxRay = await NumberOfRays();
+                await InsertRays(MaxRay);
+            }
+            catch (Exception ex)
+            {
+                _notification.ShowError(ex.Message);
+            }
         }
 
 
@@ -354,8 +383,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             {
                 if (Parametr.IsDigite)
                 {
-                    // An empty or non-numeric numeric field yields no bytes, which shifts every
-                    // later field in the packed block.
+                    // An empty or non-numeric numeric field is packed as four zero bytes.
                     list.Add(IntToBytes(Parametr.ValueParameter));
                 }
                 else
@@ -397,7 +425,12 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             int data = -1;
             if (!int.TryParse(Data, out data))
             {
-                return new byte[0];
+                uint udata;
+                if (uint.TryParse(Data, out udata))
+                {
+                    return BitConverter.GetBytes(udata);
+                }
+                return new byte[4];
             }
             return BitConverter.GetBytes(data);
         }
