@@ -1,5 +1,6 @@
 using Prism.Commands;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
 using Telecom.Flowmeter.BusinessAccess.Enums;
@@ -44,6 +45,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
   
         IModbus _modbusService;
+        private readonly List<XpsDocument> _readPackages = new List<XpsDocument>();
         private const double DistanceBottomFooter = 10;
         private const double DistanceLeftFooter = 200;
      
@@ -60,6 +62,11 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
         public override void Dispose()
         {
+            foreach (var readPackage in _readPackages)
+            {
+                readPackage.Close();
+            }
+            _readPackages.Clear();
             base.Dispose();
         }
         public string DateTimeFromMeter()
@@ -102,7 +109,11 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             if (userClickedOk == true)
             {
 
-                // Write access overwrites an existing file chosen in the dialog.
+                // An existing file chosen in the dialog is removed first, so it is overwritten.
+                if (File.Exists(saveFile.FileName))
+                {
+                    File.Delete(saveFile.FileName);
+                }
                 using (XpsDocument xpsDoc = new XpsDocument(saveFile.FileName, FileAccess.Write))
                 {
                     XpsDocumentWriter xw = XpsDocument.CreateXpsDocumentWriter(xpsDoc);
@@ -119,7 +130,9 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             FixedDocument doc;
             if (userClickedOk == true)
             {
-                using (var package = new XpsDocument(openFile.FileName, FileAccess.Read))
+                // The package stays open while its pages load; it is closed on Dispose.
+                var package = new XpsDocument(openFile.FileName, FileAccess.Read);
+                _readPackages.Add(package);
                 {
                     // Only the first document of the sequence is returned; GetDocument(false) uses
                     // the page cache rather than forcing a reload.
