@@ -54,8 +54,7 @@ namespace Telecom.Flowmeter.Modules.Settings.ViewModels
         private async void UpdateDBExecute()
         {
             IsBusy = true;
-            // Exceptions from the update are not caught here and surface through the async void
-            // method.
+            // Exceptions from the update are logged and reported as an error notification.
             await Task.Run(async () =>
             {
                 try
@@ -83,6 +82,11 @@ namespace Telecom.Flowmeter.Modules.Settings.ViewModels
                     {
                         NotificationService.ShowInfo(Resources.UpdatesDBNotFound, true);
                     }
+                }
+                catch (Exception exc)
+                {
+                    Logger.Error(exc);
+                    NotificationService.ShowError(exc.Message, true);
                 }
                 finally
                 {
