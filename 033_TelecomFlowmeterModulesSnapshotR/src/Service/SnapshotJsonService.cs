@@ -139,8 +139,8 @@ namespace Telecom.Flowmeter.Modules.SnapshotRegisters.Service
                 Code = (xmlReader.GetAttribute("c")),
                 Name = (xmlReader.GetAttribute("n")),
                 RegisterSystemType = type,               
-                Value = GetValue(xmlReader, type),
-                Description = xmlReader.GetAttribute("desc")
+                Description = xmlReader.GetAttribute("desc"),
+                Value = GetValue(xmlReader, type)
             };
         }
 
@@ -229,7 +229,6 @@ namespace Telecom.Flowmeter.Modules.SnapshotRegisters.Service
         {
             try
             {
-                xmlWriter.WriteStartElement("register");
                 var name = register.Name;
                 var address = register.Address.ToString();
                 var code = register.Code;
@@ -237,6 +236,7 @@ namespace Telecom.Flowmeter.Modules.SnapshotRegisters.Service
                 // A null description is written as "", so it loads back as an empty string.
                 var desc = register.Description == null ? "" : register.Description.ToString();
                 var data = GetValue(register.Value);
+                xmlWriter.WriteStartElement("register");
                 xmlWriter.WriteAttributeString("n", name);
                 xmlWriter.WriteAttributeString("a", address);
                 xmlWriter.WriteAttributeString("c", code);
