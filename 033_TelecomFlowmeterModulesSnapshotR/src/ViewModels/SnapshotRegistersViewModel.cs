@@ -424,7 +424,7 @@ namespace Telecom.Flowmeter.Modules.SnapshotRegisters.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(ex);
-                throw ex;
+                NotificationService.ShowError(Properties.Resources.MessageSaveFailed, true);
             }
             finally
             {
