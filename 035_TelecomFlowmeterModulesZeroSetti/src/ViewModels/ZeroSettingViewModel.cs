@@ -251,6 +251,7 @@ namespace Telecom.Flowmeter.Modules.ZeroSetting.ViewModels
             });
 
             CanWrite = false;
+            CanForceWrite = false;
             CalibrationResult = null;
             // Ticks every 200 ms at background priority to push the current time into the progress
             // bar bounded by beginTime and endTime ticks.
@@ -264,6 +265,8 @@ namespace Telecom.Flowmeter.Modules.ZeroSetting.ViewModels
 
         public override void Dispose()
         {
+            _tokenSource?.Cancel();
+            _busyIndicatorChanged?.Stop();
             // Resume comes before PostCalibration, so the threshold restore runs with polling
             // already active.
             ModbusService.Resume(_blockingObject);
@@ -303,13 +306,23 @@ namespace Telecom.Flowmeter.Modules.ZeroSetting.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    // Errors are only logged: the busy indicator then stays shown unless the user
-                    // cancels.
+                    // Errors are logged, then the registers are disposed and the busy indicator is
+                    // hidden unless a cancellation already does it.
                     Logger.Error(ex);
+
+                    if (!token.IsCancellationRequested)
+                    {
+                        foreach (var register in registers)
+                        {
+                            register.Dispose();
+                        }
+
+                        CalibrationCancel();
+                    }
                 }
             }, token).ContinueWith(t =>
             {
-                // Registers are disposed only on cancellation; on success they were ended in
+                // Registers are disposed here only on cancellation; on success they were ended in
                 // CalibrationSuccess.
                 if (token.IsCancellationRequested)
                 {
