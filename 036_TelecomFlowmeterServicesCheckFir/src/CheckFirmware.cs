@@ -49,7 +49,7 @@ namespace Telecom.Flowmeter.Services.CheckFirmware
             HttpResponseMessage response = await httpClient.GetAsync(uri);
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                string fileName = Path.GetFileName(response.Content.Headers.ContentDisposition.FileName.Trim('"'));
+                string fileName = Path.GetFileName(response.Content.Headers.ContentDisposition?.FileName?.Trim('"'));
 
                 if (!String.IsNullOrWhiteSpace(fileName) && fileName != "." && fileName != "..")
                 {
