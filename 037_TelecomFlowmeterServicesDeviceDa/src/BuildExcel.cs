@@ -125,8 +125,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             {
                 var fragmentModels = _sqliteAccessService.DeviceDataWritingFragments.GetAll(deviceDataWritingTask.Id);
 
-                // With no fragments, neither writer is created, so the sheet parts stay empty.
-                if (fragmentModels.Count == 0)
+                // With no fragments and no sheet parts, there is nothing to write.
+                if (fragmentModels.Count == 0 && _registersWorkSheetPart == null && _sensorsWorkSheetPart == null)
                 {
                     return;
                 }
@@ -408,7 +408,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             {
                 xmlWriter.WriteStartElement(new Cell(), new[] { new OpenXmlAttribute("t", null, "str"),
                     new OpenXmlAttribute("s", null, "2") });
-                xmlWriter.WriteElement(new CellValue(value.ToString()));
+                xmlWriter.WriteElement(new CellValue(value?.ToString() ?? string.Empty));
                 xmlWriter.WriteEndElement(); //Cell
             }
         }
@@ -431,7 +431,7 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             xmlWriter.WriteElement(new CellValue(Resources.Time));
             xmlWriter.WriteEndElement(); //Cell
 
-            foreach (var info in metaInfo)
+            foreach (var info in metaInfo ?? new MetaInfo[0])
             {
                 xmlWriter.WriteStartElement(new Cell(), new[] { new OpenXmlAttribute("t", null, "str"),
                     new OpenXmlAttribute("s", null, "1") });
