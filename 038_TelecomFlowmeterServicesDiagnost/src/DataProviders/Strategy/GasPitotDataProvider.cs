@@ -176,7 +176,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                     }
                 }).ToList();
 
-                if (group[0].Content.Count != 0) result.AddRange(group);
+                if (group.Count != 0 && group[0].Content.Count != 0) result.AddRange(group);
             }
 
             return result;
@@ -191,7 +191,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                 NameUnitGroup = unitGroup,
                 SubgroupContent = diagnosticMessages.Where(x =>
                         x.EventDiagGroup.Description == unitGroup &&
-                        x.EventSeverityId == 2)
+                        x.EventSeverityId == (subgroupName == Resources.Error ? 3 : 2))
                     .Select(p => GetDataUnit(p, unitGroup)).ToList()
             };
         }
