@@ -225,7 +225,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
 
         /// <summary>
         /// This is lazy and reads the register values only when it is enumerated by ToArray. Path
-        /// units get one flag per path, in path order. Other units get one flag, or none if the
+        /// units get one flag per path register found, in path order. Other units get one flag, or none if the
         /// severity is neither 2 nor 3.
         /// </summary>
         private IEnumerable<bool> CheckFlagUnit(int bitPosition, string unitGroupName, int typeUnit)
@@ -233,7 +233,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
             uint? res;
             if (unitGroupName == Resources.PathName)
             {
-                for (int i = 0; i < _numberPath; i++)
+                for (int i = 0; i < _numberPath && i < _statusPathRegister.Count; i++)
                 {
                     res = (_statusPathRegister[i].Value >> bitPosition) & 1;
                     yield return res != 0;
