@@ -240,7 +240,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                     }
                 }).ToList();
 
-                if (q[0].Content.Count != 0)
+                if (q.Count != 0 && q[0].Content.Count != 0)
                 {
                     listGroup.AddRange(q);
                 }
@@ -268,11 +268,11 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                     // example, value 0b1010 with bitPosition 3 gives true, and with bitPosition 2
                     // gives false. A ulong shift uses only the low six bits of the count, so
                     // positions are meaningful only in 0..63.
-                    yield return ((_statusWarningsRegister.Value >> bitPosition) & 1) != 0;
+                    yield return ((_statusWarningsRegister.Value >> bitPosition) & 1) == 1;
                     break;
 
                 case 3:
-                    yield return ((_statusErrorsRegister.Value >> bitPosition) & 1) != 0;
+                    yield return ((_statusErrorsRegister.Value >> bitPosition) & 1) == 1;
                     break;
             }
                 
