@@ -302,6 +302,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticSession
             catch (Exception e)
             {
                 Logger.Error(e);
+                throw;
             }
             finally
             {
