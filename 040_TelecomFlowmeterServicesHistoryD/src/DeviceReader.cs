@@ -176,7 +176,7 @@ namespace Telecom.Flowmeter.Services.HistoryData
                     // Delta entries are compared with the same number of entries from the start of
                     // the main read, because after a wrap those slots may be the ones just
                     // rewritten. Matches are dropped through Except.
-                    var cachedEntries = entries.GetRange(0, deltaEntries.Count);
+                    var cachedEntries = entries.GetRange(0, Math.Min(deltaEntries.Count, entries.Count));
                     entries.AddRange(deltaEntries.Except(cachedEntries));
                 }
                 
@@ -203,8 +203,8 @@ namespace Telecom.Flowmeter.Services.HistoryData
             // 1.
             if (startIndexToRead > endIndexToRead)
             {
-                entries = await ReadItems(endIndexToRead, MaxCountEntries);
-                var nextItems = await ReadItems(1, endIndexToRead - 1);
+                entries = await ReadItems(startIndexToRead, MaxCountEntries);
+                var nextItems = await ReadItems(1, endIndexToRead);
                 entries.AddRange(nextItems);
             }
             else
