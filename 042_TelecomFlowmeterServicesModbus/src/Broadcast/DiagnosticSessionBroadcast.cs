@@ -45,6 +45,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Broadcast
                 // below and is caught, leaving IsOpen false.
                 throw new NullReferenceException(Resources.NoSessionData);
             }
+            _playbackCancellationToken?.Cancel();
             DiagnosticSession = session;
             try
             {                
@@ -91,16 +92,16 @@ namespace Telecom.Flowmeter.Services.Modbus.Broadcast
         }
         private void PlaybackExecuting()
         {
-            // Each play starts a new token and task; the continuation disposes and clears both
-            // once the loop ends or is cancelled.
-            _playbackCancellationToken = new CancellationTokenSource();
-            _taskPlayback = TaskPlayBack(_playbackCancellationToken.Token);
-            _taskPlayback.ContinueWith(t =>
+            // Each play starts a new token and task; the continuation disposes both once the loop
+            // ends or is cancelled, and clears the fields only while they still hold them.
+            var cts = _playbackCancellationToken = new CancellationTokenSource();
+            var task = _taskPlayback = TaskPlayBack(cts.Token);
+            task.ContinueWith(t =>
             {
-                _playbackCancellationToken.Dispose();
-                _taskPlayback.Dispose();
-                _playbackCancellationToken = null;
-                _taskPlayback = null;
+                Interlocked.CompareExchange(ref _playbackCancellationToken, null, cts);
+                Interlocked.CompareExchange(ref _taskPlayback, null, task);
+                cts.Dispose();
+                task.Dispose();
             });
         }
         private async Task TaskPlayBack(CancellationToken token)
@@ -257,12 +258,12 @@ namespace Telecom.Flowmeter.Services.Modbus.Broadcast
             var index = 0;
             for (int i = FrameIndex; i >= 0; i--)
             {
-                if (Frames[i].Created.Ticks <= setDateTimeTick)
+                if (Frames[i].Created.Ticks < setDateTimeTick)
                 {
-                    // Moves to the frame after the last one at or before the target; if none is
-                    // found it goes to index 0. When the match is the final frame, the index is
-                    // one past the end.
-                    index = i + 1;
+                    // Moves to the frame after the last one before the target, that is the first
+                    // frame at or after it, as GotoForward does; if none is found it goes to index
+                    // 0. It never moves past the current frame.
+                    index = Math.Min(i + 1, FrameIndex);
                     break;
                 }             
             }
