@@ -185,9 +185,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
             Dictionary<ushort, Byte[]> dictionaryCache = new Dictionary<ushort, Byte[]>();
             foreach (var frame in frames)
             {
-                // The same dictionary is cleared and reused for every frame. Each history point
-                // receives this shared instance.
-                dictionaryCache.Clear();
+                // A new dictionary is created for every frame. Each history point
+                // receives its own instance.
+                dictionaryCache = new Dictionary<ushort, Byte[]>();
 
                 foreach (var register in _broadcast.DiagnosticSession.RealTimeRegisters)
                 {
