@@ -133,6 +133,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
         {
             try
             {
+                this.Locker.EnterReadLock();
                 List<HistoryPointModel> history = new List<HistoryPointModel>();
                 foreach (var file in this.LongStorageCache)
                 {
@@ -143,9 +144,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
                 }
 
                 // This check uses the session-wide StartDate and EndDate rather than the memory
-                // block bounds. GetDataBetween then throws when MemoryCache is null right after a
-                // spill, and the catch returns null.
-                if (this.HasIntersection(startDate, endDate))
+                // block bounds. MemoryCache is null right after a spill, so it is skipped then.
+                if (this.MemoryCache != null && this.HasIntersection(startDate, endDate))
                 {
                     history.AddRange(this.GetDataBetween(startDate, endDate));
                 }
@@ -157,6 +157,13 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
             {
                 this.Logger.Error(ex);
                 return null;
+            }
+            finally
+            {
+                if (this.Locker.IsReadLockHeld)
+                {
+                    this.Locker.ExitReadLock();
+                }
             }
         }
 
