@@ -22,9 +22,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
             _syncObject = new object();
             this.StorageStartDate = items.First().Created;
             this.StorageEndDate = items.Last().Created;
-            // The write is not awaited, so FileName and the file contents may not be ready when
-            // the constructor returns. Any exception from the write is lost with the task.
-            this.Write(items, sessionDir);
+            // The constructor waits for the write, so FileName and the file contents are ready when
+            // it returns. Any exception from the write reaches the caller.
+            this.Write(items, sessionDir).GetAwaiter().GetResult();
         }
 
         private async Task Write(HistoryPointModel[] buffer, string tempDir)
@@ -37,7 +37,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
                     this.FileName = fs.Name;
                     using (StreamWriter sw = new StreamWriter(fs))
                     {
-                        await sw.WriteLineAsync(JsonConvert.SerializeObject(buffer));
+                        await sw.WriteLineAsync(JsonConvert.SerializeObject(buffer)).ConfigureAwait(false);
                     }
                 }
             }
