@@ -1117,9 +1117,9 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
 
         private byte[] EnumToByte(Enum value)
         {
-            // The unboxing cast only succeeds for enums whose underlying type is ushort. Any other
-            // underlying type throws InvalidCastException.
-            var currentValue = (ushort)(object)value;
+            // The enum value is converted to ushort the same way the write converts it, so its
+            // numeric value must fit in 16 bits.
+            var currentValue = (ushort)Convert.ChangeType(value: value, typeCode: TypeCode.UInt16);
             return BitConverter.GetBytes(currentValue);
         }
 
@@ -1421,9 +1421,11 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             try
             {
                 HasWritePermission(writeRegister);
-                // The returned Promise of this write is not inspected, so a refused write still
-                // goes on to the read-back.
-                WriteRegister(writeRegister, writeData, isSaveSessionDetail);
+                // A refused write stops here and does not go on to the read-back.
+                var resultWrite = WriteRegister(writeRegister, writeData, isSaveSessionDetail);
+
+                if (!resultWrite.IsSuccess)
+                    throw resultWrite.InnerException;
 
                 //После записываения вычитываем новое значение и возвращаем его (соответствует записанному)
                 ReadHoldingRegister(readRegister);
