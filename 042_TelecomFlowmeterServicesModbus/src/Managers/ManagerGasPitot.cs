@@ -134,8 +134,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 var bytesLoginFull = bytesLogin.Concat(new byte[length * 2 - login.Length]).ToArray();
                 bytesPassword = bytesPassword.Concat(new byte[length - password.Length]).ToArray();
                 var bytes = bytesLoginFull.Concat(bytesPassword).ToArray();
-                // If the control register cannot be read, nothing is written, and the method still
-                // returns true. Only an exception gives false.
+                // If the control register cannot be read, nothing is written, and the method
+                // returns false. An exception also gives false.
                 if (promise.IsSuccess)
                 {
                     var authControl = promise.Result;
@@ -150,7 +150,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                     Session.AddSessionDetail(Resources.ChangePassword);
                 }
 
-                return true;
+                return promise.IsSuccess;
             }
             catch (Exception exception)
             {
