@@ -328,11 +328,11 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
 
                 //نام کاربری
                 byte[] logBytes = ModbusConverter.Encoding.GetBytes(login);
-                logBytes = logBytes.Concat(new byte[userPassLen * 2 - login.Length]).ToArray();
+                logBytes = logBytes.Concat(new byte[LOGIN_LENGTH - logBytes.Length]).ToArray();
 
                 //پسورد
                 byte[] passBytes = ModbusConverter.Encoding.GetBytes(password);
-                passBytes = passBytes.Concat(new byte[userPassLen - password.Length]).ToArray();
+                passBytes = passBytes.Concat(new byte[PASSWORD_LENGTH - passBytes.Length]).ToArray();
 
                 //ادغام کردن نام کاربری با پسورد
                 //چسباندن جدول پسورد
@@ -354,7 +354,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                     // A session entry is added only when the write was actually sent.
                     Session.AddSessionDetail(Resources.ChangePassword);
                 }
-                return true;
+                return authControlPromise.IsSuccess;
             }
             catch (Exception e)
             {
