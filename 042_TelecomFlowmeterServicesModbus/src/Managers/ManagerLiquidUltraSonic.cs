@@ -194,8 +194,8 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 loginBytes = loginBytes.Concat(new byte[recordPairCount * 2 - loginBytes.Length]).ToArray();
                 passwordBytes = passwordBytes.Concat(new byte[recordPairCount - passwordBytes.Length]).ToArray();
                 var buffer = loginBytes.Concat(passwordBytes).ToArray();
-                // If reading the control register fails, nothing is written but the method still
-                // returns true.
+                // If reading the control register fails, nothing is written and the method
+                // returns false.
                 if (authControlPromiseResult.IsSuccess)
                 {
                     var state = authControlPromiseResult.Result;
@@ -210,7 +210,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                     ConnectionSettingModel.ModbusMaster.WriteMultipleRegisters(ConnectionSettingModel.SlaveAddress, passwordRegister.Address, ModbusConverter.Convert(buffer));
                     Session.AddSessionDetail(Properties.Resources.ChangePassword);
                 }
-                return true;
+                return authControlPromiseResult.IsSuccess;
             }
             catch (Exception ex)
             {
