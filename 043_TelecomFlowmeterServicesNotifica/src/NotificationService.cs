@@ -24,10 +24,13 @@ namespace Telecom.Flowmeter.Services.Notification
         #region Properties
 
         /// <summary>
-        /// Static, so one manager serves every instance. It is created once, on the shared
-        /// dispatcher.
+        /// Static, so one manager serves every instance. It is created on the shared
+        /// dispatcher and released when the last instance is disposed.
         /// </summary>
         private static NotificationManager _notificationManager;
+        private static readonly object _managerLock = new object();
+        private static int _instanceCount;
+        private bool _disposed;
         private static string _areaName = "NotificationArea";
         private int _MessageCount;
         public int MessageCount
@@ -52,7 +55,21 @@ namespace Telecom.Flowmeter.Services.Notification
         private bool _showNotification;
 
         private List<NotifyBaseModel> _Messages;
-        public IEnumerable<NotifyBaseModel> Messages => _Messages;
+        public IEnumerable<NotifyBaseModel> Messages
+        {
+            get
+            {
+                try
+                {
+                    _locker.WaitOne();
+                    return _Messages.ToList();
+                }
+                finally
+                {
+                    _locker.ReleaseMutex();
+                }
+            }
+        }
         #endregion
 
         #region Events
@@ -71,6 +88,12 @@ namespace Telecom.Flowmeter.Services.Notification
 
         public NotificationService(IUnityContainer container) : base(container)
         {
+            lock (_managerLock)
+            {
+                _instanceCount++;
+                if (_notificationManager == null)
+                    _notificationManager = new NotificationManager(MasterService.Extensions.DispatcherExtension.Dispatcher);
+            }
             _settingsService = container.Resolve<ISettingsService>();
             // Read once here, so later changes to the position setting do not turn pop-ups on or
             // off for this instance.
@@ -275,8 +298,14 @@ namespace Telecom.Flowmeter.Services.Notification
 
         public override void Dispose()
         {
-            if(_notificationManager != null)
-                _notificationManager = null;
+            lock (_managerLock)
+            {
+                if (_disposed)
+                    return;
+                _disposed = true;
+                if(--_instanceCount == 0 && _notificationManager != null)
+                    _notificationManager = null;
+            }
         }
         /// <summary>
         /// Sets the count to zero directly, so events fire only if the list held entries.
