@@ -38,6 +38,7 @@ namespace Telecom.Flowmeter.Services.StaticDeviceInfo
                 using (StreamReader reader = File.OpenText(path))
                 {
                     staticModelsInfo = JsonConvert.DeserializeObject<StaticInfoModel[]>(File.ReadAllText(path));
+                    loadFailed = false;
                 }
             }
             catch (IOException ex)
@@ -46,12 +47,14 @@ namespace Telecom.Flowmeter.Services.StaticDeviceInfo
                 // After a failed load the array holds one null entry, so readers and SetModel
                 // still work; the null is skipped and a later save writes it back as null.
                 staticModelsInfo = new StaticInfoModel[1];
+                loadFailed = true;
                 Logger.Error(ex);
             }
             catch (Exception ex)
             {
                 NotificationService.ShowError(Properties.Resources.FileLoadError, true);
                 staticModelsInfo = new StaticInfoModel[1];
+                loadFailed = true;
                 Logger.Error(ex);
             }
         }
@@ -77,6 +80,8 @@ namespace Telecom.Flowmeter.Services.StaticDeviceInfo
         public string Path { get; }
 
         private StaticInfoModel[] staticModelsInfo;
+
+        private bool loadFailed;
 
         public Dictionary<string, Dictionary<string, string>> StaticModelsInfo
         {
@@ -120,7 +125,14 @@ namespace Telecom.Flowmeter.Services.StaticDeviceInfo
         {
             // Reloads first so entries written to the file since construction are kept when the
             // whole array is saved back.
+            StaticInfoModel[] previous = staticModelsInfo;
             LoadJsonFile(Path);
+            if (loadFailed && File.Exists(Path))
+            {
+                // The file exists but could not be read, so nothing is saved over it.
+                staticModelsInfo = previous;
+                return false;
+            }
             bool changed = false;
             for (int i = 0; i < staticModelsInfo.Count(); i++)
             {
