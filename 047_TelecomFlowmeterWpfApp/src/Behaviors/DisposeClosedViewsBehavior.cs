@@ -14,8 +14,8 @@ namespace Telecom.Flowmeter.WpfApp.Behaviors
     internal class DisposeClosedViewsBehavior : RegionBehavior
     {
         [DllImport("KERNEL32.DLL", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-                internal static extern bool SetProcessWorkingSetSize(IntPtr pProcess, int
-                dwMinimumWorkingSetSize, int dwMaximumWorkingSetSize);
+                internal static extern bool SetProcessWorkingSetSize(IntPtr pProcess, IntPtr
+                dwMinimumWorkingSetSize, IntPtr dwMaximumWorkingSetSize);
 
         protected override void OnAttach()
         {
@@ -51,7 +51,7 @@ namespace Telecom.Flowmeter.WpfApp.Behaviors
             // The threshold is 500 MiB, that is 524,288,000 bytes of peak working set; because it
             // uses the peak value, the trim repeats on every later removal.
             if (prc.PeakWorkingSet64 > (500 * 1024 * 1024))
-                SetProcessWorkingSetSize(prc.Handle, -1, -1);
+                SetProcessWorkingSetSize(prc.Handle, new IntPtr(-1), new IntPtr(-1));
 
         }
     }
