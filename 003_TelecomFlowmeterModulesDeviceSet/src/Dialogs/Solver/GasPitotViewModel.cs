@@ -611,8 +611,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
         /// <summary>
         /// Copies settings from another view model of the same type and throws for any other type.
-        /// The fraction objects and the composition list are shared by reference with the source
-        /// model, not copied.
+        /// The fractions are copied into this model's own composition objects and list.
         /// </summary>
         public override void CopyDataFrom(BaseSettingsViewModel viewModel)
         {
@@ -621,8 +620,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
             LicenseMethod = model.LicenseMethod;
             // VolumeCalcMethod and MassCalcByHydroCarbon each trigger UpdateCalcMethodInformation,
-            // which can rebuild the table from this instance's current fractions. The fractions
-            // and list are then replaced below with the source model's.
+            // which can rebuild the table from this instance's current fractions. The table is
+            // then rebuilt below from the source model's fractions.
             VolumeCalcMethod = model.VolumeCalcMethod;
             MassCalcByHydroCarbon = model.MassCalcByHydroCarbon;
             HumidityType = model.HumidityType;
@@ -666,6 +665,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             _fractionC2H4 = model._fractionC2H4;
             _fractionNh3 = model._fractionNh3;
             _fractionH2S = model._fractionH2S;
+            CreateCompositionTable();
 
             base.CopyDataFrom(viewModel);
         }
