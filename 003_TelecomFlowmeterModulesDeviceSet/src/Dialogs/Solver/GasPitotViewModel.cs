@@ -786,8 +786,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             _fractionNh3.Fraction = data.FractionNH3;
             _fractionH2S.Fraction = data.FractionH2S;
 
-            // The fields are written in place, so CalcResult must already exist. LoadCalcResult or
-            // InitFormDefaults creates it.
+            // The fields are written in place; CalcResult is created here when an earlier
+            // LoadCalcResult left it unset.
+            if (CalcResult == null) CalcResult = new CalcResult();
             CalcResult.CompressibilityFactor = data.CompressibilityFactor;
             CalcResult.CompressibilityFactorNorm = data.CompressibilityFactorNorm;
             CalcResult.CompressibilityRatio = data.CompressibilityRatio;
