@@ -1001,8 +1001,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             _fractionNh3.Fraction = data.FractionNH3 * 100;
             _fractionH2S.Fraction = data.FractionH2S * 100;
 
-            // Results are written into the existing CalcResult, which must be non-null at this
-            // point.
+            // Results are written into CalcResult, created here when an earlier LoadCalcResult
+            // left it unset.
+            if (CalcResult == null) CalcResult = new CalcResult();
             CalcResult.CompressibilityFactor = data.CompressibilityFactor;
             CalcResult.CompressibilityFactorNorm = data.CompressibilityFactorNorm;
             CalcResult.CompressibilityRatio = data.CompressibilityRatio;
