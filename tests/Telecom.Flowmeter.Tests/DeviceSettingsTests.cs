@@ -368,6 +368,19 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task PulseOutSettings_ReadAgain_ShowsTheDeviceValuesOnceItReturns()
+        {
+            _fixture.SetFloat(RegisterCodeEnum.Out1_K_Ratio, 10f);
+            await ConnectAsync();
+            var settings = PulseOutSettings();
+            Assert.Equal(10f, settings.FactorW.Value);
+
+            _fixture.SetFloat(RegisterCodeEnum.Out1_K_Ratio, 30f);
+            Assert.True(await settings.GetDataFromDevice());
+            Assert.Equal(30f, settings.FactorW.Value);
+        }
+
+        [Fact]
         public async Task DateTime_ManualTime_IsWrittenAndTheSetTimeBitRaised()
         {
             _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.SystemControl], 0x0001);
