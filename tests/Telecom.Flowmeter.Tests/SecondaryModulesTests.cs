@@ -497,6 +497,34 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(Text("Flow"), _device.Get(RegisterCodeEnum.ExternalDisplayS2ParameterNameEn, 8));
         }
 
+        /// <summary>
+        /// The screen dialog is not modal: another screen may be selected before it is applied.
+        /// </summary>
+        [Fact]
+        public async Task Screen_EditedWhileAnotherIsSelected_IsWrittenToItsOwnSlot()
+        {
+            var configuration = new ConfigurationModel { Settings = SettingsModel.CreateDefault() };
+            configuration.Screens.Add(new ScreenModel { ParameterNameRu = "Level", ParameterNameEn = "Level", DataUnit = 32 });
+            configuration.Screens.Add(new ScreenModel { ParameterNameRu = "Speed", ParameterNameEn = "Speed", DataUnit = 32 });
+            var viewModel = await OpenAsync(configuration);
+            _fixture.FillDialog = dialog =>
+            {
+                var screen = (ScreenEditViewModel)dialog;
+                screen.Screen.ParameterNameRu = "Height";
+                screen.Screen.ParameterNameEn = "Height";
+                viewModel.SelectedScreen = viewModel.Configuration.Screens[0];
+                screen.IsValid = true;
+                screen.ApplyCommand.Execute();
+            };
+
+            viewModel.SelectedScreen = viewModel.Configuration.Screens[1];
+            viewModel.EditCommand.Execute();
+
+            Assert.True(await WriteAsync(viewModel.Configuration));
+            Assert.Equal(Text("Level"), _device.Get(RegisterCodeEnum.ExternalDisplayS1ParameterNameEn, 8));
+            Assert.Equal(Text("Height"), _device.Get(RegisterCodeEnum.ExternalDisplayS2ParameterNameEn, 8));
+        }
+
         [Fact]
         public async Task Configuration_AScreenTheDeviceRefuses_FailsAndLeavesItUnwritten()
         {
