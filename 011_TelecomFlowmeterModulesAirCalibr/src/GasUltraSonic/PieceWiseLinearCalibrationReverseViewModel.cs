@@ -129,7 +129,8 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
             } 
            else 
             { 
-              dtaText = Clipboard.GetText(TextDataFormat.UnicodeText).Replace(',','.');
+              var separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+              dtaText = Clipboard.GetText(TextDataFormat.UnicodeText).Replace(",", separator).Replace(".", separator);
             }
            
            // Rows are split on carriage return, so the line feed that follows stays at the start
