@@ -157,7 +157,8 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
           PortNameSelected = PortNames.Where(name => name.Contains(InputKeys)).FirstOrDefault();
           break;
         case "cbAddress":
-          AddressSelected = Addresses.Where(address => address == int.Parse(InputKeys)).FirstOrDefault();
+          if (int.TryParse(InputKeys, out int typedAddress) && Addresses.Any(address => address == typedAddress))
+            AddressSelected = Addresses.First(address => address == typedAddress);
           break;
         case "cbBaudRate":
           BaudRateSelected = BaudRate.Where(rate => rate.ToString().StartsWith(InputKeys)).FirstOrDefault();
