@@ -25,9 +25,10 @@ namespace Telecom.Flowmeter.Modules.Pulse.Components.Settings.Dialogs
                 // Users without a password are excluded, since there is no password of theirs to
                 // change.
                 Users = new ObservableCollection<UserModel>(_sqliteAccessService.Users.GetAllByDeviceTypeId(deviceId).Where(e => e.HasPassword));
-                // First throws InvalidOperationException if the current user is not in this
-                // filtered list.
-                SelectedUser = Users.First(e => e.Id == _modbusService.AuthService.CurrentUser.Identity.User.Id);
+                // When the current user is not in this list, for example when that user has no
+                // password, the current user is selected directly.
+                SelectedUser = Users.FirstOrDefault(e => e.Id == _modbusService.AuthService.CurrentUser.Identity.User.Id)
+                               ?? _modbusService.AuthService.CurrentUser.Identity.User;
             }
             else
             {
