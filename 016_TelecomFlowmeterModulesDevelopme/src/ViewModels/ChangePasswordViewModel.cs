@@ -47,9 +47,10 @@ namespace Telecom.Flowmeter.Modules.Development.ViewModels
             {
                 int deviceTypeId = _modbusService.ConnectedDevice.Device.DeviceTypeId;
                 Users = new ObservableCollection<UserModel>(_sqliteAccessService.Users.GetAllByDeviceTypeId(deviceTypeId).Where(a => a.HasPassword));
-                // First throws if the logged-in user has no password or is not stored for this
-                // device type, because only those users are in the list.
-                SelectedUser = Users.First(a => a.Id == _modbusService.AuthService.CurrentUser.Identity.User.Id);
+                // When the logged-in user is not in this list, for example when that user has no
+                // password, the logged-in user is selected directly.
+                SelectedUser = Users.FirstOrDefault(a => a.Id == _modbusService.AuthService.CurrentUser.Identity.User.Id)
+                               ?? _modbusService.AuthService.CurrentUser.Identity.User;
             }
             else
                 SelectedUser = _modbusService.AuthService.CurrentUser.Identity.User;
