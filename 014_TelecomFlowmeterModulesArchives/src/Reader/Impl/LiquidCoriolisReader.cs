@@ -54,7 +54,7 @@ namespace Telecom.Flowmeter.Modules.Archives.Reader.Impl
                 // before the current index. With a maximum of 100 and a current index of 40, it
                 // reads 40..100 (61 records) and then 1..39 (39 records), 100 in all, in that
                 // order.
-                for (ushort i = currentIndex; i < Context.CountRecordMaximum + 1; i++)
+                for (ushort i = Math.Max(currentIndex, (ushort)1); i < Context.CountRecordMaximum + 1; i++)
                 {
                     progress.Report(++countProgress);
                     resultList.Add(await ReadCurrentIndexArchive(i, cancellationToken));
