@@ -306,6 +306,22 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public void Archive_ExportWritesAMeasureTimeOfTenMinutes()
+        {
+            // 600 s is 6,000,000,000 ticks, more than a uint holds.
+            var record = new GasPitotRecordDto { MeasureTime = 600, Temperature = 20.5f };
+            using (var stream = new MemoryStream())
+            {
+                new BuilderExcel<GasPitotRecordDto>(ArchiveType.Day, false, "0001", "Pitot").CreateReport(stream, new[] { record }, "Archive");
+                stream.Position = 0;
+                using (var document = SpreadsheetDocument.Open(stream, false))
+                {
+                    Assert.Contains("00:10:00", document.WorkbookPart.WorksheetParts.Single().Worksheet.InnerText);
+                }
+            }
+        }
+
+        [Fact]
         public async Task GeneralInfo_ReportBlockIsReadFromTheReportFile()
         {
             // As GeneralInfoViewModel builds its reader (the view model itself, its tables and the
