@@ -249,6 +249,38 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task ChangePassword_OfAPanelOpenedByADeveloperWithoutAPassword_SelectsTheDeveloper()
+        {
+            await ConnectAsync(SecondaryModulesFixture.Developer);
+            SetHasPassword(SecondaryModulesFixture.Developer, false);
+            try
+            {
+                AnalogChangePassword dialog = null;
+                using (var panel = _container.Resolve<AnalogSettingsPanel>())
+                {
+                    panel.ChangePasswordDialogRequest.Raised += (sender, e) => dialog = (AnalogChangePassword)e.Context;
+                    panel.ChangePasswordCommand.Execute();
+                }
+
+                Assert.Equal(new[] { "Service" }, dialog.Users.Select(a => a.Login));
+                Assert.Equal(SecondaryModulesFixture.Developer, dialog.SelectedUser.Id);
+            }
+            finally
+            {
+                SetHasPassword(SecondaryModulesFixture.Developer, true);
+            }
+        }
+
+        private static void SetHasPassword(int userId, bool hasPassword)
+        {
+            using (var db = new SqliteDataAccessService())
+            {
+                db.Users.Find(userId).HasPassword = hasPassword;
+                db.SaveChanges();
+            }
+        }
+
+        [Fact]
         public async Task SplitterSettings_AreReadAndAWriteTheDeviceRefusesFails()
         {
             _fixture.Set(RegisterCodeEnum.BaseAddress, 7);
