@@ -160,7 +160,7 @@ namespace Telecom.Flowmeter.Modules.IoCheck.PortsMVVM.PortViewModels
 
         protected override System.Windows.Media.DrawingImage GetImageSource()
         {
-            return ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.PulseIn).GetImage();
+            return ImageSourceFactory.Create(ModbusService.ConnectedDevice.Device.Name, ModbusService.DeviceProperties.HeadType, Junction.Contacts, JunctionTypeEnum.PulseIn)?.GetImage();
         }
 
         public ushort PulseInState
