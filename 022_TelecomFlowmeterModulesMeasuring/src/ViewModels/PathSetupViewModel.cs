@@ -61,21 +61,29 @@ namespace Telecom.Flowmeter.Modules.MeasuringPointsConfig.ViewModels
             // Runs on a worker thread without being awaited by the constructor, so the commands
             // and wrappers are null until it finishes and bound buttons have no command until
             // then.
-            await Task.Run(() =>
+            try
             {
-                LenghtW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathLength));
-                AngleW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathAngle));
-                DelayCableAW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathDelayCableSensorA));
-                DelayCableBW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathDelayCableSensorB));
+                await Task.Run(() =>
+                {
+                    LenghtW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathLength));
+                    AngleW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathAngle));
+                    DelayCableAW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathDelayCableSensorA));
+                    DelayCableBW = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.PathDelayCableSensorB));
 
-                // The commands are created inside Init, unlike in the measuring point editor, so
-                // they only exist after the register lookups above have run.
-                ReadValueCommand = new DelegateCommand(ReadValueExecute);
-                WriteValueCommand = new DelegateCommand(WriteValueExecute);
+                    // The commands are created inside Init, unlike in the measuring point editor, so
+                    // they only exist after the register lookups above have run.
+                    ReadValueCommand = new DelegateCommand(ReadValueExecute);
+                    WriteValueCommand = new DelegateCommand(WriteValueExecute);
 
-                ProfileOffsetCoefficientRayValue = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.GO_ProfileOffsetCoefficientRayValue));
-                ShiftRay = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.GO_ShiftRay));
-            });
+                    ProfileOffsetCoefficientRayValue = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.GO_ProfileOffsetCoefficientRayValue));
+                    ShiftRay = new WrapperRegister(GetRegisterByCode(RegisterCodeEnum.GO_ShiftRay));
+                });
+            }
+            catch (Exception ex)
+            {
+                _logger?.Error(ex);
+                _notificationService.ShowError(ex, true);
+            }
 
         }
 
@@ -122,14 +130,14 @@ namespace Telecom.Flowmeter.Modules.MeasuringPointsConfig.ViewModels
         private async void WriteValueExecute()
         {   
 
-            if (!IsValidToWrite())
-            {
-                _notificationService.ShowError(Resources.ParametersError, true);
-                return;
-            }
-
             try
             {
+                if (!IsValidToWrite())
+                {
+                    _notificationService.ShowError(Resources.ParametersError, true);
+                    return;
+                }
+
                 var isSuccess = true;
 
                 // Each write is awaited before the next starts; a false result only clears the
