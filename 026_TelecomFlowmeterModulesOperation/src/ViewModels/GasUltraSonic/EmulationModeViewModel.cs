@@ -273,9 +273,9 @@ namespace Telecom.Flowmeter.Modules.OperationModeChange.ViewModels.GasUltraSonic
                 RaisePropertyChanged(nameof(IsEmulVelocityOfGas));
                 RaisePropertyChanged(nameof(IsEmulVelocityOfSound));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                _notificationService.ShowError(ex, true);
             }
         }
 
