@@ -214,6 +214,8 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.PROJ_WHEEL_STEP_REGISTER, null, typeof(float), 2),
             (RegisterCodeEnum.PROJ_WHEEL_STEP_SUOG_REGISTER, "Row1", typeof(float), 2), (RegisterCodeEnum.PROJ_WHEEL_STEP_SUOG_REGISTER, "Row2", typeof(float), 2),
             (RegisterCodeEnum.PROJ_ANGLE_REGISTER, "Row1", typeof(float), 2), (RegisterCodeEnum.PROJ_ANGLE_REGISTER, "Row2", typeof(float), 2),
+            (RegisterCodeEnum.VeryLowTemperatureUpperLimit, "Row1", typeof(float), 2), (RegisterCodeEnum.LowTemperatureUpperLimit, "Row1", typeof(float), 2),
+            (RegisterCodeEnum.HighTemperatureUpperLimit, "Row1", typeof(float), 2), (RegisterCodeEnum.VeryHighTemperatureUpperLimit, "Row1", typeof(float), 2),
         };
 
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int> { { typeof(ushort), 1 }, { typeof(uint), 2 }, { typeof(float), 3 }, { typeof(double), 5 } };
@@ -248,6 +250,8 @@ namespace Telecom.Flowmeter.Tests
                     {
                         Id = id, FirmWareId = ModbusDeviceFixture.FirmWareId, RegisterTypeId = TypeIds[type], RegisterCategoryId = 1,
                         Name = code + prefix, Address = address, NumberOfPoint = points, RegisterCodeId = (int)code, RegisterCodePrefix = prefix,
+                        // The lowest temperature band starts at the boundary register's minimum.
+                        MinValue = code == RegisterCodeEnum.VeryLowTemperatureUpperLimit ? BitConverter.GetBytes(-50f) : null,
                         Permissions = new List<PermissionProfileEntity>
                         {
                             new PermissionProfileEntity { Id = id, UserId = SqliteDatabaseFixture.Operator, Read = true, Write = true },
@@ -347,6 +351,37 @@ namespace Telecom.Flowmeter.Tests
             _container.Resolve<IUnitsService>().Dispose();
             modbus.Dispose();
             ForgetModbusOfRegisterExtensions();
+        }
+
+        private sealed class PathOne : Services.Modbus.MeasuringPoints.IPath
+        {
+            public string Code => Row1;
+            public ushort Number => 1;
+            public string Name => Row1;
+        }
+
+        [Fact]
+        public async Task ExtendedSensorSetup_RefusedBoundaryWrite_FailsTheSave()
+        {
+            _fixture.Set(RegisterCodeEnum.VeryLowTemperatureUpperLimit, Row1, -10f);
+            _fixture.Set(RegisterCodeEnum.LowTemperatureUpperLimit, Row1, -5f);
+            _fixture.Set(RegisterCodeEnum.HighTemperatureUpperLimit, Row1, -2f);
+            _fixture.Set(RegisterCodeEnum.VeryHighTemperatureUpperLimit, Row1, 0f);
+            _fixture.Modbus.Device.RefuseWrites(_fixture.Addresses[(RegisterCodeEnum.VeryLowTemperatureUpperLimit, Row1)], 0x16);
+            await ConnectAsync(DeviceTypeEnum.RENTERA900);
+            var sensor = new Modules.PathDiagnostics.Models.ExtTempRange.ExtendedSensorSetupModel(Modbus, new PathOne());
+            try
+            {
+                // The first band is selected: its upper limit is the refused boundary register.
+                sensor.UpperLimit.Value = -20f;
+
+                Assert.ThrowsAny<Exception>(() => sensor.Save());
+                Assert.Equal(-10f, _fixture.GetFloat(RegisterCodeEnum.VeryLowTemperatureUpperLimit, Row1));
+            }
+            finally
+            {
+                sensor.Dispose();
+            }
         }
 
         [Fact]
