@@ -208,29 +208,30 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
         }
 
         /// <summary>
-        /// For the path group this yields one flag per path, and for other groups a single flag. A
-        /// severity other than 2 or 3 yields nothing, which leaves an empty StatusFlag array.
+        /// For the path group this yields one flag per path register found, and for other groups a
+        /// single flag. A severity other than 2 or 3 yields nothing, which leaves an empty
+        /// StatusFlag array.
         /// </summary>
         private IEnumerable<bool> CheckFlagUnit(int bitPosition, string unitGroupName, int typeUnit)
         {
             if (unitGroupName == Resources.PathName)
-                for (var i = 0; i < _numberPath; i++)
+                for (var i = 0; i < _numberPath && i < _statusPathRegister.Count; i++)
                 {
                     // With bitPosition 3 and a register value of 0b1000, the bit is 1 and the flag
                     // is true.
                     var bit = (_statusPathRegister[i].Value >> bitPosition) & 1u;
-                    yield return bit != 0;
+                    yield return bit == 1;
                 }
             else
                 switch (typeUnit)
                 {
                     case 3:
                         var statusErr = (_statusErrorsRegister.Value >> bitPosition) & 1ul;
-                        yield return statusErr != 0;
+                        yield return statusErr == 1;
                         break;
                     case 2:
                         var statusWarn = (_statusWarningsRegister.Value >> bitPosition) & 1ul;
-                        yield return statusWarn != 0;
+                        yield return statusWarn == 1;
                         break;
                     default:
                         yield break;
