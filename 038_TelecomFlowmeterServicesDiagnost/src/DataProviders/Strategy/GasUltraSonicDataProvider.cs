@@ -236,7 +236,7 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                 for (int i = 0; i < _numberPath && i < _statusPathRegister.Count; i++)
                 {
                     res = (_statusPathRegister[i].Value >> bitPosition) & 1;
-                    yield return res != 0;
+                    yield return res == 1;
                 }
             }
             else
@@ -246,11 +246,11 @@ namespace Telecom.Flowmeter.Services.DiagnosticDevice.DataProviders.Strategy
                 {
                     case 2: // warnings
                         re = (_statusWarningsRegister.Value >> bitPosition) & 1;
-                        yield return re != 0;
+                        yield return re == 1;
                         break;
                     case 3: // faults
                         re = (_statusErrorsRegister.Value >> bitPosition) & 1;
-                        yield return re != 0;
+                        yield return re == 1;
                         break;
                 }
              }
