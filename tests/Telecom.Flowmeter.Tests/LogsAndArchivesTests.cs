@@ -10,6 +10,7 @@ using NLog;
 using Prism.Events;
 using Prism.Unity;
 using Telecom.Flowmeter.BusinessAccess;
+using Telecom.Flowmeter.BusinessAccess.AlgorithmHistoryData;
 using Telecom.Flowmeter.BusinessAccess.Enums;
 using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.DataAccess.Sqlite;
@@ -370,6 +371,49 @@ namespace Telecom.Flowmeter.Tests
                 await Assert.ThrowsAsync<InvalidOperationException>(() => reader.ReadRecordArchiveAsync(new Progress<int>(), CancellationToken.None));
             }
             Assert.Equal(0, _fixture.Get(RegisterCodeEnum.ArchiveTypeToRead));
+        }
+
+        [Fact]
+        public async Task HistoryReader_OverflowedRing_IsReadOldestFirst()
+        {
+            // Five slots, written round past the end: the newest entry sits in slot 2, the oldest in slot 3.
+            var ring = new RingReader(5, 2);
+
+            var entries = await new DeviceReader(ring).ReadAll(null, new CancellationTokenSource());
+
+            Assert.Equal(new[] { 3, 4, 5, 1, 2 }, entries.Select(e => (int)e.EntryMemoryIndex));
+        }
+
+        /// <summary>A cyclic history memory that has overflowed, read slot by slot.</summary>
+        private sealed class RingReader : IIndexedHistoryReader
+        {
+            private readonly int _current;
+
+            public RingReader(int slots, int current)
+            {
+                MaxCountEntries = slots;
+                _current = current;
+            }
+
+            public int MaxCountEntries { get; }
+            public bool IsCyclicMode => true;
+            public Task<bool> OpenSession() => Task.FromResult(true);
+            public Task<int> ReadCurrentIndex() => Task.FromResult(_current);
+            public Task<bool> ReadOverflowFlag() => Task.FromResult(true);
+            public Task<bool> SelectEntry(int index) => Task.FromResult(true);
+            public Task<IndexedHistoryEntryValueObject> ReadEntry(int index) =>
+                Task.FromResult<IndexedHistoryEntryValueObject>(new Entry { EntryMemoryIndex = (ushort)index });
+            public void OnInit(CancellationTokenSource cancellationTokenSource) { }
+            public void OnStepChanged(int progress) { }
+            public void OnFinished(bool isCancelled) { }
+        }
+
+        private sealed class Entry : IndexedHistoryEntryValueObject
+        {
+            protected override IEnumerable<object> GetEqualityComponents()
+            {
+                yield return EntryMemoryIndex;
+            }
         }
     }
 }

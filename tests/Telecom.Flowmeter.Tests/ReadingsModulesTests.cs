@@ -271,6 +271,28 @@ namespace Telecom.Flowmeter.Tests
             Assert.Equal(2.5f, register.Value);
         }
 
+        [Fact]
+        public async Task SnapshotRegisterDescription_IsLoadedBack()
+        {
+            var storage = _container.Resolve<ISnapshotStorageService>();
+            var file = Path.Combine(_directory, "description.sht");
+            await storage.SaveSnapshot(file, new SnapshotModel
+            {
+                DeviceIdent = new DeviceIdentModel { DeviceType = "Splitter", Firmware = 1, SerialNumber = "7" },
+                Registers = new[]
+                {
+                    new StorageRegisterModel { Address = 5, Name = "A", Code = "", RegisterSystemType = typeof(float), Value = 2.5f, Description = "Flow" },
+                }
+            });
+
+            var loaded = await storage.LoadSnapshot(file);
+
+            Assert.True(loaded.Item1);
+            var register = Assert.Single(loaded.Item2.Registers);
+            Assert.Equal("Flow", register.Description);
+            Assert.Equal(2.5f, register.Value);
+        }
+
         private IStaticDeviceInfo StaticInfo()
         {
             // As App registers it, over a file of this test's own.
