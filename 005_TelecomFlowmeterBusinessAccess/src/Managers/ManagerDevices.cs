@@ -38,7 +38,17 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
             // The mutex is released in the finally even when the delete fails, so a missing row
             // never leaves other callers blocked.
             Locker.WaitOne();
-            using (var tr = DataAccessService.Database.BeginTransaction())
+            DbContextTransaction tr;
+            try
+            {
+                tr = DataAccessService.Database.BeginTransaction();
+            }
+            catch
+            {
+                Locker.ReleaseMutex();
+                throw;
+            }
+            using (tr)
             {
                 try
                 {
