@@ -43,7 +43,17 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
             // The mutex is released in the finally block, so it is held across the whole
             // transaction, including the rollback on failure.
             Locker.WaitOne();
-            using (var transaction = ((DbContext) DataAccessService).Database.BeginTransaction())
+            DbContextTransaction transaction;
+            try
+            {
+                transaction = ((DbContext) DataAccessService).Database.BeginTransaction();
+            }
+            catch
+            {
+                Locker.ReleaseMutex();
+                throw;
+            }
+            using (transaction)
             {
                 try
                 {
