@@ -39,6 +39,8 @@ namespace Telecom.Flowmeter.Design.Controls
 
         private TimeSpan _duration;
 
+        private FrameworkElement _sizeParent;
+
         #endregion
 
         public double TranslateX
@@ -85,16 +87,18 @@ namespace Telecom.Flowmeter.Design.Controls
 
         private void ShotCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
-            if (!(Parent is FrameworkElement parent))
+            if (_sizeParent == null)
                 return;
 
-            parent.SizeChanged -= Parent_SizeChanged;
+            _sizeParent.SizeChanged -= Parent_SizeChanged;
+            _sizeParent = null;
         }
 
         private void ShotCanvas_Loaded(object sender, RoutedEventArgs e)
         {
             var parent = Parent as FrameworkElement;
             parent.SizeChanged += Parent_SizeChanged;
+            _sizeParent = parent;
             var w = parent.ActualWidth / 100;
             var h = parent.ActualHeight / 100;
 
