@@ -200,5 +200,48 @@ namespace Telecom.Flowmeter.Tests
                 await DisconnectAsync(modbus);
             }
         }
+
+        [Fact]
+        public void DiagnosticSession_PlayBackKeepsAFailedBlockInItsFrame()
+        {
+            // A failed read is recorded as a block without data (RegisterSource.Write).
+            const string xml = "<session><frames>"
+                + "<f n=\"1\" d=\"0\"><r l=\"2\" /><s l=\"2\">AQI=</s></f>"
+                + "<f n=\"2\" d=\"0\"><r l=\"2\">AwQ=</r><s l=\"2\">BQY=</s></f>"
+                + "</frames></session>";
+            using (var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml)))
+            {
+                var frames = DiagnosticSessionPlayBackModel.Create(reader).Frames;
+
+                Assert.Equal(2, frames.Length);
+                Assert.False(frames[0].RegistersIsValid);
+                Assert.Equal(new byte[2], frames[0].Registers);
+                Assert.True(frames[0].SensorsIsValid);
+                Assert.Equal(new byte[] { 1, 2 }, frames[0].Sensors);
+                Assert.Equal(new byte[] { 3, 4 }, frames[1].Registers);
+            }
+        }
+
+        [Fact]
+        public void DiagnosticSession_PlayBackReadsEveryMeasuringPoint()
+        {
+            // As DiagnosticSessionService writes the device properties: a point without paths is
+            // an empty element.
+            const string xml = "<device sn=\"1\" devicetype=\"10\"><deviceproperty headtype=\"Torich\" constructiontype=\"Solid\" interfaceboard=\"1\" iscross=\"True\" boardversion=\"2\">"
+                + "<measuringpoints>"
+                + "<measuringpoint number=\"1\"><paths><path number=\"1\" /><path number=\"2\" /></paths></measuringpoint>"
+                + "<measuringpoint number=\"2\" />"
+                + "<measuringpoint number=\"3\"><paths><path number=\"5\" /></paths></measuringpoint>"
+                + "</measuringpoints></deviceproperty></device>";
+            using (var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml)))
+            {
+                var points = DiagnosticSessionPlayBackModel.Create(reader).DeviceProperty.MeasurePoints;
+
+                Assert.Equal(new[] { 1, 2, 3 }, points.Select(p => p.Number));
+                Assert.Equal(new[] { 1, 2 }, points[0].Paths.Select(p => p.Number));
+                Assert.Null(points[1].Paths);
+                Assert.Equal(new[] { 5 }, points[2].Paths.Select(p => p.Number));
+            }
+        }
     }
 }
