@@ -314,7 +314,14 @@ namespace Telecom.Flowmeter.Modules.AllDevices.ViewModels
 
         private async void DisconnectDeviceExecute()
         {
-            await ModbusService.DisconnectDeviceAsync();
+            try
+            {
+                await ModbusService.DisconnectDeviceAsync();
+            }
+            catch (Exception ex)
+            {
+                NotificationService.ShowError(ex, true);
+            }
         }
 
         private void EthernetConnectionExecute()
