@@ -536,6 +536,32 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task SoundSpeedCalculator_SpeedAboveTheProjection_WritesNoNaN()
+        {
+            _fixture.Set(RegisterCodeEnum.PROJ_PERP_AVG_VOL_REGISTER, null, 100f);
+            _fixture.Set(RegisterCodeEnum.PROJ_NUM_REGISTER, null, (ushort)3);
+            _fixture.Set(RegisterCodeEnum.PROJ_WHEEL_STEP_REGISTER, null, 2f);
+            _fixture.Set(RegisterCodeEnum.PROJ_ANGLE_REGISTER, "Row2", 0.5f);
+            _fixture.Set(RegisterCodeEnum.PROJ_WHEEL_STEP_SUOG_REGISTER, Row1, 9f);
+            await ConnectAsync(DeviceTypeEnum.RENTERA900);
+            var blocking = Modbus.Pause();
+            var calculator = new GasUltraSonic.SoundSpeedCalculatorViewModel(_container, blocking);
+            try
+            {
+                // About 349 m/s over a projection of 100: Asin has no angle for that ratio.
+                calculator.MethodSelected = calculator.MethodItems.Single(e => e is Modules.Calibration.Infrastructure.SoundSpeedAirMethod);
+                calculator.CalculateCommand.Execute();
+
+                Assert.Equal(0.5f, _fixture.GetFloat(RegisterCodeEnum.PROJ_ANGLE_REGISTER, "Row2"));
+                Assert.Equal(9f, _fixture.GetFloat(RegisterCodeEnum.PROJ_WHEEL_STEP_SUOG_REGISTER, Row1));
+            }
+            finally
+            {
+                Modbus.Resume(blocking);
+            }
+        }
+
+        [Fact]
         public async Task SoundSpeedCalculator_LiquidTemperatureOutOfRange_KeepsTheLastSpeed()
         {
             await ConnectAsync(DeviceTypeEnum.UZS_1M);
