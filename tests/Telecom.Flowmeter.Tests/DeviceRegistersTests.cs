@@ -49,6 +49,8 @@ namespace Telecom.Flowmeter.Tests
         {
             public string GroupName;
 
+            public bool Cancel;
+
             public void Show(string name, IDialogParameters parameters, Action<IDialogResult> callback) => ShowDialog(name, parameters, callback);
 
             public void ShowDialog(string name, IDialogParameters parameters, Action<IDialogResult> callback)
@@ -58,7 +60,10 @@ namespace Telecom.Flowmeter.Tests
                 dialog.RequestClose += callback;
                 dialog.OnDialogOpened(parameters);
                 dialog.InputName = GroupName;
-                dialog.AcceptCommand.Execute();
+                if (Cancel)
+                    dialog.CancelCommand.Execute();
+                else
+                    dialog.AcceptCommand.Execute();
             }
         }
 
@@ -153,6 +158,40 @@ namespace Telecom.Flowmeter.Tests
             }
             finally
             {
+                await DisconnectAsync(container);
+            }
+        }
+
+        [Fact]
+        public async Task RegisterGroupDialog_CancelledOrEmptyName_ChangesNoGroup()
+        {
+            var name = "Kept" + Guid.NewGuid().ToString("N");
+            var dialogs = new ConfirmingDialogs { GroupName = name };
+            var container = await ConnectAsync(dialogs);
+            var selection = container.Resolve<DeviceRegisterSelectionViewModel>();
+            try
+            {
+                selection.AllRegisters = Registers(container);
+                selection.AllRegisters.Single(r => r.Address == ModbusDeviceFixture.DataAddress).IsSelected = true;
+                selection.SaveAsGroupRegistersCommand.Execute();
+                var groups = selection.GroupsOfRegisters.Select(g => g.GroupRegisters.GroupName).ToList();
+                Assert.Contains(name, groups);
+
+                // Save as, then Cancel in the name dialog: no group is saved.
+                dialogs.Cancel = true;
+                selection.SaveAsGroupRegistersCommand.Execute();
+                Assert.Equal(groups, selection.GroupsOfRegisters.Select(g => g.GroupRegisters.GroupName));
+
+                // Rename to a blank name: the group keeps its name.
+                dialogs.Cancel = false;
+                dialogs.GroupName = " ";
+                selection.GroupsOfRegisters.Single(g => g.GroupRegisters.GroupName == name).IsSelected = true;
+                selection.RenameGroupRegistersCommand.Execute();
+                Assert.Equal(groups, selection.GroupsOfRegisters.Select(g => g.GroupRegisters.GroupName));
+            }
+            finally
+            {
+                selection.OnDialogClosed();
                 await DisconnectAsync(container);
             }
         }
