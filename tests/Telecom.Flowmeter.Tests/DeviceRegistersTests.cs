@@ -324,6 +324,30 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task DelayedTask_EndsItsDurationAfterTheChosenBegin()
+        {
+            var container = await ConnectAsync();
+            try
+            {
+                var dialog = OpenNewTask(container);
+                dialog.SelectedLaunchType = dialog.LaunchTypes.Single(t => t.Code == DeviceDataWritingLaunchTypeEnum.LaunchWithDelay);
+                // The date picker gives a date at midnight; the time box gives the clock time.
+                dialog.BeginDate = DateTime.Today.AddDays(1);
+                dialog.BeginTime = new TimeSpan(14, 0, 0);
+                dialog.EndTime = TimeSpan.FromMinutes(30);
+
+                var task = dialog.GetDeviceDataWritingTaskModel();
+                dialog.OnDialogClosed();
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(14), task.BeginTime.Value.DateTime);
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(14).AddMinutes(30), task.EndTime.Value.DateTime);
+            }
+            finally
+            {
+                await DisconnectAsync(container);
+            }
+        }
+
+        [Fact]
         public async Task TaskWithNeitherRegistersNorPaths_CannotBeAccepted()
         {
             var container = await ConnectAsync();
