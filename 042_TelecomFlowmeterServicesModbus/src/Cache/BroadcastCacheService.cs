@@ -168,7 +168,20 @@ namespace Telecom.Flowmeter.Services.Modbus.Cache
         }
         public override IHistoryPoint[] GetCacheData(DateTime startDate, DateTime endDate)
         {
-            return this.GetDataBetween(startDate, endDate).ToArray();
+            this.Locker.EnterReadLock();
+            try
+            {
+                // MemoryCache is null until the first frame is added.
+                if (this.MemoryCache == null)
+                {
+                    return new IHistoryPoint[0];
+                }
+                return this.GetDataBetween(startDate, endDate).ToArray();
+            }
+            finally
+            {
+                this.Locker.ExitReadLock();
+            }
         }
         private IEnumerable<SessionHistoryPoint> GetDataBetween(DateTime startDate, DateTime endDate)
         {
