@@ -181,18 +181,14 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 var sysControlRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.AuthControl);
                 var authControlPromiseResult = ReadCoils<AuthControlEnum>(sysControlRegister);
                 var passwordRegister = ConnectedDevice.Registers.FirstOrDefault(a => a.RegisterCode?.Code == RegisterCodeEnum.Authorization);
-                // Splits the register's byte count (two bytes per register) into a two-thirds
-                // login part and a one-third password part. For example, 16 registers give 16*2/3
-                // = 10, so the login is padded to 20 bytes and the password to 10, 30 bytes in
-                // all. Integer division drops the remainder, so the buffer can be shorter than the
-                // register block.
-                var recordPairCount = passwordRegister.NumberOfPoint * 2 / 3;
+                // The same layout as the login: the login padded to LOGIN_LENGTH (20) bytes and the
+                // password to PASSWORD_LENGTH (12), 32 bytes in all.
                 var loginBytes = ModbusConverter.Encoding.GetBytes(login);
                 var passwordBytes = ModbusConverter.Encoding.GetBytes(password);
                 // A login or password longer than its share makes the array size negative and
                 // throws; that exception is caught below and turns into a false result.
-                loginBytes = loginBytes.Concat(new byte[recordPairCount * 2 - loginBytes.Length]).ToArray();
-                passwordBytes = passwordBytes.Concat(new byte[recordPairCount - passwordBytes.Length]).ToArray();
+                loginBytes = loginBytes.Concat(new byte[LOGIN_LENGTH - loginBytes.Length]).ToArray();
+                passwordBytes = passwordBytes.Concat(new byte[PASSWORD_LENGTH - passwordBytes.Length]).ToArray();
                 var buffer = loginBytes.Concat(passwordBytes).ToArray();
                 // If reading the control register fails, nothing is written and the method
                 // returns false.
