@@ -148,13 +148,11 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                 RegisterModel registerAuth = ConnectedDevice.Registers
                     .FirstOrDefault(row => row.RegisterCode != null && row.RegisterCode.Code == RegisterCodeEnum.Authorization);
 
-                int passwordLength = registerAuth.NumberOfPoint * 2 / 3;
-
                 byte[] loginBytes = ModbusConverter.Encoding.GetBytes(login);
                 byte[] passwordBytes = ModbusConverter.Encoding.GetBytes(password);
 
-                loginBytes = loginBytes.Concat(new byte[passwordLength * 2 - login.Length]).ToArray();
-                passwordBytes = passwordBytes.Concat(new byte[passwordLength - password.Length]).ToArray();
+                loginBytes = loginBytes.Concat(new byte[LOGIN_LENGTH - loginBytes.Length]).ToArray();
+                passwordBytes = passwordBytes.Concat(new byte[PASSWORD_LENGTH - passwordBytes.Length]).ToArray();
 
                 byte[] bytes = loginBytes.Concat(passwordBytes).ToArray();
 
@@ -174,7 +172,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
                     Session.AddSessionDetail(Resources.ChangePassword, null, null, SessionEventTypeEnum.ParameterChanged);
                 }
 
-                return true;
+                return readAuthControl.IsSuccess;
             }
             catch (System.Exception e)
             {
