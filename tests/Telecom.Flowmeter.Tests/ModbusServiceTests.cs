@@ -215,6 +215,29 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task ReadWriteRegister_WriteTheDeviceRefuses_IsReportedAsFailed()
+        {
+            _fixture.Device.RefuseWrites(ModbusDeviceFixture.RefusedAddress, 0x16);
+            _fixture.Device.SetHoldingRegisters(ModbusDeviceFixture.DataAddress, 0x0505);
+            var modbus = await ConnectAsync();
+            try
+            {
+                var read = modbus.ConnectedDevice.GetByAddress(ModbusDeviceFixture.DataAddress);
+                var write = modbus.ConnectedDevice.GetByAddress(ModbusDeviceFixture.RefusedAddress);
+
+                var result = modbus.ReadWriteRegister(read, write, (ushort)1);
+
+                // The refused write is not followed by a read-back reported as its result.
+                Assert.False(result.IsSuccess);
+                Assert.IsType<ModbusServiceException>(result.InnerException);
+            }
+            finally
+            {
+                await DisconnectAsync(modbus);
+            }
+        }
+
+        [Fact]
         public async Task DeviceSearch_FindsTheStandIn()
         {
             var modbus = Resolve();
