@@ -510,6 +510,19 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task ChangePassword_GasUltraSonic_WritesTheLoginLayoutOfTwentyAndTwelveBytes()
+        {
+            await ConnectAsync(DeviceTypeEnum.RENTERA900);
+
+            Assert.True(Modbus.AuthService.ChangePassword("operator", "abcdefghijkl"));
+
+            var expected = ModbusConverter.Encoding.GetBytes("operator").Concat(new byte[12])
+                .Concat(ModbusConverter.Encoding.GetBytes("abcdefghijkl")).ToArray();
+            var written = _fixture.Modbus.Device.GetHoldingRegisters(_fixture.Addresses[(RegisterCodeEnum.Authorization, null)], 16).Convert();
+            Assert.Equal(expected, written);
+        }
+
+        [Fact]
         public async Task SoundSpeedCalculator_Type1200_ComputesThroughMetrologyAndWritesTheProjections()
         {
             _fixture.Set(RegisterCodeEnum.PROJ_PERP_AVG_VOL_REGISTER, null, 686f);
