@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml;
 using DeviceStandIn;
 using NLog;
 using Prism.Events;
@@ -13,6 +15,7 @@ using Telecom.Flowmeter.BusinessAccess.Models;
 using Telecom.Flowmeter.DataAccess.Sqlite;
 using Telecom.Flowmeter.DataAccess.Sqlite.Entities;
 using Telecom.Flowmeter.Services.Modbus;
+using Telecom.Flowmeter.Services.Modbus.Enums;
 using Telecom.Flowmeter.Services.Modbus.Exceptions;
 using Telecom.Flowmeter.Services.Modbus.Extensions;
 using Telecom.Flowmeter.Services.Modbus.Models;
@@ -234,6 +237,42 @@ namespace Telecom.Flowmeter.Tests
             finally
             {
                 await DisconnectAsync(modbus);
+            }
+        }
+
+        /// <summary>
+        /// A recorded session of five frames one second apart, the first at <paramref name="start"/>.
+        /// </summary>
+        private static DiagnosticSessionPlayBackModel Session(DateTime start)
+        {
+            var frames = string.Concat(Enumerable.Range(0, 5).Select(i => $"<f n=\"{i + 1}\" d=\"{start.AddSeconds(i).ToBinary()}\"></f>"));
+            using (var reader = XmlReader.Create(new StringReader($"<session><frames>{frames}</frames></session>")))
+                return DiagnosticSessionPlayBackModel.Create(reader);
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(300)]
+        public void SessionPlayback_GotoBack_LandsOnTheFrameOfTheTargetSecond(int milliseconds)
+        {
+            var modbus = Resolve();
+            try
+            {
+                var start = new DateTime(2026, 1, 1, 12, 0, 0).AddMilliseconds(milliseconds);
+                var broadcast = modbus.Broadcasting;
+                broadcast.OpenSession(Session(start));
+                Assert.True(broadcast.IsOpen);
+
+                // The player's position setter: a later time goes forward, an earlier one back.
+                broadcast.Goto(DirectionEnum.Forward, start.AddSeconds(3));
+                Assert.Equal(4, broadcast.CurrentFrame.FrameId);
+                broadcast.Goto(DirectionEnum.Back, start.AddSeconds(1));
+                Assert.Equal(2, broadcast.CurrentFrame.FrameId);
+                broadcast.CloseSession();
+            }
+            finally
+            {
+                modbus.Dispose();
             }
         }
 
