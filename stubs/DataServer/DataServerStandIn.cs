@@ -1,6 +1,6 @@
 // Stand-in for the remote data service (the maker's server, not to be had): a WCF host on 127.0.0.1
-// answering the data-service calls of the database update (046) and of the template database
-// (008 DataBaseMigration.CreateDataBase) from a data file.
+// answering the data-service calls of the database update (Services.UpdateDataBaseMigration) and of the template database
+// (DataAccess.Sqlite.Migrations DataBaseMigration.CreateDataBase) from a data file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ using Telecom.Flowmeter.DataAccess.Sqlite.Migrations.DataService;
 
 namespace DataServer
 {
-    // Server side of the contracts the program's clients (008 DataService) call, with the same
+    // Server side of the contracts the program's clients (DataAccess.Sqlite.Migrations DataService) call, with the same
     // names, namespace and actions; synchronous only.
 
     [ServiceContract(Name = "IReleaseService", Namespace = "http://tempuri.org/")]

@@ -32,8 +32,8 @@ namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
     /// The device of <see cref="ModbusDeviceFixture"/> plus ushort registers for the calculator
-    /// choice and product (oil calculator, 025) and the scale and offset (path diagnostics, 028),
-    /// and a float register for the air calibration's adjust factor (011), from address 600 on.
+    /// choice and product (oil calculator, Modules.OilCalculator) and the scale and offset (path diagnostics, Modules.PathDiagnostics),
+    /// and a float register for the air calibration's adjust factor (Modules.AirCalibration), from address 600 on.
     /// </summary>
     public sealed class CalibrationModulesFixture : IDisposable
     {
@@ -186,7 +186,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The device of <see cref="ModbusDeviceFixture"/> seen as the meters the bench calibration (015)
+    /// The device of <see cref="ModbusDeviceFixture"/> seen as the meters the bench calibration (Modules.Calibration)
     /// serves: a gas ultrasonic (type 1200, whose sound-speed calculator writes the projections), a
     /// liquid ultrasonic, a gas pitot and a liquid Coriolis type on its firmware, with the
     /// authorization, name, time, mode, settings, path (Row1) and pitot registers from address 700
@@ -290,7 +290,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The bench calibration (015) over the services as App registers them, connected to the device
+    /// The bench calibration (Modules.Calibration) over the services as App registers them, connected to the device
     /// stand-in as each meter type. The gas ultrasonic calibration view model and its result view
     /// model hold a WPF Visibility, which Mono lacks: the gas ultrasonic bench runs through the
     /// settings and path crossing models that view model builds, the way it builds them.

@@ -18,7 +18,7 @@ using Xunit;
 namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
-    /// The template database as 008 makes it from the data service: CreateDataBase sets the
+    /// The template database as DataAccess.Sqlite.Migrations makes it from the data service: CreateDataBase sets the
     /// process-wide |DataDirectory| to the common data folder and writes TemplateDb.data there.
     /// </summary>
     [Collection(nameof(SqliteDatabaseCollection))]

@@ -23,7 +23,7 @@ using RegisterModel = Telecom.Flowmeter.Modules.DeviceRegisters.Models.RegisterM
 namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
-    /// The registers module (018) and the data-writing module (017) over the device stand-in, their
+    /// The registers module (Modules.DeviceRegisters) and the data-writing module (Modules.DeviceDataWriting) over the device stand-in, their
     /// view models built by the container that holds the services as App registers them. The views,
     /// the table/tree load (CollectionViewSource) and the search and selection-dialog opening (item
     /// Visibility) need PresentationFramework/Core, which Mono lacks: the registers reach the view
@@ -219,7 +219,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The data-writing module (017): a task made in its dialog runs on the device and its results
+    /// The data-writing module (Modules.DeviceDataWriting): a task made in its dialog runs on the device and its results
     /// come back through IDeviceDataWritingService and the task list.
     /// </summary>
     [Collection(nameof(ShellModulesCollection))]

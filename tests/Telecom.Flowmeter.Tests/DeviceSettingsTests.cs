@@ -186,7 +186,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// Jobs of the device settings module (003) over the services as App registers them, connected
+    /// Jobs of the device settings module (Modules.DeviceSettings) over the services as App registers them, connected
     /// to the device stand-in. The solver tabs of all device types share one path (a
     /// SolverDeviceManager over the module's DeviceExchangeService); the pulse output, LCD, data
     /// range and corrective factor forms share the other (one WrapperRegister per field).

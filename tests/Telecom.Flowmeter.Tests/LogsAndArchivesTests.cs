@@ -133,7 +133,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// Jobs of the archives (014), event log (020) and change log (002) modules over the services as
+    /// Jobs of the archives (Modules.Archives), event log (Modules.EventLog) and change log (Modules.ChangeLogRegister) modules over the services as
     /// App registers them, connected to the device stand-in. Their screens (view models holding
     /// DataGrids, save dialogs) need PresentationFramework, so the readers they drive and the
     /// archive export are run here.

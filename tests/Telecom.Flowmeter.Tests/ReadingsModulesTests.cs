@@ -100,7 +100,7 @@ namespace Telecom.Flowmeter.Tests
         public const ushort ReadingAddress = 700;
 
         /// <summary>
-        /// The meter-reading registers (023), those of the first measuring point prefixed "Mp1",
+        /// The meter-reading registers (Modules.MeterReading), those of the first measuring point prefixed "Mp1",
         /// from address 700 on, two registers apart.
         /// </summary>
         public static readonly (RegisterCodeEnum Code, string Prefix, Type Type, bool RealTime)[] Readings =
@@ -122,7 +122,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The readings modules (033 SnapshotRegisters, 032 Shields, 024 MnemoScheme) over the
+    /// The readings modules (Modules.SnapshotRegisters, Modules.Shields, Modules.MnemoScheme) over the
     /// services as App registers them, connected to the device stand-in. Their screens' file
     /// dialogs and message boxes are WPF, so the snapshot is taken and compared through the view
     /// model's own methods behind those dialogs.

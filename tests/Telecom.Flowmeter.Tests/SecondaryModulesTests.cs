@@ -147,7 +147,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The port settings of the secondary modules (Pulse 029, Analog 013, Splitter 034) read from and written to
+    /// The port settings of the secondary modules (Pulse Modules.Pulse, Analog Modules.Analog, Splitter Modules.Splitter) read from and written to
     /// the device stand-in through their configuration notifications, as the settings dialogs do.
     /// The dialogs themselves confirm a write with a MessageBox, which Mono lacks.
     /// </summary>
@@ -426,7 +426,7 @@ namespace Telecom.Flowmeter.Tests
     }
 
     /// <summary>
-    /// The external display module (001): its configuration and screens read from and written to
+    /// The external display module (Modules.ExternalDisplay): its configuration and screens read from and written to
     /// the device stand-in through the configuration dialog's view model, the screen dialog's view
     /// model and the data provider they use. The configuration dialog confirms a write in a
     /// MessageBox (WPF, which Mono lacks), so writes go through the provider as it does then.

@@ -31,7 +31,7 @@ using Xunit;
 namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
-    /// The services of 037 and 039 as App.RegisterTypes registers them, sharing the
+    /// The services of Services.DeviceDataWriting and Services.DiagnosticSession as App.RegisterTypes registers them, sharing the
     /// ModbusService that is connected to the device stand-in (see <see cref="ModbusDeviceFixture"/>).
     /// </summary>
     public class ServicesDeviceTests : IClassFixture<ModbusDeviceFixture>

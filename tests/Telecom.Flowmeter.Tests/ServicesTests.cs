@@ -24,7 +24,7 @@ using Xunit;
 namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
-    /// The services of 036, 040, 043, 044 and 045 over the test database, resolved from a container
+    /// The services of Services.CheckFirmware, Services.HistoryData, Services.Notification, Services.StaticDeviceInfo and Services.Units over the test database, resolved from a container
     /// as App.RegisterTypes registers them (Prism adds the event aggregator).
     /// </summary>
     public class ServicesTests : IClassFixture<SqliteDatabaseFixture>

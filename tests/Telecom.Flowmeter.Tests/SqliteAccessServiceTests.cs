@@ -17,7 +17,7 @@ namespace Telecom.Flowmeter.Tests
 {
     /// <summary>
     /// A new encrypted database file in a temporary directory ("DefaultConnection" in App.config
-    /// points at |DataDirectory|/Flowmeter.data), its tables created by the migrations of 008 and a
+    /// points at |DataDirectory|/Flowmeter.data), its tables created by the migrations of DataAccess.Sqlite.Migrations and a
     /// few reference rows; SqliteAccessService is built by a Unity container the way App registers it.
     /// The constructor points the process-wide |DataDirectory| at the new file.
     /// </summary>

@@ -75,8 +75,8 @@ namespace Telecom.Flowmeter.Tests
                 var firmWare = sqlite.FirmWares.Get(3);
                 Assert.Equal(200, firmWare.Version);
                 Assert.Equal(800, firmWare.DeviceTypes.Single().Id);
-                // The CRC of the register map sum, as 008 FirmWaresMigration stamps it and the
-                // connection check (042) compares it with the device's.
+                // The CRC of the register map sum, as DataAccess.Sqlite.Migrations FirmWaresMigration stamps it and the
+                // connection check (Services.Modbus) compares it with the device's.
                 Assert.Equal(2578131326L, firmWare.MapRegistersCrc);
                 Assert.Equal(new[] { 1, 2 }, sqlite.FirmWares.GetByDeviceType(100).Select(_ => _.Id).OrderBy(_ => _));
                 // The rows already there (seeded firmware 20) stay.

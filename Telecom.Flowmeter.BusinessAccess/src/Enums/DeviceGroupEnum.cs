@@ -19,7 +19,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
 		FlowmeterGroup = 12,
 		TelecomFlowI_MultiOutput_Coriolis = 13,
 		/// <summary>
-		/// Reference-meter group the air calibration (011) shows with instance/measure headers.
+		/// Reference-meter group the air calibration (Modules.AirCalibration) shows with instance/measure headers.
 		/// </summary>
 		TESTO = 14,
 	}

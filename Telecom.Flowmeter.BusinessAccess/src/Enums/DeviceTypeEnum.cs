@@ -22,7 +22,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         , GasPitot01 = 0x0384
         , Galderix = 0x03E8
         , RENTERA900 = 0x04B0
-        // The mnemo scheme (024) names these models. Their signatures are not known, so they
+        // The mnemo scheme (Modules.MnemoScheme) names these models. Their signatures are not known, so they
         // take numbers clear of the signatures above.
         , NIKA = 0x2001
         , KRC = 0x2002

@@ -5963,7 +5963,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         /// </summary>
         Waveform = 180003,
         /// <summary>
-        /// The bench calibration (015): the pitot calibration registers, the parts of a path's
+        /// The bench calibration (Modules.Calibration): the pitot calibration registers, the parts of a path's
         /// measured distance, the register read to keep the link busy, and the projection values
         /// the sound-speed calculator reads and writes for device type 1200.
         /// </summary>
@@ -6067,7 +6067,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         #region Codes the input/output and data modules (001, 013, 017, 018, 021, 022, 029, 034) read
         /// <summary>
         /// Numbered from 160001, clear of the ranges above: the measuring point and path set-up
-        /// registers of the measuring points module (022), looked up with the point's or path's prefix.
+        /// registers of the measuring points module (Modules.MeasuringPointsConfig), looked up with the point's or path's prefix.
         /// </summary>
         MeasurePointCutoffFlow = 160001,
         MeasurePointDiameter = 160002,
@@ -6084,7 +6084,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Enums
         #region Codes the reports module (030) reads
         /// <summary>
         /// Numbered from 170001, clear of the ranges above: the registers the report view models read
-        /// that 005 names nowhere else.
+        /// that BusinessAccess names nowhere else.
         /// </summary>
         AddMeasparameter = 170001,
         CalibrationForwardDeviationPoint1 = 170002,

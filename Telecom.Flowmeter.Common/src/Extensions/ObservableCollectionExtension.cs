@@ -6,7 +6,7 @@ namespace Telecom.Flowmeter.Common.Extensions
     public static class ObservableCollectionExtension
     {
         /// <summary>
-        /// Adds the items one by one, in order (archives (014) fill their record lists with it).
+        /// Adds the items one by one, in order (archives (Modules.Archives) fill their record lists with it).
         /// </summary>
         public static void AddRange<T>(this ObservableCollection<T> collection, IEnumerable<T> items)
         {

@@ -1,4 +1,4 @@
-// Device data writing (017) imports this namespace (using directive) but calls no type in it.
+// Device data writing (Modules.DeviceDataWriting) imports this namespace (using directive) but calls no type in it.
 // A namespace exists for a using directive only while it holds a type, so it keeps one empty marker.
 
 namespace Telecom.Flowmeter.Services.Modbus.Types

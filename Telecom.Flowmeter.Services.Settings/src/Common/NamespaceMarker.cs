@@ -1,4 +1,4 @@
-// Meter reading (023) imports this namespace (using directive) but calls no type in it.
+// Meter reading (Modules.MeterReading) imports this namespace (using directive) but calls no type in it.
 // A namespace exists for a using directive only while it holds a type, so it keeps one empty marker.
 
 namespace Telecom.Flowmeter.Services.Settings.Common

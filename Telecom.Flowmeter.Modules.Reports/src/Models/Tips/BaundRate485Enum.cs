@@ -2,7 +2,7 @@ namespace Telecom.Flowmeter.Modules.Reports.Models.Tips
 {
     /// <summary>
     /// RS-485 baud rate codes in bits 4 to 7 of the port configuration word, as the serial
-    /// settings dialog (003) writes them: 9600, 19200, 38400, 57600, 115200, 128000.
+    /// settings dialog (Modules.DeviceSettings) writes them: 9600, 19200, 38400, 57600, 115200, 128000.
     /// </summary>
     public enum BaundRate485Enum
     {

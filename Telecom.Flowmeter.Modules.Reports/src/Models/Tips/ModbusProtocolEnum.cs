@@ -1,7 +1,7 @@
 namespace Telecom.Flowmeter.Modules.Reports.Models.Tips
 {
     /// <summary>
-    /// Protocol codes of a serial port, as the serial settings dialog (003) writes them (RTU 0,
+    /// Protocol codes of a serial port, as the serial settings dialog (Modules.DeviceSettings) writes them (RTU 0,
     /// ASCII 1).
     /// </summary>
     public enum ModbusProtocolEnum

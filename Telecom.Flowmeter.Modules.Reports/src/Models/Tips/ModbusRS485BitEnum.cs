@@ -2,7 +2,7 @@ namespace Telecom.Flowmeter.Modules.Reports.Models.Tips
 {
     /// <summary>
     /// Parity bits (0 and 1) and the stop bit (bit 2) of the RS-485 port configuration word, as
-    /// the serial settings dialog (003) writes them.
+    /// the serial settings dialog (Modules.DeviceSettings) writes them.
     /// </summary>
     public enum ModbusRS485BitEnum
     {

@@ -1,4 +1,4 @@
-// Archives (014) imports this namespace (using directive) but calls no type in it.
+// Archives (Modules.Archives) imports this namespace (using directive) but calls no type in it.
 // A namespace exists for a using directive only while it holds a type, so it keeps one empty marker.
 
 namespace Telecom.Flowmeter.Services.Notification.Adapters.Facades

@@ -1,4 +1,4 @@
-// Event log (020) imports this namespace (using directive) but calls no type in it.
+// Event log (Modules.EventLog) imports this namespace (using directive) but calls no type in it.
 // A namespace exists for a using directive only while it holds a type, so it keeps one empty marker.
 
 namespace Telecom.Flowmeter.Services.Modbus.Queries.Read.Facade
