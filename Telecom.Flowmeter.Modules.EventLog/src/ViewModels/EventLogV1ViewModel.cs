@@ -195,7 +195,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.ViewModels
                             table.Columns.Add();
                         }
                     }
-                    new WriterExcel.ExcelFileCreatоr(EventsLog, table, _modbus.ConnectedDevice.Device.Name, _modbus.ConnectedDevice.Device.DisplaySerialNumber);
+                    new WriterExcel.ExcelFileCreator(EventsLog, table, _modbus.ConnectedDevice.Device.Name, _modbus.ConnectedDevice.Device.DisplaySerialNumber);
                     _notification.ShowInfo("Файл успешно сохранен", true);
                 }
             }

@@ -6,13 +6,13 @@ using Telecom.Flowmeter.Modules.EventLog.Properties;
 
 namespace Telecom.Flowmeter.Modules.EventLog.WriterExcel
 {
-    class ExcelFileCreatоr
+    class ExcelFileCreator
     {
         /// <summary>
         /// Constructor does the whole export. Cancelling the dialog returns before any sheet is
         /// built or saved.
         /// </summary>
-        public ExcelFileCreatоr(DataTable dataTable, DataTable Header, string DeviceName, string serial)          
+        public ExcelFileCreator(DataTable dataTable, DataTable Header, string DeviceName, string serial)          
         {
             using (XLWorkbook wb = new XLWorkbook())
             {
