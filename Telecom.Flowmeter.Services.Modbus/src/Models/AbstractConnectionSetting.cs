@@ -38,10 +38,10 @@ namespace Telecom.Flowmeter.Services.Modbus.Models
             };
         }
 
-        public IWriteCustomFunctionService GetFunctionService(CustomServiceEnum сustomService)
+        public IWriteCustomFunctionService GetFunctionService(CustomServiceEnum customService)
         {
             return GetServices().OfType<IWriteCustomFunctionService>()
-                .FirstOrDefault(a => a.FunctionCode == (byte)сustomService);
+                .FirstOrDefault(a => a.FunctionCode == (byte)customService);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Models
         /// <summary>
         /// Returns the function service for a custom file function code.
         /// </summary>
-        IWriteCustomFunctionService GetFunctionService(CustomServiceEnum сustomService);
+        IWriteCustomFunctionService GetFunctionService(CustomServiceEnum customService);
         bool Reconnect(bool force);
     }
 }
