@@ -49,7 +49,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
         private GasComposition _fractionNh3;
         private GasComposition _fractionH2S;
         private GasComposition _fractionH2O;
-        public CalcResult _сalcResult;
+        public CalcResult _calcResult;
         private ObservableCollection<ItemDescriptor<ushort>> _HumidityTypes;
         private ObservableCollection<ItemDescriptor<ushort>> _TemperatureSources;
         private ObservableCollection<ItemDescriptor<ushort>> _PressureSources;
@@ -273,8 +273,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
         public CalcResult CalcResult
         {
-            get => _сalcResult;
-            set => SetProperty(ref _сalcResult, value);
+            get => _calcResult;
+            set => SetProperty(ref _calcResult, value);
         }
 
         public ObservableCollection<CheckedListItem> AvailablePresentationObjects

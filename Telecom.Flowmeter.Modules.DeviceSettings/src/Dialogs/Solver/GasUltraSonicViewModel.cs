@@ -67,7 +67,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
         private GasComposition _fractionNh3;
         private GasComposition _fractionH2S;
 
-        private CalcResult _сalcResult;
+        private CalcResult _calcResult;
 
         private ObservableCollection<ItemDescriptor<ushort>> _HumidityTypes;
         private ObservableCollection<ItemDescriptor<ushort>> _TemperatureSources;
@@ -424,8 +424,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
         public CalcResult CalcResult
         {
-            get => _сalcResult;
-            set => SetProperty(ref _сalcResult, value);
+            get => _calcResult;
+            set => SetProperty(ref _calcResult, value);
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
         private float _PressureConst;
         private float _AmbientPressure;
 
-        private CalcResult _сalcResult;
+        private CalcResult _calcResult;
 
         public float PressureConst
         {
@@ -72,8 +72,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
         public CalcResult CalcResult
         {
-            get => _сalcResult;
-            set => SetProperty(ref _сalcResult, value);
+            get => _calcResult;
+            set => SetProperty(ref _calcResult, value);
         }
 
         public ushort? PressureSource
