@@ -595,7 +595,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
                     DensityNormMethod = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.Mρn1, "Mp1")).Result.Value.Convert<float>(),
                     Kappa = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.K)).Result.Value.Convert<float>(),
                     DynViscosity = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.DynViscosity)).Result.Value.Convert<float>(),
-                    VosСalc = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.Vos)).Result.Value.Convert<float>(),
+                    VosCalc = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.Vos)).Result.Value.Convert<float>(),
                     MolarMass = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.MolarMass)).Result.Value.Convert<float>(),
                     DensityOc = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.DensityOc)).Result.Value.Convert<float>(),
                     FlowRateMass = ModbusService.ReadHoldingRegister(ModbusService.GetRegisterByCode(Device.FlowRateMass, "Mp1")).Result.Value.Convert<float>(),
@@ -795,7 +795,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             CalcResult.DensityNormMethod = data.DensityNormMethod;
             CalcResult.Kappa = data.Kappa;
             CalcResult.DynViscosity = data.DynViscosity;
-            CalcResult.VosСalc = data.VosСalc;
+            CalcResult.VosCalc = data.VosСalc;
             CalcResult.MolarMass = data.MolarMass;
             CalcResult.DensityOc = data.DensityOc;
             CalcResult.FlowRateMass = data.FlowRateMass;
@@ -905,7 +905,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
                 DensityNormMethod = CalcResult.DensityNormMethod,
                 Kappa = CalcResult.Kappa,
                 DynViscosity = CalcResult.DynViscosity,
-                VosСalc = CalcResult.VosСalc,
+                VosСalc = CalcResult.VosCalc,
                 MolarMass = CalcResult.MolarMass,
                 DensityOc = CalcResult.DensityOc,
                 FlowRateMass = CalcResult.FlowRateMass,

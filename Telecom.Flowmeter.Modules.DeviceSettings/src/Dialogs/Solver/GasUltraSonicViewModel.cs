@@ -775,7 +775,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
 
                     Kappa = LoadResult<float>(RegisterCodeEnum.Kappa),
                     DynViscosity = LoadResult<float>(RegisterCodeEnum.DynViscosity),
-                    VosСalc = LoadResult<float>(RegisterCodeEnum.VosCalc),
+                    VosCalc = LoadResult<float>(RegisterCodeEnum.VosCalc),
                     MolarMass = LoadResult<float>(RegisterCodeEnum.MolarMass),
                     DensityOc = LoadResult<float>(RegisterCodeEnum.DensityOc),
                     FlowRateMass = LoadResult<float>(RegisterCodeEnum.FlowRateMass),
@@ -1010,7 +1010,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             CalcResult.DensityNormMethod = data.DensityNormMethod;
             CalcResult.Kappa = data.Kappa;
             CalcResult.DynViscosity = data.DynViscosity;
-            CalcResult.VosСalc = data.VosСalc;
+            CalcResult.VosCalc = data.VosСalc;
             CalcResult.MolarMass = data.MolarMass;
             CalcResult.DensityOc = data.DensityOc;
             CalcResult.FlowRateMass = data.FlowRateMass;
@@ -1116,7 +1116,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver
             solverData.DensityNormMethod = CalcResult.DensityNormMethod;
             solverData.Kappa = CalcResult.Kappa;
             solverData.DynViscosity = CalcResult.DynViscosity;
-            solverData.VosСalc = CalcResult.VosСalc;
+            solverData.VosСalc = CalcResult.VosCalc;
             solverData.MolarMass = CalcResult.MolarMass;
             solverData.DensityOc = CalcResult.DensityOc;
             solverData.FlowRateMass = CalcResult.FlowRateMass;

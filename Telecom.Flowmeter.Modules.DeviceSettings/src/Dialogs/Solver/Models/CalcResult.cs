@@ -19,7 +19,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Models
         private float _DensityNormMethod;
         private float _Kappa;
         private float _DynViscosity;
-        private float _VosСalc;
+        private float _VosCalc;
         private float _MolarMass;
         private float _DensityOc;
         private float _FlowRateMass;
@@ -71,14 +71,10 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Solver.Models
             set { SetProperty(ref _DynViscosity, value); }
         }
 
-        /// <summary>
-        /// The C in VosСalc is a Cyrillic letter, as in its backing field, so a binding path typed
-        /// with a Latin C will not match this property.
-        /// </summary>
-        public float VosСalc
+        public float VosCalc
         {
-            get { return _VosСalc; }
-            set { SetProperty(ref _VosСalc, value); }
+            get { return _VosCalc; }
+            set { SetProperty(ref _VosCalc, value); }
         }
 
         public float MolarMass
