@@ -1502,9 +1502,9 @@ namespace Telecom.Flowmeter.Modules.Reports.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Serialеlectronic.
         /// </summary>
-        public static string SerialЕlectronic {
+        public static string SerialElectronic {
             get {
-                return ResourceManager.GetString("SerialЕlectronic", resourceCulture);
+                return ResourceManager.GetString("SerialElectronic", resourceCulture);
             }
         }
 

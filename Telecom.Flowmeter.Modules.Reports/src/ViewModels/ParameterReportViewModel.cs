@@ -590,7 +590,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 ValueOfAddInfo = ""
             }) ;
             _DeviceInfo.Add(new BasicDeviceInfoItem {
-                Parameter = Telecom.Flowmeter.Modules.Reports.Properties.Resources.SerialЕlectronic,
+                Parameter = Telecom.Flowmeter.Modules.Reports.Properties.Resources.SerialElectronic,
                 ValueOfParameter = GetParameter("IdentificationSerialElectronics"),
                 CompanyInfo = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Country,
                 ValueOfCompanyInfo = GetParameter("IdentificationCountry"),

@@ -394,7 +394,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 },
                 new BasicDeviceInfoItem()
                 {
-                    Parameter= Resources.SerialЕlectronic,
+                    Parameter= Resources.SerialElectronic,
                     ValueOfParameter=GetParameter("IdentificationSerialElectronics"),
                     CompanyInfo= Resources.Country,
                     ValueOfCompanyInfo=GetParameter("IdentificationCountry"),
