@@ -629,9 +629,9 @@ namespace Telecom.Flowmeter.Modules.Reports.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Discretе.
         /// </summary>
-        public static string Discretе {
+        public static string Discrete {
             get {
-                return ResourceManager.GetString("Discretе", resourceCulture);
+                return ResourceManager.GetString("Discrete", resourceCulture);
             }
         }
 

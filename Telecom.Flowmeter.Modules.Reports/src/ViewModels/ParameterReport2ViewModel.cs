@@ -441,7 +441,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             switch (Value)
             {
                 case (int)DigitalOutputEnum.Discretе:
-                    return Resources.Discretе;
+                    return Resources.Discrete;
                 case (int)DigitalOutputEnum.ImpulseDependent:
                     return Resources.ImpulseDependent;
                 case (int)DigitalOutputEnum.ImpulseIndependent:
