@@ -715,19 +715,19 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                     sheetDeviceInfo.Columns(5, 8).Width = 12;
                     sheetDeviceInfo.Column(2).Style.Alignment.Horizontal = ClosedXML.Excel.XLAlignmentHorizontalValues.Left;
                     //Sensors
-                    int srow = 1;
-                    // sieh is the next free row. It starts at 2 because row 1 holds headers, and
+                    int headerColumn = 1;
+                    // row is the next free row. It starts at 2 because row 1 holds headers, and
                     // it is reused as the row cursor for each sheet in turn.
-                    int sieh = 2;
+                    int row = 2;
                     if (havePet)
                     {
                         foreach (var sensor in _session.Sensors)
                         {
-                            sheetDeviceInfo.Cell(sieh, 5).Value = sensor.SensorId;
-                            sheetDeviceInfo.Cell(sieh, 6).Value = sensor.NumberPath;
-                            sheetDeviceInfo.Cell(sieh, 7).Value = sensor.Offset;
-                            sheetDeviceInfo.Cell(sieh, 8).Value = sensor.Length;
-                            sieh += 1;
+                            sheetDeviceInfo.Cell(row, 5).Value = sensor.SensorId;
+                            sheetDeviceInfo.Cell(row, 6).Value = sensor.NumberPath;
+                            sheetDeviceInfo.Cell(row, 7).Value = sensor.Offset;
+                            sheetDeviceInfo.Cell(row, 8).Value = sensor.Length;
+                            row += 1;
                         }
                         // The border covers only rows 1 to 5. Sensors written past row 5 fall
                         // outside it.
@@ -735,8 +735,8 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                         sheetDeviceInfo.Range(1, 5, 5, 8).Style.Border.InsideBorder = ClosedXML.Excel.XLBorderStyleValues.Thin;
                     }
 
-                    srow = 2;
-                    sieh = 2;
+                    headerColumn = 2;
+                    row = 2;
                     sheetDevReg.Cell(1, 1).Value = "Адрес";
                     sheetDevReg.Cell(1, 2).Value = "Имя";
                     sheetDevReg.Cell(1, 3).Value = "Только для чтения?";
@@ -745,19 +745,19 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                     sheetData.Cell(1, 1).Value = "Время";
                     foreach (var item in _selectedRegisters)
                     {
-                        sheetDevReg.Cell(sieh, 1).Value = item.Address.ToString();
-                        sheetDevReg.Cell(sieh, 2).Value = item.Name;
-                        sheetDevReg.Cell(sieh, 3).Value = item.IsReadOnly ? "Да" : "Нет";
-                        sheetDevReg.Cell(sieh, 4).Value = item.RegisterSystemType.FullName;
-                        sieh += 1;
+                        sheetDevReg.Cell(row, 1).Value = item.Address.ToString();
+                        sheetDevReg.Cell(row, 2).Value = item.Name;
+                        sheetDevReg.Cell(row, 3).Value = item.IsReadOnly ? "Да" : "Нет";
+                        sheetDevReg.Cell(row, 4).Value = item.RegisterSystemType.FullName;
+                        row += 1;
                         // Row 1 of the data sheet gets one header per selected register, starting
-                        // at column 2 (srow starts at 2), so it matches the col counter used when
+                        // at column 2 (headerColumn starts at 2), so it matches the col counter used when
                         // filling values.
-                        sheetData.Cell(1, srow).Value = item.Address.ToString() + "\n" + item.Name;
+                        sheetData.Cell(1, headerColumn).Value = item.Address.ToString() + "\n" + item.Name;
                         sheetData.Row(1).SetAutoFilter();
                         sheetData.Row(1).Style.Alignment.WrapText = true;
                         sheetData.Row(1).AdjustToContents();
-                        srow++;
+                        headerColumn++;
 
                     }
                     //Sheet1
@@ -767,38 +767,38 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                     sheetDevReg.Column(4).Width = 14;
                     NotificationService.ShowSuccess("Заполнен лист с информацией и регистрами", true);
                     //Sensors
-                    srow = 3;
-                    sieh = 2;
+                    headerColumn = 3;
+                    row = 2;
                     if (havePet)
                     {
                         sheetSensors.Cell(1, 1).Value = "Время";
                         sheetSensors.Cell(1, 2).Value = "Сенсор";
-                        // srow is 3 here, so the trailing headers go in columns DATA_LENGTH+3
+                        // headerColumn is 3 here, so the trailing headers go in columns DATA_LENGTH+3
                         // through DATA_LENGTH+8. These are the same columns the per-row extra
-                        // fields are written to when scol is 2.
-                        sheetSensors.Cell(1, DATA_LENGTH + srow).Value = "Error";
-                        sheetSensors.Cell(1, DATA_LENGTH + srow + 1).Value = "Time1";
-                        sheetSensors.Cell(1, DATA_LENGTH + srow + 2).Value = "Time2";
-                        sheetSensors.Cell(1, DATA_LENGTH + srow + 3).Value = "AGC";
-                        sheetSensors.Cell(1, DATA_LENGTH + srow + 4).Value = "SNR";
-                        sheetSensors.Cell(1, DATA_LENGTH + srow + 5).Value = "ID";
+                        // fields are written to when sensorColumn is 2.
+                        sheetSensors.Cell(1, DATA_LENGTH + headerColumn).Value = "Error";
+                        sheetSensors.Cell(1, DATA_LENGTH + headerColumn + 1).Value = "Time1";
+                        sheetSensors.Cell(1, DATA_LENGTH + headerColumn + 2).Value = "Time2";
+                        sheetSensors.Cell(1, DATA_LENGTH + headerColumn + 3).Value = "AGC";
+                        sheetSensors.Cell(1, DATA_LENGTH + headerColumn + 4).Value = "SNR";
+                        sheetSensors.Cell(1, DATA_LENGTH + headerColumn + 5).Value = "ID";
                     }
                     foreach (var item in _session.Frames)
                     {
                         if (havePet)
                         {
-                            int slen = _session.Sensors.Count();
-                            int scol = 2;
-                            for (var i = 0; i < slen; i++)
+                            int sensorCount = _session.Sensors.Count();
+                            int sensorColumn = 2;
+                            for (var i = 0; i < sensorCount; i++)
                             {
                                 // Sensor rows are grouped by frame: each frame takes as many rows
-                                // as there are sensors. With 3 sensors, frame index 1 (sieh 3) and
+                                // as there are sensors. With 3 sensors, frame index 1 (row 3) and
                                 // sensor 2 give row (3-2)*3+2+2 = 7, so the frame with index 0
                                 // takes rows 2 to 4.
-                                int rowId = (sieh - 2) * slen + i + 2;
+                                int rowId = (row - 2) * sensorCount + i + 2;
                                 sheetSensors.Cell(rowId, 1).Value = item.Created.ToString("yyyy.MM.dd HH:mm:ss.FFF");
                                 sheetSensors.Cell(rowId, 1).Style.NumberFormat.Format = "yyyy.MM.dd HH:mm:ss.000";
-                                sheetSensors.Cell(rowId, scol).Value = "Сенсор " + _session.Sensors[i].SensorId;
+                                sheetSensors.Cell(rowId, sensorColumn).Value = "Сенсор " + _session.Sensors[i].SensorId;
                                 for (var j = 0; j < DATA_LENGTH; j++)
                                 {
                                     // The numbered sample headers 1..DATA_LENGTH are written only
@@ -806,21 +806,21 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                                     // once.
                                     if (rowId == 2)
                                     {
-                                        sheetSensors.Cell(1, j + scol + 1).Value = j + 1;
+                                        sheetSensors.Cell(1, j + sensorColumn + 1).Value = j + 1;
                                     }
-                                    sheetSensors.Cell(rowId, j + scol + 1).Value = item.Sensors[_session.Sensors[i].Offset + j].ToString();
+                                    sheetSensors.Cell(rowId, j + sensorColumn + 1).Value = item.Sensors[_session.Sensors[i].Offset + j].ToString();
                                 }
                                 // The extra fields begin right after the DATA_LENGTH sample bytes
                                 // of each sensor. They take 24 bytes from this offset: a UInt16 at
                                 // +0, two doubles at +2 and +10, two single bytes at +18 and +19,
                                 // and a UInt32 at +20.
                                 var additionOffset = _session.Sensors[i].Offset + DATA_LENGTH;
-                                sheetSensors.Cell(rowId, DATA_LENGTH + scol + 1).Value = "0x" + BitConverter.ToUInt16(item.Sensors, additionOffset).ToString("X4");
-                                sheetSensors.Cell(rowId, DATA_LENGTH + scol + 2).Value = BitConverter.ToDouble(item.Sensors, additionOffset + 2);
-                                sheetSensors.Cell(rowId, DATA_LENGTH + scol + 3).Value = BitConverter.ToDouble(item.Sensors, additionOffset + 10);
-                                sheetSensors.Cell(rowId, DATA_LENGTH + scol + 4).Value = item.Sensors[additionOffset + 18];
-                                sheetSensors.Cell(rowId, DATA_LENGTH + scol + 5).Value = item.Sensors[additionOffset + 19];
-                                sheetSensors.Cell(rowId, DATA_LENGTH + scol + 6).Value = BitConverter.ToUInt32(item.Sensors, additionOffset + 20);
+                                sheetSensors.Cell(rowId, DATA_LENGTH + sensorColumn + 1).Value = "0x" + BitConverter.ToUInt16(item.Sensors, additionOffset).ToString("X4");
+                                sheetSensors.Cell(rowId, DATA_LENGTH + sensorColumn + 2).Value = BitConverter.ToDouble(item.Sensors, additionOffset + 2);
+                                sheetSensors.Cell(rowId, DATA_LENGTH + sensorColumn + 3).Value = BitConverter.ToDouble(item.Sensors, additionOffset + 10);
+                                sheetSensors.Cell(rowId, DATA_LENGTH + sensorColumn + 4).Value = item.Sensors[additionOffset + 18];
+                                sheetSensors.Cell(rowId, DATA_LENGTH + sensorColumn + 5).Value = item.Sensors[additionOffset + 19];
+                                sheetSensors.Cell(rowId, DATA_LENGTH + sensorColumn + 6).Value = BitConverter.ToUInt32(item.Sensors, additionOffset + 20);
                             }
                             // Columns 230 and 231 are DATA_LENGTH+4 and DATA_LENGTH+5, the two
                             // double fields. If DATA_LENGTH changes, these numbers must change
@@ -836,24 +836,24 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                             sheetSensors.Columns(DATA_LENGTH + 3, DATA_LENGTH + 8).Width = 12;
                             sheetSensors.Row(1).Style.Alignment.Horizontal = ClosedXML.Excel.XLAlignmentHorizontalValues.Left;
                         }
-                        sheetData.Cell(sieh, 1).Value = item.Created.ToString("yyyy.MM.dd HH:mm:ss.FFF");
-                        sheetData.Cell(sieh, 1).Style.NumberFormat.Format = "yyyy.MM.dd HH:mm:ss.000";
+                        sheetData.Cell(row, 1).Value = item.Created.ToString("yyyy.MM.dd HH:mm:ss.FFF");
+                        sheetData.Cell(row, 1).Style.NumberFormat.Format = "yyyy.MM.dd HH:mm:ss.000";
                         int col = 2;
                         foreach (var selected in _selectedRegisters)
                         {
                             // Every selected register gets a column, in the order of the selection,
                             // matching the headers. A register missing from the session leaves its
                             // cell empty.
-                            var sab = _session.Registers.FirstOrDefault(e => e.Address == selected.Address);
-                            if (sab != null)
+                            var sessionRegister = _session.Registers.FirstOrDefault(e => e.Address == selected.Address);
+                            if (sessionRegister != null)
                             {
-                                var data = new byte[sab.Length];
+                                var data = new byte[sessionRegister.Length];
                                 try
                                 {
                                     // If the offset or length falls outside the frame, a message
                                     // is shown and data stays zero-filled, so the cell still gets
                                     // a value and the columns stay aligned.
-                                    Array.Copy(item.Registers, sab.Offset, data, 0, sab.Length);
+                                    Array.Copy(item.Registers, sessionRegister.Offset, data, 0, sessionRegister.Length);
                                 }
                                 catch (Exception ex)
                                 {
@@ -862,63 +862,63 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                                 // The cell format depends on the CLR type name of the register. A
                                 // name not listed here raises an error notice but still moves col
                                 // forward.
-                                switch (sab.SystemType.Name)
+                                switch (sessionRegister.SystemType.Name)
                                 {
                                     case "Single":
-                                        float tAgo = BitConverter.ToSingle(data, 0);
+                                        float singleValue = BitConverter.ToSingle(data, 0);
                                         // NaN and infinities are written as a blank string instead
                                         // of a number.
-                                        if (HasValue(tAgo))
+                                        if (HasValue(singleValue))
                                         {
-                                            sheetData.Cell(sieh, col).Value = tAgo;
+                                            sheetData.Cell(row, col).Value = singleValue;
                                         }
                                         else
                                         {
-                                            sheetData.Cell(sieh, col).Value = " ";
+                                            sheetData.Cell(row, col).Value = " ";
                                         }
 
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.Format = "0.0000";
+                                        sheetData.Cell(row, col).Style.NumberFormat.Format = "0.0000";
 
                                         break;
                                     case "UInt16":
-                                        sheetData.Cell(sieh, col).Value = BitConverter.ToUInt16(data, 0);
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.NumberFormatId = 1;
+                                        sheetData.Cell(row, col).Value = BitConverter.ToUInt16(data, 0);
+                                        sheetData.Cell(row, col).Style.NumberFormat.NumberFormatId = 1;
                                         break;
                                     case "Int16":
-                                        sheetData.Cell(sieh, col).Value = BitConverter.ToInt16(data, 0);
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.NumberFormatId = 1;
+                                        sheetData.Cell(row, col).Value = BitConverter.ToInt16(data, 0);
+                                        sheetData.Cell(row, col).Style.NumberFormat.NumberFormatId = 1;
                                         break;
                                     case "Int32":
-                                        sheetData.Cell(sieh, col).Value = BitConverter.ToInt32(data, 0);
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.NumberFormatId = 1;
+                                        sheetData.Cell(row, col).Value = BitConverter.ToInt32(data, 0);
+                                        sheetData.Cell(row, col).Style.NumberFormat.NumberFormatId = 1;
                                         break;
                                     case "UInt32":
-                                        sheetData.Cell(sieh, col).Value = BitConverter.ToUInt32(data, 0);
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.NumberFormatId = 1;
+                                        sheetData.Cell(row, col).Value = BitConverter.ToUInt32(data, 0);
+                                        sheetData.Cell(row, col).Style.NumberFormat.NumberFormatId = 1;
                                         break;
                                     case "Int64":
-                                        sheetData.Cell(sieh, col).Value = BitConverter.ToInt64(data, 0);
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.NumberFormatId = 1;
+                                        sheetData.Cell(row, col).Value = BitConverter.ToInt64(data, 0);
+                                        sheetData.Cell(row, col).Style.NumberFormat.NumberFormatId = 1;
                                         break;
                                     case "UInt64":
-                                        sheetData.Cell(sieh, col).Value = BitConverter.ToUInt64(data, 0);
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.NumberFormatId = 1;
+                                        sheetData.Cell(row, col).Value = BitConverter.ToUInt64(data, 0);
+                                        sheetData.Cell(row, col).Style.NumberFormat.NumberFormatId = 1;
                                         break;
                                     case "Double":
-                                        double tAgo1 = BitConverter.ToDouble(data, 0);
-                                        if (HasValue(tAgo1))
+                                        double doubleValue = BitConverter.ToDouble(data, 0);
+                                        if (HasValue(doubleValue))
                                         {
-                                            sheetData.Cell(sieh, col).Value = tAgo1;
+                                            sheetData.Cell(row, col).Value = doubleValue;
                                         }
                                         else
                                         {
-                                            sheetData.Cell(sieh, col).Value = " ";
+                                            sheetData.Cell(row, col).Value = " ";
                                         }
 
-                                        sheetData.Cell(sieh, col).Style.NumberFormat.Format = "0.0000";
+                                        sheetData.Cell(row, col).Style.NumberFormat.Format = "0.0000";
                                         break;
                                     case "String":
-                                        sheetData.Cell(sieh, col).Value = System.Text.Encoding.UTF8.GetString(data);
+                                        sheetData.Cell(row, col).Value = System.Text.Encoding.UTF8.GetString(data);
                                         break;
                                     default:
                                         NotificationService.ShowError("Нераспознанный тип регистра", true);
@@ -928,7 +928,7 @@ namespace Telecom.Flowmeter.Modules.DeviceRegisters.ViewModels
                             col++;
 
                         }
-                        sieh += 1;
+                        row += 1;
 
                     }
                     sheetData.Column(1).Width = 25;
