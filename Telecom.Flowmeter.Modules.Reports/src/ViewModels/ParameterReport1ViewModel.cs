@@ -328,9 +328,9 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 		   try
 		   {
 		          
-			       double Temper = GetParameter<double>(TotalVolumme );
-			       double Re = GetParameter<double>(ErrorTotalVolume);
-			       var e=Temper+Re;
+			       double totalVolume = GetParameter<double>(TotalVolumme );
+			       double errorVolume = GetParameter<double>(ErrorTotalVolume);
+			       var e=totalVolume+errorVolume;
 			       return e.ToString();
 		     
 			     
