@@ -330,8 +330,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 		          
 			       double totalVolume = GetParameter<double>(TotalVolumme );
 			       double errorVolume = GetParameter<double>(ErrorTotalVolume);
-			       var e=totalVolume+errorVolume;
-			       return e.ToString();
+			       return (totalVolume+errorVolume).ToString();
 		     
 			     
 		    } catch (Exception)
