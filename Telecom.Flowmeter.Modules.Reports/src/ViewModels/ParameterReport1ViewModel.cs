@@ -299,7 +299,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             var myTIme=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
             var myTIme1=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
             var myTOtalvolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcPos, RegisterCodeEnum.TotalVolumeOcPos);
-            var myTotalMass=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcPos, RegisterCodeEnum.TotalVolumeErrNcPos);
+            var myErrorVolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcPos, RegisterCodeEnum.TotalVolumeErrNcPos);
             var myAdjustT=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
             var myAdjustE=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
             var myMechanicalT=GetParameterValue(RegisterCodeEnum.TotalVolumeOcPos);
@@ -309,7 +309,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             // The accounting time row is fixed text and is not read from the device.
             _AccauntingTimeInfo = new List<DataLogs> { new DataLogs { Parameter = "0.0",Value="0.0" } };
             _DataArchive1 = new List<DataLogs> { new DataLogs { Parameter = myTOtalvolume,Value=myAdjustT } };
-            _DataArchive2 = new List<DataLogs> { new DataLogs { Parameter = myTotalMass,Value=myAdjustE } };
+            _DataArchive2 = new List<DataLogs> { new DataLogs { Parameter = myErrorVolume,Value=myAdjustE } };
             // Only the localized direction captions go into this row.
             _DataArchive3 = new List<DataLogs> { new DataLogs { Parameter = Resources.DirectionPos,Value=Resources.DirectionNeg} };
 
