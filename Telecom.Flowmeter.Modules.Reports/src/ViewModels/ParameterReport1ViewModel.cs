@@ -296,19 +296,19 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
 
             // CurrentTime is read as a uint register and turned into a date by ModbusConverter.
             // Only the time of day, in the current culture's long time format, reaches the report.
-            var myTIme=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
-            var myTIme1=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
-            var myTOtalvolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcPos, RegisterCodeEnum.TotalVolumeOcPos);
+            var myTime=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
+            var myTime1=ModbusConverter.ConvertToDate(GetParameter<uint>(RegisterCodeEnum.CurrentTime)).ToLongTimeString();
+            var myTotalVolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcPos, RegisterCodeEnum.TotalVolumeOcPos);
             var myErrorVolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcPos, RegisterCodeEnum.TotalVolumeErrNcPos);
             var myAdjustT=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
             var myAdjustE=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
             var myMechanicalT=GetParameterValue(RegisterCodeEnum.TotalVolumeOcPos);
 			var myMechanicalE=GetParameterValue(RegisterCodeEnum.TotalVolumeOcNeg);
 			
-            _DataLogs = new List<DataLogs> { new DataLogs { Parameter = myTIme,Value=myTIme1 } };
+            _DataLogs = new List<DataLogs> { new DataLogs { Parameter = myTime,Value=myTime1 } };
             // The accounting time row is fixed text and is not read from the device.
             _AccauntingTimeInfo = new List<DataLogs> { new DataLogs { Parameter = "0.0",Value="0.0" } };
-            _DataArchive1 = new List<DataLogs> { new DataLogs { Parameter = myTOtalvolume,Value=myAdjustT } };
+            _DataArchive1 = new List<DataLogs> { new DataLogs { Parameter = myTotalVolume,Value=myAdjustT } };
             _DataArchive2 = new List<DataLogs> { new DataLogs { Parameter = myErrorVolume,Value=myAdjustE } };
             // Only the localized direction captions go into this row.
             _DataArchive3 = new List<DataLogs> { new DataLogs { Parameter = Resources.DirectionPos,Value=Resources.DirectionNeg} };
