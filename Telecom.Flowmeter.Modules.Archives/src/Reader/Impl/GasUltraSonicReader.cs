@@ -228,12 +228,12 @@ namespace Telecom.Flowmeter.Modules.Archives.Reader.Impl
             }
             
             var init = await _modbus.ReadFileAsync1(1000, address / 2, 8);
-           var hooter = new byte[16];
+           var header = new byte[16];
                     
             if (init.Result.Length == 16 + 5)
             {               
-                Array.Copy(init.Result, 5, hooter, 0, 16);
-                return hooter;
+                Array.Copy(init.Result, 5, header, 0, 16);
+                return header;
             }
             return new byte[0];
         }
