@@ -71,19 +71,19 @@ namespace Telecom.Flowmeter.DataAccess.Sqlite.Migrations
                 {
                     var firmWare = firmWares.Key;
                     var group = firmWares.Value;
-                    foreach (var phatoolItem in group.Items)
+                    foreach (var groupItem in group.Items)
                     {
                         // Exact type checks are used, so subclasses of RegisterDataContract or
                         // GroupDataContract are skipped.
-                        if (phatoolItem.GetType() == typeof(RegisterDataContract))
+                        if (groupItem.GetType() == typeof(RegisterDataContract))
                         {
-                            var register = (RegisterDataContract)phatoolItem;
+                            var register = (RegisterDataContract)groupItem;
                             AddRegister(DbContext, register, group, firmWare);
                         }
 
-                        if (phatoolItem.GetType() == typeof(GroupDataContract))
+                        if (groupItem.GetType() == typeof(GroupDataContract))
                         {
-                            var nested = (GroupDataContract)phatoolItem;
+                            var nested = (GroupDataContract)groupItem;
                             // A nested group with null Items is skipped, because the recursive
                             // overload iterates Items without checking.
                             if (nested.Items != null)
