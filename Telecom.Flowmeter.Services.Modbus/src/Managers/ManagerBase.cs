@@ -1264,31 +1264,31 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
             {
                 try
                 {
-                    var datass = new List<byte>();
-                    datass.Add(item: ConnectionSettingModel.SlaveAddress); //1-адрес прибора
+                    var request = new List<byte>();
+                    request.Add(item: ConnectionSettingModel.SlaveAddress); //1-адрес прибора
                     // Function code 0x15 is the Modbus "write file record" request.
-                    datass.Add(item: 0x15);//2-код команды (21 decimals)
+                    request.Add(item: 0x15);//2-код команды (21 decimals)
                     // The byte count is 7 header bytes plus 2 per register. For example, 3
                     // registers give 13, and 122 registers give 251, which still fits in a byte.
                     var lenght = (byte)(data.Length * 2 + 7);
                     if (data.Length == 0) lenght = 9;
-                    datass.Add(item: lenght); //3-byte count
-                    datass.Add(item: 0x06); //4-length of data block
-                    datass.Add(item: (byte)((numfile >> 8) & 0xFF)); //4-high
-                    datass.Add(item: (byte)((numfile >> 0) & 0xFF)); //5-low
-                    datass.Add(item: (byte)((numRecord >> 8) & 0xFF)); //6-high
-                    datass.Add(item: (byte)((numRecord >> 0) & 0xFF)); //7-low
-                    datass.Add(item: (byte)((data.Length >> 8) & 0xFF)); //8-high
-                    datass.Add(item: (byte)((data.Length >> 0) & 0xFF)); //9-low
+                    request.Add(item: lenght); //3-byte count
+                    request.Add(item: 0x06); //4-length of data block
+                    request.Add(item: (byte)((numfile >> 8) & 0xFF)); //4-high
+                    request.Add(item: (byte)((numfile >> 0) & 0xFF)); //5-low
+                    request.Add(item: (byte)((numRecord >> 8) & 0xFF)); //6-high
+                    request.Add(item: (byte)((numRecord >> 0) & 0xFF)); //7-low
+                    request.Add(item: (byte)((data.Length >> 8) & 0xFF)); //8-high
+                    request.Add(item: (byte)((data.Length >> 0) & 0xFF)); //9-low
                     // Each register value goes out big-endian, high byte first, as Modbus
                     // requires.
                     foreach (var oneByte in data)
                     {
-                        datass.Add(item: (byte)((oneByte >> 8) & 0xFF));
-                        datass.Add(item: (byte)((oneByte >> 0) & 0xFF));
+                        request.Add(item: (byte)((oneByte >> 8) & 0xFF));
+                        request.Add(item: (byte)((oneByte >> 0) & 0xFF));
                     }
                     var message = new WriteFileRequestMessage();
-                    message.Initialize(datass.ToArray());
+                    message.Initialize(request.ToArray());
                     var responce = ConnectionSettingModel.ModbusMaster.ExecuteCustomMessage<WriteFileRequestMessage>(message);
                     return new PromiseResult<byte[]>(value: responce.MessageFrame);
                 }
