@@ -24,7 +24,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
 
         #endregion
 
-        #region Close Issues
+        #region Fields
 
         private IMeasurePoint[] _MeasuringPoints;
 
