@@ -287,7 +287,7 @@ namespace Telecom.Flowmeter.Modules.AirCalibration.GasUltraSonic
         private void UpdateViewModel(PieceWiseLinearCalibrationReverseDeviceManager.Dto readResult)
         {
             // The count from the meter is capped at fifteen; slots are read from index 1.
-            var numberCalibrationPoints = Math.Min(readResult.CountCalibrationPoints, (ushort)MAX_COUNT_CALIBRATION_POINTS);
+            var numberCalibrationPoints = Math.Min(readResult.CountCalibrationPoints, MAX_COUNT_CALIBRATION_POINTS);
 
             for (int index = 1; index <= numberCalibrationPoints; index++)
             {

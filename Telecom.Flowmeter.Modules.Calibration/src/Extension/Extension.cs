@@ -33,7 +33,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Extension
             }
             catch (Exception)
             {
-                return (float)0f;
+                return 0f;
             }
         }
     }

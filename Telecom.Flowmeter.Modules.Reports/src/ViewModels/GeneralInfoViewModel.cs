@@ -305,7 +305,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 {
                     // NumInterface keeps the full parsed value, because SoftTable compares it with
                     // 256 again to decide whether a second interface row is shown.
-                    NumInterface = (int)i;
+                    NumInterface = i;
                 }
                 // Values of 256 and above switch to the isFlagman layout, where every output and
                 // port table is shown regardless of Interface. When parsing fails, TryParse leaves

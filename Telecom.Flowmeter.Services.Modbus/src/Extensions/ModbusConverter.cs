@@ -95,10 +95,10 @@ namespace Telecom.Flowmeter.Services.Modbus.Extensions
 
         public static TimeSpan ConvertToInterval(uint interval)
         {
-            uint days = ((uint)interval & 0x7C00) >> 10;
-            int hours = (int)(((uint)interval & 0xF8000) >> 15);
-            int minutes = (int)(((uint)interval & 0x3F00000) >> 20);
-            int seconds = (int)(((uint)interval & 0xFC000000) >> 26);
+            uint days = (interval & 0x7C00) >> 10;
+            int hours = (int)((interval & 0xF8000) >> 15);
+            int minutes = (int)((interval & 0x3F00000) >> 20);
+            int seconds = (int)((interval & 0xFC000000) >> 26);
 
             return new TimeSpan((int)days, hours, minutes, seconds);
         }
