@@ -18,8 +18,7 @@ namespace Telecom.Flowmeter.BusinessAccess.Models
         {
             if (xmlReader.Name == "path")
             {
-                var ss = new PathPlayBackModel {Number = int.Parse(xmlReader.GetAttribute("number"))};
-                return ss;
+                return new PathPlayBackModel {Number = int.Parse(xmlReader.GetAttribute("number"))};
             }
             throw new NullReferenceException();
         }

@@ -69,8 +69,7 @@ namespace Telecom.Flowmeter.Modules.EventLog.Extensions
 
             // Convert.ChangeType throws OverflowException when the value does not fit, for example
             // a negative int read as ulong.
-            var output = (TOutput)Convert.ChangeType(converted, typeof(TOutput));
-            return output;
+            return (TOutput)Convert.ChangeType(converted, typeof(TOutput));
         }
     }
 }

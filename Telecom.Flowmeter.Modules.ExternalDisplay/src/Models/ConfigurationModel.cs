@@ -39,8 +39,7 @@ namespace Telecom.Flowmeter.Modules.ExternalDisplay.Models
         #region ICloneable
         public object Clone()
         {
-            var clone = new ConfigurationModel(this.Settings, this.Screens);
-            return clone;
+            return new ConfigurationModel(this.Settings, this.Screens);
         }
         #endregion ICloneable
     }
