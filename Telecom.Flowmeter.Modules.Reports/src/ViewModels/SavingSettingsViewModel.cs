@@ -159,7 +159,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 var Result = await _modbus.ReadFileAsync1(FileReport, 11, 100);
 
                 var result = await _modbus.ReadFileAsync1(FileReport, 0, 111);
-                Array.Copy(result.Result, 5, DeviceInfo, 0, DeviceInfo.Length);
+                Array.Copy(result.Result, shiftDataForModbus, DeviceInfo, 0, DeviceInfo.Length);
                 Array.Copy(DeviceInfo, Id, Id.Length);
                 // The device name keeps any trailing NUL bytes, unlike the text fields below which
                 // strip them.
@@ -178,7 +178,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 // bytes).
                 result = await _modbus.ReadFileAsync1(FileReport, 111, 100);
                 DeviceInfo = new byte[200];
-                Array.Copy(result.Result, 5, DeviceInfo, 0, DeviceInfo.Length);
+                Array.Copy(result.Result, shiftDataForModbus, DeviceInfo, 0, DeviceInfo.Length);
                 Array.Copy(DeviceInfo, info, info.Length);
                 string City = System.Text.Encoding.Default.GetString(info);
                 City = City.Replace("\0", "");
