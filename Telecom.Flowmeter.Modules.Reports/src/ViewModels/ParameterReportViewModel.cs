@@ -775,9 +775,9 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             var paths = GetParametersRays();
             // Take can return at most eight paths, so this guard always holds for the codes that
             // are mapped.
-            if (paths.Count() <= 8)
+            if (paths.Count() <= TotalRays)
             {
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < TotalRays; i++)
                 {
                     // Writing single elements does not raise PropertyChanged for IsVisibleRay.
                     // Only assigning a new array through the property does.
