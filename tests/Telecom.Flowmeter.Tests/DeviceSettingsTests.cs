@@ -242,12 +242,14 @@ namespace Telecom.Flowmeter.Tests
         private void ShowDeviceAs(DeviceGroupEnum group) => _modbus.ConnectedDevice.Device.DeviceType.DeviceGroup.Code = group;
 
         /// <summary>
-        /// Activates a tab as its region does and waits until its activation has read the device.
+        /// Activates a tab as its region does and waits until its activation has read the device:
+        /// only then is its read command requeried (its write command is also requeried whenever
+        /// IsEnabled changes, which can happen before the read).
         /// </summary>
         private static async Task ActivateAsync(ActiveAwareDecorator tab)
         {
             var activated = new TaskCompletionSource<bool>();
-            tab.WriteCommand.CanExecuteChanged += (s, e) => activated.TrySetResult(true);
+            tab.ReadCommand.CanExecuteChanged += (s, e) => activated.TrySetResult(true);
             tab.IsActive = true;
             Assert.Same(activated.Task, await Task.WhenAny(activated.Task, Task.Delay(10000)));
         }
