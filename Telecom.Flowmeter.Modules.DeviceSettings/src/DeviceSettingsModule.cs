@@ -103,6 +103,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings
                 case DeviceGroupEnum.GasPitot:
                     return Container.Resolve<GasPitotViewModel>();
                 case DeviceGroupEnum.LiquidCoriolis:
+                case DeviceGroupEnum.TelecomFlowI_MultiOutput_Coriolis:
                     return Container.Resolve<LiquidCoriolisViewModel>();
                 // Galderix meters reuse the Coriolis solver view model.
                 case DeviceGroupEnum.LiquidGalderix:
@@ -130,6 +131,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings
                 case DeviceGroupEnum.LiquidUltraSonic:
                     return Container.Resolve<LiquidUltraSonicDeviceSettingsView>();
                 case DeviceGroupEnum.LiquidCoriolis:
+                case DeviceGroupEnum.TelecomFlowI_MultiOutput_Coriolis:
                     return Container.Resolve<LiquidCoriolisDeviceSettingsView>();
                 case DeviceGroupEnum.LiquidGalderix:
                     return Container.Resolve<LiquidGalderixDeviceSettingsView>();

@@ -116,6 +116,7 @@ namespace Telecom.Flowmeter.Tests
             (RegisterCodeEnum.HeadType, typeof(ushort)), (RegisterCodeEnum.BoardVersion, typeof(ushort)), (RegisterCodeEnum.DevOutputDinamic_4_20mA_0, typeof(uint)),
             (RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingLower, typeof(float)), (RegisterCodeEnum.Field_DataRangeVolumeFlowOperatingUpper, typeof(float)),
             (RegisterCodeEnum.GeometricExpansionTemperatureSource, typeof(ushort)), (RegisterCodeEnum.GeometricExpansionPressureConst, typeof(float)),
+            (RegisterCodeEnum.KPrakUserM1, typeof(float)),
         };
 
         private static readonly Dictionary<Type, int> TypeIds = new Dictionary<Type, int>
@@ -502,6 +503,39 @@ namespace Telecom.Flowmeter.Tests
             Assert.True(await _container.Resolve<IDiagnosticDeviceService>().WorkModeChangeAsync(OperationModeEnum.Maintenance));
             Assert.True(await factors.PutDataToDevice());
             Assert.Equal(1.75f, _fixture.GetFloat(RegisterCodeEnum.ParameterCalculatingFlowRate0));
+        }
+
+        [Fact]
+        public async Task CorrectiveFactors_OfAGalderixMeter_AreListedByItsFirmwareVersion()
+        {
+            _fixture.SetFloat(RegisterCodeEnum.KPrakUserM1, 0.98f);
+            await ConnectAsync();
+            ShowDeviceAs(DeviceGroupEnum.Galderix);
+            _modbus.ConnectedDevice.Device.FirmWare.Version = (int)Common.Utils.FirmwareVersionEnum.Version_557_300_001;
+            var factors = _container.Resolve<CorrectiveFactorsGalderixViewModel>();
+            await ActivateAsync(factors);
+
+            Assert.Equal(0.98f, factors.CorrectiveFactors[0].Wrapper.Value);
+        }
+
+        [Fact]
+        public async Task CorrectiveFactors_WithNoneToList_HideTheBusyIndicator_AndStopFollowingTheModeOnceLeft()
+        {
+            var shown = new List<IBusyIndicator>();
+            _container.Resolve<IEventAggregator>().GetEvent<BusyIndicatorEvent>().Subscribe(shown.Add);
+            // No device is connected, so there is no group to pick the factors by.
+            await ActivateAsync(_container.Resolve<CorrectiveFactorsViewModel>());
+            Assert.Null(shown.Last());
+
+            _fixture.Modbus.Device.SetHoldingRegisters(_fixture.Addresses[RegisterCodeEnum.SystemMode], (ushort)OperationModeEnum.Operating);
+            await ConnectAsync();
+            ShowDeviceAs(DeviceGroupEnum.GasPitot);
+            var factors = _container.Resolve<CorrectiveFactorsGalderixViewModel>();
+            await ActivateAsync(factors);
+            factors.IsActive = false;
+
+            Assert.True(await _container.Resolve<IDiagnosticDeviceService>().WorkModeChangeAsync(OperationModeEnum.Maintenance));
+            Assert.False(factors.IsEnabledWriteButton);
         }
 
         [Fact]

@@ -378,10 +378,9 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
             // GetGroupCode returns null offline, so an offline connection matches neither branch and
             // only the busy indicator is shown and hidden, with no registers loaded.
             DeviceGroupEnum? groupCode = (DeviceGroupEnum?)GetGroupCode();
-            // The Galderix path only re-reads CorrectiveFactors and never builds it; if the
-            // collection is null at that point, the parallel read throws.
+            // Galderix meters build their list by firmware version, as the density converter does.
             if (groupCode == DeviceGroupEnum.Galderix)
-                await Init();
+                await InitDensityConverter();
             if (groupCode == DeviceGroupEnum.DensityConverter)
                 await InitDensityConverter();
             busyIndicatorService.Hide();
@@ -391,7 +390,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
         {
             // Clear runs before the property is set to null so that bound views get a reset
             // notification for the old items.
-            CorrectiveFactors.Clear();
+            CorrectiveFactors?.Clear();
             CorrectiveFactors = null;
             ModeService.WorkModeChanged -= ModeService_WorkModeChanged;
         }

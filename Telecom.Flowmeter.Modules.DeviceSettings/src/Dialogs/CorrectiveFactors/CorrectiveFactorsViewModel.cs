@@ -365,10 +365,10 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 		protected override async Task Activated()
 		{
 			busyIndicatorService.Show(busyIndicator);
-			var groupCode = (DeviceGroupEnum)GetGroupCode();
+			var groupCode = (DeviceGroupEnum?)GetGroupCode();
 			
 			// Only the flowmeter and density-converter groups fill the list. For any other group,
-			// CorrectiveFactors stays as Deactivated left it.
+			// or without an online connection, CorrectiveFactors stays as Deactivated left it.
 			if (groupCode == DeviceGroupEnum.FlowmeterGroup)
 				await Init();
 
@@ -397,7 +397,7 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.CorrectiveFactors
 		{
 			// The rows are cleared before the reference is dropped, so a view still bound to the
 			// old collection sees it empty. Activated builds a new collection next time.
-			this.CorrectiveFactors.Clear();
+			this.CorrectiveFactors?.Clear();
 			this.CorrectiveFactors = null;
 			// This detaches the mode handler so the service no longer updates this view model
 			// after the dialog is deactivated.

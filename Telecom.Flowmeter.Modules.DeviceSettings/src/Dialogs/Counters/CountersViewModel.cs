@@ -238,8 +238,6 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters
 
         /// <summary>
         /// Polls can arrive from a non-UI thread, so the reads are marshalled to the dispatcher.
-        /// Only CountersSource is refreshed here; the daily consumption entries are not reread on
-        /// each poll.
         /// </summary>
         private async void ModbusService_RegistersRequest(RegistersRequestModel request)
         {
@@ -249,6 +247,8 @@ namespace Telecom.Flowmeter.Modules.DeviceSettings.Dialogs.Counters
                 // Counters are read one after another in list order, each awaited before the next
                 // starts.
                 foreach (var counter in CountersSource)
+                    await CountersDataModel.ReadAsync(counter);
+                foreach (var counter in CountersForDailyConsumption)
                     await CountersDataModel.ReadAsync(counter);
             });
         }
