@@ -374,6 +374,22 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task Archive_CustomOverflowIsNoCrcErrorOfTheConsistOrShiftArchive()
+        {
+            // Bit 17 of the solver status alone: the custom archive has overflowed, no archive has a CRC error.
+            _fixture.Set(RegisterCodeEnum.SolverStatus, BitConverter.GetBytes(0x20000UL));
+            using (var gasConsist = new GasUltraSonicReader(_modbus, ArchiveType.Consist))
+            using (var liquidConsist = new LiquidUltraSonicReader(_modbus, ArchiveType.Consist))
+            using (var liquidShift = new LiquidUltraSonicReader(_modbus, ArchiveType.Shift))
+            {
+                Assert.False(await gasConsist.GetStatusBitCrcErrorAsync());
+                Assert.False(await liquidConsist.GetStatusBitCrcErrorAsync());
+                Assert.False(await liquidShift.GetStatusBitCrcErrorAsync());
+            }
+            _fixture.Set(RegisterCodeEnum.SolverStatus, BitConverter.GetBytes(0UL));
+        }
+
+        [Fact]
         public async Task HistoryReader_OverflowedRing_IsReadOldestFirst()
         {
             // Five slots, written round past the end: the newest entry sits in slot 2, the oldest in slot 3.

@@ -67,10 +67,9 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.TwoHourArchiveCurrentIndex);
                     break;
                 case ArchiveType.Shift:
-                    // Shift uses the same mask for overflow and CRC error, so one set bit reports
-                    // both conditions.
+                    // Shift shares the Custom overflow and CRC bits.
                     BitOverflow = 0x20000; //Bit17
-                    BitCrcError = 0x20000;
+                    BitCrcError = 0x08000000;
                     BitCyclic = 0x040;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfShiftArchive;
                     RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ShiftArchiveCurrentIndex);

@@ -57,9 +57,9 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     break;
                 case ArchiveType.Consist:
 
-                    // Consist shares the Custom overflow bit and uses it as its CRC mask as well.
+                    // Consist shares the Custom overflow and CRC bits.
                     BitOverflow = 0x20000; //Bit17
-                    BitCrcError = 0x020000;
+                    BitCrcError = 0x08000000;
                     BitCyclic = 0x080;
                     CountRecordMaximum = gasHistoryParam.MaxRecordsOfConsistArchive;
                     // Consist has no index register of its own and reads the hour archive's

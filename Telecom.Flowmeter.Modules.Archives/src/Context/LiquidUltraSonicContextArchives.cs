@@ -64,18 +64,18 @@ namespace Telecom.Flowmeter.Modules.Archives.Context
                     RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.TwoHourArchiveCurrentIndex);
                     break;
                 case ArchiveType.Shift:
-                    // Shift reports overflow and CRC error through the same bit.
+                    // Shift shares the Custom overflow and CRC bits.
                     BitOverflow = 0x20000; //Bit17
-                    BitCrcError = 0x20000;
+                    BitCrcError = 0x08000000;
                     BitCyclic = 0x040;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfShiftArchive;
                     RegisterArchiveCurrentIndex = _modbus.GetRegisterByCode(RegisterCodeEnum.ShiftArchiveCurrentIndex);
                     break;
                 case ArchiveType.Consist:
 
-                    // Consist uses the Custom overflow bit for both overflow and CRC.
+                    // Consist uses the Custom overflow and CRC bits.
                     BitOverflow = 0x20000; //Bit17
-                    BitCrcError = 0x020000;
+                    BitCrcError = 0x08000000;
                     BitCyclic = 0x080;
                     CountRecordMaximum = liquidHistoryParam.MaxRecordsOfConsistArchive;
                     // Consist reads its position from the hour archive's index register.
