@@ -757,8 +757,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
         }
 
         /// <summary>
-        /// Resolves type names found in stored fragment data, refusing anything outside the allowed
-        /// assemblies.
+        /// Resolves type names found in stored fragment data, refusing any type that a stored fragment
+        /// does not hold.
         /// </summary>
         private sealed class FragmentBinder : SerializationBinder
         {
@@ -766,10 +766,12 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             {
                 var name = new AssemblyName(assemblyName).Name;
 
-                // Only types from mscorlib or from assemblies whose names start with
-                // "Telecom.Flowmeter" are resolved. Delegate holders are always refused, and any
-                // other type fails the whole deserialization.
-                if ((name != "mscorlib" && !name.StartsWith("Telecom.Flowmeter", StringComparison.Ordinal))
+                // Only the fragment types of this assembly (Serializables) and, from mscorlib, the
+                // holder that a serialized System.Type (MetaInfo.SystemType) is written as are
+                // resolved. Delegate holders are always refused, and any other type fails the whole
+                // deserialization.
+                if ((name == "mscorlib" ? typeName != "System.UnitySerializationHolder"
+                        : name != typeof(Fragment).Assembly.GetName().Name || !typeName.StartsWith(typeof(Fragment).Namespace + ".", StringComparison.Ordinal))
                     || typeName == "System.DelegateSerializationHolder")
                 {
                     throw new SerializationException(string.Format("Type {0} is not allowed", typeName));

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Threading.Tasks;
 using NLog;
@@ -131,6 +133,16 @@ namespace Telecom.Flowmeter.Tests
                 while (!sqlite.DeviceDataWritingFragments.GetAll(added.Id).Any() && DateTime.Now < deadline)
                     await Task.Delay(100);
                 Assert.True(sqlite.DeviceDataWritingFragments.GetAll(added.Id).Single().Length > 1);
+
+                // The export reads the stored fragment through its binder, which refuses any other type.
+                var binder = (SerializationBinder)Activator.CreateInstance(typeof(DeviceDataWritingService).Assembly
+                    .GetType("Telecom.Flowmeter.Services.DeviceDataWriting.BuildExcel+FragmentBinder"), true);
+                var data = sqlite.DeviceDataWritingFragments.GetData(sqlite.DeviceDataWritingFragments.GetAll(added.Id).Single().Id);
+                Assert.NotNull(new BinaryFormatter { Binder = binder }.Deserialize(new System.IO.MemoryStream(data)));
+                var other = new System.IO.MemoryStream();
+                new BinaryFormatter().Serialize(other, new List<int> { 1 });
+                other.Position = 0;
+                Assert.Throws<SerializationException>(() => new BinaryFormatter { Binder = binder }.Deserialize(other));
             }
             finally
             {
