@@ -177,9 +177,10 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
                         return;
                     }
 
-                    // Writers are aborted in place and the list is emptied afterwards; setting it
-                    // to null marks the disconnected state that other handlers check.
-                    foreach (var task in StreamTasks)
+                    // Each abort raises a change that removes that writer from this list, so a copy
+                    // is walked and the list is emptied afterwards; setting it to null marks the
+                    // disconnected state that other handlers check.
+                    foreach (var task in StreamTasks.ToArray())
                     {
                         task.AbortedTask();
                     }

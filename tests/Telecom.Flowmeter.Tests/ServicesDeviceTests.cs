@@ -154,6 +154,42 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task DeviceDataWriting_DisconnectAbortsTheRunningTask()
+        {
+            SeedWritingLookups();
+            var container = Container();
+            var writing = container.Resolve<IDeviceDataWritingService>();
+            var statuses = new BlockingCollection<DeviceDataWritingStatusEnum>();
+            writing.TaskChanged += (task, status) => statuses.Add(status);
+            var modbus = await ConnectAsync(container);
+            try
+            {
+                var sqlite = container.Resolve<ISqliteAccessService>();
+                var now = DateTimeOffset.Now;
+                var added = sqlite.DeviceDataWritingTasks.Add(new DeviceDataWritingTaskModel
+                {
+                    DeviceId = modbus.ConnectedDevice.Device.Id, Name = "Data", Description = "",
+                    StatusId = (int)DeviceDataWritingStatusEnum.Created, LaunchTypeId = (int)DeviceDataWritingLaunchTypeEnum.LaunchNow,
+                    Created = now, BeginTime = now, EndTime = now.AddMinutes(10), Interval = 200,
+                    Registers = new[] { ModbusDeviceFixture.DataAddress }
+                });
+                Assert.True(statuses.TryTake(out var first, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
+
+                await modbus.DisconnectDeviceAsync();
+
+                Assert.True(statuses.TryTake(out var last, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.Aborted, last);
+                Assert.Equal((int)DeviceDataWritingResultEnum.Aborted, sqlite.DeviceDataWritingTasks.Get(added.Id).ResultId);
+            }
+            finally
+            {
+                await DisconnectAsync(modbus);
+                writing.Dispose();
+            }
+        }
+
+        [Fact]
         public async Task DiagnosticSession_IsRecordedAndPlayedBack()
         {
             var container = Container();
