@@ -263,9 +263,11 @@ namespace Telecom.Flowmeter.Modules.DeviceDataWriting.ViewModels
             }
             catch (Exception e)
             {
-                // This catches only failures raised while setting up the export; errors inside the
-                // export task arrive in the continuation instead.
+                // This catches only failures raised while setting up the export, such as a target
+                // file that cannot be opened after the progress display was shown, so the display
+                // is hidden here; errors inside the export task arrive in the continuation instead.
                 Logger.Error(e);
+                BusyIndicatorService.Hide();
                 NotificationService.ShowError(Properties.Resources.ReportCreationError, true);
             }
         }
