@@ -604,7 +604,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
         /// <summary>
         /// Unlike the forward table, the reverse rows are not recomputed. Q_Qmax, Q and Deviation
         /// are the device's own formatted text from CreateDictionary, and an unreadable register
-        /// shows as blank.
+        /// shows as blank. The device keeps twelve reverse points, so rows 13 to 15 stay blank.
         /// </summary>
         private void GetCalibrationReverse()
         {
@@ -698,23 +698,23 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
                 new Calibration()
                 {
                     Point = "13",
-                     Q_Qmax = GetParameter("CalibrationReverseQwc_QmaxPoint12"),
-                     Q = GetParameter("CalibrationReverseQwcPoint12"),
-                     Deviation = GetParameter("CalibrationReverseDeviationPoint12")
+                     Q_Qmax = "",
+                     Q = "",
+                     Deviation = ""
                 },
                 new Calibration()
                 {
                     Point = "14",
-                     Q_Qmax = GetParameter("CalibrationReverseQwc_QmaxPoint12"),
-                     Q = GetParameter("CalibrationReverseQwcPoint12"),
-                     Deviation = GetParameter("CalibrationReverseDeviationPoint12")
+                     Q_Qmax = "",
+                     Q = "",
+                     Deviation = ""
                 },
                 new Calibration()
                 {
                     Point = "15",
-                     Q_Qmax = GetParameter("CalibrationReverseQwc_QmaxPoint12"),
-                     Q = GetParameter("CalibrationReverseQwcPoint12"),
-                     Deviation = GetParameter("CalibrationReverseDeviationPoint12")
+                     Q_Qmax = "",
+                     Q = "",
+                     Deviation = ""
                 }
             };
         }
