@@ -470,8 +470,8 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
         private void PulseOut2Table()
         {
             PulseOut2.Add(new CommonInfo() { Width = 300, Column1 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.PulseOut2, Column2 = "", Column3 = "", Column4 = "", Color = 11 });
-            PulseOut2.Add(new CommonInfo() { Width = 300, Column1 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Parameter, Column2 = GetValue("PulseOut1Param"), Column3 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.ImpulseFactor, Column4 = GetValue("PulseOut1Factor"), Color = 2 });
-            PulseOut2.Add(new CommonInfo() { Width = 300, Column1 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Mode, Column2 = GetValue("PulseOut1Mode"), Column3 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.FrequencyMax, Column4 = GetValue("Pulse1Frequency"), Color = 2 });
+            PulseOut2.Add(new CommonInfo() { Width = 300, Column1 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Parameter, Column2 = GetValue("PulseOut2Param"), Column3 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.ImpulseFactor, Column4 = GetValue("PulseOut2Factor"), Color = 2 });
+            PulseOut2.Add(new CommonInfo() { Width = 300, Column1 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.Mode, Column2 = GetValue("PulseOut2Mode"), Column3 = Telecom.Flowmeter.Modules.Reports.Properties.Resources.FrequencyMax, Column4 = GetValue("Pulse2Frequency"), Color = 2 });
         }
 
         // Выходы 
