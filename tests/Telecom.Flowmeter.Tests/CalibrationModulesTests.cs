@@ -577,14 +577,32 @@ namespace Telecom.Flowmeter.Tests
         [Fact]
         public async Task SoundSpeedCalculator_LiquidTemperatureOutOfRange_KeepsTheLastSpeed()
         {
+            // Temperature in Celsius in the device (firmware default), kelvin chosen on the units page.
+            const int temperature = (int)UnitsEnum.Temperature;
+            using (var data = new SqliteDataAccessService())
+            {
+                data.Units.Add(new UnitsEntity { Id = temperature, Code = nameof(UnitsEnum.Temperature), Name = "Температура", NameEn = "Temperature" });
+                data.UnitsValues.Add(new UnitsValueEntity { Id = UnitsValues.Temperature.Celsius, UnitsId = temperature, Code = "C", Name = "Celsius", NameEn = "Celsius", Caption = "°C", CaptionEn = "°C" });
+                data.UnitsValues.Add(new UnitsValueEntity { Id = UnitsValues.Temperature.Kelvin, UnitsId = temperature, Code = "K", Name = "Kelvin", NameEn = "Kelvin", Caption = "K", CaptionEn = "K" });
+                data.UnitsModes.Add(new UnitsModeEntity { Id = temperature, UnitsId = temperature, Mode = (int)UnitsModeEnum.CustomSettings, UnitsValueId = UnitsValues.Temperature.Kelvin });
+                data.UnitsDefaults.Add(new UnitsDefaultEntity { Id = temperature, UnitsId = temperature, UnitsValueId = UnitsValues.Temperature.Celsius, FirmWareId = ModbusDeviceFixture.FirmWareId });
+                data.SaveChanges();
+            }
             await ConnectAsync(DeviceTypeEnum.UZS_1M);
+            // The units service builds its converters on connecting inside Dispatcher.Invoke(Action),
+            // which Mono lacks; the test does the same steps without it.
+            var units = _container.Resolve<IUnitsService>();
+            const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(UnitsService).GetProperty("UnitsDefaults", hidden).SetValue(units, _fixture.Modbus.Database.Service.UnitsDefaults.GetAllByFirmWareId(ModbusDeviceFixture.FirmWareId));
+            typeof(UnitsService).GetField("_UnitsConverter", hidden).SetValue(units, typeof(UnitsService).GetMethod("CreateUnitsConverter", hidden).Invoke(units, null));
             using (var viewModel = _container.Resolve<LiquidUltraSonic.CalibrationViewModel>())
             {
                 var calculator = viewModel.CalculatorSpeedSound;
                 await Until(() => viewModel.DeviceSetting.RowAverageW != null);
                 Assert.Equal((float)Metrology.Calculate.SoundSpeedForWater(20), viewModel.SpeedSound);
 
-                calculator.MethodSelected.TemperatureConstW.Value = 30;
+                // 30 °C, entered in kelvin.
+                calculator.Temperature.Value = 303.15;
                 // The view's range rule marks a temperature outside 0..100 °C invalid.
                 calculator.Temperature.IsValid = false;
                 calculator.CalculateCommand.Execute();

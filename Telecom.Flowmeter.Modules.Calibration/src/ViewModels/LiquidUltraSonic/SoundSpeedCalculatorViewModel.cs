@@ -180,6 +180,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.ViewModels.LiquidUltraSonic
 
             try
             {
+                // The entered temperature is in the display units; the method takes Celsius.
+                MethodSelected.TemperatureConstW.Value = (float)UnitsService.ConvertFromCurrentTo(UnitsValues.Temperature.Celsius, Temperature.Value);
                 // The result passes through the setter, which also notifies subscribers.
                 CalculateSpeedSound = MethodSelected.Calculate();
             }
