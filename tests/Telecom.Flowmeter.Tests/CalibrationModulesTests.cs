@@ -510,6 +510,57 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public async Task DeviceSettingsForCalibration_LengthRefused_IsLoggedAndNotRethrown()
+        {
+            var address = _fixture.Addresses[(RegisterCodeEnum.Lenght, Row1)];
+            await ConnectAsync(DeviceTypeEnum.RENTERA900);
+            var blocking = Modbus.Pause();
+            var settings = new GasUltraSonic.DeviceSettingsViewModel(_container, blocking);
+            var context = new AsyncVoidContext();
+            var previous = SynchronizationContext.Current;
+            _fixture.Modbus.Device.RefuseWrites(address, 0x16);
+            try
+            {
+                settings.PathLengthItemsModel[0].RowLenght = 0.3f;
+                SynchronizationContext.SetSynchronizationContext(context);
+                settings.PathLengthItemsModel[0].SaveToDeviceExecute();
+                SynchronizationContext.SetSynchronizationContext(previous);
+
+                await Until(() => context.Ended);
+                Assert.True(context.Ended);
+                Assert.Empty(context.Errors);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+                // The stand-in keeps a refusal for good; the other cases write this register.
+                ((Dictionary<int, byte>)typeof(DeviceStandIn.FlowmeterStandIn).GetField("_refusedWrites", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(_fixture.Modbus.Device)).Remove(address);
+                Modbus.Resume(blocking);
+                settings.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Runs posted work at once and keeps what it throws: an exception an async void method
+        /// lets out is posted to the context it started on, as the dispatcher would raise it.
+        /// </summary>
+        private sealed class AsyncVoidContext : SynchronizationContext
+        {
+            public List<Exception> Errors { get; } = new List<Exception>();
+
+            public bool Ended { get; private set; }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                try { d(state); }
+                catch (Exception e) { lock (Errors) Errors.Add(e); }
+            }
+
+            public override void OperationCompleted() => Ended = true;
+        }
+
+        [Fact]
         public async Task ChangePassword_GasUltraSonic_WritesTheLoginLayoutOfTwentyAndTwelveBytes()
         {
             await ConnectAsync(DeviceTypeEnum.RENTERA900);

@@ -163,8 +163,8 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
         }
 
         /// <summary>
-        /// Async void: exceptions rethrown after the await cannot be awaited by the caller and
-        /// surface on the synchronization context.
+        /// async void: exceptions are logged here and never reach the caller, who also cannot await
+        /// completion.
         /// </summary>
         public async void SaveToDeviceExecute()
         {
@@ -175,8 +175,7 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
 
                 Promise pr = await _modbusService.WriteRegisterAsync(rigisterLengthField, data, true, _blockingObject);
 
-                // A failed write is turned into an exception so it is logged and rethrown like any
-                // other error.
+                // A failed write is turned into an exception so it is logged like any other error.
                 if (pr.IsSuccess == false)
                 {
                     throw pr.InnerException;
@@ -185,7 +184,6 @@ namespace Telecom.Flowmeter.Modules.Calibration.Models.GasUltraSonic
             catch (Exception ex)
             {
                 _logger.Error(ex);
-                throw;
             }
         }
     }
