@@ -189,6 +189,33 @@ namespace Telecom.Flowmeter.Tests
         }
 
         [Fact]
+        public void FirmwareUpgradeMovesDeviceAndItsRegistersToTheNewVersion()
+        {
+            _db.Login(SqliteDatabaseFixture.Operator);
+            var service = _db.Service;
+            using (var db = new SqliteDataAccessService())
+            {
+                var deviceType = db.DeviceTypes.Find(SqliteDatabaseFixture.DeviceTypeId);
+                db.FirmWares.Add(new FirmWareEntity { Id = 21, Version = 4, Name = "4.0", DeviceTypes = new List<DeviceTypeEntity> { deviceType } });
+                db.RegisterProfiles.Add(new RegisterProfileEntity
+                {
+                    Id = 200, FirmWareId = 21, RegisterTypeId = 1, RegisterCategoryId = 1, Name = "R200", Address = 200, NumberOfPoint = 1,
+                    DefaultValue = new byte[2],
+                    Permissions = new List<PermissionProfileEntity> { new PermissionProfileEntity { Id = 200, UserId = SqliteDatabaseFixture.Operator, Read = true } }
+                });
+                db.SaveChanges();
+            }
+            var device = _db.AddDevice("U-1");
+            service.Registers.Clone(service.RegisterProfiles.GetAll(SqliteDatabaseFixture.FirmWareId), device);
+
+            var upgraded = service.Devices.FirmwareUpgrade(device, 4);
+            Assert.Equal(4, upgraded.FirmWare.Version);
+            Assert.Equal(new[] { 200 }, service.Registers.GetAll(device.Id, 21, null).Select(r => (int)r.Address));
+            // The old firmware stays for the other devices that run it.
+            Assert.Equal(3, service.FirmWares.Get(SqliteDatabaseFixture.FirmWareId).Version);
+        }
+
+        [Fact]
         public void DeviceWithoutRequiredFieldsIsNotSaved()
         {
             var device = new DeviceModel { DeviceTypeId = SqliteDatabaseFixture.DeviceTypeId, FirmWareId = SqliteDatabaseFixture.FirmWareId };

@@ -122,13 +122,15 @@ namespace Telecom.Flowmeter.BusinessAccess.Managers
                 {
                     try
                     {
-                        var firmWare = managerFirmWares.Get(device.FirmWareId);
+                        var firmWare = managerFirmWares.GetByVersion(device.DeviceTypeId, (ushort)newfirmWareVersion);
                         var dev = DataAccessService.Devices.First(_ => _.Id == device.Id);
-                        managerFirmWares.Delete(firmWare);
+                        // The registers copied from the old firmware's profiles go, and the device
+                        // gets a copy of each profile of the new firmware once the link is saved.
+                        managerRegisters.DeleteByFirmWareId(dev.Id, dev.FirmWareId);
+                        dev.FirmWareId = firmWare.Id;
                         DataAccessService.SaveChanges();
                         tr.Commit();
-                        // The reload runs without Include, so the returned model has no device
-                        // type or firmware navigation data.
+                        managerRegisters.Clone(managerRegisterProfiles.GetAll(firmWare.Id), device);
                         return RepoGet(a => a.Id == device.Id);
                     }
                     catch (Exception ex)
