@@ -13,8 +13,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
     internal class LiveZeroViewModel : ChartRowSeriesViewModel
     {
         /// <summary>
-        /// No ExpressionValue override here, so readings go to the base expression without a unit
-        /// conversion.
+        /// Passes ChartTypeEnum.LiveZero so the base chart is tied to this chart type.
         /// </summary>
         public LiveZeroViewModel(IModbus modbusService, NLog.ILogger logger, ISqliteAccessService sqliteAccessService, IUnitsService unitsService)
             : base(modbusService, sqliteAccessService, unitsService, logger, ChartTypeEnum.LiveZero)
@@ -45,6 +44,13 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidCoriolis
             {
                 Labels.Add($"{Properties.Resources.Mp}{i}");
             }
+        }
+
+        protected override double ExpressionValue(double currentValue)
+        {
+            // The raw reading is converted to the chosen mass rate unit, the unit of the title,
+            // before the base expression is applied.
+            return base.ExpressionValue(UnitsService.GetUnitsValue(UnitsEnum.FlowRateMass, currentValue));
         }
 
         protected override string GetFormatter()
