@@ -98,6 +98,21 @@ namespace Telecom.Flowmeter.Tests
             }
         }
 
+        /// <summary>
+        /// A task that records the data register every 200 ms from now on, launched at once.
+        /// </summary>
+        private static DeviceDataWritingTaskModel AddTask(ISqliteAccessService sqlite, IModbus modbus, TimeSpan length)
+        {
+            var now = DateTimeOffset.Now;
+            return sqlite.DeviceDataWritingTasks.Add(new DeviceDataWritingTaskModel
+            {
+                DeviceId = modbus.ConnectedDevice.Device.Id, Name = "Data", Description = "",
+                StatusId = (int)DeviceDataWritingStatusEnum.Created, LaunchTypeId = (int)DeviceDataWritingLaunchTypeEnum.LaunchNow,
+                Created = now, BeginTime = now, EndTime = now + length, Interval = 200,
+                Registers = new[] { ModbusDeviceFixture.DataAddress }
+            });
+        }
+
         [Fact]
         public async Task DeviceDataWriting_TaskIsRecordedAndItsResultStored()
         {
@@ -111,14 +126,7 @@ namespace Telecom.Flowmeter.Tests
             try
             {
                 var sqlite = container.Resolve<ISqliteAccessService>();
-                var now = DateTimeOffset.Now;
-                var added = sqlite.DeviceDataWritingTasks.Add(new DeviceDataWritingTaskModel
-                {
-                    DeviceId = modbus.ConnectedDevice.Device.Id, Name = "Data", Description = "",
-                    StatusId = (int)DeviceDataWritingStatusEnum.Created, LaunchTypeId = (int)DeviceDataWritingLaunchTypeEnum.LaunchNow,
-                    Created = now, BeginTime = now, EndTime = now.AddSeconds(1), Interval = 200,
-                    Registers = new[] { ModbusDeviceFixture.DataAddress }
-                });
+                var added = AddTask(sqlite, modbus, TimeSpan.FromSeconds(1));
 
                 Assert.True(statuses.TryTake(out var first, 10000));
                 Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
@@ -165,14 +173,7 @@ namespace Telecom.Flowmeter.Tests
             try
             {
                 var sqlite = container.Resolve<ISqliteAccessService>();
-                var now = DateTimeOffset.Now;
-                var added = sqlite.DeviceDataWritingTasks.Add(new DeviceDataWritingTaskModel
-                {
-                    DeviceId = modbus.ConnectedDevice.Device.Id, Name = "Data", Description = "",
-                    StatusId = (int)DeviceDataWritingStatusEnum.Created, LaunchTypeId = (int)DeviceDataWritingLaunchTypeEnum.LaunchNow,
-                    Created = now, BeginTime = now, EndTime = now.AddMinutes(10), Interval = 200,
-                    Registers = new[] { ModbusDeviceFixture.DataAddress }
-                });
+                var added = AddTask(sqlite, modbus, TimeSpan.FromMinutes(10));
                 Assert.True(statuses.TryTake(out var first, 10000));
                 Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
 
