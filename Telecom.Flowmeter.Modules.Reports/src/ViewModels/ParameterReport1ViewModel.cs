@@ -301,7 +301,7 @@ namespace Telecom.Flowmeter.Modules.Reports.ViewModels
             var myTotalVolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcPos, RegisterCodeEnum.TotalVolumeOcPos);
             var myErrorVolume=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcPos, RegisterCodeEnum.TotalVolumeErrNcPos);
             var myAdjustT=GetTotalVolume(RegisterCodeEnum.TotalVolumeOcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
-            var myAdjustE=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcNeg, RegisterCodeEnum.TotalVolumeOcNeg);
+            var myAdjustE=GetTotalVolume(RegisterCodeEnum.TotalVolumeErrNcNeg, RegisterCodeEnum.TotalVolumeErrNcNeg);
             var myMechanicalT=GetParameterValue(RegisterCodeEnum.TotalVolumeOcPos);
 			var myMechanicalE=GetParameterValue(RegisterCodeEnum.TotalVolumeOcNeg);
 			
