@@ -268,7 +268,11 @@ namespace Telecom.Flowmeter.Tests
             Set(RegisterCodeEnum.ShotPeriod, null, (ushort)10);
             Set(RegisterCodeEnum.RowAverage, null, (ushort)1);
             Set(RegisterCodeEnum.Performance, "Mp1", (ushort)100);
+            // The name the meter is stored under when it is first connected.
+            Modbus.Device.SetHoldingRegisters(Addresses[(RegisterCodeEnum.DeviceName, null)], System.Text.Encoding.ASCII.GetBytes(DeviceName).Convert());
         }
+
+        public const string DeviceName = "RuMASS";
 
         public ModbusDeviceFixture Modbus { get; }
 
@@ -697,6 +701,14 @@ namespace Telecom.Flowmeter.Tests
                 Assert.Equal(0d, _fixture.GetDouble(RegisterCodeEnum.Pitot_Calibration_Apply));
                 Assert.Contains(CalibrationResources.InvalidMode, Messages);
             }
+        }
+
+        [Fact]
+        public async Task CoriolisMeter_IsStoredUnderTheNameItHolds()
+        {
+            await ConnectAsync(DeviceTypeEnum.RuMASS_S50);
+
+            Assert.Equal(CalibrationBenchFixture.DeviceName, Modbus.ConnectedDevice.Device.Name);
         }
 
         [Fact]

@@ -51,7 +51,7 @@ namespace Telecom.Flowmeter.Services.Modbus.Managers
         public override string GetDeviceName(int firmWareId)
         {
             RegisterProfileModel registerName =
-                SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.FlowmeterTime);
+                SqliteAccessService.RegisterProfiles.GetByCode(firmWareId, RegisterCodeEnum.DeviceName);
 
             ushort[] readValue = ConnectionSettingModel.ModbusMaster.ReadHoldingRegisters(
                 ConnectionSettingModel.SlaveAddress, registerName.Address, registerName.NumberOfPoint);
