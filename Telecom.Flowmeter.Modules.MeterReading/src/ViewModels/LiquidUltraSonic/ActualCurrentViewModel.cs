@@ -91,7 +91,7 @@ namespace Telecom.Flowmeter.Modules.MeterReading.ViewModels.LiquidUltraSonic
         }
         protected override string GetTitle()
         {
-            return "mA";
+            return UnitsService?.Captions.AmperageCaption.Caption;
         }
     }
 }
