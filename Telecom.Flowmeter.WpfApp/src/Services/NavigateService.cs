@@ -93,19 +93,18 @@ namespace Telecom.Flowmeter.WpfApp.Services
             if (ModbusService.IsConnected && ModbusService.ConnectionType == ConnectionTypeEnum.OnLine)
             {
                 // On a live connection a file read whose result is exactly 25 bytes long switches the event
-                // log entry to its alternate view before permissions are recomputed.
+                // log entry to its alternate view, and any other result back to the first one, before
+                // permissions are recomputed.
                 PromiseResult<byte[]> result = await ModbusService.ReadFileAsync1(2000, 0, 10);
-                if (result.Result.Length == 25)
-                    UpdateItemsForEventLog();
+                UpdateItemsForEventLog(result.Result.Length == 25);
             }
             Update();
         }
 
         /// <summary>
-        /// Only the first entry named EventLogView is renamed; after the rename it no longer
-        /// matches, so a repeat call does nothing.
+        /// Only the first event log entry (EventLogView or EventLogV1View) is given the view asked for.
         /// </summary>
-        private void UpdateItemsForEventLog()
+        private void UpdateItemsForEventLog(bool isV1)
         {
             var contextItems = Items.ToList();
             bool isBreak=false;
@@ -114,9 +113,9 @@ namespace Telecom.Flowmeter.WpfApp.Services
                 var modText = contextItems[j].Items.ToList();
                 for (int i = 0; i < modText.Count; i++)
                 {
-                    if (modText[i].ViewName == "EventLogView")
+                    if (modText[i].ViewName == "EventLogView" || modText[i].ViewName == "EventLogV1View")
                     {
-                        modText[i].ViewName = "EventLogV1View";
+                        modText[i].ViewName = isV1 ? "EventLogV1View" : "EventLogView";
                         contextItems[j].Items = modText;
                         Items = contextItems;
                         isBreak = true;
