@@ -343,8 +343,9 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             InsertCell(xmlWriter, frame.Created);
 
             // Register i is decoded with metaInfo[i], so the frame's registers must come in the
-            // same order as the metadata and be no more in number.
-            for (int i = 0; i < frame.Registers.Length; i++)
+            // same order as the metadata and be no more in number. A frame whose read failed has
+            // none, and its row holds only the time.
+            for (int i = 0; i < frame.Registers?.Length; i++)
             {
                 InsertCell(xmlWriter, Convert(frame.Registers[i].Value, metaInfo[i].SystemType));
             }

@@ -27,6 +27,10 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
         private IModbus ModbusService { get; set; }
         private List<IStreamTask> StreamTasks { get; set; }
         private StreamFactory Factory { get; set; }
+        /// <summary>
+        /// Guards StreamTasks, which writers change from their own threads.
+        /// </summary>
+        private readonly object _streamTasksLock = new object();
         #endregion
 
         #region Public Events
@@ -140,24 +144,30 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
             {
                 return;
             }
-            StreamTasks.Remove(streamTask);
-
-            // Recording is reported as finished only once the last writer leaves the list.
-            if (StreamTasks.Count == 0)
+            lock (_streamTasksLock)
             {
-                IsRecording?.Invoke(this, false);
+                // After a disconnect the list is null and its writers were already dropped.
+                StreamTasks?.Remove(streamTask);
+
+                // Recording is reported as finished only once the last writer leaves the list.
+                if (StreamTasks?.Count == 0)
+                {
+                    IsRecording?.Invoke(this, false);
+                }
             }
         }
 
         private void Tasks_CollectionChanged(DeviceDataWritingTaskModel sender, EventTypeEnum e)
         {
-            // Only additions create writers. A store add while no device is connected finds the
-            // list null and throws.
-            if (e == EventTypeEnum.Add)
+            // Only additions create writers, and only while a device is connected (the list is
+            // not null); a task stored without one gets no writer.
+            if (e == EventTypeEnum.Add && StreamTasks != null)
             {
-                StreamTasks.Add(
-                    Factory.Create(sender, Action_TaskChanged)
-                );
+                var streamTask = Factory.Create(sender, Action_TaskChanged);
+                lock (_streamTasksLock)
+                {
+                    StreamTasks?.Add(streamTask);
+                }
                 IsRecording?.Invoke(this, true);
             }
         }
@@ -180,13 +190,21 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting
                     // Each abort raises a change that removes that writer from this list, so a copy
                     // is walked and the list is emptied afterwards; setting it to null marks the
                     // disconnected state that other handlers check.
-                    foreach (var task in StreamTasks.ToArray())
+                    IStreamTask[] streamTasks;
+                    lock (_streamTasksLock)
+                    {
+                        streamTasks = StreamTasks.ToArray();
+                    }
+                    foreach (var task in streamTasks)
                     {
                         task.AbortedTask();
                     }
 
-                    StreamTasks.Clear();
-                    StreamTasks = null;
+                    lock (_streamTasksLock)
+                    {
+                        StreamTasks.Clear();
+                        StreamTasks = null;
+                    }
 
                     break;
             }

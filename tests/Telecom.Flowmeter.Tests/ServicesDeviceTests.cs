@@ -99,58 +99,37 @@ namespace Telecom.Flowmeter.Tests
         }
 
         /// <summary>
-        /// A task that records the data register every 200 ms from now on, launched at once.
+        /// A task that records the register at the address (the data register by default) every
+        /// 200 ms, launched at once or, given a delay, from then on.
         /// </summary>
-        private static DeviceDataWritingTaskModel AddTask(ISqliteAccessService sqlite, IModbus modbus, TimeSpan length)
+        private static DeviceDataWritingTaskModel AddTask(ISqliteAccessService sqlite, int deviceId, TimeSpan length,
+            TimeSpan? delay = null, ushort address = ModbusDeviceFixture.DataAddress)
         {
-            var now = DateTimeOffset.Now;
+            var begin = DateTimeOffset.Now + (delay ?? TimeSpan.Zero);
             return sqlite.DeviceDataWritingTasks.Add(new DeviceDataWritingTaskModel
             {
-                DeviceId = modbus.ConnectedDevice.Device.Id, Name = "Data", Description = "",
-                StatusId = (int)DeviceDataWritingStatusEnum.Created, LaunchTypeId = (int)DeviceDataWritingLaunchTypeEnum.LaunchNow,
-                Created = now, BeginTime = now, EndTime = now + length, Interval = 200,
-                Registers = new[] { ModbusDeviceFixture.DataAddress }
+                DeviceId = deviceId, Name = "Data", Description = "", StatusId = (int)DeviceDataWritingStatusEnum.Created,
+                LaunchTypeId = (int)(delay == null ? DeviceDataWritingLaunchTypeEnum.LaunchNow : DeviceDataWritingLaunchTypeEnum.LaunchWithDelay),
+                Created = DateTimeOffset.Now, BeginTime = begin, EndTime = begin + length, Interval = 200,
+                Registers = new[] { address }
             });
         }
 
-        [Fact]
-        public async Task DeviceDataWriting_TaskIsRecordedAndItsResultStored()
+        /// <summary>
+        /// Runs the body with the data-writing service as App registers it, the statuses its tasks
+        /// report and the link to the stand-in, then disconnects and releases the service.
+        /// </summary>
+        private async Task WithWritingAsync(Func<IDeviceDataWritingService, BlockingCollection<DeviceDataWritingStatusEnum>, IModbus, ISqliteAccessService, Task> body)
         {
             SeedWritingLookups();
             var container = Container();
             var writing = container.Resolve<IDeviceDataWritingService>();
             var statuses = new BlockingCollection<DeviceDataWritingStatusEnum>();
             writing.TaskChanged += (task, status) => statuses.Add(status);
-            _fixture.Device.SetHoldingRegisters(ModbusDeviceFixture.DataAddress, 0x0102);
             var modbus = await ConnectAsync(container);
             try
             {
-                var sqlite = container.Resolve<ISqliteAccessService>();
-                var added = AddTask(sqlite, modbus, TimeSpan.FromSeconds(1));
-
-                Assert.True(statuses.TryTake(out var first, 10000));
-                Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
-                Assert.True(statuses.TryTake(out var last, 10000));
-                Assert.Equal(DeviceDataWritingStatusEnum.Complete, last);
-
-                var stored = sqlite.DeviceDataWritingTasks.Get(added.Id);
-                Assert.Equal((int)DeviceDataWritingStatusEnum.Complete, stored.StatusId);
-                Assert.Equal((int)DeviceDataWritingResultEnum.Complete, stored.ResultId);
-                // The recorded frames are saved in the background once the task ends.
-                var deadline = DateTime.Now.AddSeconds(10);
-                while (!sqlite.DeviceDataWritingFragments.GetAll(added.Id).Any() && DateTime.Now < deadline)
-                    await Task.Delay(100);
-                Assert.True(sqlite.DeviceDataWritingFragments.GetAll(added.Id).Single().Length > 1);
-
-                // The export reads the stored fragment through its binder, which refuses any other type.
-                var binder = (SerializationBinder)Activator.CreateInstance(typeof(DeviceDataWritingService).Assembly
-                    .GetType("Telecom.Flowmeter.Services.DeviceDataWriting.BuildExcel+FragmentBinder"), true);
-                var data = sqlite.DeviceDataWritingFragments.GetData(sqlite.DeviceDataWritingFragments.GetAll(added.Id).Single().Id);
-                Assert.NotNull(new BinaryFormatter { Binder = binder }.Deserialize(new System.IO.MemoryStream(data)));
-                var other = new System.IO.MemoryStream();
-                new BinaryFormatter().Serialize(other, new List<int> { 1 });
-                other.Position = 0;
-                Assert.Throws<SerializationException>(() => new BinaryFormatter { Binder = binder }.Deserialize(other));
+                await body(writing, statuses, modbus, container.Resolve<ISqliteAccessService>());
             }
             finally
             {
@@ -161,19 +140,62 @@ namespace Telecom.Flowmeter.Tests
             }
         }
 
+        /// <summary>
+        /// The fragment frames stored for the task, read through the export's binder, which
+        /// refuses any other type.
+        /// </summary>
+        private static List<object> StoredFrames(ISqliteAccessService sqlite, int taskId)
+        {
+            var binder = (SerializationBinder)Activator.CreateInstance(typeof(DeviceDataWritingService).Assembly
+                .GetType("Telecom.Flowmeter.Services.DeviceDataWriting.BuildExcel+FragmentBinder"), true);
+            var data = sqlite.DeviceDataWritingFragments.GetData(sqlite.DeviceDataWritingFragments.GetAll(taskId).Single().Id);
+            var fragment = new BinaryFormatter { Binder = binder }.Deserialize(new System.IO.MemoryStream(data));
+            var other = new System.IO.MemoryStream();
+            new BinaryFormatter().Serialize(other, new List<int> { 1 });
+            other.Position = 0;
+            Assert.Throws<SerializationException>(() => new BinaryFormatter { Binder = binder }.Deserialize(other));
+            return ((Array)fragment.GetType().GetProperty("Frames").GetValue(fragment)).Cast<object>().ToList();
+        }
+
+        /// <summary>
+        /// Waits for the task's recorded frames, which are saved in the background once it ends.
+        /// </summary>
+        private static async Task UntilStored(ISqliteAccessService sqlite, int taskId)
+        {
+            var deadline = DateTime.Now.AddSeconds(10);
+            while (!sqlite.DeviceDataWritingFragments.GetAll(taskId).Any() && DateTime.Now < deadline)
+                await Task.Delay(100);
+        }
+
+        [Fact]
+        public async Task DeviceDataWriting_TaskIsRecordedAndItsResultStored()
+        {
+            _fixture.Device.SetHoldingRegisters(ModbusDeviceFixture.DataAddress, 0x0102);
+            await WithWritingAsync(async (writing, statuses, modbus, sqlite) =>
+            {
+                var added = AddTask(sqlite, modbus.ConnectedDevice.Device.Id, TimeSpan.FromSeconds(1));
+
+                Assert.True(statuses.TryTake(out var first, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
+                Assert.True(statuses.TryTake(out var last, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.Complete, last);
+
+                var stored = sqlite.DeviceDataWritingTasks.Get(added.Id);
+                Assert.Equal((int)DeviceDataWritingStatusEnum.Complete, stored.StatusId);
+                Assert.Equal((int)DeviceDataWritingResultEnum.Complete, stored.ResultId);
+                await UntilStored(sqlite, added.Id);
+                Assert.True(sqlite.DeviceDataWritingFragments.GetAll(added.Id).Single().Length > 1);
+                Assert.NotEmpty(StoredFrames(sqlite, added.Id));
+            });
+        }
+
         [Fact]
         public async Task DeviceDataWriting_DisconnectAbortsTheRunningTask()
         {
-            SeedWritingLookups();
-            var container = Container();
-            var writing = container.Resolve<IDeviceDataWritingService>();
-            var statuses = new BlockingCollection<DeviceDataWritingStatusEnum>();
-            writing.TaskChanged += (task, status) => statuses.Add(status);
-            var modbus = await ConnectAsync(container);
-            try
+            await WithWritingAsync(async (writing, statuses, modbus, sqlite) =>
             {
-                var sqlite = container.Resolve<ISqliteAccessService>();
-                var added = AddTask(sqlite, modbus, TimeSpan.FromMinutes(10));
+                var deviceId = modbus.ConnectedDevice.Device.Id;
+                var added = AddTask(sqlite, deviceId, TimeSpan.FromMinutes(10));
                 Assert.True(statuses.TryTake(out var first, 10000));
                 Assert.Equal(DeviceDataWritingStatusEnum.InProgress, first);
 
@@ -182,12 +204,57 @@ namespace Telecom.Flowmeter.Tests
                 Assert.True(statuses.TryTake(out var last, 10000));
                 Assert.Equal(DeviceDataWritingStatusEnum.Aborted, last);
                 Assert.Equal((int)DeviceDataWritingResultEnum.Aborted, sqlite.DeviceDataWritingTasks.Get(added.Id).ResultId);
-            }
-            finally
+
+                // A task stored once the link is gone (a dialog closed after it) gets no writer.
+                var later = AddTask(sqlite, deviceId, TimeSpan.FromMinutes(10));
+                Assert.False(statuses.TryTake(out _, 500));
+                Assert.Equal((int)DeviceDataWritingStatusEnum.Created, sqlite.DeviceDataWritingTasks.Get(later.Id).StatusId);
+            });
+        }
+
+        [Fact]
+        public async Task DeviceDataWriting_StopOfATaskStillWaiting_IsStoredAsStopped()
+        {
+            await WithWritingAsync((writing, statuses, modbus, sqlite) =>
             {
-                await DisconnectAsync(modbus);
-                writing.Dispose();
-            }
+                var added = AddTask(sqlite, modbus.ConnectedDevice.Device.Id, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(10));
+                Assert.True(statuses.TryTake(out var first, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.Waiting, first);
+
+                writing.StopTask(added.Id);
+
+                Assert.True(statuses.TryTake(out var last, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.Complete, last);
+                Assert.Equal((int)DeviceDataWritingResultEnum.Stopped, sqlite.DeviceDataWritingTasks.Get(added.Id).ResultId);
+                return Task.CompletedTask;
+            });
+        }
+
+        [Fact]
+        public async Task DeviceDataWriting_ReadsTheDeviceRefuses_AreRecordedWithoutValues_AndExported()
+        {
+            await WithWritingAsync(async (writing, statuses, modbus, sqlite) =>
+            {
+                // A register with a value from an earlier read, at an address the device does not
+                // hold, so each of its reads is refused (exception 2).
+                var register = modbus.ConnectedDevice.GetByAddress(ModbusDeviceFixture.RefusedAddress);
+                register.Address = 300;
+                register.Value = new byte[] { 1, 2 };
+                var added = AddTask(sqlite, modbus.ConnectedDevice.Device.Id, TimeSpan.FromSeconds(1), address: 300);
+                Assert.True(statuses.TryTake(out _, 10000));
+                Assert.True(statuses.TryTake(out var last, 10000));
+                Assert.Equal(DeviceDataWritingStatusEnum.Complete, last);
+                await UntilStored(sqlite, added.Id);
+
+                var frames = StoredFrames(sqlite, added.Id);
+                Assert.NotEmpty(frames);
+                Assert.All(frames, frame => Assert.Null(frame.GetType().GetProperty("Registers").GetValue(frame)));
+                using (var stream = new System.IO.MemoryStream())
+                {
+                    await writing.ExportToExcel(added.Id, _ => { }, CancellationToken.None, stream);
+                    Assert.True(stream.Length > 0);
+                }
+            });
         }
 
         [Fact]

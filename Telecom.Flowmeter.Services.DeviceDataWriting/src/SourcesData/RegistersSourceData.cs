@@ -49,8 +49,10 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.SourcesData
                 if (PreparedRequest == null)
                     return null;
                 var resultRequest = _modbusService.ExecuteRequest(PreparedRequest);
-                // Values are taken from the prepared request's registers, which the executed
-                // request is expected to have filled.
+                // A failed exchange gives no values, as an error does; otherwise they are taken
+                // from the prepared request's registers, which the executed request filled.
+                if (!resultRequest.IsSuccess)
+                    return null;
                 return PreparedRequest.Registers.Select(e => new RegisterShort { Value = e.Value }).ToArray();
          
             }

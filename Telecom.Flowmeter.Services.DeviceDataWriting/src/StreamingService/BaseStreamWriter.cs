@@ -271,8 +271,8 @@ namespace Telecom.Flowmeter.Services.DeviceDataWriting.StreamingService
                 CancelToken?.Cancel();
 
                 // Stopping is recorded as Executed with result Stopped, and only after the polling
-                // task has ended. ReceiveDataTask is null until polling starts.
-                ReceiveDataTask.ContinueWith((t) =>
+                // task has ended; a writer still waiting to poll (no ReceiveDataTask) records it now.
+                (ReceiveDataTask ?? Task.CompletedTask).ContinueWith((t) =>
                 {
                     _sourceData.Finish();
                     _StatusOperation = DeviceDataWritingStatusEnum.Complete;
